@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour at present.
+/// </summary>
+public class UISettingsValuesApplier : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+}

@@ -1,0 +1,98 @@
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using dorvino.code.engine;
+using dorvino.code.game.ui;
+
+namespace dorvino.code.game.utils
+{
+	public static class DorvinoStrings
+	{
+		private static List<MarkupTag> tags = new List<MarkupTag>();
+		/// <summary>
+		/// Strips custom tags from text and records where each tagged span starts and ends in the
+		/// stripped text, along with the engine tags mapped to it; the caller's list is cleared
+		/// first.
+		/// </summary>
+		public static void RemoveDorvinoTags(List<MarkupTag> tags, ref string text)
+		{
+			tags.Clear();
+
+			var markups = Strings.DorvinoTextMarkups.DorvinoToMarkup;
+			var tagStartRegex = @"<\w+>";
+			var tagEndRegex = @"</?\w+>";
+
+			for (Match match = Regex.Match(text, tagStartRegex); match.Success; match = match.NextMatch())
+			{
+				// The closing tag is built from the opening one, so <b> looks for </b>.
+				var closingTag = match.Value.Insert(1, "/");
+				// Approximation: use the first closing tag that comes after this opening tag
+				Match closingMatch = null;
+				foreach (Match m in Regex.Matches(text, closingTag))
+				{
+					if (m.Index > match.Index)
+					{
+						closingMatch = m;
+						break;
+					}
+				}
+				if (closingMatch == null)
+				{
+					DorvinoDebug.Log("Could not find closing tag for " + match.Value);
+					continue;
+				}
+
+				var tagKey = match.Value;
+				var tagEndKey = closingMatch.Value;
+
+				var startIndex = match.Index;
+				var endIndex = closingMatch.Index;
+				
+				// Find out where in the text the non-native tags are, then remove offset from the tags we find
+				var startTagCharactersBefore = 0;
+				var endTagCharactersBefore = 0;
+				// Each recorded index is moved back by the length of every tag before it, so it
+				// points into the text once all tags are removed.
+				foreach (Match m in Regex.Matches(text, tagEndRegex))
+				{
+					if (m.Index < startIndex)
+					{
+						startTagCharactersBefore += m.Value.Length;
+					}
+					if (m.Index < endIndex)
+					{
+						endTagCharactersBefore += m.Value.Length;
+					}
+				}
+
+				startIndex -= startTagCharactersBefore;
+				endIndex -= endTagCharactersBefore;
+				
+				// Any tag missing from the markup table throws here.
+				tags.Add(new MarkupTag {StartIndex = startIndex, EndIndex = endIndex, StartTag = markups[tagKey], EndTag = markups[tagEndKey]});
+			}
+
+			text = Regex.Replace (text, tagEndRegex, string.Empty);
+		}
+
+		public static void ReplaceDorvinoTagsWithUnityTags(ref string text)
+		{
+			tags.Clear();
+			RemoveDorvinoTags(tags, ref text);
+
+			var result = text;
+			var offset = 0;
+			// The offset grows with each insertion so that later indices, which refer to the
+			// stripped text, still land in the right place.
+			foreach (var tag in tags)
+			{
+				result = result.Insert(tag.StartIndex + offset, tag.StartTag);
+				offset += tag.StartTag.Length;
+
+				result = result.Insert(tag.EndIndex + offset, tag.EndTag);
+				offset += tag.EndTag.Length;
+			}
+
+			text = result;
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace yaga.code.engine
+{
+	/// <summary>
+	/// How strongly blood is spilled.
+	/// </summary>
+	public class BloodSpillIntensityEventArgs : YagaEventArgs
+	{
+		public int BloodSpillIntensity;
+	}
+}

@@ -1,0 +1,10 @@
+namespace yaga.code.engine
+{
+	/// <summary>
+	/// Id of the entity that touched the sensor.
+	/// </summary>
+	public class TouchSensorEventArgs : YagaEventArgs
+	{
+		public int entityID;
+	}
+}

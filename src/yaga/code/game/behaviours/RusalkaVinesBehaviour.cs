@@ -1,0 +1,30 @@
+using yaga.code.engine;
+
+namespace yaga.code.game.behaviours
+{
+    /// <summary>
+    /// Plays AppearAnim once and then switches to looping LoopAnim when it completes.
+    /// </summary>
+    public class RusalkaVinesBehaviour :YagaBehaviour
+    {
+        public string AppearAnim, LoopAnim;
+
+        public RusalkaVinesBehaviour() { }
+
+        protected override void OnSelfEvent(uint eventId, YagaEventArgs eventArgs)
+        {
+            if(eventId == 603)
+            {
+                AnimationEventArgs animArgs = eventArgs as AnimationEventArgs;
+                if(animArgs.AnimationName == AppearAnim && animArgs.AnimationEvent == "Complete")
+                {
+                    entity.PostSelfEvent(601, new AnimationChangingEventArgs()
+                    {
+                        AnimationName = LoopAnim,
+                        Loop = true
+                    });
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using yaga.code.engine;
+
+namespace yaga.code.game.gameplay {
+
+    /// <summary>
+    /// Marks a player's entity; its name comes from the entity.
+    /// </summary>
+    public class PlayerReference : YagaBehaviour
+    {
+        public string Name => entity.EntityName;
+
+        public override string ToString()
+        {
+            return Name;
+        }
+    }
+
+}
