@@ -20,6 +20,12 @@ public static class Program
                     EngineLoop.Frames(int.Parse(words[1]));
                     Console.WriteLine("frame " + Time.frameCount);
                     break;
+                case "type":
+                    Input.Type(words[1]);
+                    break;
+                case "keyup":
+                    Input.Release((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+                    break;
                 case "quit":
                     return 0;
                 default:

@@ -137,10 +137,10 @@ namespace UnityEngine
                 string typeName = (string)obj["$type"];
                 if (typeName == "GameObject") return ReadGameObject(obj, null, name);
                 Type type = FindType(typeName);
-                var so = (ScriptableObject)Serialized.New(type);
-                so.name = (string)obj["name"] ?? name;
-                fill.Add(() => { Fill(so, obj); so.Wake(); });
-                return so;
+                var asset = (Object)Serialized.New(type);
+                asset.name = (string)obj["name"] ?? name;
+                fill.Add(() => { Fill(asset, obj); (asset as ScriptableObject)?.Wake(); });
+                return asset;
             }
 
             internal void Finish()
