@@ -14,7 +14,11 @@ namespace UnityEngine
 {
     public static class JsonUtility
     {
-        static readonly JsonSerializerSettings settings = new JsonSerializerSettings { ContractResolver = new FieldsResolver() };
+        static readonly JsonSerializerSettings settings = new JsonSerializerSettings
+        {
+            ContractResolver = new FieldsResolver(),
+            ObjectCreationHandling = ObjectCreationHandling.Replace,
+        };
 
         public static string ToJson(object obj) => ToJson(obj, false);
 

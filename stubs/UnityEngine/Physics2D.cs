@@ -66,9 +66,9 @@ namespace UnityEngine
             if (v != Vector2.zero) position += v * dt;
         }
 
-        internal override void OnEngineEnable() => Physics2D.bodies.Add(this);
-        internal override void OnEngineDisable() => Physics2D.bodies.Remove(this);
-        internal override void OnEngineDestroy() => Physics2D.bodies.Remove(this);
+        internal override void OnEngineEnable() => Physics2D.Add(this);
+        internal override void OnEngineDisable() => Physics2D.Remove(this);
+        internal override void OnEngineDestroy() => Physics2D.Remove(this);
     }
 
     /// <summary>A collider's shape in world space: a circle, or a convex polygon given by its corners counter-clockwise.</summary>
@@ -91,9 +91,14 @@ namespace UnityEngine
         {
             float area = 0f;
             for (int i = 0; i < corners.Length; i++) area += Cross(corners[i], corners[(i + 1) % corners.Length]);
-            this.corners = area < 0f ? corners.Reverse().ToArray() : corners;
-            Min = corners.Aggregate(Vector2.Min);
-            Max = corners.Aggregate(Vector2.Max);
+            if (area < 0f) Array.Reverse(corners);
+            this.corners = corners;
+            Min = Max = corners[0];
+            foreach (Vector2 c in corners)
+            {
+                Min = Vector2.Min(Min, c);
+                Max = Vector2.Max(Max, c);
+            }
         }
 
         internal bool IsCircle => corners == null;
@@ -122,7 +127,8 @@ namespace UnityEngine
             return best;
         }
 
-        internal bool OverlapsCircle(Vector2 c, float r) => (ClosestPoint(c) - c).sqrMagnitude <= r * r;
+        internal bool OverlapsCircle(Vector2 c, float r) =>
+            c.x + r >= Min.x && c.x - r <= Max.x && c.y + r >= Min.y && c.y - r <= Max.y && (ClosestPoint(c) - c).sqrMagnitude <= r * r;
 
         internal bool Overlaps(Shape2D other)
         {
@@ -206,12 +212,38 @@ namespace UnityEngine
         {
             get
             {
-                Shape2D s = WorldShape();
+                Shape2D s = Shape();
                 var b = new Bounds();
                 b.SetMinMax(new Vector3(s.Min.x, s.Min.y, transform.position.z), new Vector3(s.Max.x, s.Max.y, transform.position.z));
                 return b;
             }
         }
+
+        readonly List<(Transform t, Vector3 position, Quaternion rotation, Vector3 scale)> pose = new List<(Transform, Vector3, Quaternion, Vector3)>();
+        Vector4 shapeValues;
+        Shape2D shape;
+        int bodies;
+        internal Rigidbody2D attachedBody;
+
+        /// <summary>The world shape, rebuilt only when the transforms up the hierarchy or the shape's values changed.</summary>
+        internal Shape2D Shape()
+        {
+            Vector4 values = ShapeValues();
+            int depth = 0;
+            bool same = shape != null && values.Equals(shapeValues) && bodies == Physics2D.bodyChanges;
+            for (Transform t = transform; t != null && same; t = t.parent, depth++)
+                same = depth < pose.Count && ReferenceEquals(pose[depth].t, t) && pose[depth].position.Equals(t.localPosition)
+                    && pose[depth].rotation.Equals(t.localRotation) && pose[depth].scale.Equals(t.localScale);
+            if (same && depth == pose.Count) return shape;
+            pose.Clear();
+            for (Transform t = transform; t != null; t = t.parent) pose.Add((t, t.localPosition, t.localRotation, t.localScale));
+            shapeValues = values;
+            bodies = Physics2D.bodyChanges;
+            attachedBody = FindBody();
+            return shape = WorldShape();
+        }
+
+        internal virtual Vector4 ShapeValues() => m_Offset;
 
         internal abstract Shape2D WorldShape();
 
@@ -219,11 +251,21 @@ namespace UnityEngine
         internal Shape2D Box(Vector2 center, Vector2 size)
         {
             Vector2 h = size * 0.5f;
-            return new Shape2D(new[] { new Vector2(-h.x, -h.y), new Vector2(h.x, -h.y), new Vector2(h.x, h.y), new Vector2(-h.x, h.y) }
-                .Select(c => (Vector2)transform.TransformPoint(center + c)).ToArray());
+            Transform t = transform;
+            return new Shape2D(new Vector2[]
+            {
+                t.TransformPoint(center + new Vector2(-h.x, -h.y)), t.TransformPoint(center + new Vector2(h.x, -h.y)),
+                t.TransformPoint(center + new Vector2(h.x, h.y)), t.TransformPoint(center + new Vector2(-h.x, h.y)),
+            });
         }
 
-        internal Rigidbody2D attachedBody => GetComponentInParent<Rigidbody2D>();
+        internal Rigidbody2D FindBody()
+        {
+            for (Transform t = transform; t != null; t = t.parent)
+                foreach (Component c in t.gameObject.components)
+                    if (c is Rigidbody2D body && !body.destroyed) return body;
+            return null;
+        }
 
         internal override void OnEngineEnable() => Physics2D.colliders.Add(this);
         internal override void OnEngineDisable() => Physics2D.colliders.Remove(this);
@@ -235,6 +277,8 @@ namespace UnityEngine
         [SerializeField] float m_Radius = 0.5f;
 
         public float radius { get => m_Radius; set => m_Radius = value; }
+
+        internal override Vector4 ShapeValues() => new Vector4(offset.x, offset.y, m_Radius, 0f);
 
         internal override Shape2D WorldShape()
         {
@@ -248,6 +292,8 @@ namespace UnityEngine
         [SerializeField] Vector2 m_Size = Vector2.one;
 
         public Vector2 size { get => m_Size; set => m_Size = value; }
+
+        internal override Vector4 ShapeValues() => new Vector4(offset.x, offset.y, m_Size.x, m_Size.y);
 
         internal override Shape2D WorldShape() => Box(offset, m_Size);
     }
@@ -275,18 +321,32 @@ namespace UnityEngine
         internal static readonly List<Collider2D> colliders = new List<Collider2D>();
         internal static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+        /// <summary>Counts the bodies' comings and goings, so that colliders find their body again.</summary>
+        internal static int bodyChanges;
+
+        internal static void Add(Rigidbody2D body)
+        {
+            bodies.Add(body);
+            bodyChanges++;
+        }
+
+        internal static void Remove(Rigidbody2D body)
+        {
+            bodies.Remove(body);
+            bodyChanges++;
+        }
 
         static Physics2D() => EngineLoop.FixedStepped += Step;
 
         /// <summary>The colliders that take part: enabled and active, on no body that is out of the simulation.</summary>
         static List<(Collider2D collider, Shape2D shape)> Live(int layerMask)
         {
-            var live = new List<(Collider2D, Shape2D)>();
-            foreach (Collider2D c in colliders.ToArray())
+            var live = new List<(Collider2D, Shape2D)>(colliders.Count);
+            foreach (Collider2D c in colliders)
             {
-                if (!c || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
-                Rigidbody2D body = c.attachedBody;
-                if (body == null || body.simulated) live.Add((c, c.WorldShape()));
+                if (c.destroyed || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                Shape2D shape = c.Shape();
+                if (c.attachedBody == null || c.attachedBody.simulated) live.Add((c, shape));
             }
             return live;
         }
@@ -338,15 +398,14 @@ namespace UnityEngine
                 if (body && body.simulated) body.Step(Time.fixedDeltaTime);
 
             var live = Live(~0);
-            var owners = live.ToDictionary(l => l.collider, l => l.collider.attachedBody);
             var now = new HashSet<(Collider2D, Collider2D)>();
             foreach (var (a, shapeA) in live)
             {
-                Rigidbody2D ra = owners[a];
+                Rigidbody2D ra = a.attachedBody;
                 if (ra == null) continue;
                 foreach (var (b, shapeB) in live)
                 {
-                    Rigidbody2D rb = owners[b];
+                    Rigidbody2D rb = b.attachedBody;
                     if (rb == ra || (rb != null && b.GetInstanceID() < a.GetInstanceID())) continue;
                     if (shapeA.Overlaps(shapeB)) now.Add(a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a));
                 }
