@@ -20,7 +20,7 @@ namespace UnityEngine
 
         public static bool isPlaying => true;
         public static RuntimePlatform platform => RuntimePlatform.WindowsPlayer;
-        public static string version { get; set; } = "1.0";
+        public static string version => "1.0";
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
 
         /// <summary>The folder of saved data: the environment variable GAME_DATA_DIR, else the folder save in the working directory.</summary>
