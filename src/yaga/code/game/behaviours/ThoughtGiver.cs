@@ -109,7 +109,7 @@ namespace yaga.code.game.behaviours
 				{
 					// When not triggering on self, the entity that entered the sensor thinks the
 					// thought instead, with its own name as thinker.
-					YagaEntityStore entityStore = Globals.Instance.EntityStore;
+					EntityStore entityStore = Globals.Instance.EntityStore;
 
 					Entity otherEntity = entityStore.GetEntityFromId(sensorArgs.OtherEntityId);
 

@@ -2,10 +2,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using dorvino.code.engine;
+using yaga.code.engine;
 using Random = UnityEngine.Random;
 
-namespace dorvino.code.game.utils
+namespace yaga.code.game.utils
 {
 	/// <summary>
 	/// A hash set using chaining; buckets are created on first use and nrOfBuckets must be nonzero.

@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Entitas;
-using dorvino.code.engine;
-using dorvino.code.engine.modifier;
-using dorvino.code.game.entitas;
-using dorvino.code.game.entitas.codegen;
+using yaga.code.engine;
+using yaga.code.engine.modifier;
+using yaga.code.game.entitas;
+using yaga.code.game.entitas.codegen;
 
-namespace dorvino.code.game.utils
+namespace yaga.code.game.utils
 {
     static class KVPExtensions
     {

@@ -1,12 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using dorvino.code.engine;
-using dorvino.code.game.behaviours;
+using yaga.code.engine;
+using yaga.code.game.behaviours;
 
-namespace dorvino.code.game.utils
+namespace yaga.code.game.utils
 {
-	public static class DorvinoPhysics
+	public static class YagaPhysics
 	{
 		/// <summary>
 		/// Shared scratch buffers reused by every query below, so results are only valid until the
@@ -75,7 +75,7 @@ namespace dorvino.code.game.utils
 		public static bool CheckAreaAroundPointIsFree(Transform target, LayerMask layer, float Radius)
 		{
 			int count = Physics2D.OverlapCircleNonAlloc(target.transform.position, Radius, colliders, layer);
-			DorvinoDebug.DrawCircle(target.transform.position, Radius, Color.red);
+			YagaDebug.DrawCircle(target.transform.position, Radius, Color.red);
 			// A single hit is still free when it is the target's own collider, since the circle is
 			// centred on the target.
 			return count == 0 || (count == 1 && colliders[0].transform == target);
@@ -98,7 +98,7 @@ namespace dorvino.code.game.utils
 			for (int i = 0; i < 3; i++)
 			{
 				// Get max lane length with isometric pixel perfect
-				float maxLaneLength = DorvinoMath.GetIsometricRadius(LaneLength, laneDirection);
+				float maxLaneLength = YagaMath.GetIsometricRadius(LaneLength, laneDirection);
 				// Get start position of sampling, offset perpendicular to lane direction
 				Vector2 sampleStartPos = new Vector2(currentOffset, 0);
 				// Turns the sideways offset by the lane's angle from up, with the sign taken from

@@ -2,7 +2,7 @@ using System;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-namespace dorvino.code.game.ui
+namespace yaga.code.game.ui
 {
 	/// <summary>
 	/// One fixed-size inventory slot; while a passive effect is set, its image jitters around the

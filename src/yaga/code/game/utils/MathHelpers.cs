@@ -5,7 +5,7 @@ using UnityEngine.Serialization;
 using Debug = UnityEngine.Debug;
 using Random = UnityEngine.Random;
 
-namespace dorvino.code.game.utils
+namespace yaga.code.game.utils
 {
     public class MathHelpers
     {

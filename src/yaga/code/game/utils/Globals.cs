@@ -2,19 +2,19 @@ using System;
 using System.Collections;
 using com.dorvino.util;
 using Entitas;
-using dorvino.code.engine;
-using dorvino.code.engine.systems;
-using dorvino.code.game.gameplay;
-using dorvino.code.game.scriptableobjects;
+using yaga.code.engine;
+using yaga.code.engine.systems;
+using yaga.code.game.gameplay;
+using yaga.code.game.scriptableobjects;
 using UnityEngine;
 using UnityEngine.Serialization;
 using Com.LuisPedroFonseca.ProCamera2D;
-using dorvino.code.engine.audio;
-using dorvino.code.game.entitysystems;
-using dorvino.code.game.scriptable_objects.narrative;
-using dorvino.code.game.user_data.data;
+using yaga.code.engine.audio;
+using yaga.code.game.entitysystems;
+using yaga.code.game.scriptable_objects.narrative;
+using yaga.code.game.user_data.data;
 
-namespace dorvino.code.game.utils
+namespace yaga.code.game.utils
 {
     /// <summary>
     /// Scene-wide hub reached through Instance; the first Awake to run claims it and later copies
@@ -68,7 +68,7 @@ namespace dorvino.code.game.utils
         [HideInInspector] public CostIconData CostIconData;
         
         [HideInInspector] public PostProcessingEffects PostProcEffects;
-        [HideInInspector] public DorvinoBusSystem Events;
+        [HideInInspector] public YagaBusSystem Events;
         [HideInInspector] public Camera MainCamera;
         [HideInInspector] public Camera InGameCamera;
         [HideInInspector] public Camera UICamera;
@@ -99,9 +99,9 @@ namespace dorvino.code.game.utils
         }
 
         /// <summary>
-        /// Looked up on each access; null if MainCamera carries no DorvinoCameraTransition.
+        /// Looked up on each access; null if MainCamera carries no YagaCameraTransition.
         /// </summary>
-        public DorvinoCameraTransition CameraTransitions => MainCamera.GetComponent<DorvinoCameraTransition>();
+        public YagaCameraTransition CameraTransitions => MainCamera.GetComponent<YagaCameraTransition>();
         
         /// <summary>
         /// Null until an instance has run Awake, and null again once that instance is destroyed.
@@ -165,7 +165,7 @@ namespace dorvino.code.game.utils
             // instance.
             _uniqueInstance = this;
 
-            Events = GetComponent<DorvinoBusSystem>();
+            Events = GetComponent<YagaBusSystem>();
             EntityStore = GetComponent<EntityStore>();
             TargetSelection = GetComponent<TargetSelection>();
 
@@ -243,14 +243,14 @@ namespace dorvino.code.game.utils
         }
 
         /// <summary>
-        /// Time comes from DorvinoTime rather than Unity's scaled time, so the ramp keeps running
+        /// Time comes from YagaTime rather than Unity's scaled time, so the ramp keeps running
         /// while the value it sets is the time scale.
         /// </summary>
         IEnumerator TransitionTime(Action<float> setter, float start, float end, float elapsed, float totalTime, Func<float, float> lerpFunc)
         {
             while(elapsed < totalTime)
             {
-                elapsed += DorvinoTime.GetElapsedTime();
+                elapsed += YagaTime.GetElapsedTime();
                 // t can pass 1 on the last frame; lerpFunc receives it unclamped, Mathf.Lerp
                 // clamps. E.g. elapsed 1.1 over 1.0 gives t 1.1.
                 float t = elapsed / totalTime;

@@ -1,12 +1,12 @@
 using UnityEngine;
-using dorvino.code.engine;
+using yaga.code.engine;
 
-namespace dorvino.code.game.utils
+namespace yaga.code.game.utils
 {
 	/// <summary>
 	/// Time handling defines (normalised, so that 1.0 = normal)
 	/// </summary>
-	public static class DorvinoTime
+	public static class YagaTime
 	{
 		/// <summary>
 		/// the main timescale, which encapsulates all of the game time (not UI)

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace dorvino.code.game.utils
+namespace yaga.code.game.utils
 {
     class IgnoreParentRotation : MonoBehaviour
     {

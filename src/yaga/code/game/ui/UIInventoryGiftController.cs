@@ -3,15 +3,15 @@ using DG.Tweening;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using dorvino.code.engine;
-using dorvino.code.engine.systems;
-using dorvino.code.game.behaviours;
-using dorvino.code.game.enums;
-using dorvino.code.game.items;
-using dorvino.code.game.ui;
-using dorvino.code.game.user_data;
-using dorvino.code.game.utils;
-namespace dorvino.code.game.UI
+using yaga.code.engine;
+using yaga.code.engine.systems;
+using yaga.code.game.behaviours;
+using yaga.code.game.enums;
+using yaga.code.game.items;
+using yaga.code.game.ui;
+using yaga.code.game.user_data;
+using yaga.code.game.utils;
+namespace yaga.code.game.UI
 {
     /// <summary>
     /// Gift and sell screen driven by the event bus: it opens on GiftProcessStarted and queues the
@@ -99,8 +99,8 @@ namespace dorvino.code.game.UI
         /// </summary>
         private PostProcType cachedPostProcEffects;
         
-        private DorvinoBusSystem.FrameEventCallback OnGiftProcessStarted_cb;
-        private DorvinoBusSystem.FrameEventCallback OnInventoryChanged_cb;
+        private YagaBusSystem.FrameEventCallback OnGiftProcessStarted_cb;
+        private YagaBusSystem.FrameEventCallback OnInventoryChanged_cb;
         private CharacterStats stats;
 
         /// <summary>
@@ -138,12 +138,12 @@ namespace dorvino.code.game.UI
         /// </summary>
         private void Update ()
         {
-            DorvinoBusSystem events = Globals.Instance.Events;
-            events.ProcessPersistentEvents (DorvinoEvents.GiftProcessStarted, UniqueName, OnGiftProcessStarted_cb);
-            events.ProcessPersistentEvents (DorvinoEvents.GiftSent, UniqueName, OnInventoryChanged_cb);
+            YagaBusSystem events = Globals.Instance.Events;
+            events.ProcessPersistentEvents (YagaEvents.GiftProcessStarted, UniqueName, OnGiftProcessStarted_cb);
+            events.ProcessPersistentEvents (YagaEvents.GiftSent, UniqueName, OnInventoryChanged_cb);
         }
         
-        private void OnInventoryChanged (DorvinoEventArgs eventArgs)
+        private void OnInventoryChanged (YagaEventArgs eventArgs)
         {
             inventoryChanged = true;
         }
@@ -153,12 +153,12 @@ namespace dorvino.code.game.UI
         /// resets and price display all read them; the canvas is shown before the tabs are trimmed
         /// and the forced refresh runs.
         /// </summary>
-        private void OnGiftProcessStarted (DorvinoEventArgs eventArgs)
+        private void OnGiftProcessStarted (YagaEventArgs eventArgs)
         {
             var args = eventArgs as GiftProcessStartedEventArgs;
             
-            DorvinoEventsHelper.PostUISoundEvent(UISfx.RadialWheelOpen);
-            Globals.Instance.Events.PostPersistentEvent(DorvinoEvents.MenuOpened);
+            YagaEventsHelper.PostUISoundEvent(UISfx.RadialWheelOpen);
+            Globals.Instance.Events.PostPersistentEvent(YagaEvents.MenuOpened);
             // Keeps whatever TransitionTo returns so ExecuteCloseScreen can switch back to it.
             cachedPostProcEffects = Globals.Instance.PostProcEffects.TransitionTo(PostProcType.Regular);
 
@@ -240,9 +240,9 @@ namespace dorvino.code.game.UI
         /// </summary>
         void ExecuteCloseScreen()
         {
-            DorvinoEventsHelper.PostUISoundEvent(UISfx.RadialWheelOpen);
-            dorvino.code.engine.systems.DorvinoBusSystem events = Globals.Instance.Events;
-            events.PostPersistentEvent ((uint)DorvinoEvents.MenuClosed, new UIRequestedEventArgs { PlayerController = playerController });
+            YagaEventsHelper.PostUISoundEvent(UISfx.RadialWheelOpen);
+            yaga.code.engine.systems.YagaBusSystem events = Globals.Instance.Events;
+            events.PostPersistentEvent ((uint)YagaEvents.MenuClosed, new UIRequestedEventArgs { PlayerController = playerController });
             
             Globals.Instance.PostProcEffects.TransitionTo(cachedPostProcEffects);
             
@@ -253,14 +253,14 @@ namespace dorvino.code.game.UI
         {
             ExecuteCloseScreen();
             
-            DorvinoBusSystem events = Globals.Instance.Events;
-            events.PostPersistentEvent ((uint)DorvinoEvents.GiftProcessClosed, new GiftProcessClosedEventArgs { CanceledByUser = true });
+            YagaBusSystem events = Globals.Instance.Events;
+            events.PostPersistentEvent ((uint)YagaEvents.GiftProcessClosed, new GiftProcessClosedEventArgs { CanceledByUser = true });
             
             // In single-gift mode the screen closes after one gift and shows the dialogue
             // participant there, so cancelling only does that here for the other modes.
             if (screenType != TradeScreenType.InventoryScreenTypeSingleGift)
             {
-                Globals.Instance.Events.PostPersistentEvent (DorvinoEvents.ShowDialogueParticipant);
+                Globals.Instance.Events.PostPersistentEvent (YagaEvents.ShowDialogueParticipant);
             }
         }
         
@@ -282,7 +282,7 @@ namespace dorvino.code.game.UI
             if (screenType == TradeScreenType.InventoryScreenTypeSingleGift)
             {
                 ExecuteCloseScreen();
-                Globals.Instance.Events.PostPersistentEvent (DorvinoEvents.ShowDialogueParticipant);
+                Globals.Instance.Events.PostPersistentEvent (YagaEvents.ShowDialogueParticipant);
             }
         }
 
@@ -520,7 +520,7 @@ namespace dorvino.code.game.UI
                     break;
             }
 
-            CoinCount.text = DorvinoGame.CurrentGame.Player.NrOfCoins.ToString();
+            CoinCount.text = YagaGame.CurrentGame.Player.NrOfCoins.ToString();
             
             RefreshDataIfNeeded();
         }

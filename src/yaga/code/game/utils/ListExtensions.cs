@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace dorvino.code.game.utils
+namespace yaga.code.game.utils
 {
     public static class ListExtensions
     {

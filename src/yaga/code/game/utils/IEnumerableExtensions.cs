@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-namespace dorvino.code.game.utils
+namespace yaga.code.game.utils
 {
     static class IEnumerableExtensions
     {

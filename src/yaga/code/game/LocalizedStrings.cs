@@ -4,9 +4,9 @@ using I2.Loc;
 using PixelCrushers.DialogueSystem;
 using TMPro;
 using UnityEngine;
-using dorvino.code.engine;
+using yaga.code.engine;
 
-namespace dorvino.code.game
+namespace yaga.code.game
 {
     public class LocalizedStrings
     {
@@ -35,7 +35,7 @@ namespace dorvino.code.game
             
             if (string.IsNullOrEmpty(key))
             {
-                DorvinoDebug.LogWarning("String key is null.");
+                YagaDebug.LogWarning("String key is null.");
                 return false;
             }
 
@@ -63,7 +63,7 @@ namespace dorvino.code.game
             }
             if (string.IsNullOrEmpty(str))
             {
-                DorvinoDebug.LogWarning($"{key} was not found in the language file.");
+                YagaDebug.LogWarning($"{key} was not found in the language file.");
                 value = key;
                 return false;
             }
@@ -80,7 +80,7 @@ namespace dorvino.code.game
         {
             if (string.IsNullOrEmpty(key))
             {
-                DorvinoDebug.LogWarning("String key is null.");
+                YagaDebug.LogWarning("String key is null.");
                 return "null";
             }
 
@@ -104,7 +104,7 @@ namespace dorvino.code.game
             }
             if (str == null)
             {
-                DorvinoDebug.LogWarning($"{key} was not found in the language file.");
+                YagaDebug.LogWarning($"{key} was not found in the language file.");
                 return key;
             }
 

@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using dorvino.code.engine;
-using dorvino.code.game.ui;
+using yaga.code.engine;
+using yaga.code.game.ui;
 
-namespace dorvino.code.game.utils
+namespace yaga.code.game.utils
 {
-	public static class DorvinoStrings
+	public static class YagaStrings
 	{
 		private static List<MarkupTag> tags = new List<MarkupTag>();
 		/// <summary>
@@ -13,11 +13,11 @@ namespace dorvino.code.game.utils
 		/// stripped text, along with the engine tags mapped to it; the caller's list is cleared
 		/// first.
 		/// </summary>
-		public static void RemoveDorvinoTags(List<MarkupTag> tags, ref string text)
+		public static void RemoveYagaTags(List<MarkupTag> tags, ref string text)
 		{
 			tags.Clear();
 
-			var markups = Strings.DorvinoTextMarkups.DorvinoToMarkup;
+			var markups = Strings.YagaTextMarkups.YagaToMarkup;
 			var tagStartRegex = @"<\w+>";
 			var tagEndRegex = @"</?\w+>";
 
@@ -37,7 +37,7 @@ namespace dorvino.code.game.utils
 				}
 				if (closingMatch == null)
 				{
-					DorvinoDebug.Log("Could not find closing tag for " + match.Value);
+					YagaDebug.Log("Could not find closing tag for " + match.Value);
 					continue;
 				}
 
@@ -74,10 +74,10 @@ namespace dorvino.code.game.utils
 			text = Regex.Replace (text, tagEndRegex, string.Empty);
 		}
 
-		public static void ReplaceDorvinoTagsWithUnityTags(ref string text)
+		public static void ReplaceYagaTagsWithUnityTags(ref string text)
 		{
 			tags.Clear();
-			RemoveDorvinoTags(tags, ref text);
+			RemoveYagaTags(tags, ref text);
 
 			var result = text;
 			var offset = 0;
