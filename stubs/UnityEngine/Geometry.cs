@@ -76,7 +76,7 @@ namespace UnityEngine
         /// <summary>The project's layers, by their index, as the engine's tag manager holds them.</summary>
         public static readonly List<string> Layers = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
 
-        int m_Mask;
+        [SerializeField] int m_Mask;
 
         public int value { get => m_Mask; set => m_Mask = value; }
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
