@@ -3,6 +3,7 @@
 // In data/ a Blackboard lists its variables, for example
 //   { "$type": "Blackboard", "variables": [ { "$type": "NodeCanvas.Framework.Variable`1[[UnityEngine.LayerMask, Stubs]]",
 //     "_name": "target_layer", "_value": { "m_Mask": 256 } } ] }
+// (a type argument from outside Stubs names its assembly: "Variable`1[[System.Single, mscorlib]]", "[[...Entity, Game]]"),
 // and a task's parameter is { "_name": "target" } (bound to that variable) or { "_value": 2.5 } (its own value).
 using System;
 using System.Collections.Generic;
@@ -12,7 +13,8 @@ using Object = UnityEngine.Object;
 
 namespace NodeCanvas.Framework
 {
-    /// <summary>The parameter is always bound to a blackboard variable (the game's files find it beside the blackboard).</summary>
+    /// <summary>The parameter is always bound to a blackboard variable. Declared here: two of the game's files use it
+    /// with no ParadoxNotion.Design using.</summary>
     [AttributeUsage(AttributeTargets.Field)]
     public class BlackboardOnlyAttribute : Attribute { }
 
