@@ -2,7 +2,9 @@
 // commands from standard input, or from a file named on the command line, and prints the log.
 using System;
 using System.IO;
+using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class Program
 {
@@ -20,6 +22,21 @@ public static class Program
                     EngineLoop.Frames(int.Parse(words[1]));
                     Console.WriteLine("frame " + Time.frameCount);
                     break;
+                case "screen":
+                    foreach (GameObject root in SceneRegistry.RootObjects())
+                        foreach (Behaviour b in root.GetComponentsInChildren<Behaviour>())
+                        {
+                            if (!OnScreen(b)) continue;
+                            string text = b is Text t ? t.text : b is TMP_Text tmp ? tmp.text : null;
+                            if (text != null) Console.WriteLine("text  " + PathOf(b.transform) + ": \"" + text.Replace("\n", "\\n") + "\"");
+                            if (b is Button) Console.WriteLine("button " + PathOf(b.transform));
+                        }
+                    break;
+                case "click":
+                    Button button = GameObject.Find(words[1])?.GetComponent<Button>();
+                    if (button != null && OnScreen(button) && button.IsInteractable()) button.onClick.Invoke();
+                    else Console.WriteLine("error: no interactable button at " + words[1]);
+                    break;
                 case "quit":
                     return 0;
                 default:
@@ -29,4 +46,9 @@ public static class Program
         }
         return 0;
     }
+
+    /// <summary>What the renderer shows: an active, enabled UI component whose canvas is active and enabled.</summary>
+    static bool OnScreen(Behaviour b) => b.isActiveAndEnabled && b.GetComponentInParent<Canvas>() is Canvas canvas && canvas.isActiveAndEnabled;
+
+    static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 }

@@ -187,6 +187,7 @@ namespace UnityEngine
 
             static Component AddSilently(GameObject go, Type type)
             {
+                if (typeof(Transform).IsAssignableFrom(type)) return go.AddComponent(type);
                 var component = (Component)Serialized.New(type);
                 component.gameObject = go;
                 go.components.Add(component);
