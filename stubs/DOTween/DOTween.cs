@@ -1,5 +1,4 @@
 // Stand-in for DOTween (DG.Tweening): the DOTween entry points that the game calls, To and Sequence.
-using UnityEngine;
 using DG.Tweening.Core;
 
 namespace DG.Tweening

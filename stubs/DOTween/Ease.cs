@@ -26,7 +26,7 @@ namespace DG.Tweening
         internal const float DefaultOvershoot = 1.70158f;
         const float TwoPi = 2f * Mathf.PI;
 
-        internal static float Evaluate(Ease ease, float t, float overshootOrAmplitude, float period)
+        internal static float Evaluate(Ease ease, float t, float overshootOrAmplitude)
         {
             switch (ease)
             {
@@ -41,7 +41,7 @@ namespace DG.Tweening
                 case Ease.OutExpo:
                     return t == 1f ? 1f : 1f - Mathf.Pow(2f, -10f * t);
                 case Ease.OutElastic:
-                    return OutElastic(t, overshootOrAmplitude, period);
+                    return OutElastic(t, overshootOrAmplitude);
                 case Ease.InBack:
                     return t * t * ((overshootOrAmplitude + 1f) * t - overshootOrAmplitude);
                 case Ease.OutBack:
@@ -56,10 +56,11 @@ namespace DG.Tweening
 
         static float Pow4(float x) => x * x * x * x;
 
-        static float OutElastic(float t, float amplitude, float period)
+        /// <summary>Penner's elastic out with the period 0.3; an amplitude below 1 counts as 1.</summary>
+        static float OutElastic(float t, float amplitude)
         {
+            const float period = 0.3f;
             if (t == 0f || t == 1f) return t;
-            if (period == 0f) period = 0.3f;
             float s;
             if (amplitude < 1f)
             {

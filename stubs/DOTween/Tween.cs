@@ -17,14 +17,12 @@ namespace DG.Tweening
         public float easeOvershootOrAmplitude = Eases.DefaultOvershoot;
 
         internal Ease easeType = Ease.OutQuad;
-        internal float easePeriod;
         internal float delay;
         internal bool isIndependentUpdate;
         internal bool isRelative;
         internal object target;
         internal TweenCallback onComplete, onUpdate;
         internal bool active = true, playing = true, started, completed;
-        internal Sequence sequenceParent;
         float elapsed;
 
         protected Tween() => TweenManager.Add(this);
@@ -76,7 +74,7 @@ namespace DG.Tweening
         }
 
         internal float Eased(float position, float duration) =>
-            duration <= 0f ? 1f : Eases.Evaluate(easeType, Mathf.Clamp01(position / duration), easeOvershootOrAmplitude, easePeriod);
+            duration <= 0f ? 1f : Eases.Evaluate(easeType, Mathf.Clamp01(position / duration), easeOvershootOrAmplitude);
     }
 
     public abstract class Tweener : Tween { }
@@ -189,7 +187,7 @@ namespace DG.Tweening
 
         public Sequence Insert(float atPosition, Tween t)
         {
-            TweenManager.Nest(t, this);
+            TweenManager.Nest(t);
             items.Add(new Item { at = atPosition, tween = t });
             return this;
         }
@@ -243,11 +241,8 @@ namespace DG.Tweening
 
         internal static void Add(Tween t) => running.Add(t);
 
-        internal static void Nest(Tween t, Sequence parent)
-        {
-            running.Remove(t);
-            t.sequenceParent = parent;
-        }
+        /// <summary>A tween placed in a Sequence is run by it, not by itself.</summary>
+        internal static void Nest(Tween t) => running.Remove(t);
 
         static void Update()
         {

@@ -1,13 +1,8 @@
-// Stand-in for spine-unity's SkeletonGraphic (namespace Spine.Unity): a skeleton drawn on a canvas; it holds
-// the colour that the game sets. Drawing is the renderer's and is not done.
-using UnityEngine;
+// Stand-in for spine-unity's SkeletonGraphic (namespace Spine.Unity): a skeleton drawn on a canvas, a UI graphic
+// whose colour the game sets. Drawing is the renderer's and is not done.
+using UnityEngine.UI;
 
 namespace Spine.Unity
 {
-    public class SkeletonGraphic : MonoBehaviour
-    {
-        [SerializeField] Color m_Color = Color.white;
-
-        public Color color { get => m_Color; set => m_Color = value; }
-    }
+    public class SkeletonGraphic : Graphic { }
 }
