@@ -149,3 +149,5 @@ namespace yaga.code.library.base_classes { }
 namespace yaga.code.ui { }
 namespace yaga.code.utils { }
 namespace yaga.com.teldafen.xg.code.editor.combatx { }
+namespace Spine.Unity.AttachmentTools { }
+namespace Spine.Unity.Modules.AttachmentTools { }
