@@ -84,7 +84,7 @@ namespace PixelCrushers.DialogueSystem
 
         sealed class Parser
         {
-            static readonly Regex token = new Regex(@"\s*(""(?:[^""\\]|\\.)*""|'(?:[^'\\]|\\.)*'|\d+(?:\.\d+)?|[A-Za-z_][A-Za-z0-9_]*|==|~=|<=|>=|[<>=\[\];+-])");
+            static readonly Regex token = new Regex(@"\G\s*(""(?:[^""\\]|\\.)*""|'(?:[^'\\]|\\.)*'|\d+(?:\.\d+)?|[A-Za-z_][A-Za-z0-9_]*|==|~=|<=|>=|[<>=\[\];+-])");
             readonly string source;
             readonly List<string> tokens = new List<string>();
             int next;
@@ -93,14 +93,12 @@ namespace PixelCrushers.DialogueSystem
             {
                 this.source = source;
                 int at = 0;
-                while (at < source.Length)
+                for (Match m = token.Match(source); m.Success; m = token.Match(source, at))
                 {
-                    if (string.IsNullOrWhiteSpace(source.Substring(at))) break;
-                    Match m = token.Match(source, at);
-                    if (!m.Success || m.Index != at) throw Error("cannot read at " + at);
                     tokens.Add(m.Groups[1].Value);
-                    at += m.Length;
+                    at = m.Index + m.Length;
                 }
+                if (source.Substring(at).Trim().Length > 0) throw Error("cannot read " + source.Substring(at).Trim());
             }
 
             internal bool AtEnd => next >= tokens.Count;
