@@ -151,3 +151,6 @@ namespace yaga.code.utils { }
 namespace yaga.com.teldafen.xg.code.editor.combatx { }
 namespace Spine.Unity.AttachmentTools { }
 namespace Spine.Unity.Modules.AttachmentTools { }
+namespace PixelCrushers.DialogueSystem.Wrappers { }
+namespace PixelCrushers.DialogueSystem.UnityGUI { }
+namespace PixelCrushers.DialogueSystem.Articy { }
