@@ -28,7 +28,7 @@ namespace UnityEngine
 
         public MainModule main => new MainModule(this);
 
-        public void Play() => playing = true;
+        public void Play(bool withChildren = true) => playing = true;
 
         public void Stop() => playing = false;
 

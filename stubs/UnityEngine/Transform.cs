@@ -63,6 +63,9 @@ namespace UnityEngine
             if (dir != Vector3.zero) rotation = Quaternion.LookRotation(dir);
         }
 
+        /// <summary>Turns by angle degrees about an axis given in local space, as the engine's default Space.Self does.</summary>
+        public void Rotate(Vector3 axis, float angle) => rotation = rotation * Quaternion.AngleAxis(angle, axis);
+
         public void SetParent(Transform p) => SetParent(p, true);
 
         public void SetParent(Transform p, bool worldPositionStays)
