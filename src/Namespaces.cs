@@ -154,3 +154,10 @@ namespace Spine.Unity.Modules.AttachmentTools { }
 namespace PixelCrushers.DialogueSystem.Wrappers { }
 namespace PixelCrushers.DialogueSystem.UnityGUI { }
 namespace PixelCrushers.DialogueSystem.Articy { }
+namespace UnityEngine.Assertions { }
+namespace UnityEngine.InputSystem { }
+namespace UnityEngine.Rendering.PostProcessing { }
+namespace UnityEngine.SocialPlatforms { }
+namespace UnityEngine.Tilemaps { }
+namespace UnityEngine.Timeline { }
+namespace UnityEngine.U2D { }
