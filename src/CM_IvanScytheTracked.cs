@@ -2,7 +2,7 @@ using UnityEngine;
 using yaga.code.engine;
 using yaga.code.game.combat.datatypes;
 using yaga.code.game.components;
-using yaga.code.game.Strings;
+using static yaga.code.game.Strings;
 using yaga.code.game.utils;
 
 /// <summary>
@@ -11,7 +11,7 @@ using yaga.code.game.utils;
 /// </summary>
 public class CM_IvanScytheTracked : CombatMoveScript
 {
-    [YagaProperty(typeof(Strings.AnimationEvents.Values))]
+    [YagaProperty(typeof(AnimationEvents))]
     public string TrackedAnimationEvent;
 
     private uint buttonId;

@@ -112,6 +112,14 @@ namespace yaga.code.game
             {
                 this.StaticPath = staticPath;
             }
+
+            /// <summary>
+            /// Names the list by its group and member, so typeof(Strings.CombatMoveNames) gives
+            /// "yaga.code.game.Strings+CombatMoveNames.Values", the same path as the string form.
+            /// </summary>
+            public YagaPropertyAttribute(System.Type type, string field = "Values") : this(type.FullName + "." + field)
+            {
+            }
         }
 
         /// <summary>
@@ -628,6 +636,7 @@ namespace yaga.code.game
         /// names.
         /// </summary>
         public class AnimationEvents {
+            public const string Path = "yaga.code.game.Strings+AnimationEvents.Values";
             public const string Start = "Start";
             public const string AnimationPeak = "Peak";
             public const string Jump = "Jump";

@@ -10,7 +10,7 @@ namespace yaga.code.game.behaviours
 	[System.Serializable]
 	public struct AudibleEventData
 	{
-		[Strings.YagaProperty(typeof(Strings.AudibleEvents.Values))] public string AudibleEventId;
+		[Strings.YagaProperty(typeof(Strings.AudibleEvents))] public string AudibleEventId;
 		[EventRef] public string SoundEventId;
 		public string Parameter;
 	}

@@ -3,7 +3,7 @@ using yaga.code.engine;
 using yaga.code.game.components;
 using yaga.code.game.scriptableobjects.datatypes;
 using yaga.code.game.utils;
-using Strings;
+using static yaga.code.game.Strings;
 using global;
 
 namespace yaga.code.game.behaviours

@@ -15,7 +15,7 @@ using yaga.code.game.ui;
 using yaga.code.game.scriptableobjects.datatypes;
 using global;
 using yaga.code.game.components;
-using Strings;
+using static yaga.code.game.Strings;
 
 namespace yaga.code.game.behaviours
 {

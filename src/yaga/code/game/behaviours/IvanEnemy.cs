@@ -6,7 +6,7 @@ using Spine;
 using yaga.code.game.utils;
 using yaga.code.game.skins;
 using yaga.code.game.components;
-using Strings;
+using static yaga.code.game.Strings;
 using yaga.code.game.combat;
 
 namespace yaga.code.game.behaviours

@@ -4,7 +4,7 @@ using yaga.code.engine.systems.physics;
 using yaga.code.game.components;
 using yaga.code.game.map_generation;
 using yaga.code.game.utils;
-using Strings;
+using static yaga.code.game.Strings;
 using yaga.code.game.ui;
 
 namespace yaga.code.game.behaviours

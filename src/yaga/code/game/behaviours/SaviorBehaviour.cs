@@ -4,7 +4,7 @@ using yaga.code.game.utils;
 using yaga.code.game.combat;
 using yaga.code.game.combat.datatypes;
 using DG.Tweening;
-using Strings;
+using static yaga.code.game.Strings;
 
 namespace yaga.code.game.behaviours
 {

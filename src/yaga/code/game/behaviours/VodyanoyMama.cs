@@ -12,7 +12,7 @@ namespace yaga.code.game.behaviours
 	{
 		private CombatMoves combatMoves;
 
-		[Strings.YagaProperty (typeof (Strings.CombatMoveNames.Values), new string[] { })]
+		[Strings.YagaProperty (typeof(Strings.CombatMoveNames))]
         public string SpawnCombatMove;
 
 		public GameObject VFXPuddlePuff;

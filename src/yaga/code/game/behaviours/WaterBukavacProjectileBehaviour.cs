@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Strings;
+using static yaga.code.game.Strings;
 using UnityEngine;
 using yaga.code.engine;
 using yaga.code.game.combat.damagers;

@@ -2,7 +2,7 @@ using UnityEngine;
 using yaga.code.engine;
 using yaga.code.game.combat;
 using yaga.code.game.utils;
-using static Strings;
+using static yaga.code.game.Strings;
 
 namespace yaga.code.game.buffs
 {

@@ -3,7 +3,7 @@ using yaga.code.engine;
 using yaga.code.game.combat;
 using yaga.code.game.combat.datatypes;
 using yaga.code.game.utils;
-using static Strings;
+using static yaga.code.game.Strings;
 
 namespace yaga.code.game.buffs
 {

@@ -4,7 +4,7 @@ using yaga.code.engine;
 using yaga.code.game.content;
 using yaga.code.game.utils;
 using yaga.code.game.behaviours;
-using static Strings;
+using static yaga.code.game.Strings;
 
 namespace yaga.code.game.buffs
 {

@@ -6,7 +6,7 @@ using TMPro;
 using DamageCalculator = yaga.code.game.combat.CombatRules;
 using yaga.code.game.behaviours;
 using yaga.code.game.content.orbs;
-using static Strings;
+using static yaga.code.game.Strings;
 
 namespace yaga.code.game.buffs
 {

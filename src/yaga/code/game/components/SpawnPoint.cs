@@ -13,7 +13,7 @@ namespace yaga.code.game.components
     /// </summary>
     class SpawnPoint : YagaBehaviour
     {
-        [YagaPropertyAttribute(typeof(Strings.SpawnPoints), "Values")] public string Name;
+        [Strings.YagaPropertyAttribute(typeof(Strings.SpawnPoints), "Values")] public string Name;
         public Vector2 EntityFacing;
         public bool StartIvanSleeping = false;
         public bool ShowIvanOldHand = false;

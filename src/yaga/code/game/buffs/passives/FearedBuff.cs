@@ -8,7 +8,7 @@ using DamageCalculator = yaga.code.game.combat.CombatRules;
 using yaga.code.game.behaviours;
 using yaga.code.game.ui;
 using yaga.code.game.content.orbs;
-using static Strings;
+using static yaga.code.game.Strings;
 
 namespace yaga.code.game.buffs.passives
 {

@@ -12,7 +12,7 @@ using yaga.code.game.content.orbs;
 using NodeCanvas.Framework;
 using yaga.code.game.components;
 using yaga.code.game.combat;
-using static Strings;
+using static yaga.code.game.Strings;
 
 namespace yaga.code.game.buffs.passives
 {

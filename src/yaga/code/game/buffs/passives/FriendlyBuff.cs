@@ -21,7 +21,7 @@ namespace yaga.code.game.buffs.passives
         public Entity Leader = null;
         public LayerMask EnemyLayer;
         public bool AffectedByIvanCM = false;
-        [YagaProperty(typeof(Strings.VFXNames))]
+        [Strings.YagaProperty(typeof(Strings.VFXNames))]
         public string EffectName;
         public List<GameObject> VFX;
         public FriendlyBuff()

@@ -6,14 +6,14 @@ using yaga.code.game.behaviours;
 
 using yaga.code.game.utils;
 using yaga.code.game.enums;
-using Strings;
+using static yaga.code.game.Strings;
 
 namespace yaga.code.game.buffs.passives
 {
 	[AddComponentMenu ("Yaga/Buffs/Buff - Status Effect Persistent Event")]
 	class StatusEffectPersistentEvent : BuffEffect
 	{
-		[YagaProperty (type = typeof(Strings.VFXNames), field = "Values")] public string EffectName;
+		[YagaProperty (typeof(Strings.VFXNames), "Values")] public string EffectName;
 		public List<GameObject> VFX;
 
 		public override void OnApply (Entity buffTarget, float buffDuration)

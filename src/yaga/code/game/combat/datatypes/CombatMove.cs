@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 using FMODUnity;
-using Strings;
+using static yaga.code.game.Strings;
 using UnityEngine;
 
 using yaga.code.engine;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using FMODUnity;
-using Strings;
+using static yaga.code.game.Strings;
 using UnityEngine;
 
 using yaga.code.engine;

@@ -1,6 +1,6 @@
 using System;
 using FMODUnity;
-using Strings;
+using static yaga.code.game.Strings;
 using UnityEngine;
 
 namespace yaga.code.game.combat.datatypes {

@@ -1,4 +1,4 @@
-using Strings;
+using Strings = yaga.code.game.Strings;
 using yaga.code.engine;
 using yaga.code.game.behaviours;
 using yaga.code.game.buffs;
@@ -81,7 +81,7 @@ namespace yaga.code.game.combat.moves
         {
             base.OnAnimationEvent(animationName, eventName, floatParam, intParam, stringParam);
             
-            if (animationName == Strings.Animations.Values.bearclaw_start && eventName == Strings.AnimationEvents.Values.IsTargetting)
+            if (animationName == Strings.Animations.IvanBearclawStart && eventName == Strings.AnimationEvents.IsTargetting)
             {
                 // Once the button has been released, targeting never starts even if a valid target
                 // is found.
@@ -142,12 +142,12 @@ namespace yaga.code.game.combat.moves
 
             // Without a target the start animation runs straight into the end animation, and the
             // peak then only posts StunnedEnd.
-            if (animationName == Strings.Animations.Values.bearclaw_start && eventName == Strings.AnimationEvents.Values.Complete)
+            if (animationName == Strings.Animations.IvanBearclawStart && eventName == Strings.AnimationEvents.Complete)
             {
-                ChangeEntityAnimation(Strings.Animations.Values.bearclaw_end, false);
+                ChangeEntityAnimation(Strings.Animations.IvanBearclawEnd, false);
             }
 
-            if (animationName == Strings.Animations.Values.bearclaw_end && eventName == Strings.AnimationEvents.Values.Peak)
+            if (animationName == Strings.Animations.IvanBearclawEnd && eventName == Strings.AnimationEvents.AnimationPeak)
             {
                 if (targetEntity)
                 {
@@ -185,7 +185,7 @@ namespace yaga.code.game.combat.moves
 
         private void StartLoop()
         {
-            ChangeEntityAnimation(Strings.Animations.Values.bearclaw_idle, true);
+            ChangeEntityAnimation(Strings.Animations.IvanBearclawIdle, true);
         }
 
         public override void OnUpdate()
@@ -262,7 +262,7 @@ namespace yaga.code.game.combat.moves
             // in later frames.
             isInTargetingMode = false;
             
-            if (state.CurrentAnimationName == Strings.Animations.Values.bearclaw_end)
+            if (state.CurrentAnimationName == Strings.Animations.IvanBearclawEnd)
             {
                 return;
             }
@@ -277,7 +277,7 @@ namespace yaga.code.game.combat.moves
             }
             sourceEntity.PostSelfEvent(ModelConversation.SelfEvents.Values.MovementChanged);
 
-            ChangeEntityAnimation(Strings.Animations.Values.bearclaw_end, false);
+            ChangeEntityAnimation(Strings.Animations.IvanBearclawEnd, false);
         }
 
         private void RotateDirectionIndicator()

@@ -24,21 +24,21 @@ namespace yaga.code.game.combat.moves
         {
             base.OnAnimationEvent(animationName, eventName, floatParam, intParam, stringParam);
             
-            if (animationName == Strings.Animations.Values.balalightning_start && eventName == Strings.AnimationEvents.Values.Complete)
+            if (animationName == Strings.Animations.BigBearLightningStart && eventName == Strings.AnimationEvents.Complete)
             {
-                ChangeEntityAnimation(Strings.Animations.Values.balalightning_loop, true);
+                ChangeEntityAnimation(Strings.Animations.BigBearLightningLoop, true);
             }
-            else if (animationName == Strings.Animations.Values.balalightning_loop && eventName == Strings.AnimationEvents.Values.Complete)
+            else if (animationName == Strings.Animations.BigBearLightningLoop && eventName == Strings.AnimationEvents.Complete)
             {
                 // The end animation is triggered only on an exact match, so NoOfLightningStrikes
                 // must be at least 1 or the loop never ends.
                 currentLightningCount++;
                 if (currentLightningCount == NoOfLightningStrikes)
                 {
-                    ChangeEntityAnimation(Strings.Animations.Values.balalightning_end, false);
+                    ChangeEntityAnimation(Strings.Animations.BigBearLightningEnd, false);
                 }
             }
-            else if (animationName == Strings.Animations.Values.balalightning_loop && eventName == Strings.AnimationEvents.Values.Peak)
+            else if (animationName == Strings.Animations.BigBearLightningLoop && eventName == Strings.AnimationEvents.AnimationPeak)
             {
                 SpawnLightning();
             }

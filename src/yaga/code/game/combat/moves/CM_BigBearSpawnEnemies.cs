@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using Strings;
+using static yaga.code.game.Strings;
 using yaga.code.game.behaviours;
 using yaga.code.game.buffs;
 using yaga.code.game.buffs.passives;
@@ -21,7 +21,7 @@ namespace yaga.code.game.combat.moves
     {
         public GameObject Vfx;
         
-        [YagaProperty(typeof(Strings.AnimationEvents.Values))]
+        [YagaProperty(typeof(Strings.AnimationEvents))]
         public string AnimationEvent;
         
         public Buff FriendlyBuff;

@@ -43,9 +43,9 @@ namespace yaga.code.game.combat.moves
         {
             base.OnAnimationEvent(animationName, eventName, floatParam, intParam, stringParam);
             
-            if (animationName == Strings.Animations.Values.charge_start && eventName == Strings.AnimationEvents.Values.Complete)
+            if (animationName == Strings.Animations.BoarChargeStart && eventName == Strings.AnimationEvents.Complete)
             {
-                ChangeEntityAnimation(Strings.Animations.Values.charge_loop, true);
+                ChangeEntityAnimation(Strings.Animations.BoarChargeLoop, true);
                 checkCollisions = true;
                 startingPostion = sourceEntity.transform.position;
                 
@@ -77,7 +77,7 @@ namespace yaga.code.game.combat.moves
             if (timelapse >= DashDuration && checkCollisions)
             {
                 checkCollisions = false;
-                ChangeEntityAnimation(Strings.Animations.Values.charge_end, false);
+                ChangeEntityAnimation(Strings.Animations.BoarChargeEnd, false);
             }
         }
 
@@ -104,9 +104,9 @@ namespace yaga.code.game.combat.moves
 
                     switch (LayerMask.LayerToName(collider.gameObject.layer))
                     {
-                        case Strings.YagaLayers.Values.Player:
-                        case Strings.YagaLayers.Values.Hitable_Environment:
-                        case Strings.YagaLayers.Values.Enemy:
+                        case Strings.LayerMasks.Player:
+                        case Strings.LayerMasks.HitableEnvironment:
+                        case Strings.LayerMasks.Enemy:
                             var hittee = collider.GetComponent<Entity>();
                             if (hittee == sourceEntity)
                             {
@@ -122,7 +122,7 @@ namespace yaga.code.game.combat.moves
                         // Any other layer, such as walls, ends the charge.
                         default:
                             checkCollisions = false;
-                            ChangeEntityAnimation(Strings.Animations.Values.charge_end, false);
+                            ChangeEntityAnimation(Strings.Animations.BoarChargeEnd, false);
                             break;
                     }
                 }

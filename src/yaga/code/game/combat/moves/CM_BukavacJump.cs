@@ -26,18 +26,18 @@ namespace yaga.code.game.combat.moves
         public override void OnAnimationEvent(string animationName, string eventName, float floatParam,
             int intParam, string stringParam)
         {
-            if (animationName == Strings.Animations.Values.jump)
+            if (animationName == Strings.Animations.BukavacJump)
             {
                 switch (eventName)
                 {
-                    case Strings.AnimationEvents.Values.Jump:
+                    case Strings.AnimationEvents.Jump:
                         sourceEntity.PostSelfEvent(CollidersChangedEvent,
                             new CollidersChangedEventArgs
                             {
                                 Enabled = false
                             });
                         break;
-                    case Strings.AnimationEvents.Values.IsInAir:
+                    case Strings.AnimationEvents.IsInAir:
                         
                         Vector2 futurePlayerPos;
                         if (state.CurrentTarget == null)
@@ -62,7 +62,7 @@ namespace yaga.code.game.combat.moves
                             });
 
                         break;
-                    case Strings.AnimationEvents.Values.Land:
+                    case Strings.AnimationEvents.Land:
                         sourceEntity.PostSelfEvent(CollidersChangedEvent,
                             new CollidersChangedEventArgs
                             {

@@ -1,4 +1,4 @@
-using Strings;
+using static yaga.code.game.Strings;
 using UnityEngine;
 using yaga.code.game.behaviours;
 using yaga.code.game.combat.datatypes;
@@ -16,11 +16,11 @@ namespace yaga.code.game.combat.moves
     {
         public GameObject DirectLink;
         
-        [YagaProperty(typeof(Strings.AnimationEvents.Values))]
+        [YagaProperty(typeof(Strings.AnimationEvents))]
         public string AnimationEvent;
 
         [HeaderAttribute("Savior Combat Move")]
-        [YagaProperty(typeof(Strings.CombatMoveNames.Values))]
+        [YagaProperty(typeof(Strings.CombatMoveNames))]
         public string CombatMoveName;
         public string CMAnimationName;
 

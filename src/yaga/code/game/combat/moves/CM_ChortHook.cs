@@ -34,8 +34,8 @@ namespace yaga.code.game.combat.moves
         {
             base.OnAnimationEvent(animationName, eventName, floatParam, intParam,
                 stringParam);
-            if (animationName == Strings.Animations.Values.hook_pull_start &&
-                eventName == Strings.AnimationEvents.Values.Complete)
+            if (animationName == Strings.Animations.ChortHookPullStart &&
+                eventName == Strings.AnimationEvents.Complete)
             {
                 StartLoop();
                 SpawnDamager();
@@ -44,7 +44,7 @@ namespace yaga.code.game.combat.moves
 
         private void StartLoop()
         {
-            ChangeEntityAnimation(Strings.Animations.Values.hook_pull_loop, true);
+            ChangeEntityAnimation(Strings.Animations.ChortHookPullLoop, true);
             
         }
 
@@ -66,7 +66,7 @@ namespace yaga.code.game.combat.moves
             EndLoop();
             if (hookTarget && hookTarget.IsDead == false) 
             {
-                ChangeEntityAnimation(Strings.Animations.Values.heal, false);
+                ChangeEntityAnimation(Strings.Animations.Heal, false);
 
                 var holder = sourceEntity.GetComponent<BuffHolder>();
                 holder.AddBuff(BuffToBeApllied);
@@ -80,11 +80,11 @@ namespace yaga.code.game.combat.moves
 
         private void EndLoop()
         {
-            if (state.CurrentAnimationName == Strings.Animations.Values.hook_pull_end)
+            if (state.CurrentAnimationName == Strings.Animations.ChortHookPullEnd)
             {
                 return;
             }
-            ChangeEntityAnimation(Strings.Animations.Values.hook_pull_end, false);
+            ChangeEntityAnimation(Strings.Animations.ChortHookPullEnd, false);
         }
 
         public override void OnCanceled()

@@ -1,4 +1,4 @@
-using Strings;
+using static yaga.code.game.Strings;
 using yaga.code.engine;
 using yaga.code.game.combat.datatypes;
 using yaga.code.game.utils;

@@ -5,8 +5,8 @@ using yaga.code.game.behaviours;
 using yaga.code.game.combat.datatypes;
 using yaga.code.game.combat.vfx;
 using yaga.code.game.utils;
-using AnimationEvents = Strings.AnimationEvents;
-using Events = Strings.Events;
+using AnimationEvents = yaga.code.game.Strings.AnimationEvents;
+using Events = yaga.code.game.Strings.Events;
 
 namespace yaga.code.game.combat.moves
 {

@@ -1,4 +1,4 @@
-using Strings;
+using static yaga.code.game.Strings;
 using UnityEngine;
 using yaga.code.engine;
 using yaga.code.game.behaviours;

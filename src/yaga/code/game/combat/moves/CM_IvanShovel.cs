@@ -4,7 +4,7 @@ using yaga.code.engine;
 using yaga.code.game.behaviours;
 using yaga.code.game.combat.datatypes;
 using yaga.code.game.components;
-using yaga.code.game.Strings;
+using static yaga.code.game.Strings;
 using yaga.code.game.user_data;
 using yaga.code.game.utils;
 using yaga.code.game.scriptableobjects.crafting;
@@ -22,7 +22,7 @@ namespace yaga.code.game.combat.moves
         public string StartAnim;
         public string LoopAnim;
         public string EndAnim;
-        [YagaProperty(typeof(Strings.AnimationEvents.Values))]
+        [YagaProperty(typeof(Strings.AnimationEvents))]
         public string AnimEventUnderground;
 
         

@@ -2,7 +2,7 @@ using UnityEngine;
 using yaga.code.engine;
 using yaga.code.game.behaviours;
 using yaga.code.game.combat.datatypes;
-using yaga.code.game.Strings;
+using static yaga.code.game.Strings;
 using yaga.code.game.utils;
 
 namespace yaga.code.game.combat.moves
@@ -12,7 +12,7 @@ namespace yaga.code.game.combat.moves
     /// </summary>
     class CM_IvanSpawnFriendlyUnit : CombatMoveScript
     {
-        [YagaProperty(typeof(Strings.AnimationEvents.Values))]
+        [YagaProperty(typeof(Strings.AnimationEvents))]
         public string AnimationEvent;
         public GameObject VFXPuff;
         public GameObject[] Friends;

@@ -5,7 +5,7 @@ using yaga.code.engine;
 using yaga.code.game.behaviours;
 using yaga.code.game.combat.datatypes;
 using yaga.code.game.components;
-using yaga.code.game.Strings;
+using static yaga.code.game.Strings;
 using yaga.code.game.utils;
 
 namespace yaga.code.game.combat.moves

@@ -34,8 +34,8 @@ namespace yaga.code.game.combat.moves
 
         public override void OnAnimationEvent(string animationName, string eventName, float floatParam, int intParam, string stringParam)
         {
-            if (animationName == Strings.AnimationState.TeleportStart || 
-                animationName == Strings.AnimationState.NearDeathTeleportStart)
+            if (animationName == Strings.Animations.KoscheiTeleportStart || 
+                animationName == Strings.Animations.KoscheiNearDeathTeleportStart)
             {
                 // The target is picked at the start event so that the VFX can mark it for the
                 // whole teleport animation.
@@ -49,8 +49,8 @@ namespace yaga.code.game.combat.moves
                 }
             }
 
-            if (animationName == Strings.AnimationState.TeleportStart ||
-                animationName == Strings.AnimationState.NearDeathTeleportStart)
+            if (animationName == Strings.Animations.KoscheiTeleportStart ||
+                animationName == Strings.Animations.KoscheiNearDeathTeleportStart)
             {
                 if (eventName == Strings.AnimationEvents.Complete)
                 {
@@ -77,9 +77,9 @@ namespace yaga.code.game.combat.moves
                             // The end clip follows the start clip's variant, so the near-death
                             // start always leads to the near-death end.
                             var endAnimName =
-                                animationName == Strings.AnimationState.TeleportStart
-                                    ? Strings.AnimationState.TeleportEnd
-                                    : Strings.AnimationState.NearDeathTeleportEnd;
+                                animationName == Strings.Animations.KoscheiTeleportStart
+                                    ? Strings.Animations.KoscheiTeleportEnd
+                                    : Strings.Animations.KoscheiNearDeathTeleportEnd;
                             ChangeEntityAnimation(endAnimName, false);
                         }
                         else
@@ -156,9 +156,9 @@ namespace yaga.code.game.combat.moves
             }
             else
             {
-                var endAnimName = animationName == Strings.AnimationState.TeleportStart
-                    ? Strings.AnimationState.TeleportEnd
-                    : Strings.AnimationState.NearDeathTeleportEnd;
+                var endAnimName = animationName == Strings.Animations.KoscheiTeleportStart
+                    ? Strings.Animations.KoscheiTeleportEnd
+                    : Strings.Animations.KoscheiNearDeathTeleportEnd;
 
                 ChangeEntityAnimation(endAnimName, false);
             }

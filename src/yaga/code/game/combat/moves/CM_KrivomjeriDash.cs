@@ -3,7 +3,7 @@ using yaga.code.game.ais.minions;
 using yaga.code.game.combat.datatypes;
 using yaga.code.game.components.characterstate;
 using yaga.code.game.utils;
-using Strings;
+using static yaga.code.game.Strings;
 namespace yaga.code.game.combat.moves
 {
     /// <summary>

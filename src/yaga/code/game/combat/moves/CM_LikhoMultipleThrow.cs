@@ -1,5 +1,5 @@
 using UnityEngine;
-using Strings;
+using static yaga.code.game.Strings;
 using yaga.code.game.combat.datatypes;
 using yaga.code.game.behaviours;
 using yaga.code.engine;

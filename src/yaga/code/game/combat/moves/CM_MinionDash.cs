@@ -1,7 +1,7 @@
 using UnityEngine;
 using yaga.code.game.combat.datatypes;
 using yaga.code.engine;
-using Strings;
+using static yaga.code.game.Strings;
 
 namespace yaga.code.game.combat.moves
 {

@@ -8,7 +8,7 @@ using yaga.code.game.components;
 using yaga.code.game.map_generation;
 using yaga.code.game.spline;
 using yaga.code.game.utils;
-using Strings;
+using static yaga.code.game.Strings;
 using random = UnityEngine.Random;
 
 namespace yaga.code.game.combat.moves

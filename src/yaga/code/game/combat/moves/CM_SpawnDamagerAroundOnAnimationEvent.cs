@@ -4,7 +4,7 @@ namespace yaga.code.game.combat.moves
    using engine;
    using UnityEngine;
    using game.utils;
-   using Strings;
+   using static yaga.code.game.Strings;
 
    /// <summary>
    /// Fires ProjectileCount damagers one at a time, spread evenly around a circle that starts at a
@@ -12,7 +12,7 @@ namespace yaga.code.game.combat.moves
    /// </summary>
    public class CM_SpawnDamagerAroundOnAnimationEvent : CombatMoveScript
    {
-      [YagaProperty(typeof(Strings.AnimationEvents.Values))]
+      [YagaProperty(typeof(Strings.AnimationEvents))]
       public string AnimationEvent = string.Empty;
 
       public int ProjectileCount = 3;

@@ -1,14 +1,14 @@
 namespace yaga.code.game.combat.moves
 {
    using datatypes;
-   using Strings;
+   using static yaga.code.game.Strings;
 
    /// <summary>
    /// Asks the entity to spawn its damager whenever the chosen animation event fires.
    /// </summary>
    class CM_SpawnDamagerOnAnimationEvent : CombatMoveScript
    {
-      [YagaProperty(typeof(Strings.AnimationEvents.Values))]
+      [YagaProperty(typeof(Strings.AnimationEvents))]
       public string AnimationEvent;
 
       public override void OnAnimationEvent(

@@ -1,7 +1,7 @@
 namespace yaga.code.game.combat.moves
 {
    using datatypes;
-   using Strings;
+   using static yaga.code.game.Strings;
 
    /// <summary>
    /// Like the event-only version, but it fires only when both the animation name and the event
@@ -9,7 +9,7 @@ namespace yaga.code.game.combat.moves
    /// </summary>
    class CM_SpawnDamagerOnEventForAnimation : CombatMoveScript
    {
-      [YagaProperty(typeof(Strings.AnimationEvents.Values))]
+      [YagaProperty(typeof(Strings.AnimationEvents))]
       public string AnimationEvent;
       public string Animation;
 

@@ -2,7 +2,7 @@ namespace yaga.code.game.combat.moves
 {
    using datatypes;
    using UnityEngine;
-   using Strings;
+   using static yaga.code.game.Strings;
    using behaviours;
    using System.Collections.Generic;
    using Events;
@@ -13,7 +13,7 @@ namespace yaga.code.game.combat.moves
    /// </summary>
    class CM_SpawnMinionOnAnimationEvent : CombatMoveScript
    {
-      [YagaProperty(typeof(Strings.AnimationEvents.Values))]
+      [YagaProperty(typeof(Strings.AnimationEvents))]
       public string AnimationEvent;
 
       public List<GameObject> Minion;

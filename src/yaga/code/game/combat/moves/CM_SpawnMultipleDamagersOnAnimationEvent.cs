@@ -1,7 +1,7 @@
 namespace yaga.code.game.combat.moves
 {
    using datatypes;
-   using Strings;
+   using static yaga.code.game.Strings;
    using UnityEngine;
    using game.utils;
 
@@ -10,7 +10,7 @@ namespace yaga.code.game.combat.moves
    /// </summary>
    class CM_SpawnMultipleDamagersOnAnimationEvent : CombatMoveScript
    {
-      [YagaProperty(typeof(Strings.AnimationEvents.Values))]
+      [YagaProperty(typeof(Strings.AnimationEvents))]
       public string AnimationEvent = string.Empty;
 
       public int ProjectileCount = 3;

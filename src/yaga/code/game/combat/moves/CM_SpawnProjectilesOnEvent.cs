@@ -1,7 +1,7 @@
 namespace yaga.code.game.combat.moves
 {
     using UnityEngine;
-    using Strings;
+    using static yaga.code.game.Strings;
     using yaga.code.engine;
     using yaga.code.game.combat.datatypes;
     using yaga.code.game.utils;
@@ -12,7 +12,7 @@ namespace yaga.code.game.combat.moves
     /// </summary>
     public class CM_SpawnProjectilesOnEvent : CombatMoveScript
     {
-        [YagaProperty(typeof(Strings.AnimationEvents.Values))]
+        [YagaProperty(typeof(Strings.AnimationEvents))]
         public string AnimationEvent = string.Empty;
 
         public float Angle = 45.0f;

@@ -1,4 +1,4 @@
-using Strings;
+using static yaga.code.game.Strings;
 using UnityEngine;
 using yaga.code.game.combat.datatypes;
 using yaga.code.game.utils;
@@ -12,7 +12,7 @@ namespace yaga.code.game.combat.moves
    {
       public GameObject VFXPrefab;
 
-      [YagaProperty(typeof(Strings.AnimationEvents.Values))]
+      [YagaProperty(typeof(Strings.AnimationEvents))]
       public string EventName;
 
       public override void OnAnimationEvent(

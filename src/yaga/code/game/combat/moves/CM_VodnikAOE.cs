@@ -12,7 +12,7 @@ namespace yaga.code.game.combat.moves
     /// </summary>
     public class CM_VodnikAOE : CombatMoveScript
     {
-        [YagaProperty(typeof(Strings.AnimationEvents), "Values")] public string AnimationEvent;
+        [Strings.YagaProperty(typeof(Strings.AnimationEvents), "Values")] public string AnimationEvent;
         public GameObject VFXEffectArea;
         private GameObject RadiusVFXInstance;
 

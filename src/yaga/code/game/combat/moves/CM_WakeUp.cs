@@ -14,7 +14,7 @@ namespace yaga.code.game.combat.moves
     /// </summary>
     public class CM_WakeUp : CombatMoveScript
     {
-        [YagaProperty(typeof(Strings.AnimationEvents), "Values")] public string AnimantionEvent;
+        [Strings.YagaProperty(typeof(Strings.AnimationEvents), "Values")] public string AnimantionEvent;
         
         private bool wakeUpStarted = false;
 

@@ -14,7 +14,7 @@ namespace yaga.code.game.combat.moves
     /// </summary>
     class CM_WinterWolfSpawnHelp : CombatMoveScript
     {
-        [YagaProperty(typeof(Strings.AnimationEvents), "Values")] public string AnimationEvent;
+        [Strings.YagaProperty(typeof(Strings.AnimationEvents), "Values")] public string AnimationEvent;
         public LayerMask CollisionLayer;
         public GameObject VFXPuff = null;
         public GameObject Minion;

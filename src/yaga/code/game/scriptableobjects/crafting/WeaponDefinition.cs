@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using yaga.code.game.utils;
-using Strings;
+using static yaga.code.game.Strings;
 
 namespace yaga.code.game.scriptableobjects.crafting
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using yaga.code.engine;
-using Strings;
+using static yaga.code.game.Strings;
 
 namespace yaga.code.game.scriptableobjects.datatypes
 {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Strings;
+using static yaga.code.game.Strings;
 
 namespace yaga.code.game.scriptableobjects.datatypes
 {
