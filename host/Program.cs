@@ -43,6 +43,16 @@ public static class Program
                     if (button != null && OnScreen(button) && button.IsInteractable()) button.onClick.Invoke();
                     else Console.WriteLine("error: no interactable button at " + words[1]);
                     break;
+                case "press":
+                    Rewired.ReInput.Press(words[1]);
+                    break;
+                case "release":
+                    Rewired.ReInput.Release(words[1]);
+                    break;
+                case "axis":
+                    int cut = words[1].LastIndexOf(' ');
+                    Rewired.ReInput.SetAxis(words[1].Substring(0, cut), float.Parse(words[1].Substring(cut + 1), System.Globalization.CultureInfo.InvariantCulture));
+                    break;
                 case "quit":
                     return 0;
                 default:
