@@ -19,7 +19,6 @@ namespace yaga.code.engine.YagaContainers { }
 namespace yaga.code.engine.actions { }
 namespace yaga.code.engine.animation { }
 namespace yaga.code.engine.animation_system { }
-namespace yaga.code.engine.audio { }
 namespace yaga.code.engine.blackboards { }
 namespace yaga.code.engine.character_controller.scripts.data { }
 namespace yaga.code.engine.collider2d { }
@@ -161,3 +160,12 @@ namespace UnityEngine.SocialPlatforms { }
 namespace UnityEngine.Tilemaps { }
 namespace UnityEngine.Timeline { }
 namespace UnityEngine.U2D { }
+namespace BitStrap { }
+namespace Cinemachine { }
+namespace Entitas { }
+namespace NaughtyAttributes { }
+namespace PathCreation.Examples { }
+namespace Ralleno.Framework20 { }
+namespace Rewired.Input { }
+namespace Sirenix.OdinInspector { }
+namespace UnityTemplateProjects { }

@@ -1,7 +1,7 @@
 // Stand-in for ProCamera2D (Com.LuisPedroFonseca.ProCamera2D): the camera holds its targets and
 // follows them at once each LateUpdate, at the centre of the targets weighted by their influence;
-// targets added or removed with a duration take effect at once. Follow smoothness and the forward
-// focus are held values.
+// targets added or removed and sizes changed with a duration take effect at once. Follow smoothness
+// and the forward focus are held values.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -33,7 +33,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
         public List<CameraTarget> CameraTargets = new List<CameraTarget>();
         public float HorizontalFollowSmoothness = 0.15f;
         public float VerticalFollowSmoothness = 0.15f;
-        [SerializeField] float screenSize;
 
         public CameraTarget AddCameraTarget(Transform targetTransform, float targetInfluenceH = 1f, float targetInfluenceV = 1f, float duration = 0f, Vector2 targetOffset = default)
         {
@@ -46,8 +45,7 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 
         public void RemoveAllCameraTargets(float duration = 0f) => CameraTargets.Clear();
 
-        /// <summary>The size that the camera is asked to show; the view itself is the renderer's.</summary>
-        public void UpdateScreenSize(float newSize, float duration = 0f, EaseType easeType = EaseType.EaseInOut) => screenSize = newSize;
+        public void UpdateScreenSize(float newSize, float duration = 0f, EaseType easeType = EaseType.EaseInOut) => GetComponent<Camera>().orthographicSize = newSize;
 
         public void CenterOnTargets()
         {

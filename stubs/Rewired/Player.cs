@@ -100,9 +100,3 @@ namespace Rewired
         Joystick() : base("Joystick", ControllerType.Joystick) { }
     }
 }
-
-namespace Rewired.Input
-{
-    // Named only in a using alias (`using Input = Rewired.Input;`).
-    internal static class InputNamespace { }
-}
