@@ -5,7 +5,6 @@ namespace behaviours.status_effects { }
 namespace com.dorvino.util { }
 namespace com.teldafen.xg.code.editor.combatx { }
 namespace dorvino.code.game { }
-namespace engine.events.messages { }
 namespace engine.helpers { }
 namespace engine.utils { }
 namespace pelvetix { }
@@ -24,7 +23,6 @@ namespace yaga.code.engine.blackboards { }
 namespace yaga.code.engine.character_controller.scripts.data { }
 namespace yaga.code.engine.collider2d { }
 namespace yaga.code.engine.collision { }
-namespace yaga.code.engine.components { }
 namespace yaga.code.engine.datatypes { }
 namespace yaga.code.engine.debug { }
 namespace yaga.code.engine.debug.console { }
@@ -32,7 +30,6 @@ namespace yaga.code.engine.devtools { }
 namespace yaga.code.engine.devtools.builder { }
 namespace yaga.code.engine.devtools.session_recovery { }
 namespace yaga.code.engine.entities { }
-namespace yaga.code.engine.events_enum { }
 namespace yaga.code.engine.extension { }
 namespace yaga.code.engine.fsm { }
 namespace yaga.code.engine.geom { }
@@ -52,7 +49,6 @@ namespace yaga.code.engine.tile_grid.components { }
 namespace yaga.code.engine.tile_grid.managers { }
 namespace yaga.code.engine.utilities { }
 namespace yaga.code.engine.utils { }
-namespace yaga.code.game.Events.UI { }
 namespace yaga.code.game.Pathfinding { }
 namespace yaga.code.game.Systems { }
 namespace yaga.code.game.achievements { }
@@ -100,7 +96,6 @@ namespace yaga.code.game.gamefeel { }
 namespace yaga.code.game.healing { }
 namespace yaga.code.game.language { }
 namespace yaga.code.game.managers { }
-namespace yaga.code.game.managers.animationState { }
 namespace yaga.code.game.map_generation.datatypes { }
 namespace yaga.code.game.mechanics.narrative { }
 namespace yaga.code.game.music { }

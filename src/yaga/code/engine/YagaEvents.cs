@@ -13,7 +13,7 @@ namespace yaga.code.engine
         /// </summary>
         public const uint Undefined = 0u;
         /// <summary>
-        /// Values 1 to 21 cover game flow: levels, spawning, scene transitions, encounters and time
+        /// Values 1 to 23 cover game flow: levels, spawning, scene transitions, encounters and time
         /// freeze. 15 is not used.
         /// </summary>
         public const uint AStarGridCreated = 1u;
@@ -36,8 +36,10 @@ namespace yaga.code.engine
         public const uint KnockedOut = 19u;
         public const uint ResetCoinsDisplay = 20u;
         public const uint CombatEncounterStarted = 21u;
+        public const uint ChapterTransition = 22u;
+        public const uint EnergyChange = 23u;
         /// <summary>
-        /// The 101 to 116 band covers interaction, sensors, rooms and prompts. 111 to 113 are not
+        /// The 101 to 117 band covers interaction, sensors, rooms and prompts. 111 to 113 are not
         /// used.
         /// </summary>
         public const uint InteractedWith = 101u;
@@ -53,13 +55,15 @@ namespace yaga.code.engine
         public const uint EnableBossDialogue = 114u;
         public const uint TresureDigged = 115u;
         public const uint InteractionPromptShown = 116u;
+        public const uint CutsceneEnded = 117u;
         /// <summary>
-        /// The 201 band covers position and touch.
+        /// The 201 to 203 band covers position, touch and movement.
         /// </summary>
         public const uint PositionChanged = 201u;
         public const uint IvanTouchedMe = 202u;
+        public const uint MovementEnded = 203u;
         /// <summary>
-        /// The 301 to 331 band covers player actions and resources such as hammer, stamina, dodge,
+        /// The 301 to 333 band covers player actions and resources such as hammer, stamina, dodge,
         /// deflect and coins. 309, 310 and 330 are skipped.
         /// </summary>
         public const uint HammerReleased = 301u;
@@ -90,8 +94,10 @@ namespace yaga.code.engine
         public const uint HookStunedTarget = 328u;
         public const uint AddShieldDash = 329u;
         public const uint BodyPartsChanged = 331u;
+        public const uint InputDisabled = 332u;
+        public const uint EntityBlockLookAt = 333u;
         /// <summary>
-        /// The 401 to 424 band covers hits, stuns, pushback, status effects and kills. 412 is
+        /// The 401 to 426 band covers hits, stuns, pushback, status effects and kills. 412 is
         /// skipped.
         /// </summary>
         public const uint Hit = 401u;
@@ -117,8 +123,10 @@ namespace yaga.code.engine
         public const uint IvanBearPawAimingDone = 422u;
         public const uint HookHit = 423u;
         public const uint HasKilledEnemy = 424u;
+        public const uint ByPassStagger = 425u;
+        public const uint ShieldDash = 426u;
         /// <summary>
-        /// The 501 to 509 band covers combat moves, hurtboxes and colliders.
+        /// The 501 to 512 band covers combat moves, hurtboxes and colliders.
         /// </summary>
         public const uint CombatMoveRequested = 501u;
         public const uint CombatMoveEnded = 502u;
@@ -129,6 +137,9 @@ namespace yaga.code.engine
         public const uint InvisibilityEnabled = 507u;
         public const uint Targeted = 508u;
         public const uint TryTriggerBadLuck = 509u;
+        public const uint BasicAttack = 510u;
+        public const uint CombatMoveCancelled = 511u;
+        public const uint InterruptableAttack = 512u;
         /// <summary>
         /// The 601 to 606 band covers animation requests and callbacks.
         /// </summary>
@@ -152,7 +163,7 @@ namespace yaga.code.engine
         public const uint IvanAttackMiss = 709u;
         public const uint IvanGoldBonusDamage = 710u;
         /// <summary>
-        /// The 801 to 842 band covers UI show, hide and refresh events. 804 and 816 are skipped.
+        /// The 801 to 849 band covers UI show, hide and refresh events. 804 and 816 are skipped.
         /// </summary>
         public const uint AddMenu = 801u;
         public const uint RemoveMenu = 802u;
@@ -194,8 +205,15 @@ namespace yaga.code.engine
         public const uint OpenSalvageUI = 840u;
         public const uint HideSalvageUI = 841u;
         public const uint AddMinimapIcon = 842u;
+        public const uint CleanupHammerUI = 843u;
+        public const uint HideHammerUI = 844u;
+        public const uint HideHints = 845u;
+        public const uint ShakeLuckBarUI = 846u;
+        public const uint PauseSound = 847u;
+        public const uint UnpauseSound = 848u;
+        public const uint UpdateLevelOfFoggedParticles = 849u;
         /// <summary>
-        /// The 1201 to 1205 inventory band is declared ahead of 1001, so declaration order does not
+        /// The 1201 to 1206 inventory band is declared ahead of 1001, so declaration order does not
         /// follow numeric order.
         /// </summary>
         public const uint InventoryChanged = 1201u;
@@ -203,6 +221,7 @@ namespace yaga.code.engine
         public const uint OpenOrCloseInventoryUI = 1203u;
         public const uint GiftProcessCanceled = 1204u;
         public const uint OpenOrCloseQuickActionUI = 1205u;
+        public const uint ShowDialogueParticipant = 1206u;
         /// <summary>
         /// The 1001 to 1010 band covers traits, weapons, XP and bad luck.
         /// </summary>
@@ -217,7 +236,7 @@ namespace yaga.code.engine
         public const uint ResetBadLuck = 1009u;
         public const uint AwardBadLuck = 1010u;
         /// <summary>
-        /// The 1101 to 1111 band covers items and currency. 1104 and 1107 are skipped.
+        /// The 1101 to 1113 band covers items and currency. 1104 and 1107 are skipped.
         /// </summary>
         public const uint ItemSpawned = 1101u;
         public const uint ItemReceived = 1102u;
@@ -228,6 +247,8 @@ namespace yaga.code.engine
         public const uint GoldSpent = 1109u;
         public const uint BreadDroped = 1110u;
         public const uint CoinsPickedUP = 1111u;
+        public const uint ShoppingSucceeded = 1112u;
+        public const uint SpawnVFX = 1113u;
         /// <summary>
         /// The 1401 to 1412 band covers story level exits, world charms and story outcomes. 1403
         /// and 1407 are skipped.
@@ -259,5 +280,36 @@ namespace yaga.code.engine
         /// </summary>
         public const uint TouchSensorEnter = 3102u;
         public const uint TouchSensorExit = 3103u;
+        /// <summary>
+        /// Other names that callers write as YagaEvents.X for the ids above. Each is the same
+        /// event as the id it names, so a poster and a listener that use different names meet.
+        /// </summary>
+        public const uint LEVEL_GENERATION_COMPLETED = LevelGenerationCompleted;
+        public const uint PlayerSpawned = NewPlayerSpawned;
+        public const uint INTERACTED_WITH = InteractedWith;
+        public const uint WeaponCrafted = CraftingDone;
+        public const uint HIT_RESULTS = Hit;
+        public const uint SelfDamaged = Hit;
+        public const uint SelfStunned = StunnedEvent;
+        public const uint OBSTACLE_COLLIDER_BOUNDS = UpdateGridForObject;
+        public const uint HitObject = HasHitOther;
+        public const uint SelfFeared = FearedEvent;
+        public const uint ApplyStatusEffect = NewStatusEffect;
+        public const uint BlockedDamage = ParryEffect;
+        public const uint IvanCombatMoveChanging = CombatMoveRequested;
+        public const uint StartRecoveryStateCombatMove = CombatMoveStarted;
+        public const uint CombatTargetHighlighted = Targeted;
+        public const uint CharacterAnimationChanged = AnimationChanging;
+        public const uint HealthRegenerated = EntityHealthRegeneration;
+        public const uint MenuOpened = HideIvanUI;
+        public const uint MenuClosed = ShowIvanUI;
+        public const uint StaminaBarShake = ShakeStaminaBarUI;
+        public const uint ShowDialogueUI = StartDialogueConversation;
+        public const uint ShowTipIndicator = ShowGameTip;
+        public const uint HideTipIndicator = HideGameTip;
+        public const uint GiftSent = InventoryChanged;
+        public const uint GiftProcessClosed = GiftProcessCanceled;
+        public const uint ITEM_RECEIVED = ItemReceived;
+        public const uint HelpedOtherEntity = HelpedOthers;
     }
 }

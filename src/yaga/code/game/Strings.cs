@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using yaga.code.engine;
 
 namespace yaga.code.game
 {
@@ -714,6 +715,19 @@ namespace yaga.code.game
                 Drop,
                 HammerTrailEnabled,
             };
+        }
+        /// <summary>
+        /// Event names. The strings are the names that EventIndexModule maps to bus ids; the
+        /// uint names are bus ids, each the YagaEvents id of the same meaning.
+        /// </summary>
+        public class Events {
+            public const string PUSHBACK = "PUSHBACK";
+            public const string COMBAT_MOVE_STARTED = "COMBAT_MOVE_STARTED";
+            public const uint MovementLock = YagaEvents.StartDodge;
+            public const uint MovementUnlock = YagaEvents.EndDodge;
+            public const uint EntityBlockLookAt = YagaEvents.EntityBlockLookAt;
+            public const uint InterruptableAttack = YagaEvents.InterruptableAttack;
+            public const uint PlayGrapplingHookReturnSound = YagaEvents.IvanHookReleased;
         }
         /// <summary>
         /// Sound trigger kinds. The keys are few, and the list holds all four.

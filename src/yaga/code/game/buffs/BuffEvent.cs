@@ -1,8 +1,6 @@
 using yaga.code.utils;
 
 
-namespace yaga.code.game.buffs
-{
 	/// <summary>
 	/// Moments in gameplay at which a buff is given a chance to react.
 	/// </summary>
@@ -16,6 +14,11 @@ namespace yaga.code.game.buffs
 		HasKilledOther,
 		HasTouchedOther,
 		EntitySpawned,
-		HasKilledEnemy
+		HasKilledEnemy,
+		// Names that effects use for the per-frame update: Buff and BuffHolder send only Update.
+		Applied = Update,
+		CombatTick = Update,
+		OnUpdate = Update,
+		OnFirstFrame = Update,
+		Ticked = Update
 	}
-}

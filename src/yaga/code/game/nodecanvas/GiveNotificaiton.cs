@@ -3,7 +3,6 @@ using ParadoxNotion.Design;
 using UnityEngine;
 using yaga.code.engine;
 using yaga.code.engine.Entities;
-using yaga.code.game.Events.UI;
 using yaga.code.game.utils;
 
 namespace yaga.code.game.nodecanvas

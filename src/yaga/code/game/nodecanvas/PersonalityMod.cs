@@ -2,7 +2,6 @@ using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using yaga.code.engine;
 using yaga.code.engine.Entities;
-using yaga.code.game.Events.UI;
 using yaga.code.game.utils;
 
 namespace yaga.code.game.nodecanvas

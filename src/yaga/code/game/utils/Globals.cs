@@ -69,6 +69,7 @@ namespace yaga.code.game.utils
         
         [HideInInspector] public PostProcessingEffects PostProcEffects;
         [HideInInspector] public YagaBusSystem Events;
+        public readonly EventIndexModule EventIndexModule = new EventIndexModule();
         [HideInInspector] public Camera MainCamera;
         [HideInInspector] public Camera InGameCamera;
         [HideInInspector] public Camera UICamera;

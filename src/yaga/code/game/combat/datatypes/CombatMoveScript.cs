@@ -16,6 +16,22 @@ namespace yaga.code.game.combat.datatypes {
 	/// ChangeEntityAnimation and OnWeaponDestroyed read the fields it stores.
 	/// </summary>
 	public class CombatMoveScript : YagaBehaviour {
+		/// <summary>
+		/// Event-id names that move scripts write as Events.X; each is the YagaEvents id of the same
+		/// meaning.
+		/// </summary>
+		public static class Events {
+			public const uint EntityKill = YagaEvents.EntityKilled;
+			public const uint PlayIvanDrinkSFX = YagaEvents.DrinkUsed;
+			public const uint CoinsChanged = YagaEvents.CoinsChanged;
+			public const uint BodyPartsChanged = YagaEvents.BodyPartsChanged;
+			public const uint ECOL_MOVEMENT_CHANGED = YagaEvents.PositionChanged;
+			public const uint ECOL_COLLIDERS_CHANGED = YagaEvents.CollidersChanged;
+			public const uint Invisibility = YagaEvents.InvisibilityEnabled;
+			public const uint ECOL_ANIMATION_CHANGING = YagaEvents.AnimationChanging;
+			public const uint HealthRegeneration = YagaEvents.EntityHealthRegeneration;
+		}
+
 		protected Entity     sourceEntity;
 		protected CombatMoveState      state;
 		protected CombatMoveData       settings;

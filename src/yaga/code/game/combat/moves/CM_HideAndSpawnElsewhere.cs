@@ -6,7 +6,7 @@ using yaga.code.game.combat.datatypes;
 using yaga.code.game.combat.vfx;
 using yaga.code.game.utils;
 using AnimationEvents = Strings.AnimationEvents;
-using Events = Strings.Events;
+using Events = yaga.code.game.Strings.Events;
 
 namespace yaga.code.game.combat.moves
 {

@@ -5,7 +5,7 @@ namespace yaga.code.game.combat.moves
    using Strings;
    using behaviours;
    using System.Collections.Generic;
-   using Events;
+   using Events = yaga.code.game.Strings.Events;
 
    /// <summary>
    /// Spawns one random minion from the list under the caster's parent. The minion gives no XP and

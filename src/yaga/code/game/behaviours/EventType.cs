@@ -1,0 +1,20 @@
+using yaga.code.engine;
+
+namespace yaga.code.game.behaviours
+{
+    /// <summary>
+    /// Event-id names that the HUD item and luck displays read; each is the YagaEvents id of the same
+    /// meaning.
+    /// </summary>
+    public static class EventType
+    {
+        public const uint PlayerSpawned = YagaEvents.NewPlayerSpawned;
+        public const uint YagaEvent_IvanStartedInteractingWith = YagaEvents.HideIvanUI;
+        public const uint YagaEvent_IvanStoppedInteractingWith = YagaEvents.ShowIvanUI;
+        public const uint YagaEvent_IvanStartedAbility = YagaEvents.StartDialogueConversation;
+        public const uint YagaEventCurrentItemCounter = YagaEvents.UpdateItemsUIDisplay;
+        public const uint YagaEvent_IvanStoppedAbility = YagaEvents.DialogueUIWasHidden;
+        public const uint YagaEventItemUnlocked = YagaEvents.UpdateWeaponsDisplay;
+        public const uint YagaEvent_IvanStartInteractingWithRestricted = YagaEvents.ShakeLuckBarUI;
+    }
+}
