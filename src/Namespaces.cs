@@ -78,7 +78,6 @@ namespace yaga.code.game.content.orbs { }
 namespace yaga.code.game.data { }
 namespace yaga.code.game.data.wfile { }
 namespace yaga.code.game.data_objects { }
-namespace yaga.code.game.effects { }
 namespace yaga.code.game.enemies { }
 namespace yaga.code.game.enemies.core.bosses { }
 namespace yaga.code.game.entitas { }
@@ -164,3 +163,4 @@ namespace Ralleno.Framework20 { }
 namespace Rewired.Input { }
 namespace Sirenix.OdinInspector { }
 namespace UnityTemplateProjects { }
+namespace yaga.code.game.behaviours.status_effects { }

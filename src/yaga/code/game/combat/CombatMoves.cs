@@ -140,7 +140,7 @@ namespace yaga.code.game.combat
         /// is ended first. Cooldown is checked after the forced end, so a forced request for a move
         /// in cooldown still cancels the current move.
         /// </summary>
-        public void ExecuteCombatMove(string combatMoveName, string startingAnimation, LayerMask targetMask, Transform targetTransform,
+        public void ExecuteCombatMove(string combatMoveName, string startingAnimation, LayerMask targetMask = default, Transform targetTransform = null,
             bool force = false )
         {
             if ( force && HasActiveMove())

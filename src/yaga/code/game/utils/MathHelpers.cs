@@ -7,7 +7,7 @@ using Random = UnityEngine.Random;
 
 namespace yaga.code.game.utils
 {
-    public class MathHelpers
+    public static class MathHelpers
     {
         /// <summary>
         /// Sums count rolls of 1..diceType each; count 0 or less returns 0. E.g. (2, 6) gives
@@ -37,7 +37,7 @@ namespace yaga.code.game.utils
             return Random.Range(0, 100) < percent;
         }
 
-        public static bool Chance01(float percent)
+        public static bool Chance01(this float percent)
         {
             // Takes a fraction, not a percent: 0.25 succeeds about a quarter of the time.
             return Random.Range(0F, 1F) < percent;

@@ -7,7 +7,7 @@ using yaga.code.game.behaviours.dialogue.actors;
 namespace yaga.code.game.behaviours.dialogue
 {
     [Serializable]
-    public class DialogueActor
+    public class DialogueActor : PixelCrushers.DialogueSystem.DialogueActor
     {
         /// <summary>
         /// The attribute draws the inspector choices from the Ink id list.

@@ -17,7 +17,7 @@ namespace yaga.code.game.combat.damagereffects
         /// 3 bonus gives 13. The extra hit goes through full resolution, so resistance and crits
         /// apply again.
         /// </summary>
-        public override void Apply(Entity target, Components.attackdata.AttackData attackData, Vector2 direction, AttackValues damageValues)
+        public override void Apply(Entity target, components.attackdata.AttackData attackData, Vector2 direction, AttackValues damageValues)
         {
             if(target == null)
             {

@@ -20,7 +20,7 @@ namespace yaga.code.game.combat.damagereffects
         /// Rolls the chance first, and never stacks a buff already present. An empty or null tag
         /// list applies the buff to any target holding a BuffHolder.
         /// </summary>
-        public override void Apply(Entity target, Components.attackdata.AttackData attackData, Vector2 direction, AttackValues damageValues)
+        public override void Apply(Entity target, components.attackdata.AttackData attackData, Vector2 direction, AttackValues damageValues)
         {
             BuffHolder holder = target.GetComponent<BuffHolder>();
             if ( holder == null )

@@ -1,3 +1,4 @@
+using yaga.code.engine;
 using System.Collections;
 using System.Collections.Generic;
 using yaga;

@@ -1,3 +1,4 @@
+using yaga.code.engine;
 using yaga.code.game.combat.datatypes;
 using yaga.code.game.components.attackdata;
 using yaga.code.game.healing;

@@ -1,3 +1,4 @@
+using yaga.code.engine;
 using yaga;
 using yaga.code.game.behaviours;
 using yaga.code.game.combat.datatypes;

@@ -1,3 +1,4 @@
+using yaga.code.engine;
 using System.Collections.Generic;
 using yaga;
 using yaga.code.game.behaviours;

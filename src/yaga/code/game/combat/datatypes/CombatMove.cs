@@ -520,7 +520,7 @@ namespace yaga.code.game.combat.datatypes {
       EndCombatMove();
 
       var enemyCombatMoves = target.GetComponent<CombatMoves>();
-      enemyCombatMoves.ForceCancelActiveMove(playCancelVisual:true); 
+      enemyCombatMoves.ForceCancelActiveMove(true); 
       
       var targetStats = target.GetComponent<CharacterStats>();
 

@@ -66,7 +66,7 @@ namespace yaga.code.game.combat.datatypes
             // Attack values come from the hammer's source entity, so its stats scale each
             // projectile.
             AttackValues lato = CombatRules.ComputeAttackValues(hammer.AttackData.SourceEntity, damager);
-            projectile.SetProperties(damager.DamagerData, lato, default(CombatMoveInstanceData));
+            projectile.SetProperties(damager.DamagerData, lato, default(CombatMoveInstanceData), 1f);
             // A zero direction is passed, so the spread settings alone set each projectile's
             // heading.
             projectile.Configure(hammer.AttackData.SourceEntity, new CombatMoveData(), Vector2.zero, TargetLayer);

@@ -29,7 +29,7 @@ namespace yaga.code.game.combat.datatypes
             if (source == null)
                 return;
             
-            YagaEventsHelper.TryTriggerBadLuck(source, perSecond ? PlayerBadLuckController.BadLuckTriggerType.SkillCastOnce: PlayerBadLuckController.BadLuckTriggerType.Skill);
+            YagaEventsHelper.TryTriggerBadLuck(source, perSecond ? PlayerBadLuckController.BadLuckTriggerType.HammerCallPerSecond: PlayerBadLuckController.BadLuckTriggerType.HammerCall);
         }
         
         public virtual void OnInit(DMG_FlyingHammer hammer)

@@ -9,6 +9,7 @@ namespace yaga.code.game.combat.datatypes
 	public enum PushbackType
 	{
 		Normal,
+		Default = Normal,
 		Focused,
 	}
 }

@@ -13,6 +13,9 @@ namespace yaga.code.game.combat.datatypes
 		WeaponUsedCartwheel,
 		WeaponUsedChainedFork,
 		WeaponUsedShovel,
-		WeaponUsedSickle
+		WeaponUsedSickle,
+		None,
+		Any,
+		DevWeapon
 	}
 }

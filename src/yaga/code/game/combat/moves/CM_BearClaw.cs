@@ -120,7 +120,7 @@ namespace yaga.code.game.combat.moves
                     // With a keyboard the aim is measured against the player-to-target line,
                     // because the mouse drives the indicator; with a gamepad it is measured
                     // against the stick, or the facing when the stick is idle.
-                    if (YagaInput.GetCurrentYagaController(playerController) == Enums.InputDeviceType.Keyboard)
+                    if (YagaInput.GetCurrentYagaController(playerController) == scriptableobjects.datatypes.SupportedController.Keyboard)
                     {
                         initialDirection = (targetEntity.transform.position - sourceEntity.transform.position).normalized;
                         
@@ -227,7 +227,7 @@ namespace yaga.code.game.combat.moves
                 // Gamepad aim only updates while the stick is deflected, so releasing it keeps the
                 // last direction; the mouse always updates.
                 if (movementData.InputDirection != Vector2.zero ||
-                    YagaInput.GetCurrentYagaController(playerController) == Enums.InputDeviceType.Keyboard)
+                    YagaInput.GetCurrentYagaController(playerController) == scriptableobjects.datatypes.SupportedController.Keyboard)
                 {
                     targetEntity.PostSelfEvent(ModelConversation.SelfEvents.Values.FrontFacing);
                     RotateDirectionIndicator();
@@ -285,7 +285,7 @@ namespace yaga.code.game.combat.moves
             float angle;
             Vector2 newTargetDirection;
             
-            if (YagaInput.GetCurrentYagaController(playerController) != Enums.InputDeviceType.Keyboard)
+            if (YagaInput.GetCurrentYagaController(playerController) != scriptableobjects.datatypes.SupportedController.Keyboard)
             {
                 angle = Vector2.Angle(movementData.InputDirection, initialDirection);
                 newTargetDirection = movementData.InputDirection;

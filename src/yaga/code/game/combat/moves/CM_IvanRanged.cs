@@ -255,7 +255,7 @@ namespace yaga.code.game.combat.moves
 				if (target != null)
 				{
 					ObstacleBreakable obstacleBreakable = target.GetComponent<ObstacleBreakable>();
-					if (obstacleBreakable == null || obstacleBreakable.WeaponVulnerability == WeaponVulnerability.Any)
+					if (obstacleBreakable == null || obstacleBreakable.WeaponVulnerability == WeaponUsed.Any)
 					{
 						Vector3 inputDir = target.position - sourceEntity.transform.position;
 						movementData.InputDirection = inputDir;

@@ -62,7 +62,7 @@ namespace yaga.code.game.combat.moves
 					
 					// Breakable obstacles can only be targeted when their vulnerability is
 					// DevWeapon; the same rule applies in the snap loop below.
-					if (breakable == null || breakable.WeaponVulnerability == WeaponVulnerability.DevWeapon)
+					if (breakable == null || breakable.WeaponVulnerability == WeaponUsed.DevWeapon)
 					{
 						hitEntity.PostSelfEvent((uint) CombatEvent.HighlightTarget);
 					}
@@ -106,7 +106,7 @@ namespace yaga.code.game.combat.moves
 						continue;
 					
 					ObstacleBreakable breakable = targetTransform.GetComponent<ObstacleBreakable>();
-					if (breakable != null && breakable.WeaponVulnerability != WeaponVulnerability.DevWeapon)
+					if (breakable != null && breakable.WeaponVulnerability != WeaponUsed.DevWeapon)
 					{
 						continue;
 					}

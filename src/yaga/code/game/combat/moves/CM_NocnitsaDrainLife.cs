@@ -24,7 +24,7 @@ namespace yaga.code.game.combat.moves
 			
 			// Assumes every AttackResult event carries AttackResultEventArgs.
 			var attackResult = eventArgs as AttackResultEventArgs;
-			if (attackResult.Result == AttackResult.Hit)
+			if (attackResult.Result == enums.AttackResult.Hit)
 			{
 				this.buffHolder = this.sourceEntity.GetComponent<BuffHolder>();
 				this.buffHolder.AddBuff(this.HealBuff);

@@ -58,7 +58,7 @@ namespace yaga.code.game.combat.moves
                     // Frame-rate independent: with 10 damage per second, a 0.016 s frame deals
                     // 0.16.
                     var damageAmmount = DamagePerSecond * YagaTime.GetElapsedGameTime(sourceEntity);
-                    enemyStats.DealDamage(damageAmmount, ignoreInvulnerability: false, sourceEntity);
+                    enemyStats.DealDamage(damageAmmount, false, sourceEntity);
                 }
             }
         }

@@ -38,7 +38,7 @@ namespace yaga.code.game.combat.moves
                             sourceEntity,
                             settings,
                             Vector2.zero,
-                            1 << LayerMask.NameToLayer(Layers.Player),
+                            1 << LayerMask.NameToLayer(Strings.LayerMasks.Player),
                             null);
 
                         // Re-enables the colliders switched off at "Jump".
