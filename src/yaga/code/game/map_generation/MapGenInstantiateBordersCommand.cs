@@ -56,7 +56,7 @@ namespace yaga.code.game.map_generation {
 
 		private void MarkRoom(MapGenStateData state, int roomIndex) {
 			SpawnedRoom room = state.spawnedRooms[roomIndex];
-			var bounds = MapGenHelpers.GetRoomBounds(room.Room, room.Position);
+			var bounds = room.Room.GetRoomBounds(room.Position);
 			MapGridHelpers.WorldToGrid(state.mapBoundingBox, bounds.min, out int x, out int y);
 
 			MapCellType cellType = MapCellType.Walkable;

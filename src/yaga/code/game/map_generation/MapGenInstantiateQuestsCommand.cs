@@ -58,8 +58,8 @@ namespace yaga.code.game.map_generation {
 				SpawnedRoom sroom = state.spawnedRoomsById[actualRoomId];
 				room.transform.position = sroom.Position;
 
-				var globalRoomMarginBounds = MapGenHelpers
-					.GetRoomBounds(sroom.Room, sroom.Position);
+				var globalRoomMarginBounds = sroom.Room
+					.GetRoomBounds(sroom.Position);
 
 				// ROOM OBJECTS
 				foreach (var roomObject in room.ListOfObjectsInRoom) {
