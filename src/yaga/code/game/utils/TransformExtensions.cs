@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace yaga.code.game.utils
@@ -5,22 +6,27 @@ namespace yaga.code.game.utils
     public static class TransformExtensions
     {
         /// <summary>
-        /// The first descendant with the name, searched depth first; null when there is none.
+        /// Searches all descendants, nearest levels first, and returns the first one with the
+        /// name, or null.
         /// </summary>
         public static Transform FindDeepChild(this Transform parent, string name)
         {
-            foreach (Transform child in parent)
+            var queue = new Queue<Transform>();
+            queue.Enqueue(parent);
+            while (queue.Count > 0)
             {
-                if (child.name == name)
+                var current = queue.Dequeue();
+                foreach (Transform child in current)
                 {
-                    return child;
-                }
-                Transform found = child.FindDeepChild(name);
-                if (found != null)
-                {
-                    return found;
+                    if (child.name == name)
+                    {
+                        return child;
+                    }
+
+                    queue.Enqueue(child);
                 }
             }
+
             return null;
         }
     }
