@@ -6,6 +6,7 @@
 // A field that holds an engine object takes an asset path ("items/hammer"), a path inside the same
 // prefab or scene ("#Root/Child"), or an inline asset; a path with no file gives a blank placeholder
 // (missing art: a Sprite, a Texture) named after it. Serialisable classes are JSON objects ("$type" picks a subclass).
+// A LayerMask is its number ({"m_Mask": 256}) or the names of its layers (["Enemy", "Player"]).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -217,6 +218,7 @@ namespace UnityEngine
             {
                 if (token.Type == JTokenType.Null) return null;
                 if (typeof(Object).IsAssignableFrom(type)) return Reference(token, type);
+                if (type == typeof(LayerMask) && token is JArray layerNames) return (LayerMask)LayerMask.GetMask(layerNames.Select(n => (string)n).ToArray());
                 if (type.IsEnum) return token.Type == JTokenType.String ? Enum.Parse(type, ((string)token).Replace("|", ","), true) : Enum.ToObject(type, (long)token);
                 if (type == typeof(string) || type.IsPrimitive) return token.ToObject(type);
                 if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)))
