@@ -10,6 +10,8 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 {
     public enum EaseType { EaseInOut }
 
+    public enum TriggerShape { CIRCLE, RECTANGLE }
+
     [Serializable]
     public class CameraTarget
     {

@@ -36,9 +36,9 @@ namespace yaga.code.engine
         public bool HasAll(TagList other) => other.Tags.All(HasTag);
 
         /// <summary>
-        /// True when every required tag is here and none of the excluded ones.
+        /// True when every required tag is here and none of the excluded ones; excluded may be null.
         /// </summary>
-        public bool HasAndExcludes(TagList required, TagList excluded) => HasAll(required) && !HasAny(excluded);
+        public bool HasAndExcludes(TagList required, TagList excluded) => HasAll(required) && (excluded == null || !HasAny(excluded));
 
         public TagList Union(TagList other) => new TagList(Tags.Union(other.Tags).ToArray());
 
