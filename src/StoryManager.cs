@@ -347,7 +347,7 @@ public class StoryManager : MonoBehaviour
                     continue;
                 }
 
-                if (questState.CurrentQuestState == ProgressState.Finished || questState.CurrentQuestState == ProgressState.NotStarted)
+                if (questState.CurrentQuestState == ProgressState.Finished || questState.CurrentQuestState == ProgressState.Uninitialized)
                 {
                     continue;
                 }
