@@ -62,7 +62,7 @@ namespace UnityEngine
             else
             {
                 var reader = new Reader();
-                asset = reader.ReadAsset(JToken.Parse(File.ReadAllText(file)), Path.GetFileName(path));
+                asset = reader.ReadAsset(JToken.Parse(File.ReadAllText(file)), Path.GetFileName(path), a => loaded[path] = a);
             }
             loaded[path] = asset;
             return Fit(asset, type);
@@ -125,9 +125,11 @@ namespace UnityEngine
             readonly List<Action> fill = new List<Action>();
             readonly List<GameObject> roots = new List<GameObject>();
 
-            internal Object ReadAsset(JToken token, string name)
+            /// <summary>Registers the asset before filling its fields, so assets that refer to each other load once.</summary>
+            internal Object ReadAsset(JToken token, string name, Action<Object> register)
             {
                 Object asset = ReadInline((JObject)token, name);
+                register(asset);
                 Finish();
                 return asset;
             }
