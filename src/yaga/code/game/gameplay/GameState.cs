@@ -49,6 +49,8 @@ namespace yaga.code.game.gameplay {
 
             return Players[playerIndex];
         }
+
+        public PlayerReference GetPlayer(PlayerReference.PlayerIndex playerIndex) => GetPlayer((int)playerIndex);
         
         /// <summary>
         /// Callback delegates are assigned here, so OnUpdate must not run before OnStart or it

@@ -7,6 +7,11 @@ namespace yaga.code.game.gameplay {
     /// </summary>
     public class PlayerReference : YagaBehaviour
     {
+        public enum PlayerIndex
+        {
+            Player1
+        }
+
         public string Name => entity.EntityName;
 
         public override string ToString()
