@@ -90,6 +90,8 @@ namespace yaga.code.engine
 
         public bool HasAllTags(TagList tags) => Tags.HasAll(tags);
 
+        public bool HasAllTags(string[] tags) => Tags.HasAll(new TagList(tags));
+
         public void AddTag(string tag)
         {
             if (!Tags.HasTag(tag)) Tags.Add(tag);

@@ -33,7 +33,7 @@ namespace yaga.code.game.buffs
                     {
                         buffTarget.PostSelfEvent(CharacterEvents.ENEMY_HIT, hitResult);
                         
-                        if (other.HasTag(YagaTags.Enemy))
+                        if (other.HasTag(Strings.EntityTags.Enemy))
                         {
                             buffTarget.PostSelfEvent(CharacterEvents.ENEMY_KILL, hitResult);
                         }

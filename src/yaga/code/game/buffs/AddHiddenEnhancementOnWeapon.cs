@@ -78,7 +78,7 @@ namespace yaga.code.game.buffs
                         
             // Removal goes through the inventory by enhancement and weapon type instead of through
             // the weapon references held here.
-            YagaGame.CurrentGame.Player.Inventory.RemoveBuffEnhacement(EnhancementToBeAdded, WeaponTypeToUpgrade);
+            YagaGame.CurrentGame.Player.Inventory.RemoveBuffEnhacement(WeaponTypeToUpgrade, EnhancementToBeAdded);
         }
     }
 }

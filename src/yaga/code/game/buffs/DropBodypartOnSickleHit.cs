@@ -38,7 +38,7 @@ namespace yaga.code.game.buffs
                                 // Drops at the hit entity, or at the buff target when there is
                                 // none.
                                 Vector2 pos = other != null ? other.transform.position : buffTarget.transform.position;
-                                Globals.Instance.GameActions.SpawnItem(Strings.ItemIds.Item_Body_Part_Pickup_V1, pos, location:Strings.Location.Drop);
+                                Globals.Instance.GameActions.SpawnItem(Strings.PickUps.BodyPartPickUp, pos, animation: Strings.Animations.WorldItemDrop);
                             }
                         }
                     }

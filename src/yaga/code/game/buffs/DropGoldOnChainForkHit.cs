@@ -31,7 +31,7 @@ namespace yaga.code.game.buffs
                 if (MathHelpers.Chance01(GoldDropChance))
                 {
                     HookHitEventArgs ea = eventArgs as HookHitEventArgs;
-                    Globals.Instance.GameActions.SpawnItem(Strings.ItemIds.Item_Coin_Pickup, ea.Target.transform.position, location: Strings.Location.Drop);
+                    Globals.Instance.GameActions.SpawnItem(Strings.PickUps.GoldPickUp, ea.Target.transform.position, animation: Strings.Animations.WorldItemDrop);
                 }
             }
         }

@@ -48,11 +48,11 @@ namespace yaga.code.game.buffs
                         ParryEffectArgs ea = eventArgs as ParryEffectArgs;
                         if (MathHelpers.Chance01(GoldDropChance))
                         {
-                            Globals.Instance.GameActions.SpawnItem(Strings.ItemIds.Item_Coin_Pickup, ea.Target.transform.position, location: Strings.Location.Drop);
+                            Globals.Instance.GameActions.SpawnItem(Strings.PickUps.GoldPickUp, ea.Target.transform.position, animation: Strings.Animations.WorldItemDrop);
                         }
                         if (MathHelpers.Chance01(BodyPartDropChance))
                         {
-                            Globals.Instance.GameActions.SpawnItem(Strings.ItemIds.Item_Body_Part_Pickup_V1, ea.Target.transform.position, location: Strings.Location.Drop);
+                            Globals.Instance.GameActions.SpawnItem(Strings.PickUps.BodyPartPickUp, ea.Target.transform.position, animation: Strings.Animations.WorldItemDrop);
                         }
                     }
                 }

@@ -6,7 +6,7 @@ namespace yaga.code.game.buffs
 {
     class DropGoldPeriodically: BuffEffect
     {
-        public string GoldItemPickUp = Strings.ItemIds.Item_Coin_Pickup;
+        public string GoldItemPickUp = Strings.PickUps.GoldPickUp;
         public float Period = 2f;
 
         private float timelapse;
@@ -25,7 +25,7 @@ namespace yaga.code.game.buffs
 
                     // A small push to the left with a random vertical spread between -0.1 and 0.1.
                     Vector2 initialSpeed = new Vector2(-.2f, Random.Range(-.1f, .1f));
-                    Globals.Instance.GameActions.SpawnItem(GoldItemPickUp, buffTarget.transform.position,speed:initialSpeed, location:Strings.Location.Drop);
+                    Globals.Instance.GameActions.SpawnItem(GoldItemPickUp, buffTarget.transform.position, direction: initialSpeed, animation: Strings.Animations.WorldItemDrop);
                 }
             }
         }

@@ -68,7 +68,7 @@ namespace yaga.code.game.buffs
                         timelapse = 0;
                         if (MathHelpers.Chance01(GoldDropChance))
                         {
-                            Globals.Instance.GameActions.SpawnItem(Strings.ItemIds.Item_Coin_Pickup, buffTarget.transform.position, location: Strings.Location.Drop);
+                            Globals.Instance.GameActions.SpawnItem(Strings.PickUps.GoldPickUp, buffTarget.transform.position, animation: Strings.Animations.WorldItemDrop);
                         }
                     }
                 }

@@ -46,7 +46,7 @@ namespace yaga.code.game.buffs
                         {
                             timePassed = false;
                             dropWasReset = false;
-                            Globals.Instance.GameActions.SpawnItem(Strings.ItemIds.Magic_Bread, buffTarget.transform.position, location: Strings.Location.FallFromSky);
+                            Globals.Instance.GameActions.SpawnItem(Strings.MagicItems.Bread, buffTarget.transform.position, animation: Strings.Animations.WorldItemFallFromSky);
                         }
                     }
                 }

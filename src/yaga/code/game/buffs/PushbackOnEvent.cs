@@ -1,6 +1,7 @@
 using UnityEngine;
 using yaga.code.engine;
 using yaga.code.game.combat.datatypes;
+using yaga.code.game.behaviours;
 using yaga.code.game.utils;
 
 namespace yaga.code.game.buffs

@@ -85,7 +85,7 @@ namespace yaga.code.game.buffs
 
                     //send notification
                     Globals.Instance.GameActions.ShowNotification(Globals.Instance.CurentGameState.Players[0].transform.position,
-                        enums.NotificationType.CharmReceived, args: charm.GetDisplayName());
+                        enums.NotificationType.CharmReceived, 0.0f, charm.GetDisplayName());
                 }
             }
         }

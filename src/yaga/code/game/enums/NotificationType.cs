@@ -24,6 +24,7 @@ namespace yaga.code.game.enums
         BabaYagaInfluence,
         NewWorldFlag,
         BadLuckGained,
-        MoneyChanged
+        MoneyChanged,
+        MoneyLost
 	}
 }

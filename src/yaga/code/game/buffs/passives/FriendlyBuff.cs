@@ -40,7 +40,7 @@ namespace yaga.code.game.buffs.passives
                 BuffHolder bh = buffTarget.GetComponent<BuffHolder>();
                 if(bh)
                 {
-                    bh.RemoveBuff(Id);
+                    bh.RemoveBuff(GetComponent<Buff>().Id);
                 }
                 return;
             }

@@ -216,7 +216,7 @@ namespace yaga.code.game.combat.datatypes {
         /// <param name="combatMoveSettings">is the scriptable object with the saved attack combat move values, the ones that are composed before changing the data with the player level changes.</param>
         /// <param name="direction">It's the direction of the attack and is very likely to be the directional attack of the entity if the attack is staying in front of the entity always</param>
         /// <param name="targetMask">is the layer of the target that this attack should affect, very likely to be an enemy or Ivan.</param>
-        public virtual void Configure(Entity source, CombatMoveData combatMoveSettings, Vector2 direction, LayerMask targetMask, Transform moveTarget) {
+        public virtual void Configure(Entity source, CombatMoveData combatMoveSettings, Vector2 direction, LayerMask targetMask, Transform moveTarget = null) {
             AttackData.Configure(source, combatMoveSettings, direction, targetMask, moveTarget);
             charStats = source != null ? source.GetComponent<CharacterStats>() : null;
 
