@@ -49,7 +49,6 @@ namespace yaga.code.engine.tile_grid.managers { }
 namespace yaga.code.engine.utilities { }
 namespace yaga.code.engine.utils { }
 namespace yaga.code.game.Pathfinding { }
-namespace yaga.code.game.Systems { }
 namespace yaga.code.game.achievements { }
 namespace yaga.code.game.actions { }
 namespace yaga.code.game.actors.animation { }

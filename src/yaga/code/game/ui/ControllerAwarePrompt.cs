@@ -13,14 +13,6 @@ using TMPro;
 
 namespace yaga.code.game.ui
 {
-    public enum PromptType
-    {
-        PromptTypeDefault,
-        PromptTypeTutorial,
-        PromptTypeButton,
-        PromptTypeHidden
-    };
-
     public class ControllerAwarePrompt : YagaBehaviour
     {
         public delegate void UserAction(ControllerAwarePrompt sender);
@@ -281,7 +273,7 @@ namespace yaga.code.game.ui
             };
         }
 
-        public void SetPlayerController(PlayerController controller, float inputDelay)
+        public void SetPlayerController(PlayerController controller, float inputDelay = 0.0f)
         {
             canListenToButtonUpEvent = false;
 

@@ -106,6 +106,40 @@ namespace yaga.code.game.utils
         }
 
         /// <summary>
+        /// The component forms spawn the prefab's object and give back the same component on the
+        /// instance.
+        /// </summary>
+        public static T Spawn<T>(this T prefab, Transform parent, Vector3 position, Quaternion rotation) where T : Component
+        {
+            return Spawn(prefab.gameObject, parent, position, rotation).GetComponent<T>();
+        }
+
+        public static T Spawn<T>(this T prefab, Transform parent, Vector3 position) where T : Component
+        {
+            return Spawn(prefab.gameObject, parent, position).GetComponent<T>();
+        }
+
+        public static T Spawn<T>(this T prefab, Transform parent) where T : Component
+        {
+            return Spawn(prefab.gameObject, parent).GetComponent<T>();
+        }
+
+        public static T Spawn<T>(this T prefab, Vector3 position, Quaternion rotation) where T : Component
+        {
+            return Spawn(prefab.gameObject, position, rotation).GetComponent<T>();
+        }
+
+        public static T Spawn<T>(this T prefab, Vector3 position) where T : Component
+        {
+            return Spawn(prefab.gameObject, position).GetComponent<T>();
+        }
+
+        public static T Spawn<T>(this T prefab) where T : Component
+        {
+            return Spawn(prefab.gameObject).GetComponent<T>();
+        }
+
+        /// <summary>
         /// Spawns a visual effect where the target is, following it when attached.
         /// </summary>
         public static GameObject SpawnAsVFX(this GameObject prefab, Transform target, bool attachToTarget = false)

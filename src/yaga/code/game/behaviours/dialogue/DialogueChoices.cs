@@ -252,7 +252,7 @@ namespace yaga.code.game.behaviours.dialogue
         /// <summary>
         /// Ignored while already hidden, so the callback never fires on a second call.
         /// </summary>
-        public void Hide(float delay, TweenCallback callback = null, bool fast = false)
+        public void Hide(float delay = 0.0f, TweenCallback callback = null, bool fast = false)
         {
             if (this.hidden) return;
 
