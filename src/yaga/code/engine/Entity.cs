@@ -39,7 +39,7 @@ namespace yaga.code.engine
         private readonly List<EntityEvent> handlers = new List<EntityEvent>();
 
         public int Id { get; } = ++lastId;
-        public bool IsDead { get; private set; }
+        public bool IsDead { get; set; }
         public float TimeScaleMultiplier { get; set; } = 1f;
         public float TimeScaleBase { get; set; } = 1f;
 

@@ -54,7 +54,7 @@ namespace yaga.code.game.behaviours
 						continue;
 			        
 			        Entity entity = hit.GetComponent<Entity>();
-			        if (entity != null && entity.EntityName == Strings.ObjectNames.Ivan)
+			        if (entity != null && entity.EntityName == Strings.CharacterNames.Ivan)
 			        {
 				        BuffHolder holder = hit.GetComponent<BuffHolder>();
 				        if (holder)

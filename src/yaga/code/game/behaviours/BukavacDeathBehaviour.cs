@@ -28,7 +28,7 @@ namespace yaga.code.game.behaviours
 		[Header("List of drops on Kill")]
 		public ItemDropProbability[] OnKillItems;
 
-		private BukavacChoice bukavacChoice = BukavacChoice.None;
+		private BukavacChoice bukavacChoice = BukavacChoice.NotTaken;
 		private const string UniqueName = "BukavacDeathBehaviour";
 		public override void OnUpdate()
 		{

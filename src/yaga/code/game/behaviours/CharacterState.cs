@@ -575,7 +575,7 @@ namespace yaga.code.game.behaviours
         {
             PushbackEventArgs data = eventArgs as PushbackEventArgs;
 
-            if (data.PushbackType == PushbackType.Default && !HasAvailableState(LifecycleState.PushedBack) ||
+            if (data.PushbackType == PushbackType.Normal && !HasAvailableState(LifecycleState.PushedBack) ||
                 data.PushbackType == PushbackType.Focused && !HasAvailableState(LifecycleState.FocusedPushback) || 
                 HasActiveState(LifecycleState.Dead))
             {
@@ -611,7 +611,7 @@ namespace yaga.code.game.behaviours
 
             // Only one pushback kind is set per event. Type checks above decide whether this
             // character can receive it at all.
-            if (data.PushbackType == PushbackType.Default)
+            if (data.PushbackType == PushbackType.Normal)
             {
                 AddStates(LifecycleState.PushedBack);
             }

@@ -36,7 +36,7 @@ namespace yaga.code.game.behaviours
             entity.PostSelfEvent(YagaEvents.IvanCombatMoveChanging, new IvanCombatMoveChangingEventArgs
             {
                 CombatMoveName = "IvanForgeAnvil",
-                CombatMoveAction = Strings.IvanMoveAction.Undefined,
+                CombatMoveAction = Strings.IvanActionSet.Undefined,
                 ForceCancelCurrentMove = true
             });
         }

@@ -102,7 +102,7 @@ namespace yaga.code.game.behaviours
             var currentController = YagaInput.GetCurrentYagaController(playerController);
             switch (currentController)
             {
-                case SupportedController.mouse:
+                case SupportedController.Keyboard:
                     UpdatePositionUntilCursor();
                     break;
                 default:

@@ -1,4 +1,5 @@
 using System.Collections;
+using yaga.code.engine;
 using yaga.code.game.utils;
 using UnityEngine;
 

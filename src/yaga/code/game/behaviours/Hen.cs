@@ -10,7 +10,6 @@ using yaga.code.game.actions;
 using yaga.code.engine.audio;
 using NodeCanvas.Tasks.Actions;
 using System;
-using static yaga.code.game.utils.CrossPlatformInputManager;
 using yaga.code.game.behaviours.progression;
 using yaga.code.game.skins;
 using yaga.code.game.combat;

@@ -109,7 +109,7 @@ namespace yaga.code.game.behaviours
 			timeToSilent = 2.0f;
 
 			speechBubble.SetText(currentText);
-			speechBubble.Show(thinkerName: thinkerName);
+			speechBubble.Show(name: thinkerName);
 			thinking = true;
 		}
 
@@ -122,7 +122,7 @@ namespace yaga.code.game.behaviours
 			timeToSilent = thinkEventArgs.TimeToForget;
 
 			speechBubble.SetText(currentText);
-			speechBubble.Show(thinkerName: thinkEventArgs.ThinkerName);
+			speechBubble.Show(name: thinkEventArgs.ThinkerName);
 			thinking = true;
             
             string dialogueSoundEvent = thinkEventArgs.TextKey.GetDialogueEventId();

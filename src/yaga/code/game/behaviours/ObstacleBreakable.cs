@@ -83,13 +83,13 @@ namespace yaga.code.game.behaviours
         }
 
         /// <summary>
-        /// With None as the vulnerability, hits never break the obstacle; it then breaks only
+        /// With WeaponUsedUndefined as the vulnerability, hits never break the obstacle; it then breaks only
         /// through DESTROY_OBSTACLE. Otherwise only a damaging hit from the matching weapon kills
         /// it, and only when CharacterStats exists.
         /// </summary>
         protected virtual void OnHit(HitResultsEventArgs args)
         {
-            if (WeaponVulnerability == WeaponUsed.None)
+            if (WeaponVulnerability == WeaponUsed.WeaponUsedUndefined)
             {
                 return;
             }

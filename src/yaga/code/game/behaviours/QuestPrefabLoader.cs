@@ -2,8 +2,10 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using yaga.code.engine;
+using yaga.code.engine.systems;
 using yaga.code.game.behaviours;
 using yaga.code.game.behaviours.dialogue;
+using yaga.code.game.components;
 using yaga.code.game.user_data.data;
 using yaga.code.game.utils;
 

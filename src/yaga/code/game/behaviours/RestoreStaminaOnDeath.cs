@@ -16,7 +16,7 @@ namespace yaga.code.game.behaviours
             // On event 402 the stamina amount is posted as persistent event 320 on the global bus.
             if (eventId == 402)
             {
-                Globals.Instance.Events.PostPersistentEvent(320, StaminaToRestore);
+                Globals.Instance.Events.PostPersistentEvent(320, new QuantityEventArgs { Amount = StaminaToRestore });
             }
         }
     }

@@ -28,7 +28,7 @@ namespace yaga.code.game.behaviours
         /// </summary>
         void OnDestroyed(YagaEventArgs eventArgs)
         {
-            ObjectPoolExtensions.Recycle(gameObject);
+            ObjectPool.Recycle(gameObject);
 
             // The collider is read after Recycle, so this relies on the component still being
             // reachable on the pooled object.

@@ -1,3 +1,4 @@
+using UnityEngine;
 using yaga.code.engine;
 using yaga.code.game.combat;
 using yaga.code.game.utils;

@@ -6,6 +6,7 @@ using UnityEngine.UI;
 using yaga.code.engine;
 using yaga.code.engine.systems;
 using yaga.code.game.enums;
+using yaga.code.game.ui;
 using yaga.code.game.utils;
 
 namespace yaga.code.game.behaviours

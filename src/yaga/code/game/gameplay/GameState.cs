@@ -34,7 +34,7 @@ namespace yaga.code.game.gameplay {
         /// Returns null with no log when the list is empty, so callers can ask before any player
         /// exists; an out-of-range index with players present is logged as an error.
         /// </summary>
-        public PlayerReference GetPlayer(int playerIndex)
+        public PlayerReference GetPlayer(int playerIndex = 0)
         {
             if (Players.Count == 0)
             {

@@ -66,7 +66,7 @@ namespace yaga.code.game.utils
 		/// returns the current game elapsed time, scaled with game timescale
 		/// </summary>
 		/// <returns>Elapsed game time in secs</returns>
-		public static float GetElapsedGameTime(Entity entity)
+		public static float GetElapsedGameTime(Entity entity = null)
 		{
 			// For example deltaTime 0.016 with game scale 0.5, master scale 1, entity multiplier 2
 			// and base 1 gives 0.016.

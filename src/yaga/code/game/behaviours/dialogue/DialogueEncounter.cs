@@ -35,7 +35,7 @@ namespace yaga.code.game.behaviours.dialogue
 
         public bool conversationOngoing;
 
-        public DialogueActor[] actors;
+        public PixelCrushers.DialogueSystem.DialogueActor[] actors;
 
         private Transform playerDetection;
 
@@ -47,9 +47,9 @@ namespace yaga.code.game.behaviours.dialogue
         {
             base.GetReferences();
 
-            if(this.transform.parent != null && this.transform.parent.GetComponentsInChildren<DialogueActor>() != null)
+            if(this.transform.parent != null && this.transform.parent.GetComponentsInChildren<PixelCrushers.DialogueSystem.DialogueActor>() != null)
             {
-                actors = this.transform.parent.GetComponentsInChildren<DialogueActor>();
+                actors = this.transform.parent.GetComponentsInChildren<PixelCrushers.DialogueSystem.DialogueActor>();
             }
 
             this.playerMoveAndLock = this.transform.Find("player_move_and_lock").GetComponent<PlayerMoveAndLock>();
@@ -88,7 +88,7 @@ namespace yaga.code.game.behaviours.dialogue
 
             if(this.actors.Length > 0)
             {
-                foreach (DialogueActor actor in this.actors)
+                foreach (PixelCrushers.DialogueSystem.DialogueActor actor in this.actors)
                 {
                     actor.conversationOngoing = true;
                 }
@@ -193,7 +193,7 @@ namespace yaga.code.game.behaviours.dialogue
 
             if (this.actors.Length > 0)
             {
-                foreach (DialogueActor actor in this.actors)
+                foreach (PixelCrushers.DialogueSystem.DialogueActor actor in this.actors)
                 {
                     actor.conversationOngoing = false;
                 }
@@ -221,7 +221,7 @@ namespace yaga.code.game.behaviours.dialogue
 
             if (this.actors.Length > 0)
             {
-                foreach (DialogueActor actor in this.actors)
+                foreach (PixelCrushers.DialogueSystem.DialogueActor actor in this.actors)
                 {
                     actor.conversationOngoing = false;
                 }

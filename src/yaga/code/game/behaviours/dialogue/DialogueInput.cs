@@ -526,7 +526,7 @@ namespace yaga.code.game.behaviours.dialogue
 
 		private void UpdateAvatar(string avatarId = null, bool fromUpdate = false)
 		{
-			Content content = Globals.Content;
+			ContentLibrary content = Globals.Content;
 			// Falls back to "neutral" when no id is given or the id is not in the library; ids are
 			// matched in lower case.
 			DialogueIcon icon = content.DialogueIconLibrary.GetById("neutral");

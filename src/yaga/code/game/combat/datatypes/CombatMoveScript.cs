@@ -69,7 +69,7 @@ namespace yaga.code.game.combat.datatypes {
 		public virtual void OnAnimationEvent(string animationName, string eventName, float floatParam, int intParam, string stringParam) {}
 		public virtual void OnDamagerPreConfig(GameObject damager){}
 		public virtual void OnDamagerPostConfig(DamagerAttackScript damager){}
-		public void ChangeEntityAnimation(string animationName, bool loop) {
+		public void ChangeEntityAnimation(string animationName, bool loop = false) {
 			state.CurrentAnimationName = animationName;
 			sourceEntity.PostSelfEvent((uint)CoreEvents.ChangeAnimation, new AnimationChangingEventArgs {
 				AnimationName = animationName,

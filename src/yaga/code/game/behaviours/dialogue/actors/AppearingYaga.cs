@@ -20,10 +20,10 @@ namespace yaga.code.game.behaviours.dialogue.actors
             string actorParameter = parameters[0];
             switch (actorParameter)
             {
-                case Actor.Appear:
+                case Animations.Appear:
                     YagaEventsHelper.ChangeAnimation(entity, "appear", false);
                     break;
-                case Actor.Disappear:
+                case Animations.Disappear:
                     YagaEventsHelper.ChangeAnimation(entity, "disappear", false);
                     break;
             }

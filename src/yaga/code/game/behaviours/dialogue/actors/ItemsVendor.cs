@@ -105,7 +105,7 @@ namespace yaga.code.game.behaviours.dialogue.actors
                 {
                     // Each slot prefers items that carry both its category and one of the vendor's
                     // tags.
-                    TagList tags = categories[idx].Union(new string[] { itemTag });
+                    TagList tags = categories[idx].Union(new TagList(itemTag));
                     itemsWithPrimaryTags.AddRange(GetItemsWithTags(tags));
                     itemsWithJustOneTag.AddRange(GetItemsWithTag(itemTag));
                 }
