@@ -106,14 +106,8 @@ namespace yaga.code.game.utils
         }
 
         /// <summary>
-        /// The component forms spawn the prefab's object and give back the same component on the
-        /// instance.
+        /// Spawns the component's prefab object and returns the instance's component of the same type.
         /// </summary>
-        public static T Spawn<T>(this T prefab, Transform parent, Vector3 position, Quaternion rotation) where T : Component
-        {
-            return Spawn(prefab.gameObject, parent, position, rotation).GetComponent<T>();
-        }
-
         public static T Spawn<T>(this T prefab, Transform parent, Vector3 position) where T : Component
         {
             return Spawn(prefab.gameObject, parent, position).GetComponent<T>();
