@@ -2,6 +2,7 @@ using System;
 using Rewired;
 using UnityEngine;
 using dorvino.code.game;
+using yaga.code.game;
 
 /// <summary>
 /// Grid navigation over a flat element list laid out row-major: index = yIndex *

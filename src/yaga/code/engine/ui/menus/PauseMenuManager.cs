@@ -1,7 +1,7 @@
 using UnityEngine;
 using yaga.code.game;
 using yaga.code.game.utils;
-using YagaScreenManagement.ScreenManagementGlobals;
+using static YagaScreenManagement.ScreenManagementGlobals;
 
 namespace yaga.code.engine.ui.menus
 {
