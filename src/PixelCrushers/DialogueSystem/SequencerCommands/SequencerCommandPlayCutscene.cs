@@ -1,6 +1,7 @@
 using System.Collections;
 using PixelCrushers.DialogueSystem;
 using yaga.code.engine;
+using yaga.code.game.behaviours;
 using yaga.code.game.enums;
 using yaga.code.game.gameplay;
 using yaga.code.game.utils;
@@ -69,7 +70,9 @@ namespace PixelCrushers.DialogueSystem.SequencerCommands {
          EndCommand();
 
          DialogueManager.StopConversation();
-         YagaGame.Director.DoSudiceDialogue(SudiceDialogueData.FromConversation("Quest/Wedding/EndGame/SudiceEnd"));
+         // The end dialogue is the last of the tale; the end screen follows it.
+         PlayerController player = Globals.Instance.CurentGameState.GetPlayer(0).GetComponent<PlayerController>();
+         YagaGame.Director.DoSudiceDialogue(SudiceDialogueData.FromConversation("Quest/Wedding/EndGame/SudiceEnd"), (results, tag) => YagaEventsHelper.PostAddMenuEvent(player, "end_game"));
          YagaGame.CurrentGame.Narrative.UpdateActiveChapter("ivan_main_quest", "endgame", ProgressState.InProgress, "icon_main_quest_hammers");
          YagaGame.SaveCurrentGameData();
       }

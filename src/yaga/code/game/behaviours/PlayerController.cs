@@ -465,7 +465,7 @@ namespace yaga.code.game.behaviours
             
             if (PlayerInput.GetButtonUp("Menu") || wasSystemPauseRequested)
             {
-                YagaGame.Director.DoMenuFromGameplay(this, "main_menu");
+                YagaGame.Director.DoMenuFromGameplay(this, "pause_menu");
             }
 
             if (PlayerInput.GetButtonUp("CharacterScreen") || PlayerInput.GetButtonUp("CharacterScreenMFi"))

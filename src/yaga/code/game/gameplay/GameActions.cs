@@ -617,6 +617,7 @@ namespace yaga.code.game.gameplay
 
 		public void SetQuestFlag(Transform ivan, string questId, string questState)
 		{
+			YagaGame.CurrentGame.Narrative.SetQuestFlag(questId, questState);
 		}
 
 		public void AddWorldFlag(string id, string state, Transform ivan)

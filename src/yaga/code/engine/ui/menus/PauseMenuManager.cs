@@ -94,12 +94,30 @@ namespace yaga.code.engine.ui.menus
 
         public void OnQuitToMainMenu()
         {
-            LoadStartScene();
+            RequestQuitConfirmation(LoadStartScene);
         }
 
         public void OnQuitToDesktop()
         {
-            Application.Quit();
+            RequestQuitConfirmation(Application.Quit);
+        }
+
+        /// <summary>
+        /// The confirmation's Yes takes the confirmation off the stack, which shows this menu
+        /// again, before quitting.
+        /// </summary>
+        private void RequestQuitConfirmation(UnityEngine.Events.UnityAction quit)
+        {
+            YagaEventsHelper.PostAddMenuEvent(playerController, "confirm_quit_menu", new QuitMenuRequestedArgs
+            {
+                MenuName = "confirm_quit_menu",
+                PlayerController = playerController,
+                OnQuit = () =>
+                {
+                    YagaScreenManagement.ScreenManagementGlobals.ScreenStack.Remove(YagaScreenManagement.ScreenIds.GetScreen("confirm_quit_menu"));
+                    quit();
+                }
+            });
         }
 
         private void LoadStartScene()

@@ -338,7 +338,7 @@ namespace yaga.code.engine.ui.menus
 
         /// <summary>
         /// Called after the hide animation ends: a used slot becomes active and loads, an empty
-        /// slot starts a new game on a fixed story id.
+        /// slot offers the tales to pick the new game's story from.
         /// </summary>
         private void SaveSlotsHidden() {
             if (selectedSaveSlot.UsedSaveSlot) {
@@ -347,7 +347,7 @@ namespace yaga.code.engine.ui.menus
                 GoToLoadingRoutine();
             }
             else {
-                CreateNewGame("story_ivan");
+                PresentTaleSelectionOptions();
             }
         }
 
