@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0, Backslash = 92, Alpha1 = 49, B = 98, G = 103, N = 110, R = 114, V = 118, X = 120
+        None = 0, Return = 13, Backslash = 92, Alpha1 = 49, B = 98, G = 103, N = 110, R = 114, V = 118, X = 120
     }
 
     public static class Input

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's UnityEngine.UI controls: Selectable, Button, Toggle, Slider and InputField hold
 // their values and fire their events (a Button's onClick when submitted, a Toggle's or Slider's onValueChanged
-// when its value changes); nothing is drawn.
+// when its value changes, an InputField's onEndEdit on Return); nothing is drawn.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -83,10 +83,23 @@ namespace UnityEngine.UI
         }
     }
 
+    /// <summary>While it is on screen it takes the keyboard's typed text into its text component; a
+    /// released Return ends the edit (onEndEdit, in data "m_OnEndEdit", with the text).</summary>
     public class InputField : Selectable
     {
+        [Serializable]
+        public class SubmitEvent : UnityEvent<string> { }
+
         [SerializeField] Text m_TextComponent;
+        [SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
 
         public Text textComponent { get => m_TextComponent; set => m_TextComponent = value; }
+
+        void Update()
+        {
+            if (!(GetComponentInParent<Canvas>() is Canvas canvas) || !canvas.isActiveAndEnabled) return;
+            m_TextComponent.text += Input.inputString;
+            if (Input.GetKeyUp(KeyCode.Return)) m_OnEndEdit.Invoke(m_TextComponent.text);
+        }
     }
 }
