@@ -111,7 +111,7 @@ namespace yaga.code.game
             var localPlayer = YagaGame.CurrentGame.Player;
 
             // Personal Charms
-            string[] personalCharmIds = localPlayer.Charms.GetPersonalCharmIds();
+            string[] personalCharmIds = localPlayer.Charms.GetPersonalCharmIds().ToArray();
             // Personal charms are added before world charms, so they always appear first in the
             // list.
             foreach (string charmId in personalCharmIds)
