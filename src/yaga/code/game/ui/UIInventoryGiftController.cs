@@ -235,14 +235,16 @@ namespace yaga.code.game.UI
         }
         
         /// <summary>
-        /// Shared by cancel and single-gift completion; posts MenuClosed and restores the cached
-        /// post-processing before hiding the canvas.
+        /// Shared by cancel and single-gift completion; posts MenuClosed, starts the queued gifts and
+        /// restores the cached post-processing before hiding the canvas.
         /// </summary>
         void ExecuteCloseScreen()
         {
             YagaEventsHelper.PostUISoundEvent(UISfx.RadialWheelOpen);
             yaga.code.engine.systems.YagaBusSystem events = Globals.Instance.Events;
             events.PostPersistentEvent ((uint)YagaEvents.MenuClosed, new UIRequestedEventArgs { PlayerController = playerController });
+            // The gifts queued while the screen was open start on their way once it closes.
+            events.PostPersistentEvent (YagaEvents.StartTradeStackAnimation);
             
             Globals.Instance.PostProcEffects.TransitionTo(cachedPostProcEffects);
             
