@@ -39,7 +39,7 @@ namespace yaga.code.engine
         private readonly List<EntityEvent> handlers = new List<EntityEvent>();
 
         public int Id { get; } = ++lastId;
-        public bool IsDead { get; private set; }
+        public bool IsDead { get; set; }
         public float TimeScaleMultiplier { get; set; } = 1f;
         public float TimeScaleBase { get; set; } = 1f;
 
@@ -89,6 +89,8 @@ namespace yaga.code.engine
         public bool HasTag(string tag) => Tags.HasTag(tag);
 
         public bool HasAllTags(TagList tags) => Tags.HasAll(tags);
+
+        public bool HasAllTags(string[] tags) => Tags.HasAll(new TagList(tags));
 
         public void AddTag(string tag)
         {
