@@ -5,11 +5,9 @@ using yaga.code.engine;
 using yaga.code.engine.systems;
 using yaga.code.game.map_generation;
 using yaga.code.game.utils;
-using Event = UnityEngine.Event;
 
 namespace yaga.code.game.pathfinding
 {
-    enum YagaGridOptions { OrthogonalQuad, OrthogonalHexa, IsometricHexa };
     /// <summary>
     /// Builds one grid graph per generated room when level generation completes, and rescans areas
     /// when obstacle bounds are reported.
