@@ -43,9 +43,17 @@ namespace yaga.code.engine
         public float TimeScaleMultiplier { get; set; } = 1f;
         public float TimeScaleBase { get; set; } = 1f;
 
+        /// <summary>
+        /// Once the game runs, a woken entity is announced on the bus, so systems such as the
+        /// world charms reach entities that spawn after them.
+        /// </summary>
         private void Awake()
         {
             EntityStore.Register(this);
+            if (Globals.Instance)
+            {
+                Globals.Instance.Events.PostPersistentEvent(YagaEvents.EntitySpawned, new EntityRefEventArgs { entity = this });
+            }
         }
 
         private void OnDestroy()
