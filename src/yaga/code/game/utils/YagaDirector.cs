@@ -22,6 +22,12 @@ namespace yaga.code.game.utils
         private const string UniqueName = "director";
 
         /// <summary>
+        /// The conversation in which Sudice asks the question of a choice dialogue and offers its
+        /// choices.
+        /// </summary>
+        private const string SudiceChoiceConversation = "Sudice/Choice";
+
+        /// <summary>
         /// Raised when the story leaves a chapter for another level.
         /// </summary>
         public event Action OnChapterEnd;
@@ -31,6 +37,7 @@ namespace yaga.code.game.utils
 
         private SudiceDialogueCallback sudiceCallback;
         private object sudiceCallbackTag;
+        private SudiceDialogueResults sudiceResults;
 
         void Awake()
         {
@@ -119,11 +126,12 @@ namespace yaga.code.game.utils
         }
 
         /// <summary>
-        /// The chapter's level is loaded again as it was set up.
+        /// The chapter is ended where the player stands and the story offers the chapters that
+        /// follow it.
         /// </summary>
         public void RestartChapter()
         {
-            LoadNextLevel();
+            YagaGame.Stories.DoChapterEnd(true, ChapterEndOptions.ShowChapterSelection);
         }
 
         /// <summary>
@@ -206,20 +214,42 @@ namespace yaga.code.game.utils
         /// </summary>
         public void DoGameplayDialogue(StartConversastionEventArgs args)
         {
+            ((YagaDialogueUIDSU)DialogueManager.instance.dialogueUI).PrepareForConversation(args.PlayerController, args.Settings);
             SetDialogueInput();
             DialogueManager.StartConversation(args.ConversationId, args.actorTransform, args.conversantTransform, args.ConversationEntryId);
         }
 
         /// <summary>
-        /// Plays the Sudice conversation; when it ends the callback gets the results and the tag.
+        /// Plays the Sudice conversation with the player; a choice dialogue hands its choices to
+        /// Sudice and plays the choice conversation. When it ends the callback gets the player's
+        /// pick, if any, and the tag.
         /// </summary>
         public void DoSudiceDialogue(SudiceDialogueData data, SudiceDialogueCallback callback = null, object callbackTag = null)
         {
             sudiceCallback = callback;
             sudiceCallbackTag = callbackTag;
+            sudiceResults = new SudiceDialogueResults();
+
+            SudiceConversation sudice = FindObjectOfType<SudiceConversation>();
+            sudice.OnPlayerSelected -= SudicePlayerSelected;
+            sudice.OnPlayerSelected += SudicePlayerSelected;
+            string conversationId = data.ConversationId;
+            if (data.DialogueType == SudiceDialogType.Choice)
+            {
+                sudice.SetChoiceSet(data.SudiceChoiceSet);
+                conversationId = SudiceChoiceConversation;
+            }
+
+            PlayerController playerController = GetPlayerController();
+            ((YagaDialogueUIDSU)DialogueManager.instance.dialogueUI).PrepareForConversation(playerController, ConversationUISettings.GetSudiceSettings(false, data.canCancel));
             SetDialogueInput();
             DialogueManager.instance.conversationEnded += SudiceConversationEnded;
-            DialogueManager.StartConversation(data.ConversationId, null, null);
+            DialogueManager.StartConversation(conversationId, playerController.transform, sudice.transform);
+        }
+
+        private void SudicePlayerSelected(SudiceDialogueResults results, object tag)
+        {
+            sudiceResults = results;
         }
 
         private void SudiceConversationEnded(Transform actor)
@@ -227,7 +257,7 @@ namespace yaga.code.game.utils
             DialogueManager.instance.conversationEnded -= SudiceConversationEnded;
             if (sudiceCallback != null)
             {
-                sudiceCallback(new SudiceDialogueResults(), sudiceCallbackTag);
+                sudiceCallback(sudiceResults, sudiceCallbackTag);
             }
         }
 
