@@ -123,13 +123,22 @@ namespace PixelCrushers.DialogueSystem
         }
     }
 
-    /// <summary>A text of the UI: it holds the text that it shows.</summary>
+    /// <summary>A text of the UI: it holds the text that it shows, on its TextMeshPro text when it has one.</summary>
     [Serializable]
     public class UITextField
     {
         [SerializeField] string m_text = "";
+        public TMPro.TextMeshProUGUI textMeshProUGUI;
 
-        public string text { get => m_text; set => m_text = value ?? ""; }
+        public string text
+        {
+            get => m_text;
+            set
+            {
+                m_text = value ?? "";
+                if (textMeshProUGUI != null) textMeshProUGUI.text = m_text;
+            }
+        }
     }
 
     public class StandardBarkUI : MonoBehaviour
