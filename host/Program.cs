@@ -4,12 +4,14 @@ using System;
 using System.IO;
 using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public static class Program
 {
     public static int Main(string[] args)
     {
+        SceneManager.LoadScene("boot");
         TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
         string line;
         while ((line = input.ReadLine()) != null)

@@ -14,7 +14,11 @@ namespace yaga.code.game.utils
     public class YagaGame
     {
         public static YagaGame CurrentGame { get; internal set; }
-        public static MetaData MetaData { get; private set; }
+        /// <summary>
+        /// Read on first use, so the scene's managers that start before the game have the
+        /// options; InitGame reads it again.
+        /// </summary>
+        public static MetaData MetaData => metaData ?? (metaData = new MetaData());
         public static YagaDirector Director { get; private set; }
         public static StoryManager Stories { get; private set; }
 
@@ -23,6 +27,8 @@ namespace yaga.code.game.utils
         /// </summary>
         public static bool IsDevMode => Debug.isDebugBuild;
 
+        private static MetaData metaData;
+
         /// <summary>
         /// Reads the options and the save slots, loads the active slot's game, and hands over to
         /// the director, which loads the game's level and shows the main menu over it. The
@@ -30,7 +36,7 @@ namespace yaga.code.game.utils
         /// </summary>
         public static void InitGame()
         {
-            MetaData = new MetaData();
+            metaData = new MetaData();
             MetaData.GameSaves.LoadCurrentGame();
 
             UnityEngine.Object.DontDestroyOnLoad(Globals.Instance.gameObject);

@@ -11,7 +11,6 @@ using yaga.code.game.user_data.data;
 using yaga.code.game.user_data.data.core;
 using yaga.code.game.user_data.data.meta.parsing;
 using yaga.code.game.utils;
-using YagaScreenManagement;
 using static RTLTMPro.RTLSupport;
 using static YagaScreenManagement.ScreenManagementGlobals;
 
