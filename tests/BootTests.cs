@@ -1,0 +1,187 @@
+using System;
+using System.IO;
+using Rewired;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using yaga.code.game.user_data.data;
+using yaga.code.game.utils;
+using YagaScreenManagement;
+
+/// <summary>
+/// The start as the host runs it: the first scene, GameLoader, the level of the current game and
+/// the main menu over it, with the saves in a folder of their own.
+/// </summary>
+public class BootTests : IDisposable
+{
+    const string MainMenu = "MainMenu(Clone)/Canvas/";
+    const string SaveSlots = "SaveSlotsMenu(Clone)/Canvas/";
+
+    readonly string saveDir = Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid());
+
+    public BootTests()
+    {
+        Directory.CreateDirectory(saveDir);
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", saveDir);
+    }
+
+    public void Dispose()
+    {
+        Quit();
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", null);
+        Directory.Delete(saveDir, true);
+    }
+
+    [Fact]
+    public void StartShowsTheMainMenuOverTheCurrentGamesLevel()
+    {
+        Start();
+
+        Assert.True(GameObject.Find(MainMenu + "Content/Root/Play").GetComponent<Button>().isActiveAndEnabled);
+        Assert.True(GameObject.Find(MainMenu + "Content/Root/SaveSlots").GetComponent<Button>().isActiveAndEnabled);
+        Assert.Single(Globals.Instance.CurentGameState.Players);
+        Assert.Equal(-1, YagaGame.MetaData.GameSaves.ActiveSaveSlotIndex);
+        Assert.False(File.Exists(Path.Combine(saveDir, "global.dat")));
+    }
+
+    [Fact]
+    public void NewGameIsWrittenToItsSlotAndListedOnTheNextStart()
+    {
+        Start();
+        Click(MainMenu + "Content/Root/Play");
+        EngineLoop.Frames(30);
+        Click(SaveSlots + "Cards/SaveSlotCard(Clone)");
+        EngineLoop.Frames(100);
+        Click(SaveSlots + "Cards/StoryCard(Clone)");
+        EngineLoop.Frames(400);
+
+        var global = JsonUtility.FromJson<GlobalData>(File.ReadAllText(Path.Combine(saveDir, "global.dat")));
+        Assert.Equal(0, global.ActiveSlotIndex);
+        Assert.True(File.Exists(Path.Combine(saveDir, global.SaveSlotSummaries[0].SavePath)));
+
+        Quit();
+        Start();
+        Click(MainMenu + "Content/Root/SaveSlots");
+        EngineLoop.Frames(30);
+
+        Assert.Equal("Slot 1", Text(SaveSlots + "Cards/SaveSlotCard(Clone)/Slot"));
+        Assert.Equal("The Smith of the Crossroads", Text(SaveSlots + "Cards/SaveSlotCard(Clone)/StoryName"));
+        Assert.Equal("Now playing", Text(SaveSlots + "Cards/SaveSlotCard(Clone)/LastPlayed"));
+        Assert.False(YagaGame.CurrentGame.WasMissingOrCorrupt);
+        Assert.Equal("ivan_story", YagaGame.CurrentGame.Narrative.CurrentStoryId);
+    }
+
+    [Fact]
+    public void UnreadableSlotStartsANewGameThatIsSavedOnlyOnceThePlayerIsTold()
+    {
+        WriteSlots(1, "not a saved game");
+        Start();
+
+        Assert.True(YagaGame.CurrentGame.WasMissingOrCorrupt);
+        Assert.False(YagaGame.MetaData.GameSaves.GetCurrentGameSaveEnabled());
+        YagaGame.SaveCurrentGameData();
+        Assert.Equal("not a saved game", File.ReadAllText(Path.Combine(saveDir, "slot0.dat")));
+
+        Click(MainMenu + "CorruptionNotification/OkPrompt/Button");
+
+        var saved = JsonUtility.FromJson<GameSaveData>(File.ReadAllText(Path.Combine(saveDir, "slot0.dat")));
+        Assert.False(saved.wasMissingOrCorrupt);
+        Assert.Null(GameObject.Find(MainMenu + "CorruptionNotification"));
+        Assert.NotNull(GameObject.Find(MainMenu + "Content/Root/Play"));
+    }
+
+    [Fact]
+    public void DeletingASlotRemovesItsFileAndKeepsTheActiveGame()
+    {
+        WriteSlots(2, "{}");
+        Start();
+        Click(MainMenu + "Content/Root/SaveSlots");
+        EngineLoop.Frames(30);
+        Press("MenuLeft");
+        Click(SaveSlots + "Prompts/Delete/Button");
+        Click(SaveSlots + "DeleteConfirmation/Yes/Button");
+        EngineLoop.Frames(60);
+
+        Assert.False(File.Exists(Path.Combine(saveDir, "slot0.dat")));
+        var global = JsonUtility.FromJson<GlobalData>(File.ReadAllText(Path.Combine(saveDir, "global.dat")));
+        Assert.Equal("slot1.dat", global.SaveSlotSummaries[0].SavePath);
+        Assert.Equal(0, global.ActiveSlotIndex);
+        Assert.Equal("Now playing", Text(SaveSlots + "Cards/SaveSlotCard(Clone)/LastPlayed"));
+    }
+
+    [Fact]
+    public void ChangedOptionIsReadBackOnTheNextStart()
+    {
+        Start();
+        Click(MainMenu + "Content/Root/HelpAndOptions");
+        Click(MainMenu + "Content/HelpAndOptions/Options");
+        EngineLoop.Frames(30);
+        Click("OptionsMenu(Clone)/options_menu_canvas/background/Blood/Off");
+        Click("OptionsMenu(Clone)/options_menu_canvas/background/bottom_bar/back_indicator/Button");
+
+        Quit();
+        Start();
+
+        Assert.False(YagaGame.MetaData.Settings.IsBloodEnabled);
+    }
+
+    /// <summary>
+    /// What the host does: it loads the first scene and runs the frames; the game loads its
+    /// level and shows the main menu.
+    /// </summary>
+    static void Start()
+    {
+        SceneManager.LoadScene("boot");
+        EngineLoop.Frames(360);
+    }
+
+    /// <summary>
+    /// Ends the run: the screens come off the stack and every object goes, those kept across
+    /// scene loads too.
+    /// </summary>
+    static void Quit()
+    {
+        while (ScreenManagementGlobals.ScreenStack.Count > 0)
+        {
+            ScreenManagementGlobals.ScreenStack.Remove(ScreenManagementGlobals.ScreenStack.CurrentShownScreen());
+        }
+        foreach (GameObject root in SceneRegistry.RootObjects())
+        {
+            UnityEngine.Object.DestroyImmediate(root);
+        }
+        YagaTime.SetMasterGameTimeScale(1f);
+    }
+
+    /// <summary>
+    /// Slots slot0.dat, slot1.dat... with the given content; the last one is active.
+    /// </summary>
+    void WriteSlots(int count, string content)
+    {
+        var global = new GlobalData { ActiveSlotIndex = count - 1 };
+        for (int i = 0; i < count; i++)
+        {
+            global.SaveSlotSummaries.Add(new SaveSlotSummaryData { StoryId = "ivan_story", SavePath = "slot" + i + ".dat" });
+            File.WriteAllText(Path.Combine(saveDir, "slot" + i + ".dat"), content);
+        }
+        File.WriteAllText(Path.Combine(saveDir, "global.dat"), JsonUtility.ToJson(global));
+    }
+
+    static void Click(string path)
+    {
+        Button button = GameObject.Find(path).GetComponent<Button>();
+        Assert.True(button.isActiveAndEnabled, path + " is not on screen");
+        button.onClick.Invoke();
+    }
+
+    static void Press(string action)
+    {
+        ReInput.Press(action);
+        EngineLoop.Frames(2);
+        ReInput.Release(action);
+        EngineLoop.Frames(2);
+    }
+
+    static string Text(string path) => GameObject.Find(path).GetComponent<TMP_Text>().text;
+}
