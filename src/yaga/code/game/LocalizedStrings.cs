@@ -76,7 +76,7 @@ namespace yaga.code.game
         /// Unlike TryGetString, an explicit maxChars is honored and only the null check falls back
         /// to the key; an empty translation is returned as is.
         /// </summary>
-        public static string GetString(string key, bool forceMaxCharLegth = false, int maxChars = 0)
+        public static string GetString(string key, bool forceMaxCharLegth = false, int maxChars = 0, bool logError = true)
         {
             if (string.IsNullOrEmpty(key))
             {
@@ -104,7 +104,7 @@ namespace yaga.code.game
             }
             if (str == null)
             {
-                YagaDebug.LogWarning($"{key} was not found in the language file.");
+                if (logError) YagaDebug.LogWarning($"{key} was not found in the language file.");
                 return key;
             }
 
