@@ -19,9 +19,18 @@ namespace PixelCrushers.DialogueSystem
 
         public virtual void Update() { }
 
-        public virtual void Open() => IsOpen = true;
+        /// <summary>Opens the main panel, which wakes what it holds on first use.</summary>
+        public virtual void Open()
+        {
+            IsOpen = true;
+            if (conversationUIElements.mainPanel != null) conversationUIElements.mainPanel.SetActive(true);
+        }
 
-        public virtual void Close() => IsOpen = false;
+        public virtual void Close()
+        {
+            IsOpen = false;
+            if (conversationUIElements.mainPanel != null) conversationUIElements.mainPanel.SetActive(false);
+        }
 
         /// <summary>Shows the subtitle on the speaker's panel (the second panel for the player, when there is one), closing the others.</summary>
         public virtual void ShowSubtitle(Subtitle subtitle)
@@ -64,6 +73,8 @@ namespace PixelCrushers.DialogueSystem
     [Serializable]
     public class StandardUIDialogueControls
     {
+        /// <summary>The panel that holds the conversation's UI: shown while the UI is open.</summary>
+        public GameObject mainPanel;
         public StandardUISubtitlePanel[] subtitlePanels = new StandardUISubtitlePanel[0];
 
         [NonSerialized] StandardUISubtitleControls subtitleControls;
