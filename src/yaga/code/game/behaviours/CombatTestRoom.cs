@@ -109,14 +109,14 @@ namespace yaga.code.game.behaviours
                     "enhancement_hammer_chain",
                     "enhancement_hammer_sieve"
                 });
-                // save: true stores each weapon as soon as it is added.
-                YagaGame.CurrentGame.Player.Inventory.AddWeapon(entity, hammer, save: true);
+                // Each weapon is stored in the save data as soon as it is added.
+                YagaGame.CurrentGame.Player.Inventory.AddWeapon(entity, hammer);
 
                 WeaponData axe = new WeaponData("hammer", "ore_silver", new List<string>()
                 {
                     "enhancement_arrow_head",
                 });
-                YagaGame.CurrentGame.Player.Inventory.AddWeapon(entity, axe, save: true);
+                YagaGame.CurrentGame.Player.Inventory.AddWeapon(entity, axe);
             }
 
             if (Input.GetKeyUp(KeyCode.G))

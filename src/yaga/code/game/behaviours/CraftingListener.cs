@@ -62,7 +62,7 @@ namespace yaga.code.game.behaviours
             // grants nothing. It is cleared after granting, so one craft gives one weapon.
             if (weaponToBeCrafted != null)
             {
-                YagaGame.CurrentGame.Player.Inventory.AddWeapon(entity, weaponToBeCrafted, save: true);
+                YagaGame.CurrentGame.Player.Inventory.AddWeapon(entity, weaponToBeCrafted);
 
                 YagaGame.CurrentGame.Achievements.ToolCrafted(weaponToBeCrafted.WeaponId);
 
