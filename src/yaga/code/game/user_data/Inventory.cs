@@ -235,9 +235,9 @@ namespace yaga.code.game.user_data
         /// <summary>
         /// Adding a UniqueId already held only raises its Count; the runtime list gets a new Weapon
         /// only for a new UniqueId. With equip, the new Weapon w is equipped even when a stack
-        /// existed.
+        /// existed; with save, the game is saved once the weapon is in.
         /// </summary>
-        public void AddWeapon(Entity entity, WeaponData weaponData, bool equip = false)
+        public void AddWeapon(Entity entity, WeaponData weaponData, bool equip = false, bool save = false)
         {
             Weapon w = CreateWeapon(weaponData);
             List<InventoryData.InventoryWeapon> inventoryList = null;
@@ -275,6 +275,9 @@ namespace yaga.code.game.user_data
             
             if(equip)
                 EquipWeapon(entity, w);
+
+            if (save)
+                YagaGame.SaveCurrentGameData();
         }
 
         public Weapon GetWeapon(string weaponUniqueId)
