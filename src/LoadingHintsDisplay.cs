@@ -5,9 +5,11 @@ using UnityEngine;
 using TMPro;
 using yaga.code.game;
 using yaga.code.engine;
+using yaga.code.game.utils;
 
 /// <summary>
-/// Shows a random localized loading hint with a fade in, which Hide can cancel.
+/// Shows a random localized loading hint with a fade in, which Hide can cancel. A hint is shown
+/// when a level starts loading and hidden once the level is ready.
 /// </summary>
 public class LoadingHintsDisplay : MonoBehaviour
 {
@@ -17,6 +19,8 @@ public class LoadingHintsDisplay : MonoBehaviour
     public const string LOCALIZED_RESOURCE_NAME =
             @"loadinghint.hint_{0:D3}";
 
+    private const string UniqueName = "loading_hints";
+
     bool cancelShowHint = false;
 
     void Start()
@@ -24,6 +28,15 @@ public class LoadingHintsDisplay : MonoBehaviour
         SetHintText(string.Empty);
         // Starts fully transparent at once, with a duration of 0, so the first fade in is visible.
         hintsText.CrossFadeAlpha(0.0f, 0f, true);
+    }
+
+    void Update()
+    {
+        if (Globals.Instance)
+        {
+            Globals.Instance.Events.ProcessPersistentEvents(YagaEvents.StartTransitionToNewScene, UniqueName, args => ShowHint());
+            Globals.Instance.Events.ProcessPersistentEvents(YagaEvents.LevelGenerationCompleted, UniqueName, args => Hide());
+        }
     }
 
     public void Hide()

@@ -8,7 +8,8 @@ namespace UnityEngine
         /// <summary>Where the log goes; host/ and tests may redirect it.</summary>
         public static Action<string> Output = Console.WriteLine;
 
-        public static bool isDebugBuild => false;
+        /// <summary>A development build: the environment variable GAME_DEV_BUILD is 1.</summary>
+        public static bool isDebugBuild => Environment.GetEnvironmentVariable("GAME_DEV_BUILD") == "1";
 
         public static void Log(object message) => Output("" + message);
         public static void Log(object message, Object context) => Log(message);

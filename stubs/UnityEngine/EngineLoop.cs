@@ -99,6 +99,8 @@ namespace UnityEngine
             Resume(c => c.ReadyThisFrame());
             Updated?.Invoke();
             ForLive(mb => Messages.Send(mb, "LateUpdate"));
+            GUI.drawn.Clear();
+            ForLive(mb => Messages.Send(mb, "OnGUI"));
             Resume(c => c.waitsEndOfFrame);
             RunDestroys();
         }

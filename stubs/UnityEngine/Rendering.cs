@@ -172,11 +172,16 @@ namespace UnityEngine
         public static void CopyTexture(Texture src, int srcElement, int srcMip, Texture dst, int dstElement, int dstMip) { }
     }
 
+    /// <summary>The immediate-mode GUI: what the OnGUI calls of the last frame drew, with its tint (the renderer's part, held).</summary>
     public static class GUI
     {
+        internal static readonly List<(Rect position, Texture image, Color color)> drawn = new List<(Rect, Texture, Color)>();
+
+        public static IReadOnlyList<(Rect position, Texture image, Color color)> Drawn => drawn;
+
         public static Color color { get; set; } = Color.white;
 
-        public static void DrawTexture(Rect position, Texture image) { }
+        public static void DrawTexture(Rect position, Texture image) => drawn.Add((position, image, color));
     }
 
     public enum GradientMode { Blend, Fixed }

@@ -23,6 +23,7 @@ namespace yaga.code.game.utils
         Camera targetCamera;
         const string UniqueName = "YagaCameraShaker";
         const uint ShakeCameraEvent = 813;
+        const uint ShakeCameraPresetEvent = 706;
 
         Transform parent;
 
@@ -116,6 +117,7 @@ namespace yaga.code.game.utils
                 // Shake requests arrive as persistent events and are drained every frame, even
                 // while idle.
                 Globals.Instance.Events.ProcessPersistentEvents(ShakeCameraEvent, UniqueName, OnShakeCamera);
+                Globals.Instance.Events.ProcessPersistentEvents(ShakeCameraPresetEvent, UniqueName, OnShakeCameraPreset);
             }
 
             if (!isRunning)
@@ -239,6 +241,16 @@ namespace yaga.code.game.utils
             // The as-cast gives null for any other args type, and reading ShakeParams from it then
             // throws.
             PlayShake(shakeCameraEventArgs.ShakeParams);
+        }
+
+        /// <summary>
+        /// A preset request (hits, moves, bad luck) plays the parameters that the game-feel
+        /// tweakables give its shake type.
+        /// </summary>
+        private void OnShakeCameraPreset(YagaEventArgs eventArgs)
+        {
+            ShakeType shakeType = ((CameraShakeEventArgs)eventArgs).Type;
+            PlayShake(Globals.Instance.GameFeelTweakables.CameraShakeParams.Find(p => p.ShakeType == shakeType).ShakeParams);
         }
     }
 

@@ -8,6 +8,7 @@ using yaga.code.engine.systems;
 using yaga.code.game.behaviours;
 using yaga.code.game.enums;
 using yaga.code.game.gameplay;
+using yaga.code.game.ui.utils;
 using YagaScreenManagement;
 
 namespace yaga.code.game.utils
@@ -240,17 +241,33 @@ namespace yaga.code.game.utils
         }
 
         /// <summary>
-        /// Runs the cutscene's fade-out routine, enters the state that follows it, then calls its
-        /// end callback.
+        /// Plays the cutscene's video until it ends or is skipped, fades to black, runs the
+        /// cutscene's fade-out routine, enters the state that follows it, fades back, then calls
+        /// its end callback.
         /// </summary>
         public void DoDialogueCutscene(string cutsceneId, SudiceEndCutsceneOptions options)
         {
-            StartCoroutine(PlayDialogueCutscene(options));
+            StartCoroutine(PlayDialogueCutscene(cutsceneId, options));
         }
 
-        private IEnumerator PlayDialogueCutscene(SudiceEndCutsceneOptions options)
+        private IEnumerator PlayDialogueCutscene(string cutsceneId, SudiceEndCutsceneOptions options)
         {
             PushPlayersMap("Cutscene Map");
+            YagaVideoPlayer videoPlayer = FindObjectOfType<YagaVideoPlayer>(true);
+            PlayerController playerController = GetPlayerController();
+            if (playerController != null)
+            {
+                videoPlayer.SetPlayerController(playerController);
+            }
+            yield return StartCoroutine(videoPlayer.PlayVideo(Globals.Content.Cutscenes.GetCutsceneData(cutsceneId), Globals.Instance.UICamera));
+            while (videoPlayer.videoIsPlaying)
+            {
+                yield return null;
+            }
+
+            YagaCameraTransition cameraTransition = Globals.Instance.CameraTransitions;
+            yield return StartCoroutine(cameraTransition.ToBlack());
+            videoPlayer.StopVideo();
             if (options.routineDuringFadeout != null)
             {
                 yield return StartCoroutine(options.routineDuringFadeout);
@@ -265,6 +282,7 @@ namespace yaga.code.game.utils
                 SetDialogueInput();
             }
 
+            yield return StartCoroutine(cameraTransition.FromBlack());
             if (options.callbackOnEnd != null)
             {
                 options.callbackOnEnd();
