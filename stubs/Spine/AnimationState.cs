@@ -106,20 +106,23 @@ namespace Spine
             bool complete = entry.loop
                 ? duration == 0f || (entry.trackLast >= 0f && Math.Floor(entry.trackTime / duration) > Math.Floor(entry.trackLast / duration))
                 : entry.trackTime >= duration && entry.animationLast < duration;
+            // The entry's times move on before its events fire, so a handler that updates the state again
+            // (as a new animation does) does not fire them twice.
+            float last = entry.animationLast;
+            entry.animationLast = time;
+            entry.trackLast = entry.trackTime;
             if (complete && entry.loop)
             {
-                FireEvents(entry, entry.animationLast, duration);
+                FireEvents(entry, last, duration);
                 if (!IsCurrent(entry)) return;
                 Complete?.Invoke(entry);
                 FireEvents(entry, -1f, time);
             }
             else
             {
-                FireEvents(entry, entry.animationLast, time);
+                FireEvents(entry, last, time);
                 if (complete && IsCurrent(entry)) Complete?.Invoke(entry);
             }
-            entry.animationLast = time;
-            entry.trackLast = entry.trackTime;
         }
 
         void FireEvents(TrackEntry entry, float after, float upTo)

@@ -36,7 +36,7 @@ namespace yaga.code.game.combat.damagers
             elapsedTime = 0;
         }
 
-        public override void SetProperties(DamagerData data, AttackValues damageValues, CombatMoveInstanceData instanceData, float entityNrAttacks)
+        public override void SetProperties(DamagerData data, AttackValues damageValues, CombatMoveInstanceData instanceData, float entityNrAttacks = 1f)
         {
             base.SetProperties(data, damageValues, instanceData, entityNrAttacks);
             circleGrowStyle = data.CircleGrowStyle;

@@ -66,7 +66,7 @@ namespace yaga.code.game.combat.datatypes {
         /// SetProperties must run after GetReferences, because it writes into the collision memory
         /// that GetReferences creates.
         /// </summary>
-        public virtual void SetProperties(DamagerData data, AttackValues damageValues, CombatMoveInstanceData instanceData, float nrDamagersOnHit) {
+        public virtual void SetProperties(DamagerData data, AttackValues damageValues, CombatMoveInstanceData instanceData = default, float nrDamagersOnHit = 1f) {
             this.instanceData             = instanceData;
             this.damageValues      = damageValues;
             MoveWithSource         = data.MoveWithSource;

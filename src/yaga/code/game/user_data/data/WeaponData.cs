@@ -15,14 +15,21 @@ namespace yaga.code.game.user_data.data
     {
         public string WeaponId;
         public string OreId;
-        public List<string> ForgedEnhancements;
-        public List<string> SpecialEnhancements;
+        public List<string> ForgedEnhancements = new List<string>();
+        public List<string> SpecialEnhancements = new List<string>();
         public string UniqueId;
 
         /// <summary>
         /// Enhancements that buffs add while they last; they are not saved.
         /// </summary>
         [NonSerialized] public List<string> BuffEnhancements = new List<string>();
+
+        /// <summary>
+        /// Reading a save builds the data through this one.
+        /// </summary>
+        private WeaponData()
+        {
+        }
 
         public WeaponData(string weaponId, string oreId, List<string> forgedEnhancements = null, List<string> specialEnhancements = null)
         {
@@ -49,7 +56,7 @@ namespace yaga.code.game.user_data.data
         /// </summary>
         public IEnumerable<string> EnumAllEnhancements()
         {
-            return ForgedEnhancements.Concat(SpecialEnhancements).Concat(BuffEnhancements ?? Enumerable.Empty<string>());
+            return ForgedEnhancements.Concat(SpecialEnhancements).Concat(BuffEnhancements);
         }
 
         public string GetDisplayName()
