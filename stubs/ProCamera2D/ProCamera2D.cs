@@ -1,5 +1,6 @@
 // Stand-in for ProCamera2D (Com.LuisPedroFonseca.ProCamera2D): the camera holds its targets and
-// follows them at once each LateUpdate, at the centre of the targets weighted by their influence;
+// follows them at once each LateUpdate, at the centre of the targets weighted by their influence
+// (set as its local position, so a parent's offset, such as a shake, adds to it);
 // targets added or removed and sizes changed with a duration take effect at once. Follow smoothness
 // and the forward focus are held values.
 using System;
@@ -61,8 +62,8 @@ namespace Com.LuisPedroFonseca.ProCamera2D
                 sumH += target.TargetInfluenceH;
                 sumV += target.TargetInfluenceV;
             }
-            Vector3 camera = transform.position;
-            transform.position = new Vector3(sumH > 0f ? x / sumH : camera.x, sumV > 0f ? y / sumV : camera.y, camera.z);
+            Vector3 camera = transform.localPosition;
+            transform.localPosition = new Vector3(sumH > 0f ? x / sumH : camera.x, sumV > 0f ? y / sumV : camera.y, camera.z);
         }
 
         void LateUpdate() => CenterOnTargets();
