@@ -1,0 +1,171 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using yaga.code.engine;
+using yaga.code.game;
+using yaga.code.game.behaviours;
+using yaga.code.game.buffs;
+using yaga.code.game.combat;
+using yaga.code.game.scriptableobjects;
+using yaga.code.game.utils;
+using YagaScreenManagement;
+
+/// <summary>
+/// Buffs on the player and on enemies in the level that the start loads, once gameplay runs.
+/// </summary>
+public class BuffTests : IDisposable
+{
+    readonly string saveDir = Path.Combine(Path.GetTempPath(), "buff-tests-" + Guid.NewGuid());
+    readonly Entity ivan;
+    readonly CharacterStats ivanStats;
+
+    public BuffTests()
+    {
+        Directory.CreateDirectory(saveDir);
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", saveDir);
+        SceneManager.LoadScene("boot");
+        EngineLoop.Frames(360);
+        ivan = Globals.Instance.CurentGameState.GetPlayer(0).Entity;
+        ivanStats = ivan.GetComponent<CharacterStats>();
+    }
+
+    public void Dispose()
+    {
+        while (ScreenManagementGlobals.ScreenStack.Count > 0)
+        {
+            ScreenManagementGlobals.ScreenStack.Remove(ScreenManagementGlobals.ScreenStack.CurrentShownScreen());
+        }
+        foreach (GameObject root in SceneRegistry.RootObjects())
+        {
+            UnityEngine.Object.DestroyImmediate(root);
+        }
+        YagaTime.SetMasterGameTimeScale(1f);
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", null);
+        Directory.Delete(saveDir, true);
+    }
+
+    /// <summary>
+    /// Added by name as items and the AddBuff sequencer command add them: the strength buff
+    /// (Damage x1.5 + 2, 5 s) and the regeneration (30 willpower over 3 s).
+    /// </summary>
+    [Fact]
+    public void BuffChangesItsStatTicksWhileItLivesAndIsGoneWithTheStatBackWhenItEnds()
+    {
+        YagaGame.Director.StartGameplay(false);
+        float damage = ivanStats[Stat.Damage];
+        ivanStats.CurrentWillpower = 20;
+        Globals.Instance.GameActions.AddBuff(ivan, "buff_strength");
+        Globals.Instance.GameActions.AddBuff(ivan, "buff_regeneration");
+        EngineLoop.Frames(61);
+
+        Assert.Equal(damage * 1.5f + 2, ivanStats[Stat.Damage]);
+        Assert.InRange(ivanStats.CurrentWillpower, 29f, 31f);
+
+        EngineLoop.Frames(150);
+        Assert.InRange(ivanStats.CurrentWillpower, 49f, 51f);
+        Assert.False(ivan.GetComponent<BuffHolder>().HasBuff("buff_regeneration"));
+        Assert.True(ivan.GetComponent<BuffHolder>().HasBuff("buff_strength"));
+
+        EngineLoop.Frames(120);
+        Assert.False(ivan.GetComponent<BuffHolder>().HasBuff("buff_strength"));
+        Assert.Equal(damage, ivanStats[Stat.Damage]);
+    }
+
+    [Fact]
+    public void HealOnHitHealsThePlayerWhenHeHitsAnEnemyOnly()
+    {
+        YagaGame.Director.StartGameplay(false);
+        var enemy = SpawnEnemy(new Vector3(2, 0, 0));
+        Globals.Instance.GameActions.AddBuff(ivan, "buff_heal_on_hit");
+        EngineLoop.Frames(2);
+        ivanStats.CurrentWillpower = 20;
+
+        CombatRules.DealPureDamage(ivan, enemy, 1f);
+        Assert.Equal(25f, ivanStats.CurrentWillpower);
+
+        enemy.RemoveTag("enemy");
+        CombatRules.DealPureDamage(ivan, enemy, 1f);
+        Assert.Equal(25f, ivanStats.CurrentWillpower);
+    }
+
+    [Fact]
+    public void StunHoldsTheEnemyUntilTheBuffEnds()
+    {
+        YagaGame.Director.StartGameplay(false);
+        var enemy = SpawnEnemy(new Vector3(2, 0, 0));
+        var state = enemy.GetComponent<CharacterState>();
+        Globals.Instance.GameActions.AddBuff(enemy, "buff_stun");
+        EngineLoop.Frames(2);
+
+        Assert.True(state.HasActiveState(LifecycleState.Stunned));
+        EngineLoop.Frames(100);
+        Assert.True(state.HasActiveState(LifecycleState.Stunned));
+        EngineLoop.Frames(30);
+        Assert.False(state.HasActiveState(LifecycleState.Stunned));
+        Assert.False(enemy.GetComponent<BuffHolder>().HasBuff("buff_stun"));
+    }
+
+    /// <summary>
+    /// The charm gives its buff (Damage x1.25) at the gameplay start to the enemies already there,
+    /// and then to each enemy that spawns.
+    /// </summary>
+    [Fact]
+    public void WorldCharmQueuedOnTheMapTransitionIsAppliedAtTheNextGameplayStart()
+    {
+        var present = SpawnEnemy(new Vector3(2, 0, 0));
+        float damage = present.GetComponent<CharacterStats>()[Stat.Damage];
+        YagaGame.CurrentGame.MapTransition.CharmsQueue.Add(Resources.Load<WorldCharmDefinition>("charms/charm_world_enemies_strength"));
+        EngineLoop.Frames(5);
+        Assert.False(present.GetComponent<BuffHolder>().HasBuff("buff_charm_enemies_strength"));
+
+        YagaGame.Director.StartGameplay(false);
+        EngineLoop.Frames(3);
+        var spawned = SpawnEnemy(new Vector3(-2, 0, 0));
+        EngineLoop.Frames(3);
+
+        foreach (var enemy in new[] { present, spawned })
+        {
+            Assert.True(enemy.GetComponent<BuffHolder>().HasBuff("buff_charm_enemies_strength"));
+            Assert.Equal(damage * 1.25f, enemy.GetComponent<CharacterStats>()[Stat.Damage]);
+        }
+        Assert.False(ivan.GetComponent<BuffHolder>().HasBuff("buff_charm_enemies_strength"));
+    }
+
+    /// <summary>
+    /// A boss is immune to the friendly buff: the buff removes itself, by the buff's id, and the
+    /// boss stays an enemy.
+    /// </summary>
+    [Fact]
+    public void FriendlyBuffOnABossRemovesItself()
+    {
+        YagaGame.Director.StartGameplay(false);
+        var boss = SpawnEnemy(new Vector3(2, 0, 0));
+        boss.AddTag("boss");
+        int layer = boss.gameObject.layer;
+        var prefab = BuffPrefab("buff_friendly", "yaga.code.game.buffs.passives.FriendlyBuff");
+
+        boss.GetComponent<BuffHolder>().AddBuff(prefab.GetComponent<Buff>());
+        EngineLoop.Frames(3);
+
+        Assert.False(boss.GetComponent<BuffHolder>().HasBuff("buff_friendly"));
+        Assert.Equal(layer, boss.gameObject.layer);
+    }
+
+    static Entity SpawnEnemy(Vector3 position)
+    {
+        return Resources.Load<GameObject>("combat/vodyanoy").Spawn(position).GetComponent<Entity>();
+    }
+
+    /// <summary>
+    /// A buff prefab with one effect, as a buff asset is: its object name is its id.
+    /// </summary>
+    static GameObject BuffPrefab(string id, string effectType)
+    {
+        var prefab = new GameObject(id);
+        prefab.AddComponent<Buff>().Id = id;
+        prefab.AddComponent(Type.GetType(effectType + ", Game"));
+        return prefab;
+    }
+}
