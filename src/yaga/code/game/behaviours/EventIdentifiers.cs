@@ -9,7 +9,7 @@ namespace yaga.code.game.behaviours
     public static class EventIdentifiers
     {
         public const uint StatDeathEvent = YagaEvents.EntityKilled;
-        public const uint StatKilledEvent = YagaEvents.EntityKilled;
+        public const uint StatKilledEvent = YagaEvents.Hit;
         public const uint StatEnemyKilledEvent = YagaEvents.EntityKilled;
         public const uint EnterSensorEvent = YagaEvents.SensorEnter;
         public const uint ExitSensorEvent = YagaEvents.SensorExit;

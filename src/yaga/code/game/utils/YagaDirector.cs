@@ -182,13 +182,14 @@ namespace yaga.code.game.utils
         }
 
         /// <summary>
-        /// Menus stop game time and take the players' input.
+        /// Menus stop game time, take the players' input and hide the player's HUD.
         /// </summary>
         public void EnterMenuMode(PostProcType postProcType)
         {
             Globals.Instance.PostProcEffects.TransitionTo(postProcType);
             YagaTime.SetMasterGameTimeScale(0f);
             PushPlayersMap("UI Map");
+            Globals.Instance.Events.PostPersistentEvent(YagaEvents.HideIvanUI);
         }
 
         public void DoMenuFromGameplay(PlayerController playerController, string menuName)
@@ -196,18 +197,26 @@ namespace yaga.code.game.utils
             YagaEventsHelper.PostAddMenuEvent(playerController, menuName);
         }
 
+        /// <summary>
+        /// The players get their gameplay input back and the HUD shows.
+        /// </summary>
         public void SetGameplayInput()
         {
             foreach (PlayerController playerController in GetPlayerControllers())
             {
                 playerController.enabled = true;
                 playerController.PushRewiredMap("Ivan Map");
+                Globals.Instance.Events.PostPersistentEvent(YagaEvents.ShowIvanUI, new UIRequestedEventArgs { PlayerController = playerController });
             }
         }
 
+        /// <summary>
+        /// A conversation takes the players' input and hides the HUD.
+        /// </summary>
         public void SetDialogueInput()
         {
             PushPlayersMap("Dialogue Map");
+            Globals.Instance.Events.PostPersistentEvent(YagaEvents.HideIvanUI);
         }
 
         /// <summary>
