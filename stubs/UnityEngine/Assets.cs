@@ -214,6 +214,7 @@ namespace UnityEngine
                     if (f != null) f.SetValue(target, Value(p.Value, f.FieldType));
                     else if (!(target is Transform)) Debug.LogWarning("data: " + target.GetType().Name + " has no serialised field " + p.Name);
                 }
+                Serialized.FillDefaults(target);
             }
 
             object Value(JToken token, Type type)

@@ -34,6 +34,28 @@ namespace UnityEngine
             return t.IsSerializable && !typeof(IDictionary).IsAssignableFrom(t);
         }
 
+        /// <summary>
+        /// What the engine's deserialiser leaves in a serialised field that holds nothing: an empty
+        /// string, list or array, and a new instance of a serialisable class (to a depth of seven).
+        /// </summary>
+        internal static void FillDefaults(object target, int depth = 0)
+        {
+            foreach (FieldInfo f in Fields(target.GetType()))
+            {
+                if (f.GetValue(target) != null || typeof(Object).IsAssignableFrom(f.FieldType) || f.FieldType.IsValueType) continue;
+                Type t = f.FieldType;
+                if (t == typeof(string)) f.SetValue(target, "");
+                else if (t.IsArray) f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
+                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(t));
+                else if (depth < 7)
+                {
+                    object value = New(t);
+                    FillDefaults(value, depth + 1);
+                    f.SetValue(target, value);
+                }
+            }
+        }
+
         internal static object New(Type t) =>
             t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
                 ? Activator.CreateInstance(t, true)

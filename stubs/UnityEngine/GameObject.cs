@@ -64,6 +64,7 @@ namespace UnityEngine
                 foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                     if (t != null && GetComponent(t) == null) AddComponent(t);
             Component component = (Component)Activator.CreateInstance(componentType, true);
+            Serialized.FillDefaults(component);
             if (component is Transform newTransform)
             {
                 newTransform.CopyFrom(transformComponent);

@@ -10,6 +10,7 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type type)
         {
             var instance = (ScriptableObject)Activator.CreateInstance(type, true);
+            Serialized.FillDefaults(instance);
             instance.Wake();
             return instance;
         }

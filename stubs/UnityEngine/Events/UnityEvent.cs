@@ -48,7 +48,7 @@ namespace UnityEngine.Events
         {
             if (m_ObjectArgument != null && type.IsInstanceOfType(m_ObjectArgument)) return m_ObjectArgument;
             if (m_ObjectArgument is GameObject go && typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
-            if (m_Argument != null) return type.IsEnum ? Enum.Parse(type, m_Argument) : Convert.ChangeType(m_Argument, type, CultureInfo.InvariantCulture);
+            if (!string.IsNullOrEmpty(m_Argument)) return type.IsEnum ? Enum.Parse(type, m_Argument) : Convert.ChangeType(m_Argument, type, CultureInfo.InvariantCulture);
             if (eventArgs.Length == 1 && (eventArgs[0] == null || type.IsInstanceOfType(eventArgs[0]))) return eventArgs[0];
             return type.IsValueType ? Activator.CreateInstance(type) : null;
         }
