@@ -35,6 +35,8 @@ namespace yaga.code.engine
 
         public bool HasAll(TagList other) => other.Tags.All(HasTag);
 
+        public bool HasAll(List<string> tags) => tags.All(HasTag);
+
         /// <summary>
         /// True when every required tag is here and none of the excluded ones; excluded may be null.
         /// </summary>

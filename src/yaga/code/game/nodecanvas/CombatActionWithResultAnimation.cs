@@ -26,7 +26,7 @@ namespace yaga.code.game.nodecanvas
 
         protected override string OnInit()
         {
-            // Subscribes through entity, which the base class assigns only in OnExecute.
+            entity = agent.GetComponent<Entity>();
             entity.RegisterForEvents(OnEntityEvent);
             return base.OnInit();
         }

@@ -38,10 +38,10 @@ namespace yaga.code.game.nodecanvas
         protected override void OnUpdate()
         {
             base.OnUpdate();
-            // Checks the parameter object, not its value; EndAction does not return here.
-            if (FlankingTarget == null)
+            if (FlankingTarget.value == null)
             {
                 EndAction(false);
+                return;
             }
             // The offset is fixed at execute and added to the target's current position, so the
             // flank point follows the target.

@@ -45,12 +45,12 @@ namespace yaga.code.game.nodecanvas
         protected override void OnExecute()
         {
             // BossPhase / MaxDamageLevel is a threshold that the health ratio must exceed. For
-            // example, phase 1 of 3 asks for health above one third, if those members are ints
-            // then integer division makes this 0 whenever the phase is below the maximum.
-            if (likhoBehaviour.BossPhase / MaxDamageLevel.value < stats.HealthRatio && likhoBehaviour.BossPhase < MaxDamageLevel.value)
+            // example, phase 1 of 3 asks for health above one third.
+            if ((float)likhoBehaviour.BossPhase / MaxDamageLevel.value < stats.HealthRatio && likhoBehaviour.BossPhase < MaxDamageLevel.value)
             {
                 combatMoves.ExecuteCombatMove("LikhoBuffSelf", "polish_knives", TargetLayer.value, Target.value.transform, false);
             }
+            EndAction(true);
         }
         
     }

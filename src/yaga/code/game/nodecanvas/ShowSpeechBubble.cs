@@ -50,6 +50,7 @@ namespace yaga.code.game.nodecanvas
 
             // The base call comes last, after the bubble has been set up.
             base.OnExecute ();
+            EndAction(true);
         }
     }
 }

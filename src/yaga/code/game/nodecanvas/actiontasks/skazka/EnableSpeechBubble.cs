@@ -5,7 +5,7 @@ using yaga.code.game.ui;
 namespace yaga.code.game.nodecanvas.actiontasks.skazka
 {
     /// <summary>
-    /// Shows or hides the bubble according to Enabled. It never calls EndAction.
+    /// Shows or hides the bubble according to Enabled.
     /// </summary>
     [Category("Yaga"), Name("Enable Speech Bubble")]
     [Icon("Yaga")]
@@ -24,6 +24,7 @@ namespace yaga.code.game.nodecanvas.actiontasks.skazka
             {
                 SpeechBubble.value.Hide(false);
             }
+            EndAction(true);
         }
     }
 }
