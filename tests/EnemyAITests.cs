@@ -1,0 +1,90 @@
+using System;
+using System.IO;
+using NodeCanvas.Framework;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using yaga.code.engine;
+using yaga.code.game.behaviours;
+using yaga.code.game.combat;
+using yaga.code.game.utils;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// The game started as the host starts it (the first scene, its level, the main menu over it),
+/// then in gameplay.
+/// </summary>
+public sealed class Gameplay : IDisposable
+{
+    public Gameplay()
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "gameplay_tests_" + Guid.NewGuid()));
+        SceneManager.LoadScene("boot");
+        EngineLoop.Frames(360);
+        YagaGame.Director.StartGameplay(false);
+    }
+
+    public Entity Player => Globals.Instance.CurentGameState.GetPlayer().GetComponent<Entity>();
+
+    public void Dispose()
+    {
+        foreach (GameObject root in SceneRegistry.RootObjects()) Object.DestroyImmediate(root);
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", null);
+    }
+}
+
+/// <summary>
+/// The enemy's behaviour tree (data/ai/vodyanoy) on the enemy prefab, beside the player of the
+/// game started as the host starts it.
+/// </summary>
+public class EnemyAITests : IClassFixture<Gameplay>
+{
+    readonly Gameplay game;
+
+    public EnemyAITests(Gameplay game) => this.game = game;
+
+    static float Health(Entity entity)
+    {
+        var stats = entity.GetComponent<CharacterStats>();
+        return stats.CurrentStamina + stats.CurrentWillpower;
+    }
+
+    [Fact]
+    public void TheEnemyLooksForThePlayerGoesToItAttacksWaitsAndStopsOnceThePlayerIsOutOfSight()
+    {
+        Entity player = game.Player;
+        GameObject enemy = Object.Instantiate(Resources.Load<GameObject>("combat/vodyanoy"), player.transform.position + new Vector3(1.2f, 0, 0), Quaternion.identity);
+        var blackboard = enemy.GetComponent<Blackboard>();
+        var moves = enemy.GetComponent<CombatMoves>();
+        float health = Health(player);
+
+        // Look for a target finds the player; go to it steers the pathfinder there for half a second.
+        EngineLoop.Frames(1);
+        Assert.Equal(player.gameObject, blackboard.GetValue<GameObject>("target"));
+        Assert.Equal((Vector2)player.transform.position, enemy.GetComponent<PathfinderBehaviour>().PathfindingTarget);
+        EngineLoop.Frames(28);
+        Assert.Null(moves.CurrentCombatMoveName);
+
+        // Then the combat action runs the enemy's move until it ends; its blow lands on the player.
+        EngineLoop.Frames(2);
+        Assert.Equal("VodyanoyMelee", moves.CurrentCombatMoveName);
+        for (int i = 0; i < 60 && moves.CurrentCombatMoveName != null; i++) EngineLoop.Frames(1);
+        Assert.Null(moves.CurrentCombatMoveName);
+        Assert.True(Health(player) < health);
+
+        // The wait holds the next round for a second; then the tree starts again from the look.
+        EngineLoop.Frames(85);
+        Assert.Null(moves.CurrentCombatMoveName);
+        EngineLoop.Frames(10);
+        Assert.Equal("VodyanoyMelee", moves.CurrentCombatMoveName);
+
+        // Out of its sight, the look fails each time and nothing after it runs.
+        player.transform.position += new Vector3(-8, 0, 0);
+        EngineLoop.Frames(200);
+        Assert.Null(blackboard.GetValue<GameObject>("target"));
+        Assert.Null(moves.CurrentCombatMoveName);
+
+        player.transform.position += new Vector3(8, 0, 0);
+        Object.DestroyImmediate(enemy);
+    }
+}
