@@ -85,11 +85,11 @@ namespace NodeCanvas.Framework
         [SerializeField] internal string _name;
         internal Blackboard bb;
 
-        /// <summary>The name of the bound variable (null when the parameter holds its own value).</summary>
+        /// <summary>The name of the bound variable (null or empty when the parameter holds its own value).</summary>
         public string name => _name;
 
-        /// <summary>Set to read from the blackboard, but naming no variable.</summary>
-        public bool isNone => _name == string.Empty;
+        /// <summary>Bound to a name that the blackboard holds no variable of.</summary>
+        public bool isNone => useBlackboard && (bb == null || bb.GetVariable(_name, null) == null);
 
         public bool isNull
         {
@@ -100,7 +100,7 @@ namespace NodeCanvas.Framework
             }
         }
 
-        internal bool useBlackboard => _name != null;
+        internal bool useBlackboard => !string.IsNullOrEmpty(_name);
         internal virtual object objectValue => null;
 
         public override string ToString() => isNone ? "None" : useBlackboard ? "$" + _name : isNull ? "null" : objectValue.ToString();
@@ -121,7 +121,7 @@ namespace NodeCanvas.Framework
             set
             {
                 if (!useBlackboard) _value = value;
-                else if (!isNone) bb.SetValue(_name, value);
+                else bb.SetValue(_name, value);
             }
         }
 
