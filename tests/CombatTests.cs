@@ -10,6 +10,7 @@ using yaga.code.game.behaviours;
 using yaga.code.game.combat;
 using yaga.code.game.combat.datatypes;
 using yaga.code.game.utils;
+using YagaScreenManagement;
 using Object = UnityEngine.Object;
 
 /// <summary>
@@ -18,11 +19,16 @@ using Object = UnityEngine.Object;
 /// </summary>
 public sealed class CombatGame : IDisposable
 {
+    readonly string saveDir = Path.Combine(Path.GetTempPath(), "combat-tests-" + Guid.NewGuid());
+
+    /// <summary>
+    /// The first scene loads the level and shows the main menu over it; play goes to gameplay.
+    /// </summary>
     public CombatGame()
     {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "combat_tests_" + Guid.NewGuid()));
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", saveDir);
         SceneManager.LoadScene("boot");
-        for (int i = 0; i < 600 && Player == null; i++) EngineLoop.Frames(1);
+        EngineLoop.Frames(360);
         YagaGame.Director.StartGameplay(false);
     }
 
@@ -30,7 +36,14 @@ public sealed class CombatGame : IDisposable
 
     public void Dispose()
     {
+        while (ScreenManagementGlobals.ScreenStack.Count > 0)
+        {
+            ScreenManagementGlobals.ScreenStack.Remove(ScreenManagementGlobals.ScreenStack.CurrentShownScreen());
+        }
         foreach (GameObject root in SceneRegistry.RootObjects()) Object.DestroyImmediate(root);
+        YagaTime.SetMasterGameTimeScale(1f);
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", null);
+        if (Directory.Exists(saveDir)) Directory.Delete(saveDir, true);
     }
 }
 
@@ -144,7 +157,7 @@ public class CombatTests : IClassFixture<CombatGame>
     [Fact]
     public void AHitIsMultipliedWhenCriticalLessenedByResistanceAndStoppedByAShieldFacingIt()
     {
-        var prefab = Resources.Load<GameObject>("characters/vodyanoy");
+        var prefab = Resources.Load<GameObject>("combat/vodyanoy");
         Entity attacker = Object.Instantiate(prefab, new Vector3(300, 300, 0), Quaternion.identity).GetComponent<Entity>();
         Entity defender = Object.Instantiate(prefab, new Vector3(301, 300, 0), Quaternion.identity).GetComponent<Entity>();
         var stats = defender.GetComponent<CharacterStats>();
@@ -171,6 +184,7 @@ public class CombatTests : IClassFixture<CombatGame>
         defender.AddTag("shield");
         foreach (var facing in new[] { Vector2.left, Vector2.right })
         {
+            defender.transform.position = new Vector3(301, 300, 0);
             defender.GetComponent<yaga.code.game.components.MovementData>().Facing = facing;
             health = Health(defender);
             Damager damager = Globals.Content.CombatMoves.GetById("VodyanoyMelee").GetComponent<Damager>();

@@ -1,5 +1,4 @@
-using Spine;
-using Spine.Unity;
+using System.Collections.Generic;
 using UnityEngine;
 using yaga.code.game.items;
 using yaga.code.game.user_data;
@@ -8,67 +7,64 @@ using IvanAnimation = yaga.code.game.Strings.IvanAnimation;
 namespace yaga.code.game.behaviours
 {
     /// <summary>
-    /// Shows the hero's equipment on the slots of the skeleton it plays (or, on a menu avatar,
-    /// the skeleton below it): the hammer, the tool or the bare old hand, and the magic item at
-    /// the hip and in hand. Each piece is the attachment named after its sprite; an empty slot
-    /// takes its "missing" attachment.
+    /// The sprites that the hero's equipment slots show: the hammer (hidden while thrown), the tool
+    /// in the front hand, and the magic item at the hip and in hand. A slot with no sprite shows
+    /// nothing, or the bare old hand in place of a tool.
     /// </summary>
     public class EquipmentUtility : MonoBehaviour
     {
-        private SkeletonAnimation skeletonAnimation;
-        private string hammerAttachment = IvanAnimation.MissingHammerAttachment;
-        private bool oldHandVisible;
+        private Dictionary<string, Sprite> shown;
+        private Sprite hammer;
+        private Sprite oldHand;
+
+        public IReadOnlyDictionary<string, Sprite> Shown => shown;
 
         public void CheckInitialize()
         {
-            AnimationPlayback playback = GetComponent<AnimationPlayback>();
-            skeletonAnimation = playback != null && playback.CurrentSkeleton != null ? playback.CurrentSkeleton : GetComponentInChildren<SkeletonAnimation>();
+            if (shown == null)
+            {
+                shown = new Dictionary<string, Sprite>();
+            }
         }
 
-        public void SetHammerGraphics(Weapon hammer)
+        public void SetHammerGraphics(Weapon weapon)
         {
-            hammerAttachment = hammer != null ? hammer.SpineSprite.name : IvanAnimation.MissingHammerAttachment;
-            SetAttachment(IvanAnimation.HammerSlotName, hammerAttachment);
+            hammer = weapon != null ? weapon.SpineSprite : null;
+            Show(IvanAnimation.HammerSlotName, hammer);
         }
 
         public void SetHammerVisibility(bool isActive)
         {
-            SetAttachment(IvanAnimation.HammerSlotName, isActive ? hammerAttachment : IvanAnimation.MissingHammerAttachment);
+            Show(IvanAnimation.HammerSlotName, isActive ? hammer : null);
+        }
+
+        public void SetToolGraphics(Weapon tool)
+        {
+            Show(IvanAnimation.ToolSlotName, tool != null ? tool.SpineSprite : oldHand);
         }
 
         /// <summary>
-        /// Without a tool the front hand shows the bare forearm while the old hand is visible.
+        /// The bare forearm stands in the empty tool slot while the old hand is visible.
         /// </summary>
-        public void SetToolGraphics(Weapon tool)
-        {
-            string attachment = tool != null ? tool.SpineSprite.name
-                : oldHandVisible ? IvanAnimation.ToolArmAttachment : IvanAnimation.MissingToolAttachment;
-            SetAttachment(IvanAnimation.ToolSlotName, attachment);
-        }
-
         public void SetOldHandVisibility(bool visible)
         {
-            oldHandVisible = visible;
+            oldHand = visible ? Resources.Load<Sprite>(IvanAnimation.ToolArmAttachment) : null;
         }
 
         public void SetMagicGraphics(Item item)
         {
-            SetAttachment(IvanAnimation.MagicItemSlotName, item != null ? item.SpineSprite.name : IvanAnimation.MissingMagicItemAttachment);
+            Show(IvanAnimation.MagicItemSlotName, item != null ? item.SpineSprite : null);
         }
 
         public void SetMagicItemInHandGraphics(Item item)
         {
-            SetAttachment(IvanAnimation.MagicItemInHandSlot, item != null ? item.SpineSprite.name : IvanAnimation.MissingMagicItemAttachment);
+            Show(IvanAnimation.MagicItemInHandSlot, item != null ? item.SpineSprite : null);
         }
 
-        private void SetAttachment(string slot, string attachment)
+        private void Show(string slot, Sprite sprite)
         {
             CheckInitialize();
-            Skeleton skeleton = skeletonAnimation != null ? skeletonAnimation.skeleton : null;
-            if (skeleton != null)
-            {
-                skeleton.SetAttachment(slot, attachment);
-            }
+            shown[slot] = sprite;
         }
     }
 }
