@@ -45,7 +45,7 @@ namespace yaga.code.game.behaviours
                         // Random.Range with ints excludes the upper bound, so this is always a
                         // valid index; an empty Minion list would make the indexing below throw.
                         var randomIndex = Random.Range( 0, Minion.Count );
-                        var dmg         = GetComponent< DMG_SpreadBalisticProjectile >();
+                        var dmg         = GetComponent< DMG_BukavacProjectile >();
                         // The source entity must carry a WaterBukavacBehaviour; if it does not,
                         // the null check below skips spawning.
                         var sourceBeh   = dmg.AttackData.SourceEntity.GetComponent< WaterBukavacBehaviour >();
