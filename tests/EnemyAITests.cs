@@ -1,37 +1,10 @@
-using System;
-using System.IO;
 using NodeCanvas.Framework;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 using yaga.code.engine;
 using yaga.code.game.behaviours;
 using yaga.code.game.combat;
-using yaga.code.game.utils;
 using Object = UnityEngine.Object;
-
-/// <summary>
-/// The game started as the host starts it (the first scene, its level, the main menu over it),
-/// then in gameplay.
-/// </summary>
-public sealed class Gameplay : IDisposable
-{
-    public Gameplay()
-    {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "gameplay_tests_" + Guid.NewGuid()));
-        SceneManager.LoadScene("boot");
-        EngineLoop.Frames(360);
-        YagaGame.Director.StartGameplay(false);
-    }
-
-    public Entity Player => Globals.Instance.CurentGameState.GetPlayer().GetComponent<Entity>();
-
-    public void Dispose()
-    {
-        foreach (GameObject root in SceneRegistry.RootObjects()) Object.DestroyImmediate(root);
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", null);
-    }
-}
 
 /// <summary>
 /// The enemy's behaviour tree (data/ai/vodyanoy) on the enemy prefab, beside the player of the
