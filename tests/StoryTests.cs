@@ -9,6 +9,9 @@ using UnityEngine.UI;
 using Xunit;
 using yaga.code.engine;
 using yaga.code.game.behaviours;
+using yaga.code.game.combat;
+using yaga.code.game.combat.datatypes;
+using yaga.code.game.user_data.data;
 using yaga.code.game.utils;
 using YagaScreenManagement;
 using Object = UnityEngine.Object;
@@ -45,25 +48,54 @@ public class StoryTests : IDisposable
     }
 
     [Fact]
-    public void Experiment()
+    public void DeathOffersTheReviveWithTheMagicBreadOnlyWhileTheInventoryHoldsIt()
     {
-        NewGameInChapter(0);
-        Entity player = Player;
-        var enemy = Object.Instantiate(Resources.Load<GameObject>("characters/vodyanoy"), player.transform.position + new Vector3(1.5f, 0, 0), Quaternion.identity).GetComponent<Entity>();
-        var stats = player.GetComponent<CharacterStats>();
-        yaga.code.game.combat.CombatRules.ResolveAttackDamage(enemy, player, new yaga.code.game.combat.datatypes.AttackValues { ComputedDamage = 1000 }, Vector2.right, default, false, true);
-        for (int i = 0; i < 60 * 60 && !player.IsDead; i++) { EngineLoop.Frames(1); if (i == 100) yaga.code.game.combat.CombatRules.ResolveAttackDamage(enemy, player, new yaga.code.game.combat.datatypes.AttackValues { ComputedDamage = 1000 }, Vector2.right, default, false, true); if (i % 300 == 0) Console.WriteLine("hp " + stats.CurrentWillpower + " st " + stats.CurrentStamina + " p " + player.transform.position + " e " + enemy.transform.position + " timescale " + Time.timeScale); }
-        Console.WriteLine("dead " + player.IsDead + " frame " + Time.frameCount);
-        EngineLoop.Frames(300);
-        Console.WriteLine(string.Join(" | ", Choices()));
-        Console.WriteLine(Question());
+        NewGame();
+        Pick(0);
+        YagaGame.CurrentGame.Player.Inventory.SetItemCount("magic_bread", 1);
+
+        KillPlayer();
+        Assert.Equal("You have fallen, smith. What now?", Question());
+        Press("AButton");
+        Assert.Equal(new[] { "1. Back to the crossroads", "2. Eat the magic bread" }, Choices());
+
+        Pick(1);
+        Assert.False(Player.IsDead);
+        Assert.Equal(0, YagaGame.CurrentGame.Player.Inventory.GetItemCount("magic_bread"));
+
+        KillPlayer();
+        Press("AButton");
+        Assert.Equal(new[] { "1. Back to the crossroads" }, Choices());
+    }
+
+    [Fact]
+    public void ANewGameOffersTheChaptersAndTheCrossroadOnDeathEndsThePickedOneAndOffersTheNext()
+    {
+        NewGame();
+        Assert.Equal(new[] { "1. The forest road", "2. The deep forest" }, Choices());
+        Pick(0);
+        Assert.Equal("forest", YagaGame.CurrentGame.Narrative.CurrentActiveQuestState.CurrentChapterId);
+
+        KillPlayer();
+        Press("AButton");
+        Pick(0);
+        Assert.Equal("Where will the road take you now?", Question());
+        Assert.Equal(ProgressState.Finished, YagaGame.CurrentGame.Narrative.CurrentActiveQuestState.CurrentChapterState);
+        Press("AButton");
+        Assert.Equal(new[] { "1. The deep forest" }, Choices());
+
+        Pick(0);
+        QuestState quest = YagaGame.CurrentGame.Narrative.CurrentActiveQuestState;
+        Assert.Equal("deep_forest", quest.CurrentChapterId);
+        Assert.Equal(ProgressState.InProgress, quest.CurrentChapterState);
+        Assert.False(Player.IsDead);
     }
 
     /// <summary>
-    /// A new game in the first slot: the village's Sudice line, then the chapter choice, where the
-    /// choice at the index is picked.
+    /// A new game in the first slot, played on past the village's Sudice line to the choices of
+    /// the chapter to go to.
     /// </summary>
-    void NewGameInChapter(int choice)
+    static void NewGame()
     {
         SceneManager.LoadScene("boot");
         EngineLoop.Frames(360);
@@ -74,18 +106,31 @@ public class StoryTests : IDisposable
         Click("SaveSlotsMenu(Clone)/Canvas/Cards/StoryCard(Clone)");
         EngineLoop.Frames(400);
         Press("AButton");
-        Pick(choice);
+        Press("AButton");
     }
 
     /// <summary>
-    /// Goes past Sudice's question and picks a choice with its dialogue button, then lets the level
-    /// that follows load.
+    /// Picks a Sudice choice with its dialogue button, then lets the level that follows load.
     /// </summary>
     static void Pick(int choice)
     {
-        Press("AButton");
         Press("Dialogue" + choice);
         EngineLoop.Frames(400);
+    }
+
+    /// <summary>
+    /// An enemy brought in beside the player strikes until the player has fallen.
+    /// </summary>
+    static void KillPlayer()
+    {
+        Entity player = Player;
+        var enemy = Object.Instantiate(Resources.Load<GameObject>("characters/vodyanoy"), player.transform.position + Vector3.right, Quaternion.identity).GetComponent<Entity>();
+        for (int i = 0; i < 10 && !player.IsDead; i++)
+        {
+            CombatRules.ResolveAttackDamage(enemy, player, new AttackValues { ComputedDamage = 1000 }, Vector2.right, default, false, true);
+            EngineLoop.Frames(60);
+        }
+        EngineLoop.Frames(300);
     }
 
     static Entity Player => Globals.Instance.CurentGameState.GetPlayer(0).GetComponent<Entity>();
@@ -93,11 +138,11 @@ public class StoryTests : IDisposable
     static string Question() => GameObject.Find("DialogueManager/DialogueUI/main_panel/subtitle_panel/text").GetComponent<TMP_Text>().text;
 
     /// <summary>
-    /// The texts of the Sudice choices on screen.
+    /// The Sudice choices on screen, each without the line that shows while it is selected.
     /// </summary>
     static string[] Choices() =>
         Enumerable.Range(0, 4).Select(i => GameObject.Find(Sudice + "selection_" + i + "/frame/text"))
-            .Where(text => text != null && text.activeInHierarchy).Select(text => text.GetComponent<TMP_Text>().text).ToArray();
+            .Where(text => text != null && text.activeInHierarchy).Select(text => text.GetComponent<TMP_Text>().text.Split('\n')[0].Trim()).ToArray();
 
     static void Click(string path)
     {
