@@ -4,8 +4,10 @@ using UnityEngine;
 namespace yaga.code.engine.systems
 {
     /// <summary>
-    /// The game-wide event bus. A posted event stays queued until FlushEventsRecords; each listener
-    /// name takes each event once, in order, also when it polls for the first time after the post.
+    /// The game-wide event bus. A posted event stays queued through the frame after the one it was
+    /// posted in, or until FlushEventsRecords; each listener name takes each event once, in order,
+    /// also when it polls for the first time after the post, so pollers that ran earlier in the
+    /// frame than the poster still get it, while a listener made long after does not take it stale.
     /// </summary>
     public class YagaBusSystem : MonoBehaviour
     {
@@ -26,6 +28,7 @@ namespace yaga.code.engine.systems
         private struct EventRecord
         {
             public long Sequence;
+            public int Frame;
             public YagaEventArgs Args;
         }
 
@@ -40,7 +43,8 @@ namespace yaga.code.engine.systems
             {
                 records[id] = list = new List<EventRecord>();
             }
-            list.Add(new EventRecord { Sequence = ++sequence, Args = args });
+            list.RemoveAll(r => r.Frame < Time.frameCount - 1);
+            list.Add(new EventRecord { Sequence = ++sequence, Frame = Time.frameCount, Args = args });
         }
 
         public void ProcessPersistentEvents(uint id, string listenerUniqueName, FrameEventCallback callback)
@@ -52,7 +56,7 @@ namespace yaga.code.engine.systems
             taken.TryGetValue((id, listenerUniqueName), out long last);
             foreach (EventRecord record in list.ToArray())
             {
-                if (record.Sequence <= last) continue;
+                if (record.Sequence <= last || record.Frame < Time.frameCount - 1) continue;
                 last = record.Sequence;
                 taken[(id, listenerUniqueName)] = last;
                 callback(record.Args);
