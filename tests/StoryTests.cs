@@ -124,7 +124,7 @@ public class StoryTests : IDisposable
     static void KillPlayer()
     {
         Entity player = Player;
-        var enemy = Object.Instantiate(Resources.Load<GameObject>("characters/vodyanoy"), player.transform.position + Vector3.right, Quaternion.identity).GetComponent<Entity>();
+        var enemy = Object.Instantiate(Resources.Load<GameObject>("combat/vodyanoy"), player.transform.position + Vector3.right, Quaternion.identity).GetComponent<Entity>();
         for (int i = 0; i < 10 && !player.IsDead; i++)
         {
             CombatRules.ResolveAttackDamage(enemy, player, new AttackValues { ComputedDamage = 1000 }, Vector2.right, default, false, true);
