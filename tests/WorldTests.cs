@@ -1,0 +1,254 @@
+using System;
+using System.IO;
+using System.Linq;
+using PixelCrushers.DialogueSystem;
+using Rewired;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using yaga.code.engine;
+using yaga.code.game.behaviours;
+using yaga.code.game.combat;
+using yaga.code.game.utils;
+using Object = UnityEngine.Object;
+using Text = UnityEngine.UI.Text;
+
+/// <summary>
+/// The level's start clearing (data/bundles/forest/quest_start) as the host plays it: the game
+/// started from the first scene, then gameplay, with the player moved by the axes and buttons.
+/// </summary>
+public class WorldTests : IDisposable
+{
+    readonly string saveDir = Path.Combine(Path.GetTempPath(), "world-tests-" + Guid.NewGuid());
+
+    public WorldTests()
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", saveDir);
+        SceneManager.LoadScene("boot");
+        EngineLoop.Frames(360);
+        YagaGame.Director.StartGameplay(false);
+        EngineLoop.Frames(2);
+    }
+
+    public void Dispose()
+    {
+        ReInput.SetAxis("Move Horizontally", 0f);
+        ReInput.SetAxis("Move Vertically", 0f);
+        foreach (GameObject root in SceneRegistry.RootObjects()) Object.DestroyImmediate(root);
+        YagaTime.SetMasterGameTimeScale(1f);
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", null);
+        if (Directory.Exists(saveDir)) Directory.Delete(saveDir, true);
+    }
+
+    static Entity Player => Globals.Instance.CurentGameState.GetPlayer().GetComponent<Entity>();
+
+    static CharacterStats Stats => Player.GetComponent<CharacterStats>();
+
+    /// <summary>
+    /// Holds the axes toward the point until the player stands on it.
+    /// </summary>
+    static void WalkTo(float x, float y)
+    {
+        for (int i = 0; i < 600; i++)
+        {
+            Vector2 d = new Vector2(x, y) - (Vector2)Player.transform.position;
+            if (d.magnitude < 0.3f) break;
+            ReInput.SetAxis("Move Horizontally", Mathf.Abs(d.x) > 0.2f ? Mathf.Sign(d.x) : 0f);
+            ReInput.SetAxis("Move Vertically", Mathf.Abs(d.y) > 0.2f ? Mathf.Sign(d.y) : 0f);
+            EngineLoop.Frames(1);
+        }
+        ReInput.SetAxis("Move Horizontally", 0f);
+        ReInput.SetAxis("Move Vertically", 0f);
+        EngineLoop.Frames(10);
+    }
+
+    static void Press(string action, int frames = 20)
+    {
+        ReInput.Press(action);
+        EngineLoop.Frames(3);
+        ReInput.Release(action);
+        EngineLoop.Frames(frames);
+    }
+
+    static string Subtitle() => DialogueManager.instance.dialogueUI.conversationUIElements.subtitlePanels[0].subtitleText.text;
+
+    [Fact]
+    public void TheAxesMoveThePlayerAndADodgeSpendsStaminaThatComesBackAfterAShortRest()
+    {
+        var moves = Player.GetComponent<CombatMoves>();
+        float max = Stats.CurrentStamina;
+
+        ReInput.SetAxis("Move Horizontally", 1f);
+        EngineLoop.Frames(30);
+        float x = Player.transform.position.x;
+        Assert.True(x > 0.5f);
+
+        // The dodge costs its stamina at once and carries the player faster than a run.
+        Press("Dodge", 10);
+        Assert.Equal("IvanDodge", moves.CurrentCombatMoveName);
+        Assert.Equal(max - 15, Stats.CurrentStamina);
+        float dodged = Player.transform.position.x - x;
+        EngineLoop.Frames(13);
+        Assert.True(dodged > Player.transform.position.x - x - dodged);
+        ReInput.SetAxis("Move Horizontally", 0f);
+
+        // Half a second of rest passes before the stamina refills, then it fills up.
+        Assert.Equal(max - 15, Stats.CurrentStamina);
+        EngineLoop.Frames(120);
+        Assert.Equal(max, Stats.CurrentStamina);
+
+        // Without the stamina for it, the dodge does not start and costs nothing.
+        Stats.UseStamina(max - 10);
+        Press("Dodge", 0);
+        Assert.Null(moves.CurrentCombatMoveName);
+        Assert.Equal(10, Stats.CurrentStamina);
+    }
+
+    [Fact]
+    public void WalkingOntoTheCoinAndTheChestsLootPutsThemInThePurseTheHUDCountsAndTheInventory()
+    {
+        var player = YagaGame.CurrentGame.Player;
+        var counter = GameObject.Find("HUD/coins/count").GetComponent<Text>();
+        Assert.Equal(0, player.NrOfCoins);
+
+        WalkTo(2f, 0f);
+        EngineLoop.Frames(20);
+        Assert.Equal(1, player.NrOfCoins);
+        Assert.Equal("1", counter.text);
+
+        // Two blows open the chest, which drops its coins and its talisman where it stands.
+        WalkTo(0f, 2f);
+        var chest = GameObject.Find("chest");
+        for (int i = 0; i < 2; i++)
+        {
+            ReInput.SetAxis("Move Vertically", 1f);
+            EngineLoop.Frames(2);
+            Press("Melee", 0);
+            ReInput.SetAxis("Move Vertically", 0f);
+            EngineLoop.Frames(70);
+        }
+        Assert.Equal("open", chest.GetComponent<AnimationPlayback>().CurrentSkeleton.AnimationName);
+        var loot = Object.FindObjectsOfType<WorldItem>().Where(w => w.transform.position == chest.transform.position).ToList();
+        Assert.Contains(loot, w => w.ItemID == "talisman_enchanted_corn");
+
+        // A second blow on the open chest drops nothing more.
+        Press("Melee", 70);
+        Assert.Equal(loot.Count, Object.FindObjectsOfType<WorldItem>().Count(w => w.transform.position == chest.transform.position));
+
+        // The loot is taken once it has landed: the player steps off and onto it again.
+        WalkTo(0f, 1f);
+        WalkTo(0f, 3f);
+        EngineLoop.Frames(60);
+        Assert.Equal(1, player.Inventory.GetItemCount("talisman_enchanted_corn"));
+        Assert.Equal(loot.Count, player.NrOfCoins);
+        Assert.Equal(player.NrOfCoins.ToString(), counter.text);
+    }
+
+    [Fact]
+    public void TheInteractionPromptByTheDrunkardStartsHisConversationAndItsTriggerMakesHimPassOut()
+    {
+        var drunkard = GameObject.Find("Drunkard");
+
+        // Out of the prompt's reach the button does nothing.
+        Press("Take", 60);
+        Assert.False(DialogueManager.isConversationActive);
+
+        WalkTo(-2f, 0f);
+        Press("Take", 60);
+        Assert.True(DialogueManager.isConversationActive);
+        Assert.Equal("Smith! Spare a moment for a thirsty old man?", Subtitle());
+        Assert.False(Player.GetComponent<PlayerController>().enabled);
+
+        Press("AButton");
+        Press("Dialogue0");
+        Press("AButton");
+        Press("AButton");
+        Assert.Equal("faint", drunkard.GetComponent<AnimationPlayback>().CurrentSkeleton.AnimationName);
+        Press("AButton", 60);
+        Assert.False(DialogueManager.isConversationActive);
+        Assert.True(Player.GetComponent<PlayerController>().enabled);
+
+        // The encounter was a single one: the prompt is gone with it.
+        Press("Take", 60);
+        Assert.False(DialogueManager.isConversationActive);
+    }
+
+    [Fact]
+    public void TheVendorsOfferIsBoughtThroughItsConversationWithCoinsOnlyWhenThePurseHoldsThePrice()
+    {
+        var player = YagaGame.CurrentGame.Player;
+        int bread = player.Inventory.GetItemCount("magic_bread");
+
+        // An empty purse: the offer is shown but cannot be taken.
+        WalkTo(0f, -2f);
+        Press("Take", 60);
+        Press("AButton");
+        Assert.False(DialogueManager.instance.CurrentConversationState.pcResponses[0].enabled);
+        Press("Dialogue0", 30);
+        Assert.Equal(0, player.NrOfCoins);
+
+        Press("Dialogue1");
+        Press("AButton", 60);
+        Assert.False(DialogueManager.isConversationActive);
+        Globals.Instance.GameActions.ChangeGold(Player, 7);
+        EngineLoop.Frames(120);
+        WalkTo(0f, 0f);
+        WalkTo(0f, -2f);
+        Press("Take", 60);
+        Press("AButton");
+        Press("Dialogue0");
+        Assert.Equal("A fine choice.", Subtitle());
+        Assert.Equal(2, player.NrOfCoins);
+        Press("AButton", 120);
+        Assert.Equal(bread + 1, player.Inventory.GetItemCount("magic_bread"));
+    }
+
+    [Fact]
+    public void ThePortalsLeadToTheHallWhereTheEnemyComesToStrikeAndToTheCellarWhereTheBossBarFallsWithEachBlow()
+    {
+        WalkTo(3.5f, -3.5f);
+        Press("Take", 120);
+        Vector2 hall = GameObject.Find("spawn_hall").transform.position;
+        Assert.Equal(hall, (Vector2)Player.transform.position);
+
+        // The hall's encounter brings in the enemy at its spot; it sees the player, walks up and
+        // strikes.
+        Entity enemy = null;
+        for (int i = 0; i < 120 && enemy == null; i++)
+        {
+            EngineLoop.Frames(1);
+            enemy = Object.FindObjectsOfType<Entity>().FirstOrDefault(e => e.HasTag("enemy"));
+        }
+        Vector2 spot = GameObject.Find("vodyanoy_spot").transform.position;
+        float health = Stats.HealthRatio;
+        for (int i = 0; i < 300 && Stats.HealthRatio >= health; i++) EngineLoop.Frames(1);
+        Assert.True(Stats.HealthRatio < health);
+        Assert.True(Vector2.Distance(spot, enemy.transform.position) > 3f);
+        Assert.True(Vector2.Distance(enemy.transform.position, Player.transform.position) < 1f);
+        enemy.GetComponent<CharacterStats>().ForceKillEnemy();
+
+        Vector2 back = GameObject.Find("portal_to_clearing").transform.position;
+        WalkTo(back.x + 0.5f, back.y);
+        Press("Take", 120);
+        Assert.Equal(Vector2.zero, (Vector2)Player.transform.position);
+
+        // In the cellar the boss's bar shows as its encounter brings it in, and falls with each blow.
+        WalkTo(-3.5f, -3.5f);
+        Press("Take", 120);
+        var bars = GameObject.Find("HUD/boss_health/bars");
+        Assert.True(bars.activeInHierarchy);
+        var fill = bars.GetComponentInChildren<UnityEngine.UI.Image>();
+        Assert.Equal(1f, fill.fillAmount);
+
+        Entity boss = Object.FindObjectsOfType<Entity>().First(e => e.HasTag("boss"));
+        boss.GetComponent<CharacterState>().DisableAIComponents();
+        WalkTo(boss.transform.position.x - 1f, boss.transform.position.y);
+        ReInput.SetAxis("Move Horizontally", 1f);
+        EngineLoop.Frames(2);
+        Press("Melee", 0);
+        ReInput.SetAxis("Move Horizontally", 0f);
+        EngineLoop.Frames(60);
+        Assert.True(fill.fillAmount < 1f);
+        Assert.Equal(boss.GetComponent<CharacterStats>().HealthRatio, fill.fillAmount);
+    }
+}
