@@ -38,6 +38,7 @@ public static class Program
                             string text = b is Text t ? t.text : b is TMP_Text tmp ? tmp.text : null;
                             if (text != null) Console.WriteLine("text  " + PathOf(b.transform) + ": \"" + text.Replace("\n", "\\n") + "\"");
                             if (b is Button) Console.WriteLine("button " + PathOf(b.transform));
+                            if (b is Image image && image.fillAmount < 1f) Console.WriteLine("image " + PathOf(b.transform) + ": filled " + image.fillAmount.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
                         }
                     break;
                 case "click":
@@ -65,8 +66,8 @@ public static class Program
         return 0;
     }
 
-    /// <summary>What the renderer shows: an active, enabled UI component whose canvas is active and enabled.</summary>
-    static bool OnScreen(Behaviour b) => b.isActiveAndEnabled && b.GetComponentInParent<Canvas>() is Canvas canvas && canvas.isActiveAndEnabled;
+    /// <summary>What the renderer shows: an active, enabled UI component whose canvas is active and enabled, not scaled to nothing.</summary>
+    static bool OnScreen(Behaviour b) => b.isActiveAndEnabled && b.GetComponentInParent<Canvas>() is Canvas canvas && canvas.isActiveAndEnabled && b.transform.lossyScale != Vector3.zero;
 
     static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 }

@@ -140,7 +140,7 @@ public class WorldTests : IDisposable
         WalkTo(0f, 3f);
         EngineLoop.Frames(60);
         Assert.Equal(1, player.Inventory.GetItemCount("talisman_enchanted_corn"));
-        Assert.Equal(loot.Count, player.NrOfCoins);
+        Assert.Equal(1 + loot.Count(w => w.ItemID == "item_coin_pickup"), player.NrOfCoins);
         Assert.Equal(player.NrOfCoins.ToString(), counter.text);
     }
 
