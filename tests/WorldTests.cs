@@ -153,7 +153,7 @@ public class WorldTests : IDisposable
         Press("Take", 60);
         Assert.False(DialogueManager.isConversationActive);
 
-        WalkTo(-2f, 0f);
+        WalkTo(-3f, 0f);
         Press("Take", 60);
         Assert.True(DialogueManager.isConversationActive);
         Assert.Equal("Smith! Spare a moment for a thirsty old man?", Subtitle());
@@ -180,7 +180,7 @@ public class WorldTests : IDisposable
         int bread = player.Inventory.GetItemCount("magic_bread");
 
         // An empty purse: the offer is shown but cannot be taken.
-        WalkTo(0f, -2f);
+        WalkTo(0f, -3f);
         Press("Take", 60);
         Press("AButton");
         Assert.False(DialogueManager.instance.CurrentConversationState.pcResponses[0].enabled);
@@ -193,7 +193,7 @@ public class WorldTests : IDisposable
         Globals.Instance.GameActions.ChangeGold(Player, 7);
         EngineLoop.Frames(120);
         WalkTo(0f, 0f);
-        WalkTo(0f, -2f);
+        WalkTo(0f, -3f);
         Press("Take", 60);
         Press("AButton");
         Press("Dialogue0");
