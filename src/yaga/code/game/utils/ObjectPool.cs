@@ -183,7 +183,8 @@ namespace yaga.code.game.utils
         }
 
         /// <summary>
-        /// Forgets every pool; their idle instances are destroyed.
+        /// Empties every pool: the idle instances are destroyed, and the prefabs stay pooled, so
+        /// their instances spawned later are taken back.
         /// </summary>
         public static void ClearPools()
         {
@@ -191,11 +192,11 @@ namespace yaga.code.game.utils
             {
                 foreach (GameObject instance in pool)
                 {
+                    prefabOfInstance.Remove(instance);
                     Object.Destroy(instance);
                 }
+                pool.Clear();
             }
-            pools.Clear();
-            prefabOfInstance.Clear();
         }
     }
 }
