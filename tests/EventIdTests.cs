@@ -1,21 +1,21 @@
+using UnityEngine;
 using Xunit;
-using yaga.code.game;
-using yaga.code.game.behaviours;
-using yaga.code.game.combat.datatypes;
+using yaga.code.game.buffs;
 using yaga.code.game.utils;
 
-public class EventIdTests
+public class EventIdTests : HostedGame
 {
-    // The event bus does not build yet (YagaEventArgs waits for game types that are still missing), so
-    // this goes through Strings.Events and the EventIndexModule that Globals holds. Buffs listen for
-    // string names (RecoverStaminaOnMagicUsed: COMBAT_MOVE_STARTED) and post them (PushbackOnEvent:
-    // PUSHBACK); the combat move posts EventMessages.OnCombatMoveStarted and CharacterState reads
-    // CharacterEvents.Pushback.
+    /// <summary>
+    /// GameActions posts a world charm as YagaEventIds.WorldCharmChanged; the level's world charms
+    /// system reads it as EventIDs.BUFF_ADDED_WORLD_CHARMS and takes the charm on.
+    /// </summary>
     [Fact]
-    public void EventNamesThatBuffsLookUpMeetTheIdsThatMovesAndCharacterStateUse()
+    public void AWorldCharmPostedUnderOneNameReachesTheSystemThatReadsItUnderAnother()
     {
-        var index = new EventIndexModule();
-        Assert.Equal(EventMessages.OnCombatMoveStarted, index.GetEventId(Strings.Events.COMBAT_MOVE_STARTED));
-        Assert.Equal(CharacterEvents.Pushback, index.GetEventId(Strings.Events.PUSHBACK));
+        var charm = Globals.Content.WorldCharms.GetById("charm_world_enemies_strength");
+        Globals.Instance.GameActions.AddWorldCharm(charm);
+        EngineLoop.Frames(1);
+
+        Assert.Contains(charm, Object.FindObjectOfType<WorldCharmsSystem>().ActiveCharms);
     }
 }
