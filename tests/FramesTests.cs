@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using yaga.code.engine;
+using yaga.code.engine.ui.menus;
+using yaga.code.game.map_generation;
+using yaga.code.game.utils;
+
+/// <summary>
+/// Scripts that run over frames in the started game: coroutines, tweens and trigger messages.
+/// </summary>
+public class FramesTests : HostedGame
+{
+    /// <summary>
+    /// Once the player's UI is asked for, the coin counter fades in and counts up to the coins
+    /// the player got, then fades out after its display time (coroutines); the save slot cards
+    /// grow in with their tween; the player put inside another room's bounds reaches that room
+    /// through its trigger.
+    /// </summary>
+    [Fact]
+    public void CoroutinesTweensAndTriggersBringTheGamesScriptsToTheirEnd()
+    {
+        var counter = CoinCounter();
+        Globals.Instance.Events.PostPersistentEvent(YagaEvents.ShowIvanUI);
+        Globals.Instance.GameActions.ChangeGold(Player, 25);
+        EngineLoop.Frames(60);
+        Assert.Equal("25", counter.NrCoinsText.text);
+        Assert.Equal(1f, counter.CoinDisplayCanvasGroup.alpha, 3);
+        EngineLoop.Frames(150);
+        Assert.Equal(0f, counter.CoinDisplayCanvasGroup.alpha, 3);
+
+        GameObject.Find("MainMenu(Clone)/Canvas/Content/Root/SaveSlots").GetComponent<Button>().onClick.Invoke();
+        EngineLoop.Frames(1);
+        Transform card = GameObject.Find("SaveSlotsMenu(Clone)/Canvas/Cards/SaveSlotCard(Clone)").transform;
+        Assert.True(card.localScale.x < 0.5f);
+        EngineLoop.Frames(60);
+        Assert.Equal(Vector3.one, card.localScale);
+
+        var rooms = new List<YagaRoom>();
+        YagaRoom glade = Object.FindObjectsOfType<YagaRoom>().First(r => r.transform.position == new Vector3(-18, 0, 0));
+        Player.transform.position = glade.transform.position;
+        EngineLoop.Frames(2);
+        Globals.Instance.Events.ProcessPersistentEvents(YagaEvents.PlayerEnteredRoom, "frames_tests", e => rooms.Add(((YagaRoomArgs)e).Room));
+        Assert.Same(glade, rooms.Last());
+    }
+
+    /// <summary>
+    /// The player's coin counter: a canvas with the count's text and a canvas group to fade.
+    /// </summary>
+    static CoinCountDisplayManager CoinCounter()
+    {
+        var canvas = new GameObject("Canvas").AddComponent<Canvas>();
+        var counter = new GameObject("CoinCounter").AddComponent<CoinCountDisplayManager>();
+        canvas.transform.SetParent(counter.transform);
+        counter.Canvas = canvas;
+        counter.NrCoinsText = canvas.gameObject.AddComponent<Text>();
+        counter.CoinDisplayCanvasGroup = canvas.gameObject.AddComponent<CanvasGroup>();
+        return counter;
+    }
+}
