@@ -39,11 +39,11 @@ public class FramesTests : HostedGame
         Assert.Equal(Vector3.one, card.localScale);
 
         var rooms = new List<YagaRoom>();
-        YagaRoom glade = Object.FindObjectsOfType<YagaRoom>().First(r => r.transform.position == new Vector3(-18, 0, 0));
-        Player.transform.position = glade.transform.position;
+        YagaRoom farthest = Object.FindObjectsOfType<YagaRoom>().OrderBy(r => Vector2.Distance(r.transform.position, Player.transform.position)).Last();
+        Player.transform.position = farthest.transform.position;
         EngineLoop.Frames(2);
         Globals.Instance.Events.ProcessPersistentEvents(YagaEvents.PlayerEnteredRoom, "frames_tests", e => rooms.Add(((YagaRoomArgs)e).Room));
-        Assert.Same(glade, rooms.Last());
+        Assert.Same(farthest, rooms.Last());
     }
 
     /// <summary>
