@@ -42,8 +42,9 @@ public class EngineCoreInGameTests : HostedGame
     /// <summary>
     /// A highlight request reaches each target's CombatTargetHighlight, which shows the indicator
     /// that Globals pooled and gives it back once the highlight is over, so the next target gets
-    /// the same one. An item received is taken once by the game state, which stores it, and once
-    /// by the trade animations, which drop their oldest gift, though these poll a frame later.
+    /// the same one. An item that the player picks up (its sensor's trigger, in the physics step)
+    /// is taken once by the game state, which stores it in the same frame, and once by the trade
+    /// animations, which drop their oldest gift, though these poll only a frame later.
     /// </summary>
     [Fact]
     public void SelfEventsBusEventsAndPooledObjectsReachTheGamesScripts()
@@ -62,10 +63,12 @@ public class EngineCoreInGameTests : HostedGame
         var trades = Globals.Instance.TradeAnimationsStackController;
         var inventory = YagaGame.CurrentGame.Player.Inventory;
         int ores = inventory.GetItemCount("ore_iron");
+        Globals.Instance.GameActions.SpawnItem("ore_iron", Player.transform.position + new Vector3(3, 0, 0));
         trades.GiftItem("magic_bread", Vector2.zero);
         trades.GiftItem("magic_bread", Vector2.zero);
+        EngineLoop.Frames(60);
         trades.enabled = false;
-        Globals.Instance.Events.PostPersistentEvent(GameplayEvents.ItemReceived, new ItemReceivedEventArgs { EntityId = Player.Id, ItemId = "ore_iron" });
+        Player.transform.position = Object.FindObjectOfType<WorldItem>().transform.position;
         EngineLoop.Frames(1);
         Assert.Equal(ores + 1, inventory.GetItemCount("ore_iron"));
         Assert.Equal(2, trades.ItemsInStack());
