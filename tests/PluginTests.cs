@@ -5,6 +5,9 @@ using UnityEngine;
 using Xunit;
 using yaga.code.engine;
 using yaga.code.game;
+using yaga.code.game.behaviours;
+using yaga.code.game.utils;
+using Object = UnityEngine.Object;
 
 /// <summary>
 /// The plug-ins as the started game calls them: FMOD, I2 Localization, A* Pathfinding.
@@ -13,10 +16,11 @@ public class PluginTests : HostedGame
 {
     /// <summary>
     /// A character's sound starts with its animation, is cut when the next animation starts and
-    /// stops when its sounds are switched off; a term reads in the current language.
+    /// stops when its sounds are switched off; a term reads in the current language; an enemy
+    /// sent to a point beyond a wall walks there around the wall, on the level's grid.
     /// </summary>
     [Fact]
-    public void SoundsAndTermsComeThroughTheirPlugins()
+    public void SoundsTermsAndPathsComeThroughTheirPlugins()
     {
         var log = new List<string>();
         Action<string> output = Debug.Output;
@@ -37,5 +41,21 @@ public class PluginTests : HostedGame
         }, log.Where(line => line.StartsWith("fmod:")));
 
         Assert.Equal("Resume Game", LocalizedStrings.GetString("MainMenu.ResumeGame"));
+
+        YagaGame.Director.StartGameplay(false);
+        var wall = new GameObject("wall") { layer = LayerMask.NameToLayer("EnvironmentBox") }.AddComponent<BoxCollider2D>();
+        wall.transform.position = new Vector3(0, 4, 0);
+        wall.size = new Vector2(1, 6);
+        YagaEventsHelper.UpdatePathfindingGrid(wall.bounds);
+        var enemy = Object.Instantiate(Resources.Load<GameObject>("combat/vodyanoy"), new Vector3(-3, 3, 0), Quaternion.identity);
+        enemy.AddComponent<PathfinderBehaviour>().PathfindingTarget = new Vector2(3, 3);
+        float lowest = enemy.transform.position.y;
+        for (int i = 0; i < 600 && Vector2.Distance(enemy.transform.position, new Vector2(3, 3)) > 0.3f; i++)
+        {
+            EngineLoop.Frames(1);
+            lowest = Mathf.Min(lowest, enemy.transform.position.y);
+        }
+        Assert.True(Vector2.Distance(enemy.transform.position, new Vector2(3, 3)) <= 0.3f);
+        Assert.True(lowest < wall.bounds.min.y);
     }
 }
