@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using yaga.code.engine;
@@ -68,7 +69,7 @@ public class EngineCoreInGameTests : HostedGame
         trades.GiftItem("magic_bread", Vector2.zero);
         EngineLoop.Frames(60);
         trades.enabled = false;
-        Player.transform.position = Object.FindObjectOfType<WorldItem>().transform.position;
+        Player.transform.position = Object.FindObjectsOfType<WorldItem>().First(item => item.ItemID == "ore_iron").transform.position;
         EngineLoop.Frames(1);
         Assert.Equal(ores + 1, inventory.GetItemCount("ore_iron"));
         Assert.Equal(2, trades.ItemsInStack());

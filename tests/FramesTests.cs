@@ -5,6 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 using yaga.code.engine;
 using yaga.code.engine.ui.menus;
+using yaga.code.game.behaviours;
 using yaga.code.game.map_generation;
 using yaga.code.game.utils;
 
@@ -14,7 +15,7 @@ using yaga.code.game.utils;
 public class FramesTests : HostedGame
 {
     /// <summary>
-    /// Once the player's UI is asked for, the coin counter fades in and counts up to the coins
+    /// Once the player's UI is asked for, the HUD's coin counter fades in and counts up to the coins
     /// the player got, then fades out after its display time (coroutines); the save slot cards
     /// grow in with their tween; the player put inside another room's bounds reaches that room
     /// through its trigger.
@@ -22,8 +23,8 @@ public class FramesTests : HostedGame
     [Fact]
     public void CoroutinesTweensAndTriggersBringTheGamesScriptsToTheirEnd()
     {
-        var counter = CoinCounter();
-        Globals.Instance.Events.PostPersistentEvent(YagaEvents.ShowIvanUI);
+        var counter = Object.FindObjectOfType<CoinCountDisplayManager>();
+        Globals.Instance.Events.PostPersistentEvent(YagaEvents.ShowIvanUI, new UIRequestedEventArgs { PlayerController = Player.GetComponent<PlayerController>() });
         Globals.Instance.GameActions.ChangeGold(Player, 25);
         EngineLoop.Frames(60);
         Assert.Equal("25", counter.NrCoinsText.text);
@@ -44,19 +45,5 @@ public class FramesTests : HostedGame
         EngineLoop.Frames(2);
         Globals.Instance.Events.ProcessPersistentEvents(YagaEvents.PlayerEnteredRoom, "frames_tests", e => rooms.Add(((YagaRoomArgs)e).Room));
         Assert.Same(farthest, rooms.Last());
-    }
-
-    /// <summary>
-    /// The player's coin counter: a canvas with the count's text and a canvas group to fade.
-    /// </summary>
-    static CoinCountDisplayManager CoinCounter()
-    {
-        var canvas = new GameObject("Canvas").AddComponent<Canvas>();
-        var counter = new GameObject("CoinCounter").AddComponent<CoinCountDisplayManager>();
-        canvas.transform.SetParent(counter.transform);
-        counter.Canvas = canvas;
-        counter.NrCoinsText = canvas.gameObject.AddComponent<Text>();
-        counter.CoinDisplayCanvasGroup = canvas.gameObject.AddComponent<CanvasGroup>();
-        return counter;
     }
 }

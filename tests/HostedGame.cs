@@ -8,8 +8,9 @@ using yaga.code.game.utils;
 using YagaScreenManagement;
 
 /// <summary>
-/// The game as the host starts it: the first scene, run until the main menu shows over the current
-/// game's level, with the saves in a folder of their own. Disposing ends the run.
+/// The game as the host starts it: the first scene, with no screen on the stack yet, run until the
+/// main menu shows over the current game's level, with the saves in a folder of their own.
+/// Disposing ends the run.
 /// </summary>
 public abstract class HostedGame : IDisposable
 {
@@ -18,6 +19,7 @@ public abstract class HostedGame : IDisposable
     protected HostedGame()
     {
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", saves);
+        ScreenManagementGlobals.ScreenStack = new ScreenStack();
         SceneManager.LoadScene("boot");
         Assert.True(EngineLoop.FramesUntil(() => ScreenManagementGlobals.ScreenStack.Count > 0, 600));
     }

@@ -1,5 +1,5 @@
 // Stand-in for A* Pathfinding Project (Pathfinding): grid graphs in the 2D plane (x, y), whose nodes are
-// walkable when no collider of the collision mask overlaps a circle of the collision diameter at the
+// walkable when no solid collider of the collision mask overlaps a circle of the collision diameter at the
 // node (Physics2D); paths searched with A* over the walkable nodes. Graph updates are applied at the
 // AstarPath object's next Update; with no graph, a path is the straight line.
 using System;
@@ -88,9 +88,9 @@ namespace Pathfinding
         public LayerMask mask;
         public bool heightCheck = true;
 
-        /// <summary>Walkable unless a collider of the mask overlaps the circle; the diameter is in nodes.</summary>
+        /// <summary>Walkable unless a solid collider of the mask overlaps the circle (a trigger is no obstacle); the diameter is in nodes.</summary>
         internal bool Walkable(Vector3 position, float nodeSize) =>
-            !collisionCheck || Physics2D.OverlapCircle(position, diameter * nodeSize * 0.5f, mask) == null;
+            !collisionCheck || Physics2D.OverlapCircleAll(position, diameter * nodeSize * 0.5f, mask).All(c => c.isTrigger);
     }
 
     /// <summary>A grid of width × depth nodes, nodeSize apart (times aspectRatio across), centred on center in the x, y plane.</summary>
