@@ -72,6 +72,8 @@ public class CombatTests : IClassFixture<CombatGame>
         {
             EngineLoop.Frames(1);
             enemy = arena.GetComponentsInChildren<Entity>().FirstOrDefault(e => e.HasTag("enemy"));
+            // The enemy holds still, so the player's numbers are the player's own.
+            enemy?.GetComponent<CharacterState>().DisableAIComponents();
         }
         Rewired.ReInput.SetAxis("Move Horizontally", 0f);
         EngineLoop.Frames(1);

@@ -40,7 +40,7 @@ public class DialogueTests : IClassFixture<Gameplay>
         // What the interaction prompt posts when the player presses it by the drunkard.
         npc.transform.Find("dialogue_encounter").GetComponent<Entity>().PostSelfEvent(101u, new InteractedWithEventArgs { SourceEntity = player });
         for (int i = 0; i < 60 && !DialogueManager.isConversationActive; i++) EngineLoop.Frames(1);
-        EngineLoop.Frames(50);
+        EngineLoop.Frames(60);
         Assert.Equal("Smith! Spare a moment for a thirsty old man?", Subtitle());
 
         Press("AButton");

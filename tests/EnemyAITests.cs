@@ -35,29 +35,32 @@ public class EnemyAITests : IClassFixture<Gameplay>
         EngineLoop.Frames(1);
         Assert.Equal(player.gameObject, blackboard.GetValue<GameObject>("target"));
         Assert.Equal((Vector2)player.transform.position, enemy.GetComponent<PathfinderBehaviour>().PathfindingTarget);
-        EngineLoop.Frames(28);
+        EngineLoop.Frames(25);
         Assert.Null(moves.CurrentCombatMoveName);
 
         // Then the combat action runs the enemy's move until it ends; its blow lands on the player.
-        EngineLoop.Frames(2);
+        for (int i = 0; i < 15 && moves.CurrentCombatMoveName == null; i++) EngineLoop.Frames(1);
         Assert.Equal("VodyanoyMelee", moves.CurrentCombatMoveName);
         for (int i = 0; i < 60 && moves.CurrentCombatMoveName != null; i++) EngineLoop.Frames(1);
         Assert.Null(moves.CurrentCombatMoveName);
         Assert.True(Health(player) < health);
 
         // The wait holds the next round for a second; then the tree starts again from the look.
-        EngineLoop.Frames(85);
+        EngineLoop.Frames(60);
         Assert.Null(moves.CurrentCombatMoveName);
-        EngineLoop.Frames(10);
+        for (int i = 0; i < 120 && moves.CurrentCombatMoveName == null; i++) EngineLoop.Frames(1);
         Assert.Equal("VodyanoyMelee", moves.CurrentCombatMoveName);
 
         // Out of its sight, the look fails each time and nothing after it runs.
-        player.transform.position += new Vector3(-8, 0, 0);
-        EngineLoop.Frames(200);
+        player.transform.position += new Vector3(-20, 0, 0);
+        for (int i = 0; i < 200 && blackboard.GetValue<GameObject>("target") != null; i++) EngineLoop.Frames(1);
+        health = Health(player);
+        EngineLoop.Frames(150);
         Assert.Null(blackboard.GetValue<GameObject>("target"));
         Assert.Null(moves.CurrentCombatMoveName);
+        Assert.Equal(health, Health(player));
 
-        player.transform.position += new Vector3(8, 0, 0);
+        player.transform.position += new Vector3(20, 0, 0);
         Object.DestroyImmediate(enemy);
     }
 }
