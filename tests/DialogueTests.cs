@@ -11,11 +11,11 @@ using Object = UnityEngine.Object;
 /// The drunkard's conversation (data/dialogue/database, data/npcs/drunkard) with the player of
 /// the game started as the host starts it.
 /// </summary>
-public class DialogueTests : IClassFixture<Gameplay>
+public class DialogueTests : IClassFixture<CombatGame>
 {
-    readonly Gameplay game;
+    readonly CombatGame game;
 
-    public DialogueTests(Gameplay game) => this.game = game;
+    public DialogueTests(CombatGame game) => this.game = game;
 
     static void Press(string action)
     {

@@ -10,11 +10,11 @@ using Object = UnityEngine.Object;
 /// The enemy's behaviour tree (data/ai/vodyanoy) on the enemy prefab, beside the player of the
 /// game started as the host starts it.
 /// </summary>
-public class EnemyAITests : IClassFixture<Gameplay>
+public class EnemyAITests : IClassFixture<CombatGame>
 {
-    readonly Gameplay game;
+    readonly CombatGame game;
 
-    public EnemyAITests(Gameplay game) => this.game = game;
+    public EnemyAITests(CombatGame game) => this.game = game;
 
     static float Health(Entity entity)
     {
