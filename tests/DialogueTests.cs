@@ -4,12 +4,13 @@ using UnityEngine;
 using Xunit;
 using yaga.code.engine;
 using yaga.code.game.behaviours;
+using yaga.code.game.behaviours.dialogue.actors;
 using yaga.code.game.utils;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The drunkard's conversation (data/dialogue/database, data/npcs/drunkard) with the player of
-/// the game started as the host starts it.
+/// The drunkard of the first room (data/bundles/forest/quest_start) and his conversation
+/// (data/dialogue/database), with the player of the game started as the host starts it.
 /// </summary>
 public class DialogueTests : IClassFixture<CombatGame>
 {
@@ -28,23 +29,25 @@ public class DialogueTests : IClassFixture<CombatGame>
     static string Subtitle() => DialogueManager.instance.dialogueUI.conversationUIElements.subtitlePanels[0].subtitleText.text;
 
     [Fact]
-    public void TalkingToTheDrunkardAndDrinkingToHisHealthGivesGoldBreadAndReputationThenHePassesOut()
+    public void DrinkingToTheDrunkardsHealthGivesGoldBreadAndReputationThenHePassesOut()
     {
         Entity player = game.Player;
-        GameObject npc = Object.Instantiate(Resources.Load<GameObject>("npcs/drunkard"), player.transform.position + new Vector3(2, 0, 0), Quaternion.identity);
+        var drunkard = Object.FindObjectOfType<DrunkardBehaviour>();
         var playerData = YagaGame.CurrentGame.Player;
         int gold = playerData.NrOfCoins;
         int bread = playerData.Inventory.GetItemCount("magic_bread");
         int righteous = playerData.Reputation.GetReputationData("righteous").Value;
 
-        // What the interaction prompt posts when the player presses it by the drunkard.
-        npc.transform.Find("dialogue_encounter").GetComponent<Entity>().PostSelfEvent(101u, new InteractedWithEventArgs { SourceEntity = player });
+        // The player steps up to him and presses the prompt.
+        player.transform.position = drunkard.transform.position + new Vector3(1, 0, 0);
+        EngineLoop.Frames(30);
+        Press("Take");
         for (int i = 0; i < 60 && !DialogueManager.isConversationActive; i++) EngineLoop.Frames(1);
         EngineLoop.Frames(60);
-        Assert.Equal("Smith! Spare a moment for a thirsty old man?", Subtitle());
+        Assert.Equal("Hic... the whole forest spins, smith.", Subtitle());
 
         Press("AButton");
-        Press("Dialogue0");
+        Press("Dialogue1");
         Assert.Equal("Drink to my health, old man.", Subtitle());
         Assert.Equal(gold, playerData.NrOfCoins);
 
@@ -55,12 +58,10 @@ public class DialogueTests : IClassFixture<CombatGame>
         Assert.Equal(righteous + 1, playerData.Reputation.GetReputationData("righteous").Value);
 
         Press("AButton");
-        Assert.Equal("faint", npc.GetComponent<AnimationPlayback>().CurrentSkeleton.AnimationName);
-        Assert.False(npc.transform.Find("dialogue_encounter").gameObject.activeSelf);
+        Assert.Equal("faint", drunkard.GetComponent<AnimationPlayback>().CurrentSkeleton.AnimationName);
+        Assert.False(drunkard.transform.Find("dialogue").gameObject.activeSelf);
 
         Press("AButton");
         Assert.False(DialogueManager.isConversationActive);
-
-        Object.DestroyImmediate(npc);
     }
 }
