@@ -1,7 +1,8 @@
 // Stand-in for DOTween (DG.Tweening): Tween, Tweener and Sequence. A tween runs on the engine stand-in's
 // time (Time.deltaTime, or Time.unscaledDeltaTime after SetUpdate(true)), waits out its delay, takes its
 // start value when it starts, eases its value over its duration, calls OnUpdate each update and OnComplete
-// at the end, then is killed. A tween whose target is destroyed is killed without its callbacks.
+// at the end, then is killed. A tween whose target is destroyed is killed without its callbacks, and one whose
+// target is missing (null) is killed when it fails, as DOTween's safe mode does.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -247,7 +248,19 @@ namespace DG.Tweening
         static void Update()
         {
             foreach (Tween t in running.ToArray())
-                if (t.active && t.playing) t.Advance(t.isIndependentUpdate ? Time.unscaledDeltaTime : Time.deltaTime);
+            {
+                if (!t.active || !t.playing) continue;
+                try
+                {
+                    t.Advance(t.isIndependentUpdate ? Time.unscaledDeltaTime : Time.deltaTime);
+                }
+                catch (NullReferenceException)
+                {
+                    // DOTween's safe mode: a tween whose target is missing is killed.
+                    Debug.LogWarning("DOTween: a tween's target is missing; the tween is killed");
+                    Kill(t);
+                }
+            }
         }
 
         internal static void Kill(Tween t)

@@ -1,0 +1,261 @@
+using System;
+using System.IO;
+using System.Linq;
+using Rewired;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using yaga.code.engine;
+using yaga.code.game;
+using yaga.code.game.behaviours;
+using yaga.code.game.user_data;
+using yaga.code.game.user_data.data;
+using yaga.code.game.utils;
+using YagaScreenManagement;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// A new game as the host plays it: the first menu, a save slot, the tale, the village's Sudice
+/// line and the chapter's choice, then gameplay. Started once for the menu tests.
+/// </summary>
+public sealed class MenuGame : IDisposable
+{
+    readonly string saveDir = Path.Combine(Path.GetTempPath(), "menu_tests_" + Guid.NewGuid());
+
+    public MenuGame()
+    {
+        Directory.CreateDirectory(saveDir);
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", saveDir);
+        SceneManager.LoadScene("boot");
+        EngineLoop.Frames(360);
+        Menus.Click("MainMenu(Clone)/Canvas/Content/Root/Play");
+        EngineLoop.Frames(30);
+        Menus.Click("SaveSlotsMenu(Clone)/Canvas/Cards/SaveSlotCard(Clone)");
+        EngineLoop.Frames(100);
+        Menus.Click("SaveSlotsMenu(Clone)/Canvas/Cards/StoryCard(Clone)");
+        EngineLoop.Frames(400);
+        Menus.Press("AButton");
+        Menus.Press("AButton");
+        Menus.Press("Dialogue0");
+        Assert.True(EngineLoop.FramesUntil(() => !YagaGame.Director.IsDuringLoading() && ScreenManagementGlobals.ScreenStack.Count == 0, 900));
+        EngineLoop.Frames(60);
+    }
+
+    public void Dispose()
+    {
+        Menus.Quit();
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", null);
+        Directory.Delete(saveDir, true);
+    }
+}
+
+/// <summary>
+/// What the host does with the menus: clicks on buttons, presses of the player's buttons.
+/// </summary>
+static class Menus
+{
+    public static PlayerController Player => Globals.Instance.CurentGameState.GetPlayer(0).GetComponent<PlayerController>();
+
+    public static Inventory Inventory => YagaGame.CurrentGame.Player.Inventory;
+
+    public static void Click(string path) => Click(GameObject.Find(path));
+
+    public static void Click(GameObject button)
+    {
+        Assert.True(button != null && button.GetComponent<Button>().isActiveAndEnabled, "the button is not on screen");
+        button.GetComponent<Button>().onClick.Invoke();
+        EngineLoop.Frames(2);
+    }
+
+    /// <summary>
+    /// Presses and releases a button, after the prompts' wait for input.
+    /// </summary>
+    public static void Press(string action)
+    {
+        EngineLoop.Frames(60);
+        ReInput.Press(action);
+        EngineLoop.Frames(2);
+        ReInput.Release(action);
+        EngineLoop.Frames(2);
+    }
+
+    /// <summary>
+    /// The cells of a table, in their order on screen.
+    /// </summary>
+    public static T[] Cells<T>(string content) where T : Component =>
+        GameObject.Find(content).GetComponentsInChildren<T>();
+
+    public static void Quit()
+    {
+        while (ScreenManagementGlobals.ScreenStack.Count > 0)
+        {
+            ScreenManagementGlobals.ScreenStack.Remove(ScreenManagementGlobals.ScreenStack.CurrentShownScreen());
+        }
+        foreach (GameObject root in SceneRegistry.RootObjects())
+        {
+            Object.DestroyImmediate(root);
+        }
+        YagaTime.SetMasterGameTimeScale(1f);
+    }
+}
+
+public class MenuTests : IClassFixture<MenuGame>, IDisposable
+{
+    const string Inventory = "CharacterMenu(Clone)/Canvas/Inventory/";
+    const string Forge = "CraftingMenu(Clone)/Canvas/";
+    const string Salvage = "SalvageMenu(Clone)/Canvas/";
+
+    public MenuTests(MenuGame game)
+    {
+    }
+
+    /// <summary>
+    /// Each test leaves the game in gameplay, whatever menu it opened.
+    /// </summary>
+    public void Dispose()
+    {
+        foreach (var menu in Object.FindObjectsOfType<yaga.code.engine.ui.menus.YagaShowHideScreenManager>())
+        {
+            if (ScreenManagementGlobals.ScreenStack.StackContainsScreen(ScreenIds.GetScreen(menu.MenuName)))
+            {
+                menu.CloseMenu();
+            }
+        }
+        EngineLoop.Frames(30);
+    }
+
+    [Fact]
+    public void TheInventoryListsTheItemsAndEquippingChangesWhatThePlayerHolds()
+    {
+        Entity player = Menus.Player.Entity;
+        Menus.Inventory.AddWeapon(player, new WeaponData("hammer", "ore_iron"));
+        Menus.Inventory.AddWeapon(player, new WeaponData("tool_sickle", "ore_iron"));
+        Menus.Inventory.AddItem("talisman_enchanted_corn");
+
+        Menus.Press("CharacterScreen");
+
+        var hammers = Menus.Cells<UINavigationElementInventoryItem>(Inventory + "HammersTable/Scroll/Content")
+            .Where(c => c.RepresentedItemType == ItemType.ItemTypeHammer).ToArray();
+        Assert.Equal(Menus.Inventory.Hammers.Select(h => h.Data.UniqueId), hammers.Select(c => c.Weapon.Data.UniqueId));
+        Menus.Click(hammers.First(c => c.Weapon.Data.UniqueId == "hammer_ore_iron").gameObject);
+        Menus.Click(Inventory + "EquipPrompt/Button");
+        Assert.Equal("ore_iron", Menus.Inventory.EquippedHammer.Data.OreId);
+
+        Menus.Click(Inventory + "Tabs/Tools");
+        Menus.Click(Menus.Cells<UINavigationElementInventoryItem>(Inventory + "ToolsTable/Scroll/Content")[0].gameObject);
+        Menus.Click(Inventory + "EquipPrompt/Button");
+        Assert.Equal("tool_sickle", Menus.Inventory.EquippedTool.Id);
+
+        Menus.Click(Inventory + "Tabs/MagicItems");
+        var magicItems = Menus.Cells<UINavigationElementInventoryItem>(Inventory + "MagicItemsTable/Scroll/Content");
+        Assert.Equal("magic_bread", magicItems[0].ItemID);
+        Menus.Click(magicItems[0].gameObject);
+        Menus.Click(Inventory + "UnequipPrompt/Button");
+        Assert.Null(Menus.Inventory.EquippedMagicItem);
+        Menus.Click(Inventory + "EquipPrompt/Button");
+        Assert.Equal("magic_bread", Menus.Inventory.EquippedMagicItem);
+
+        Menus.Click(Inventory + "Tabs/Talismans");
+        Menus.Click(Menus.Cells<UINavigationElementInventoryItem>(Inventory + "TalismansTable/Scroll/Content")[0].gameObject);
+        Menus.Click(Inventory + "EquipPrompt/Button");
+        Assert.True(Menus.Inventory.TalismanIsEquiped("talisman_enchanted_corn"));
+        Assert.NotNull(GameObject.Find(Inventory + "UnequipPrompt"));
+    }
+
+    /// <summary>
+    /// At an anvil with one enhancement slot: the hammer blueprint, the iron ore and the bouncing
+    /// head; the forging move ends with the new hammer in the inventory.
+    /// </summary>
+    [Fact]
+    public void CraftingAWeaponSpendsTheOreAndTheEnhancementAndAddsIt()
+    {
+        YagaGame.CurrentGame.WorldFlags.UpdateOrCreateNewFlag("anvil_upgrade_enhancements_1", "true");
+        Menus.Inventory.SetItemCount("ore_iron", 1);
+        Menus.Inventory.AddItem("enhancement_hammer_bouncer");
+
+        OpenForgeOnHammer();
+        Menus.Click(Forge + "Components/Slots/Ore/OreSlotCell(Clone)");
+        Menus.Click(Forge + "Components/SelectPrompt/Button");
+        Menus.Click(Forge + "Components/Slots/Enhancements/EnhancementMaterialSlotCell(Clone)");
+        Menus.Click(Forge + "Components/SelectPrompt/Button");
+        Menus.Click(Forge + "Components/CraftPrompt/Button");
+        Menus.Click(Forge + "Components/Confirmation/ConfirmPrompt/Button");
+
+        Assert.Equal(0, Menus.Inventory.GetItemCount("ore_iron"));
+        Assert.Equal(0, Menus.Inventory.GetItemCount("enhancement_hammer_bouncer"));
+        Assert.True(EngineLoop.FramesUntil(() => Menus.Inventory.Hammers.Any(h => h.Data.UniqueId == "hammer_ore_iron_enhancement_hammer_bouncer"), 300));
+    }
+
+    /// <summary>
+    /// With no ore in the inventory the ore slot stays empty, the craft prompt is not offered and
+    /// its button does nothing: no weapon, the enhancement kept.
+    /// </summary>
+    [Fact]
+    public void CraftingWithoutAnOreIsRefused()
+    {
+        Menus.Inventory.RemoveItem("ore_iron", Menus.Player.Entity, -1);
+        Menus.Inventory.RemoveItem("ore_bronze", Menus.Player.Entity, -1);
+        Menus.Inventory.AddItem("enhancement_hammer_bouncer");
+        int enhancements = Menus.Inventory.GetItemCount("enhancement_hammer_bouncer");
+        int hammers = Menus.Inventory.Hammers.Count;
+
+        OpenForgeOnHammer();
+        Menus.Click(Forge + "Components/Slots/Ore/OreSlotCell(Clone)");
+        Menus.Click(Forge + "Components/SelectPrompt/Button");
+        Assert.Null(GameObject.Find(Forge + "Components/CraftPrompt"));
+        Menus.Press("XButton");
+        EngineLoop.Frames(120);
+
+        Assert.Null(GameObject.Find(Forge + "Components/Confirmation"));
+        Assert.Equal(hammers, Menus.Inventory.Hammers.Count);
+        Assert.Equal(enhancements, Menus.Inventory.GetItemCount("enhancement_hammer_bouncer"));
+    }
+
+    /// <summary>
+    /// Breaking down a forged hammer removes it at once; its ore comes back when the bench closes.
+    /// </summary>
+    [Fact]
+    public void SalvagingAWeaponGivesItsOreBack()
+    {
+        Menus.Inventory.AddWeapon(Menus.Player.Entity, new WeaponData("hammer", "ore_bronze"));
+        Menus.Inventory.RemoveItem("ore_bronze", Menus.Player.Entity, -1);
+
+        Globals.Instance.Events.PostPersistentEvent(YagaEvents.OpenSalvageUI, new OpenSalvageUIEventArgs { Player = Globals.Instance.CurentGameState.GetPlayer(0) });
+        EngineLoop.Frames(5);
+        var cell = Menus.Cells<UINavigationElementInventoryItem>(Salvage + "Table/Scroll/Content")
+            .First(c => c.Weapon != null && c.Weapon.Data.OreId == "ore_bronze");
+        Menus.Click(cell.gameObject);
+        Menus.Click(Salvage + "SalvagePrompt/Button");
+        Menus.Click(Salvage + "BreakdownConfirmation/ConfirmPrompt/Button");
+        Assert.DoesNotContain(Menus.Inventory.Hammers, h => h.Data.OreId == "ore_bronze");
+
+        Menus.Click(Salvage + "ClosePrompt/Button");
+        EngineLoop.Frames(5);
+
+        Assert.Equal(1, Menus.Inventory.GetItemCount("ore_bronze"));
+    }
+
+    /// <summary>
+    /// An objective item held when the player is restored into a level sets its quest's flag.
+    /// </summary>
+    [Fact]
+    public void AHeldObjectiveItemSetsItsQuestFlag()
+    {
+        Menus.Inventory.AddItem("objective_apple_of_strength");
+
+        YagaGame.CurrentGame.Player.RestorePlayerData(Menus.Player.Entity);
+
+        Assert.True(YagaGame.CurrentGame.Narrative.HasFlag("appleofstrength", "appleofstrength_objective_found"));
+    }
+
+    static void OpenForgeOnHammer()
+    {
+        Globals.Instance.Events.PostPersistentEvent((uint)DaemonEvent.OpenCraftingUIRequested,
+            new CraftingUIRequestedArgs { MenuName = "crafting_menu", PlayerController = Menus.Player });
+        EngineLoop.Frames(15);
+        var blueprint = Menus.Cells<UINavigationElementBlueprint>(Forge + "Blueprints/Scroll/Content")
+            .First(c => c.WeaponDefinition.name == "hammer");
+        Menus.Click(blueprint.gameObject);
+    }
+}
