@@ -259,3 +259,35 @@ public class MenuTests : IClassFixture<MenuGame>, IDisposable
         Menus.Click(blueprint.gameObject);
     }
 }
+
+public class PauseMenuTests : IClassFixture<MenuGame>
+{
+    const string Pause = "PauseMenu(Clone)/Canvas/";
+
+    public PauseMenuTests(MenuGame game)
+    {
+    }
+
+    /// <summary>
+    /// The Menu button stops the game under the pause menu; quitting to the main menu asks first,
+    /// and the yes leaves both menus for the game's start, which loads the saved game's level.
+    /// </summary>
+    [Fact]
+    public void TheMenuButtonPausesAndAConfirmedQuitGoesBackToTheStart()
+    {
+        Menus.Press("Menu");
+        EngineLoop.Frames(20);
+
+        Assert.NotNull(GameObject.Find(Pause + "Root/Resume"));
+        Assert.Equal(0f, Menus.Player.Entity.GetElapsedGameTime());
+
+        Menus.Click(Pause + "Root/QuitToMainMenu");
+        EngineLoop.Frames(20);
+        Assert.Null(GameObject.Find(Pause + "Root/Resume"));
+        Menus.Click("QuitMenu(Clone)/Canvas/Yes");
+
+        Assert.Equal(0, ScreenManagementGlobals.ScreenStack.Count);
+        Assert.Null(GameObject.Find("QuitMenu(Clone)/Canvas/Yes"));
+        Assert.True(YagaGame.Director.IsDuringLoading());
+    }
+}
