@@ -105,6 +105,7 @@ public class MenuTests : IClassFixture<MenuGame>, IDisposable
     const string Inventory = "CharacterMenu(Clone)/Canvas/Inventory/";
     const string Forge = "CraftingMenu(Clone)/Canvas/";
     const string Salvage = "SalvageMenu(Clone)/Canvas/";
+    const string Gift = "GiftMenu(Clone)/Canvas/";
 
     public MenuTests(MenuGame game)
     {
@@ -176,8 +177,10 @@ public class MenuTests : IClassFixture<MenuGame>, IDisposable
 
         OpenForgeOnHammer();
         Menus.Click(Forge + "Components/Slots/Ore/OreSlotCell(Clone)");
+        Menus.Click(TableCell(Forge + "Components/Inventory/OreTable/Scroll/Content", "ore_iron"));
         Menus.Click(Forge + "Components/SelectPrompt/Button");
         Menus.Click(Forge + "Components/Slots/Enhancements/EnhancementMaterialSlotCell(Clone)");
+        Menus.Click(TableCell(Forge + "Components/Inventory/EnhancementsTable/Scroll/Content", "enhancement_hammer_bouncer"));
         Menus.Click(Forge + "Components/SelectPrompt/Button");
         Menus.Click(Forge + "Components/CraftPrompt/Button");
         Menus.Click(Forge + "Components/Confirmation/ConfirmPrompt/Button");
@@ -237,6 +240,32 @@ public class MenuTests : IClassFixture<MenuGame>, IDisposable
     }
 
     /// <summary>
+    /// The sell screen opened towards a merchant, as the dialogue opens it: the ore sold leaves the
+    /// inventory, flies to the merchant once the screen closes, and the merchant pays its value.
+    /// </summary>
+    [Fact]
+    public void SellingAnItemSendsItToTheMerchantWhoPaysThePlayer()
+    {
+        Entity player = Menus.Player.Entity;
+        var merchant = Object.Instantiate(Resources.Load<GameObject>("npcs/merchant"), player.transform.position + new Vector3(2, 0, 0), Quaternion.identity).GetComponent<Entity>();
+        Menus.Inventory.SetItemCount("ore_iron", 1);
+        int coins = YagaGame.CurrentGame.Player.NrOfCoins;
+
+        Globals.Instance.Events.PostPersistentEvent((uint)yaga.code.engine.GameEvents.OpenGiftUiRequest, new GiftProcessStartedEventArgs
+        {
+            Player = Globals.Instance.CurentGameState.GetPlayer(0), RecipientId = merchant.Id, ScreenType = yaga.code.game.UI.TradeScreenType.InventoryScreenTypeTrade
+        });
+        EngineLoop.Frames(5);
+        Menus.Click(TableCell(Gift + "AllItemsTable/Scroll/Content", "ore_iron"));
+        Menus.Click(Gift + "SellPrompt/Button");
+        Assert.Equal(0, Menus.Inventory.GetItemCount("ore_iron"));
+        Menus.Click(Gift + "ClosePrompt/Button");
+
+        Assert.True(EngineLoop.FramesUntil(() => YagaGame.CurrentGame.Player.NrOfCoins == coins + 10, 180));
+        Object.Destroy(merchant.gameObject);
+    }
+
+    /// <summary>
     /// An objective item held when the player is restored into a level sets its quest's flag.
     /// </summary>
     [Fact]
@@ -248,6 +277,9 @@ public class MenuTests : IClassFixture<MenuGame>, IDisposable
 
         Assert.True(YagaGame.CurrentGame.Narrative.HasFlag("appleofstrength", "appleofstrength_objective_found"));
     }
+
+    static GameObject TableCell(string content, string itemId) =>
+        Menus.Cells<UINavigationElementInventoryItem>(content).First(c => c.ItemID == itemId).gameObject;
 
     static void OpenForgeOnHammer()
     {
