@@ -1,0 +1,165 @@
+using System;
+using System.IO;
+using System.Linq;
+using Rewired;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using yaga.code.engine;
+using yaga.code.game.behaviours;
+using yaga.code.game.combat;
+using yaga.code.game.combat.datatypes;
+using yaga.code.game.user_data.data;
+using yaga.code.game.utils;
+using YagaScreenManagement;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// The story as the host plays it: a new game from the first menu, the Sudice dialogues answered
+/// with the dialogue buttons, and the player killed by an enemy of the level.
+/// </summary>
+public class StoryTests : IDisposable
+{
+    const string Sudice = "DialogueManager/DialogueUI/main_panel/sudice_choices/";
+
+    readonly string saveDir = Path.Combine(Path.GetTempPath(), "story-tests-" + Guid.NewGuid());
+
+    public StoryTests()
+    {
+        Directory.CreateDirectory(saveDir);
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", saveDir);
+    }
+
+    public void Dispose()
+    {
+        while (ScreenManagementGlobals.ScreenStack.Count > 0)
+        {
+            ScreenManagementGlobals.ScreenStack.Remove(ScreenManagementGlobals.ScreenStack.CurrentShownScreen());
+        }
+        foreach (GameObject root in SceneRegistry.RootObjects())
+        {
+            Object.DestroyImmediate(root);
+        }
+        YagaTime.SetMasterGameTimeScale(1f);
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", null);
+        Directory.Delete(saveDir, true);
+    }
+
+    [Fact]
+    public void DeathOffersTheReviveWithTheMagicBreadOnlyWhileTheInventoryHoldsIt()
+    {
+        NewGame();
+        Pick(0);
+        YagaGame.CurrentGame.Player.Inventory.SetItemCount("magic_bread", 1);
+
+        KillPlayer();
+        Assert.Equal("You have fallen, smith. What now?", Question());
+        Press("AButton");
+        Assert.Equal(new[] { "1. Back to the crossroads", "2. Eat the magic bread" }, Choices());
+
+        Pick(1);
+        Assert.False(Player.IsDead);
+        Assert.Equal(0, YagaGame.CurrentGame.Player.Inventory.GetItemCount("magic_bread"));
+
+        KillPlayer();
+        Press("AButton");
+        Assert.Equal(new[] { "1. Back to the crossroads" }, Choices());
+    }
+
+    [Fact]
+    public void ANewGameOffersTheChaptersAndTheCrossroadOnDeathEndsThePickedOneAndOffersTheNext()
+    {
+        NewGame();
+        Assert.Equal(new[] { "1. The forest road", "2. The deep forest" }, Choices());
+        Pick(0);
+        Assert.Equal("forest", YagaGame.CurrentGame.Narrative.CurrentActiveQuestState.CurrentChapterId);
+
+        KillPlayer();
+        Press("AButton");
+        Pick(0);
+        Assert.Equal("Where will the road take you now?", Question());
+        Assert.Equal(ProgressState.Finished, YagaGame.CurrentGame.Narrative.CurrentActiveQuestState.CurrentChapterState);
+        Press("AButton");
+        Assert.Equal(new[] { "1. The deep forest" }, Choices());
+
+        Pick(0);
+        QuestState quest = YagaGame.CurrentGame.Narrative.CurrentActiveQuestState;
+        Assert.Equal("deep_forest", quest.CurrentChapterId);
+        Assert.Equal(ProgressState.InProgress, quest.CurrentChapterState);
+        Assert.False(Player.IsDead);
+    }
+
+    /// <summary>
+    /// A new game in the first slot, played on past the village's Sudice line to the choices of
+    /// the chapter to go to.
+    /// </summary>
+    static void NewGame()
+    {
+        SceneManager.LoadScene("boot");
+        EngineLoop.Frames(360);
+        Click("MainMenu(Clone)/Canvas/Content/Root/Play");
+        EngineLoop.Frames(30);
+        Click("SaveSlotsMenu(Clone)/Canvas/Cards/SaveSlotCard(Clone)");
+        EngineLoop.Frames(100);
+        Click("SaveSlotsMenu(Clone)/Canvas/Cards/StoryCard(Clone)");
+        EngineLoop.Frames(400);
+        Press("AButton");
+        Press("AButton");
+    }
+
+    /// <summary>
+    /// Picks a Sudice choice with its dialogue button, then lets the level that follows load.
+    /// </summary>
+    static void Pick(int choice)
+    {
+        Press("Dialogue" + choice);
+        EngineLoop.Frames(400);
+    }
+
+    /// <summary>
+    /// An enemy brought in beside the player strikes until the player has fallen.
+    /// </summary>
+    static void KillPlayer()
+    {
+        Entity player = Player;
+        var enemy = Object.Instantiate(Resources.Load<GameObject>("combat/vodyanoy"), player.transform.position + Vector3.right, Quaternion.identity).GetComponent<Entity>();
+        for (int i = 0; i < 10 && !player.IsDead; i++)
+        {
+            CombatRules.ResolveAttackDamage(enemy, player, new AttackValues { ComputedDamage = 1000 }, Vector2.right, default, false, true);
+            EngineLoop.Frames(60);
+        }
+        EngineLoop.Frames(300);
+    }
+
+    static Entity Player => Globals.Instance.CurentGameState.GetPlayer(0).GetComponent<Entity>();
+
+    static string Question() => GameObject.Find("DialogueManager/DialogueUI/main_panel/subtitle_panel/text").GetComponent<TMP_Text>().text;
+
+    /// <summary>
+    /// The Sudice choices on screen, each without the line that shows while it is selected.
+    /// </summary>
+    static string[] Choices() =>
+        Enumerable.Range(0, 4).Select(i => GameObject.Find(Sudice + "selection_" + i + "/frame/text"))
+            .Where(text => text != null && text.activeInHierarchy).Select(text => text.GetComponent<TMP_Text>().text.Split('\n')[0].Trim()).ToArray();
+
+    static void Click(string path)
+    {
+        Button button = GameObject.Find(path).GetComponent<Button>();
+        Assert.True(button.isActiveAndEnabled, path + " is not on screen");
+        button.onClick.Invoke();
+    }
+
+    /// <summary>
+    /// Presses and releases a button, after the prompts' wait for input.
+    /// </summary>
+    static void Press(string action)
+    {
+        EngineLoop.Frames(60);
+        ReInput.Press(action);
+        EngineLoop.Frames(2);
+        ReInput.Release(action);
+        EngineLoop.Frames(2);
+    }
+}
