@@ -16,8 +16,9 @@ using YagaScreenManagement;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// A new game as the host plays it: the first menu, a save slot, the tale, the village's Sudice
-/// line and the chapter's choice, then gameplay. Started once for the menu tests.
+/// The game as the host starts it: the first scene, the current game's level with the player in it
+/// and the main menu over it; the main menu is then put away and gameplay starts, as resuming the
+/// game does. Started once for the menu tests.
 /// </summary>
 public sealed class MenuGame : IDisposable
 {
@@ -28,17 +29,12 @@ public sealed class MenuGame : IDisposable
         Directory.CreateDirectory(saveDir);
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", saveDir);
         SceneManager.LoadScene("boot");
-        EngineLoop.Frames(360);
-        Menus.Click("MainMenu(Clone)/Canvas/Content/Root/Play");
-        EngineLoop.Frames(30);
-        Menus.Click("SaveSlotsMenu(Clone)/Canvas/Cards/SaveSlotCard(Clone)");
-        EngineLoop.Frames(100);
-        Menus.Click("SaveSlotsMenu(Clone)/Canvas/Cards/StoryCard(Clone)");
-        EngineLoop.Frames(400);
-        Menus.Press("AButton");
-        Menus.Press("AButton");
-        Menus.Press("Dialogue0");
-        Assert.True(EngineLoop.FramesUntil(() => !YagaGame.Director.IsDuringLoading() && ScreenManagementGlobals.ScreenStack.Count == 0, 900));
+        Assert.True(EngineLoop.FramesUntil(() => YagaGame.Director != null && !YagaGame.Director.IsDuringLoading() && ScreenManagementGlobals.ScreenStack.Count > 0, 900));
+        Object.FindObjectsOfType<yaga.code.engine.ui.menus.YagaShowHideScreenManager>().First(m => m.MenuName == "main_menu").CloseMenu();
+        YagaGame.Director.StartGameplay(false);
+        ReInput.SetAxis("Move Horizontally", 1f);
+        EngineLoop.Frames(10);
+        ReInput.SetAxis("Move Horizontally", 0f);
         EngineLoop.Frames(60);
     }
 
@@ -302,10 +298,10 @@ public class PauseMenuTests : IClassFixture<MenuGame>
 
     /// <summary>
     /// The Menu button stops the game under the pause menu; quitting to the main menu asks first,
-    /// and the yes leaves both menus for the game's start, which loads the saved game's level.
+    /// and the yes leaves both menus for the game's start: its level loads again under the title.
     /// </summary>
     [Fact]
-    public void TheMenuButtonPausesAndAConfirmedQuitGoesBackToTheStart()
+    public void TheMenuButtonPausesAndAConfirmedQuitGoesBackToTheTitle()
     {
         Menus.Press("Menu");
         EngineLoop.Frames(20);
@@ -318,8 +314,9 @@ public class PauseMenuTests : IClassFixture<MenuGame>
         Assert.Null(GameObject.Find(Pause + "Root/Resume"));
         Menus.Click("QuitMenu(Clone)/Canvas/Yes");
 
-        Assert.Equal(0, ScreenManagementGlobals.ScreenStack.Count);
         Assert.Null(GameObject.Find("QuitMenu(Clone)/Canvas/Yes"));
+        Assert.Null(GameObject.Find(Pause + "Root/Resume"));
         Assert.True(YagaGame.Director.IsDuringLoading());
+        Assert.True(EngineLoop.FramesUntil(() => GameObject.Find("MainMenu(Clone)/Canvas/Content/Root/Play") != null, 900));
     }
 }
