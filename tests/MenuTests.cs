@@ -1,0 +1,322 @@
+using System;
+using System.IO;
+using System.Linq;
+using Rewired;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using yaga.code.engine;
+using yaga.code.game;
+using yaga.code.game.behaviours;
+using yaga.code.game.user_data;
+using yaga.code.game.user_data.data;
+using yaga.code.game.utils;
+using YagaScreenManagement;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// The game as the host starts it: the first scene, the current game's level with the player in it
+/// and the main menu over it; the main menu is then put away and gameplay starts, as resuming the
+/// game does. Started once for the menu tests.
+/// </summary>
+public sealed class MenuGame : IDisposable
+{
+    readonly string saveDir = Path.Combine(Path.GetTempPath(), "menu_tests_" + Guid.NewGuid());
+
+    public MenuGame()
+    {
+        Directory.CreateDirectory(saveDir);
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", saveDir);
+        SceneManager.LoadScene("boot");
+        Assert.True(EngineLoop.FramesUntil(() => YagaGame.Director != null && !YagaGame.Director.IsDuringLoading() && ScreenManagementGlobals.ScreenStack.Count > 0, 900));
+        Object.FindObjectsOfType<yaga.code.engine.ui.menus.YagaShowHideScreenManager>().First(m => m.MenuName == "main_menu").CloseMenu();
+        YagaGame.Director.StartGameplay(false);
+        ReInput.SetAxis("Move Horizontally", 1f);
+        EngineLoop.Frames(10);
+        ReInput.SetAxis("Move Horizontally", 0f);
+        EngineLoop.Frames(60);
+    }
+
+    public void Dispose()
+    {
+        Menus.Quit();
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", null);
+        Directory.Delete(saveDir, true);
+    }
+}
+
+/// <summary>
+/// What the host does with the menus: clicks on buttons, presses of the player's buttons.
+/// </summary>
+static class Menus
+{
+    public static PlayerController Player => Globals.Instance.CurentGameState.GetPlayer(0).GetComponent<PlayerController>();
+
+    public static Inventory Inventory => YagaGame.CurrentGame.Player.Inventory;
+
+    public static void Click(string path) => Click(GameObject.Find(path));
+
+    public static void Click(GameObject button)
+    {
+        Assert.True(button != null && button.GetComponent<Button>().isActiveAndEnabled, "the button is not on screen");
+        button.GetComponent<Button>().onClick.Invoke();
+        EngineLoop.Frames(2);
+    }
+
+    /// <summary>
+    /// Presses and releases a button, after the prompts' wait for input.
+    /// </summary>
+    public static void Press(string action)
+    {
+        EngineLoop.Frames(60);
+        ReInput.Press(action);
+        EngineLoop.Frames(2);
+        ReInput.Release(action);
+        EngineLoop.Frames(2);
+    }
+
+    /// <summary>
+    /// The cells of a table, in their order on screen.
+    /// </summary>
+    public static T[] Cells<T>(string content) where T : Component =>
+        GameObject.Find(content).GetComponentsInChildren<T>();
+
+    public static void Quit()
+    {
+        while (ScreenManagementGlobals.ScreenStack.Count > 0)
+        {
+            ScreenManagementGlobals.ScreenStack.Remove(ScreenManagementGlobals.ScreenStack.CurrentShownScreen());
+        }
+        foreach (GameObject root in SceneRegistry.RootObjects())
+        {
+            Object.DestroyImmediate(root);
+        }
+        YagaTime.SetMasterGameTimeScale(1f);
+    }
+}
+
+public class MenuTests : IClassFixture<MenuGame>, IDisposable
+{
+    const string Inventory = "CharacterMenu(Clone)/Canvas/Inventory/";
+    const string Forge = "CraftingMenu(Clone)/Canvas/";
+    const string Salvage = "SalvageMenu(Clone)/Canvas/";
+    const string Gift = "GiftMenu(Clone)/Canvas/";
+
+    public MenuTests(MenuGame game)
+    {
+    }
+
+    /// <summary>
+    /// Each test leaves the game in gameplay, whatever menu it opened.
+    /// </summary>
+    public void Dispose()
+    {
+        foreach (var menu in Object.FindObjectsOfType<yaga.code.engine.ui.menus.YagaShowHideScreenManager>())
+        {
+            if (ScreenManagementGlobals.ScreenStack.StackContainsScreen(ScreenIds.GetScreen(menu.MenuName)))
+            {
+                menu.CloseMenu();
+            }
+        }
+        EngineLoop.Frames(30);
+    }
+
+    [Fact]
+    public void TheInventoryListsTheItemsAndEquippingChangesWhatThePlayerHolds()
+    {
+        Entity player = Menus.Player.Entity;
+        Menus.Inventory.AddWeapon(player, new WeaponData("hammer", "ore_iron"));
+        Menus.Inventory.AddWeapon(player, new WeaponData("tool_sickle", "ore_iron"));
+        Menus.Inventory.AddItem("talisman_enchanted_corn");
+
+        Menus.Press("CharacterScreen");
+
+        var hammers = Menus.Cells<UINavigationElementInventoryItem>(Inventory + "HammersTable/Scroll/Content")
+            .Where(c => c.RepresentedItemType == ItemType.ItemTypeHammer).ToArray();
+        Assert.Equal(Menus.Inventory.Hammers.Select(h => h.Data.UniqueId), hammers.Select(c => c.Weapon.Data.UniqueId));
+        Menus.Click(hammers.First(c => c.Weapon.Data.UniqueId == "hammer_ore_iron").gameObject);
+        Menus.Click(Inventory + "EquipPrompt/Button");
+        Assert.Equal("ore_iron", Menus.Inventory.EquippedHammer.Data.OreId);
+
+        Menus.Click(Inventory + "Tabs/Tools");
+        Menus.Click(Menus.Cells<UINavigationElementInventoryItem>(Inventory + "ToolsTable/Scroll/Content")[0].gameObject);
+        Menus.Click(Inventory + "EquipPrompt/Button");
+        Assert.Equal("tool_sickle", Menus.Inventory.EquippedTool.Id);
+
+        Menus.Click(Inventory + "Tabs/MagicItems");
+        var magicItems = Menus.Cells<UINavigationElementInventoryItem>(Inventory + "MagicItemsTable/Scroll/Content");
+        Assert.Equal("magic_bread", magicItems[0].ItemID);
+        Menus.Click(magicItems[0].gameObject);
+        Menus.Click(Inventory + "UnequipPrompt/Button");
+        Assert.Null(Menus.Inventory.EquippedMagicItem);
+        Menus.Click(Inventory + "EquipPrompt/Button");
+        Assert.Equal("magic_bread", Menus.Inventory.EquippedMagicItem);
+
+        Menus.Click(Inventory + "Tabs/Talismans");
+        Menus.Click(Menus.Cells<UINavigationElementInventoryItem>(Inventory + "TalismansTable/Scroll/Content")[0].gameObject);
+        Menus.Click(Inventory + "EquipPrompt/Button");
+        Assert.True(Menus.Inventory.TalismanIsEquiped("talisman_enchanted_corn"));
+        Assert.NotNull(GameObject.Find(Inventory + "UnequipPrompt"));
+    }
+
+    /// <summary>
+    /// At an anvil with one enhancement slot: the hammer blueprint, the iron ore and the bouncing
+    /// head; the forging move ends with the new hammer in the inventory.
+    /// </summary>
+    [Fact]
+    public void CraftingAWeaponSpendsTheOreAndTheEnhancementAndAddsIt()
+    {
+        YagaGame.CurrentGame.WorldFlags.UpdateOrCreateNewFlag("anvil_upgrade_enhancements_1", "true");
+        Menus.Inventory.SetItemCount("ore_iron", 1);
+        Menus.Inventory.AddItem("enhancement_hammer_bouncer");
+
+        OpenForgeOnHammer();
+        Menus.Click(Forge + "Components/Slots/Ore/OreSlotCell(Clone)");
+        Menus.Click(TableCell(Forge + "Components/Inventory/OreTable/Scroll/Content", "ore_iron"));
+        Menus.Click(Forge + "Components/SelectPrompt/Button");
+        Menus.Click(Forge + "Components/Slots/Enhancements/EnhancementMaterialSlotCell(Clone)");
+        Menus.Click(TableCell(Forge + "Components/Inventory/EnhancementsTable/Scroll/Content", "enhancement_hammer_bouncer"));
+        Menus.Click(Forge + "Components/SelectPrompt/Button");
+        Menus.Click(Forge + "Components/CraftPrompt/Button");
+        Menus.Click(Forge + "Components/Confirmation/ConfirmPrompt/Button");
+
+        Assert.Equal(0, Menus.Inventory.GetItemCount("ore_iron"));
+        Assert.Equal(0, Menus.Inventory.GetItemCount("enhancement_hammer_bouncer"));
+        Assert.True(EngineLoop.FramesUntil(() => Menus.Inventory.Hammers.Any(h => h.Data.UniqueId == "hammer_ore_iron_enhancement_hammer_bouncer"), 300));
+    }
+
+    /// <summary>
+    /// With no ore in the inventory the ore slot stays empty, the craft prompt is not offered and
+    /// its button does nothing: no weapon, the enhancement kept.
+    /// </summary>
+    [Fact]
+    public void CraftingWithoutAnOreIsRefused()
+    {
+        Menus.Inventory.RemoveItem("ore_iron", Menus.Player.Entity, -1);
+        Menus.Inventory.RemoveItem("ore_bronze", Menus.Player.Entity, -1);
+        Menus.Inventory.AddItem("enhancement_hammer_bouncer");
+        int enhancements = Menus.Inventory.GetItemCount("enhancement_hammer_bouncer");
+        int hammers = Menus.Inventory.Hammers.Count;
+
+        OpenForgeOnHammer();
+        Menus.Click(Forge + "Components/Slots/Ore/OreSlotCell(Clone)");
+        Menus.Click(Forge + "Components/SelectPrompt/Button");
+        Assert.Null(GameObject.Find(Forge + "Components/CraftPrompt"));
+        Menus.Press("XButton");
+        EngineLoop.Frames(120);
+
+        Assert.Null(GameObject.Find(Forge + "Components/Confirmation"));
+        Assert.Equal(hammers, Menus.Inventory.Hammers.Count);
+        Assert.Equal(enhancements, Menus.Inventory.GetItemCount("enhancement_hammer_bouncer"));
+    }
+
+    /// <summary>
+    /// Breaking down a forged hammer removes it at once; its ore comes back when the bench closes.
+    /// </summary>
+    [Fact]
+    public void SalvagingAWeaponGivesItsOreBack()
+    {
+        Menus.Inventory.AddWeapon(Menus.Player.Entity, new WeaponData("hammer", "ore_bronze"));
+        Menus.Inventory.RemoveItem("ore_bronze", Menus.Player.Entity, -1);
+
+        Globals.Instance.Events.PostPersistentEvent(YagaEvents.OpenSalvageUI, new OpenSalvageUIEventArgs { Player = Globals.Instance.CurentGameState.GetPlayer(0) });
+        EngineLoop.Frames(5);
+        var cell = Menus.Cells<UINavigationElementInventoryItem>(Salvage + "Table/Scroll/Content")
+            .First(c => c.Weapon != null && c.Weapon.Data.OreId == "ore_bronze");
+        Menus.Click(cell.gameObject);
+        Menus.Click(Salvage + "SalvagePrompt/Button");
+        Menus.Click(Salvage + "BreakdownConfirmation/ConfirmPrompt/Button");
+        Assert.DoesNotContain(Menus.Inventory.Hammers, h => h.Data.OreId == "ore_bronze");
+
+        Menus.Click(Salvage + "ClosePrompt/Button");
+        EngineLoop.Frames(5);
+
+        Assert.Equal(1, Menus.Inventory.GetItemCount("ore_bronze"));
+    }
+
+    /// <summary>
+    /// The sell screen opened towards a merchant, as the dialogue opens it: the ore sold leaves the
+    /// inventory, flies to the merchant once the screen closes, and the merchant pays its value.
+    /// </summary>
+    [Fact]
+    public void SellingAnItemSendsItToTheMerchantWhoPaysThePlayer()
+    {
+        Entity player = Menus.Player.Entity;
+        var merchant = Object.Instantiate(Resources.Load<GameObject>("npcs/merchant"), player.transform.position + new Vector3(2, 0, 0), Quaternion.identity).GetComponent<Entity>();
+        Menus.Inventory.SetItemCount("ore_iron", 1);
+        int coins = YagaGame.CurrentGame.Player.NrOfCoins;
+
+        Globals.Instance.Events.PostPersistentEvent((uint)yaga.code.engine.GameEvents.OpenGiftUiRequest, new GiftProcessStartedEventArgs
+        {
+            Player = Globals.Instance.CurentGameState.GetPlayer(0), RecipientId = merchant.Id, ScreenType = yaga.code.game.UI.TradeScreenType.InventoryScreenTypeTrade
+        });
+        EngineLoop.Frames(5);
+        Menus.Click(TableCell(Gift + "AllItemsTable/Scroll/Content", "ore_iron"));
+        Menus.Click(Gift + "SellPrompt/Button");
+        Assert.Equal(0, Menus.Inventory.GetItemCount("ore_iron"));
+        Menus.Click(Gift + "ClosePrompt/Button");
+
+        Assert.True(EngineLoop.FramesUntil(() => YagaGame.CurrentGame.Player.NrOfCoins == coins + 10, 180));
+        Object.Destroy(merchant.gameObject);
+    }
+
+    /// <summary>
+    /// An objective item held when the player is restored into a level sets its quest's flag.
+    /// </summary>
+    [Fact]
+    public void AHeldObjectiveItemSetsItsQuestFlag()
+    {
+        Menus.Inventory.AddItem("objective_apple_of_strength");
+
+        YagaGame.CurrentGame.Player.RestorePlayerData(Menus.Player.Entity);
+
+        Assert.True(YagaGame.CurrentGame.Narrative.HasFlag("appleofstrength", "appleofstrength_objective_found"));
+    }
+
+    static GameObject TableCell(string content, string itemId) =>
+        Menus.Cells<UINavigationElementInventoryItem>(content).First(c => c.ItemID == itemId).gameObject;
+
+    static void OpenForgeOnHammer()
+    {
+        Globals.Instance.Events.PostPersistentEvent((uint)DaemonEvent.OpenCraftingUIRequested,
+            new CraftingUIRequestedArgs { MenuName = "crafting_menu", PlayerController = Menus.Player });
+        EngineLoop.Frames(15);
+        var blueprint = Menus.Cells<UINavigationElementBlueprint>(Forge + "Blueprints/Scroll/Content")
+            .First(c => c.WeaponDefinition.name == "hammer");
+        Menus.Click(blueprint.gameObject);
+    }
+}
+
+public class PauseMenuTests : IClassFixture<MenuGame>
+{
+    const string Pause = "PauseMenu(Clone)/Canvas/";
+
+    public PauseMenuTests(MenuGame game)
+    {
+    }
+
+    /// <summary>
+    /// The Menu button stops the game under the pause menu; quitting to the main menu asks first,
+    /// and the yes leaves both menus for the game's start: its level loads again under the title.
+    /// </summary>
+    [Fact]
+    public void TheMenuButtonPausesAndAConfirmedQuitGoesBackToTheTitle()
+    {
+        Menus.Press("Menu");
+        EngineLoop.Frames(20);
+
+        Assert.NotNull(GameObject.Find(Pause + "Root/Resume"));
+        Assert.Equal(0f, Menus.Player.Entity.GetElapsedGameTime());
+
+        Menus.Click(Pause + "Root/QuitToMainMenu");
+        EngineLoop.Frames(20);
+        Assert.Null(GameObject.Find(Pause + "Root/Resume"));
+        Menus.Click("QuitMenu(Clone)/Canvas/Yes");
+
+        Assert.Null(GameObject.Find("QuitMenu(Clone)/Canvas/Yes"));
+        Assert.Null(GameObject.Find(Pause + "Root/Resume"));
+        Assert.True(YagaGame.Director.IsDuringLoading());
+        Assert.True(EngineLoop.FramesUntil(() => GameObject.Find("MainMenu(Clone)/Canvas/Content/Root/Play") != null, 900));
+    }
+}
