@@ -104,7 +104,7 @@ public class StoryTests : IDisposable
         Click("SaveSlotsMenu(Clone)/Canvas/Cards/SaveSlotCard(Clone)");
         EngineLoop.Frames(100);
         Click("SaveSlotsMenu(Clone)/Canvas/Cards/StoryCard(Clone)");
-        EngineLoop.Frames(400);
+        EngineLoop.Frames(800);
         Press("AButton");
         Press("AButton");
     }
