@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using NodeCanvas.BehaviourTrees;
 using UnityEngine;
 using Xunit;
 using yaga.code.engine;
@@ -10,27 +11,43 @@ using yaga.code.game.utils;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The plug-ins as the started game calls them: FMOD, I2 Localization, A* Pathfinding.
+/// The plug-ins as the started game calls them: A* Pathfinding, FMOD, I2 Localization.
 /// </summary>
 public class PluginTests : HostedGame
 {
     /// <summary>
-    /// A character's sound starts with its animation, is cut when the next animation starts and
-    /// stops when its sounds are switched off; a term reads in the current language; an enemy
-    /// sent to a point beyond a wall walks there around the wall, on the level's grid.
+    /// An enemy, its tree held still, sent to a point beyond a wall walks there around the wall on
+    /// the level's grid; its sound starts with its animation, is cut when the next one starts and
+    /// stops when its sounds are switched off; a term reads in the current language.
     /// </summary>
     [Fact]
-    public void SoundsTermsAndPathsComeThroughTheirPlugins()
+    public void PathsSoundsAndTermsComeThroughTheirPlugins()
     {
+        YagaGame.Director.StartGameplay(false);
+        var wall = new GameObject("wall") { layer = LayerMask.NameToLayer("EnvironmentBox") }.AddComponent<BoxCollider2D>();
+        wall.transform.position = new Vector3(0, 4, 0);
+        wall.size = new Vector2(1, 6);
+        YagaEventsHelper.UpdatePathfindingGrid(wall.bounds);
+        var enemy = Object.Instantiate(Resources.Load<GameObject>("combat/vodyanoy"), new Vector3(-3, 3, 0), Quaternion.identity).GetComponent<Entity>();
+        enemy.GetComponent<BehaviourTreeOwner>().enabled = false;
+        enemy.GetComponent<PathfinderBehaviour>().PathfindingTarget = new Vector2(3, 3);
+        float lowest = enemy.transform.position.y;
+        for (int i = 0; i < 600 && Vector2.Distance(enemy.transform.position, new Vector2(3, 3)) > 0.3f; i++)
+        {
+            EngineLoop.Frames(1);
+            lowest = Mathf.Min(lowest, enemy.transform.position.y);
+        }
+        Assert.True(Vector2.Distance(enemy.transform.position, new Vector2(3, 3)) <= 0.3f);
+        Assert.True(lowest < wall.bounds.min.y);
+
         var log = new List<string>();
         Action<string> output = Debug.Output;
         Debug.Output = log.Add;
-        var character = new GameObject("vodyanoy").AddComponent<Entity>();
-        var sounds = character.gameObject.AddComponent<CharacterSounds>();
-        sounds.characterId = "vodyanoy";
-        character.PostSelfEvent(YagaEvents.AnimationEvent, new AnimationEventArgs { AnimationName = "melee_attack", AnimationEvent = "Start" });
-        character.PostSelfEvent(YagaEvents.AnimationEvent, new AnimationEventArgs { AnimationName = "death", AnimationEvent = "Start" });
-        sounds.enabled = false;
+        enemy.ChangeAnimation("melee_attack");
+        EngineLoop.Frames(1);
+        enemy.ChangeAnimation("death");
+        EngineLoop.Frames(1);
+        enemy.GetComponent<CharacterSounds>().enabled = false;
         Debug.Output = output;
         Assert.Equal(new[]
         {
@@ -41,21 +58,5 @@ public class PluginTests : HostedGame
         }, log.Where(line => line.StartsWith("fmod:")));
 
         Assert.Equal("Resume Game", LocalizedStrings.GetString("MainMenu.ResumeGame"));
-
-        YagaGame.Director.StartGameplay(false);
-        var wall = new GameObject("wall") { layer = LayerMask.NameToLayer("EnvironmentBox") }.AddComponent<BoxCollider2D>();
-        wall.transform.position = new Vector3(0, 4, 0);
-        wall.size = new Vector2(1, 6);
-        YagaEventsHelper.UpdatePathfindingGrid(wall.bounds);
-        var enemy = Object.Instantiate(Resources.Load<GameObject>("combat/vodyanoy"), new Vector3(-3, 3, 0), Quaternion.identity);
-        enemy.AddComponent<PathfinderBehaviour>().PathfindingTarget = new Vector2(3, 3);
-        float lowest = enemy.transform.position.y;
-        for (int i = 0; i < 600 && Vector2.Distance(enemy.transform.position, new Vector2(3, 3)) > 0.3f; i++)
-        {
-            EngineLoop.Frames(1);
-            lowest = Mathf.Min(lowest, enemy.transform.position.y);
-        }
-        Assert.True(Vector2.Distance(enemy.transform.position, new Vector2(3, 3)) <= 0.3f);
-        Assert.True(lowest < wall.bounds.min.y);
     }
 }
