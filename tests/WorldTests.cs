@@ -156,19 +156,18 @@ public class WorldTests : IDisposable
         WalkTo(-3f, 0f);
         Press("Take", 60);
         Assert.True(DialogueManager.isConversationActive);
-        Assert.Equal("Smith! Spare a moment for a thirsty old man?", Subtitle());
+        Assert.Equal("Hic... the whole forest spins, smith.", Subtitle());
         Assert.False(Player.GetComponent<PlayerController>().enabled);
 
         Press("AButton");
         Press("Dialogue0");
-        Press("AButton");
         Press("AButton");
         Assert.Equal("faint", drunkard.GetComponent<AnimationPlayback>().CurrentSkeleton.AnimationName);
         Press("AButton", 60);
         Assert.False(DialogueManager.isConversationActive);
         Assert.True(Player.GetComponent<PlayerController>().enabled);
 
-        // The encounter was a single one: the prompt is gone with it.
+        // Passed out, he has no prompt any more.
         Press("Take", 60);
         Assert.False(DialogueManager.isConversationActive);
     }
