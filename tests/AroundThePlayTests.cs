@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 using yaga.code.engine;
 using yaga.code.game;
@@ -11,23 +10,8 @@ using yaga.code.game.utils;
 /// <summary>
 /// The camera's shake and fade and the cutscenes, from the first scene as the host loads it.
 /// </summary>
-public class AroundThePlayTests : IDisposable
+public class AroundThePlayTests : HostedGame
 {
-    readonly string saves = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "around_tests_" + Guid.NewGuid());
-
-    public AroundThePlayTests()
-    {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", saves);
-        SceneManager.LoadScene("boot");
-        Assert.True(EngineLoop.FramesUntil(() => YagaGame.Director != null && !YagaGame.Director.IsDuringLoading(), 600));
-    }
-
-    public void Dispose()
-    {
-        foreach (GameObject root in SceneRegistry.RootObjects()) UnityEngine.Object.DestroyImmediate(root);
-        System.IO.Directory.Delete(saves, true);
-    }
-
     /// <summary>
     /// A hit's shake request moves the in-game camera off its place, then the shake ends with the
     /// camera's size and tilt back and the offset settling back towards the centre.

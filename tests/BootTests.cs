@@ -1,37 +1,23 @@
-using System;
 using System.IO;
 using Rewired;
 using TMPro;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using yaga.code.game.user_data.data;
 using yaga.code.game.utils;
-using YagaScreenManagement;
 
 /// <summary>
 /// The start as the host runs it: the first scene, GameLoader, the level of the current game and
 /// the main menu over it, with the saves in a folder of their own.
 /// </summary>
-public class BootTests : IDisposable
+public class BootTests : HostedGame
 {
     const string MainMenu = "MainMenu(Clone)/Canvas/";
     const string SaveSlots = "SaveSlotsMenu(Clone)/Canvas/";
 
-    readonly string saveDir = Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid());
-
-    public BootTests()
+    public BootTests() : base(start: false)
     {
-        Directory.CreateDirectory(saveDir);
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", saveDir);
-    }
-
-    public void Dispose()
-    {
-        Quit();
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", null);
-        Directory.Delete(saveDir, true);
     }
 
     [Fact]
@@ -43,7 +29,7 @@ public class BootTests : IDisposable
         Assert.True(GameObject.Find(MainMenu + "Content/Root/SaveSlots").GetComponent<Button>().isActiveAndEnabled);
         Assert.Single(Globals.Instance.CurentGameState.Players);
         Assert.Equal(-1, YagaGame.MetaData.GameSaves.ActiveSaveSlotIndex);
-        Assert.False(File.Exists(Path.Combine(saveDir, "global.dat")));
+        Assert.False(File.Exists(Path.Combine(Saves, "global.dat")));
     }
 
     [Fact]
@@ -57,9 +43,9 @@ public class BootTests : IDisposable
         Click(SaveSlots + "Cards/StoryCard(Clone)");
         EngineLoop.Frames(400);
 
-        var global = JsonUtility.FromJson<GlobalData>(File.ReadAllText(Path.Combine(saveDir, "global.dat")));
+        var global = JsonUtility.FromJson<GlobalData>(File.ReadAllText(Path.Combine(Saves, "global.dat")));
         Assert.Equal(0, global.ActiveSlotIndex);
-        Assert.True(File.Exists(Path.Combine(saveDir, global.SaveSlotSummaries[0].SavePath)));
+        Assert.True(File.Exists(Path.Combine(Saves, global.SaveSlotSummaries[0].SavePath)));
 
         Quit();
         Start();
@@ -82,11 +68,11 @@ public class BootTests : IDisposable
         Assert.True(YagaGame.CurrentGame.WasMissingOrCorrupt);
         Assert.False(YagaGame.MetaData.GameSaves.GetCurrentGameSaveEnabled());
         YagaGame.SaveCurrentGameData();
-        Assert.Equal("not a saved game", File.ReadAllText(Path.Combine(saveDir, "slot0.dat")));
+        Assert.Equal("not a saved game", File.ReadAllText(Path.Combine(Saves, "slot0.dat")));
 
         Click(MainMenu + "CorruptionNotification/OkPrompt/Button");
 
-        var saved = JsonUtility.FromJson<GameSaveData>(File.ReadAllText(Path.Combine(saveDir, "slot0.dat")));
+        var saved = JsonUtility.FromJson<GameSaveData>(File.ReadAllText(Path.Combine(Saves, "slot0.dat")));
         Assert.False(saved.wasMissingOrCorrupt);
         Assert.Null(GameObject.Find(MainMenu + "CorruptionNotification"));
         Assert.NotNull(GameObject.Find(MainMenu + "Content/Root/Play"));
@@ -104,8 +90,8 @@ public class BootTests : IDisposable
         Click(SaveSlots + "DeleteConfirmation/Yes/Button");
         EngineLoop.Frames(60);
 
-        Assert.False(File.Exists(Path.Combine(saveDir, "slot0.dat")));
-        var global = JsonUtility.FromJson<GlobalData>(File.ReadAllText(Path.Combine(saveDir, "global.dat")));
+        Assert.False(File.Exists(Path.Combine(Saves, "slot0.dat")));
+        var global = JsonUtility.FromJson<GlobalData>(File.ReadAllText(Path.Combine(Saves, "global.dat")));
         Assert.Equal("slot1.dat", global.SaveSlotSummaries[0].SavePath);
         Assert.Equal(0, global.ActiveSlotIndex);
         Assert.Equal("Now playing", Text(SaveSlots + "Cards/SaveSlotCard(Clone)/LastPlayed"));
@@ -128,33 +114,6 @@ public class BootTests : IDisposable
     }
 
     /// <summary>
-    /// What the host does: it loads the first scene and runs the frames; the game loads its
-    /// level and shows the main menu.
-    /// </summary>
-    static void Start()
-    {
-        SceneManager.LoadScene("boot");
-        EngineLoop.Frames(360);
-    }
-
-    /// <summary>
-    /// Ends the run: the screens come off the stack and every object goes, those kept across
-    /// scene loads too.
-    /// </summary>
-    static void Quit()
-    {
-        while (ScreenManagementGlobals.ScreenStack.Count > 0)
-        {
-            ScreenManagementGlobals.ScreenStack.Remove(ScreenManagementGlobals.ScreenStack.CurrentShownScreen());
-        }
-        foreach (GameObject root in SceneRegistry.RootObjects())
-        {
-            UnityEngine.Object.DestroyImmediate(root);
-        }
-        YagaTime.SetMasterGameTimeScale(1f);
-    }
-
-    /// <summary>
     /// Slots slot0.dat, slot1.dat... with the given content; the last one is active.
     /// </summary>
     void WriteSlots(int count, string content)
@@ -163,9 +122,9 @@ public class BootTests : IDisposable
         for (int i = 0; i < count; i++)
         {
             global.SaveSlotSummaries.Add(new SaveSlotSummaryData { StoryId = "ivan_story", SavePath = "slot" + i + ".dat" });
-            File.WriteAllText(Path.Combine(saveDir, "slot" + i + ".dat"), content);
+            File.WriteAllText(Path.Combine(Saves, "slot" + i + ".dat"), content);
         }
-        File.WriteAllText(Path.Combine(saveDir, "global.dat"), JsonUtility.ToJson(global));
+        File.WriteAllText(Path.Combine(Saves, "global.dat"), JsonUtility.ToJson(global));
     }
 
     static void Click(string path)

@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 using yaga.code.engine;
 using yaga.code.game;
@@ -10,40 +8,19 @@ using yaga.code.game.buffs;
 using yaga.code.game.combat;
 using yaga.code.game.scriptableobjects;
 using yaga.code.game.utils;
-using YagaScreenManagement;
 
 /// <summary>
 /// Buffs on the player and on enemies in the level that the start loads, once gameplay runs.
 /// </summary>
-public class BuffTests : IDisposable
+public class BuffTests : HostedGame
 {
-    readonly string saveDir = Path.Combine(Path.GetTempPath(), "buff-tests-" + Guid.NewGuid());
     readonly Entity ivan;
     readonly CharacterStats ivanStats;
 
     public BuffTests()
     {
-        Directory.CreateDirectory(saveDir);
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", saveDir);
-        SceneManager.LoadScene("boot");
-        EngineLoop.Frames(360);
-        ivan = Globals.Instance.CurentGameState.GetPlayer(0).Entity;
+        ivan = Player;
         ivanStats = ivan.GetComponent<CharacterStats>();
-    }
-
-    public void Dispose()
-    {
-        while (ScreenManagementGlobals.ScreenStack.Count > 0)
-        {
-            ScreenManagementGlobals.ScreenStack.Remove(ScreenManagementGlobals.ScreenStack.CurrentShownScreen());
-        }
-        foreach (GameObject root in SceneRegistry.RootObjects())
-        {
-            UnityEngine.Object.DestroyImmediate(root);
-        }
-        YagaTime.SetMasterGameTimeScale(1f);
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", null);
-        Directory.Delete(saveDir, true);
     }
 
     /// <summary>

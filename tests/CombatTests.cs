@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -10,48 +8,15 @@ using yaga.code.game.behaviours;
 using yaga.code.game.combat;
 using yaga.code.game.combat.datatypes;
 using yaga.code.game.utils;
-using YagaScreenManagement;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The game started as the host starts it (the first scene, its level, gameplay), once for the
-/// combat tests; each test brings in its own arena.
+/// Combat in the game started as the host starts it (the first scene, its level, gameplay); each
+/// test brings in its own arena.
 /// </summary>
-public sealed class CombatGame : IDisposable
+public class CombatTests : HostedGame
 {
-    readonly string saveDir = Path.Combine(Path.GetTempPath(), "combat-tests-" + Guid.NewGuid());
-
-    /// <summary>
-    /// The first scene loads the level and shows the main menu over it; play goes to gameplay.
-    /// </summary>
-    public CombatGame()
-    {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", saveDir);
-        SceneManager.LoadScene("boot");
-        EngineLoop.Frames(360);
-        YagaGame.Director.StartGameplay(false);
-    }
-
-    public Entity Player => Globals.Instance?.CurentGameState?.GetPlayer()?.GetComponent<Entity>();
-
-    public void Dispose()
-    {
-        while (ScreenManagementGlobals.ScreenStack.Count > 0)
-        {
-            ScreenManagementGlobals.ScreenStack.Remove(ScreenManagementGlobals.ScreenStack.CurrentShownScreen());
-        }
-        foreach (GameObject root in SceneRegistry.RootObjects()) Object.DestroyImmediate(root);
-        YagaTime.SetMasterGameTimeScale(1f);
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", null);
-        if (Directory.Exists(saveDir)) Directory.Delete(saveDir, true);
-    }
-}
-
-public class CombatTests : IClassFixture<CombatGame>
-{
-    readonly CombatGame game;
-
-    public CombatTests(CombatGame game) => this.game = game;
+    public CombatTests() => Play();
 
     static GameObject LoadArena()
     {
@@ -63,12 +28,12 @@ public class CombatTests : IClassFixture<CombatGame>
     /// Walks the player into the arena from its west side, until its encounter has brought in its
     /// enemy.
     /// </summary>
-    Entity WalkIn(GameObject arena)
+    static Entity WalkIn(GameObject arena)
     {
-        game.Player.transform.position = arena.transform.position + new Vector3(-6, 0, 0);
+        Player.transform.position = arena.transform.position + new Vector3(-6, 0, 0);
         Rewired.ReInput.SetAxis("Move Horizontally", 1f);
         Entity enemy = null;
-        for (int i = 0; i < 300 && (enemy == null || game.Player.transform.position.x < arena.transform.position.x - 1); i++)
+        for (int i = 0; i < 300 && (enemy == null || Player.transform.position.x < arena.transform.position.x - 1); i++)
         {
             EngineLoop.Frames(1);
             enemy = arena.GetComponentsInChildren<Entity>().FirstOrDefault(e => e.HasTag("enemy"));
@@ -93,19 +58,13 @@ public class CombatTests : IClassFixture<CombatGame>
         Rewired.ReInput.SetAxis("Move Horizontally", 0f);
     }
 
-    static float Health(Entity entity)
-    {
-        var stats = entity.GetComponent<CharacterStats>();
-        return stats.CurrentStamina + stats.CurrentWillpower;
-    }
-
     [Fact]
     public void PressingAttackRunsTheHammerMoveThatSpendsStaminaDealsTheAttackersDamageAndWaitsOutItsCooldown()
     {
         GameObject arena = LoadArena();
         Entity enemy = WalkIn(arena);
-        var moves = game.Player.GetComponent<CombatMoves>();
-        var stats = game.Player.GetComponent<CharacterStats>();
+        var moves = Player.GetComponent<CombatMoves>();
+        var stats = Player.GetComponent<CharacterStats>();
         float stamina = stats.CurrentStamina;
         float enemyHealth = Health(enemy);
 
@@ -116,16 +75,15 @@ public class CombatTests : IClassFixture<CombatGame>
         Assert.Null(moves.CurrentCombatMoveName);
         Assert.Equal(enemyHealth - stats[Stat.Damage], Health(enemy));
 
-        // The move's one second of cooldown outlasts its animation: a press now is refused.
+        // The move's one second of cooldown outlasts its animation: a press now is refused and
+        // spends nothing (the stamina has begun to come back after its rest).
+        stamina = stats.CurrentStamina;
         Attack();
         Assert.Null(moves.CurrentCombatMoveName);
-        Assert.Equal(stamina - 10, stats.CurrentStamina);
+        Assert.True(stats.CurrentStamina >= stamina);
         EngineLoop.Frames(20);
         Attack();
         Assert.Equal("IvanMeleeInstant1", moves.CurrentCombatMoveName);
-
-        EngineLoop.Frames(40);
-        Object.DestroyImmediate(arena);
     }
 
     [Fact]
@@ -147,13 +105,10 @@ public class CombatTests : IClassFixture<CombatGame>
         Assert.True(enemy.IsDead);
         Assert.Equal("death", enemy.GetComponent<AnimationPlayback>().CurrentSkeleton.AnimationName);
 
+        // The loot lies in the arena; the level's start has a coin of its own.
         EngineLoop.Frames(120);
-        var loot = Object.FindObjectsOfType<WorldItem>().Where(item => item.ItemID == "item_coin_pickup").ToList();
-        Assert.Equal(2, loot.Count);
+        Assert.Equal(2, Object.FindObjectsOfType<WorldItem>().Count(item => item.ItemID == "item_coin_pickup" && Vector2.Distance(item.transform.position, arena.transform.position) < 5));
         Assert.All(walls, w => Assert.False(w.enabled));
-
-        loot.ForEach(item => Object.DestroyImmediate(item.gameObject));
-        Object.DestroyImmediate(arena);
     }
 
     [Fact]
@@ -196,8 +151,5 @@ public class CombatTests : IClassFixture<CombatGame>
             EngineLoop.Frames(10);
             Assert.Equal(facing == Vector2.left ? health : health - (10 - resistance), Health(defender));
         }
-
-        Object.DestroyImmediate(attacker.gameObject);
-        Object.DestroyImmediate(defender.gameObject);
     }
 }

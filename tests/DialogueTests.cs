@@ -12,11 +12,9 @@ using Object = UnityEngine.Object;
 /// The drunkard of the first room (data/bundles/forest/quest_start) and his conversation
 /// (data/dialogue/database), with the player of the game started as the host starts it.
 /// </summary>
-public class DialogueTests : IClassFixture<CombatGame>
+public class DialogueTests : HostedGame
 {
-    readonly CombatGame game;
-
-    public DialogueTests(CombatGame game) => this.game = game;
+    public DialogueTests() => Play();
 
     static void Press(string action)
     {
@@ -31,7 +29,7 @@ public class DialogueTests : IClassFixture<CombatGame>
     [Fact]
     public void DrinkingToTheDrunkardsHealthGivesGoldBreadAndReputationThenHePassesOut()
     {
-        Entity player = game.Player;
+        Entity player = Player;
         var drunkard = Object.FindObjectOfType<DrunkardBehaviour>();
         var playerData = YagaGame.CurrentGame.Player;
         int gold = playerData.NrOfCoins;

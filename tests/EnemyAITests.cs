@@ -10,22 +10,14 @@ using Object = UnityEngine.Object;
 /// The enemy's behaviour tree (data/ai/vodyanoy) on the enemy prefab, beside the player of the
 /// game started as the host starts it.
 /// </summary>
-public class EnemyAITests : IClassFixture<CombatGame>
+public class EnemyAITests : HostedGame
 {
-    readonly CombatGame game;
-
-    public EnemyAITests(CombatGame game) => this.game = game;
-
-    static float Health(Entity entity)
-    {
-        var stats = entity.GetComponent<CharacterStats>();
-        return stats.CurrentStamina + stats.CurrentWillpower;
-    }
+    public EnemyAITests() => Play();
 
     [Fact]
     public void TheEnemyLooksForThePlayerGoesToItAttacksWaitsAndStopsOnceThePlayerIsOutOfSight()
     {
-        Entity player = game.Player;
+        Entity player = Player;
         GameObject enemy = Object.Instantiate(Resources.Load<GameObject>("combat/vodyanoy"), player.transform.position + new Vector3(1.2f, 0, 0), Quaternion.identity);
         var blackboard = enemy.GetComponent<Blackboard>();
         var moves = enemy.GetComponent<CombatMoves>();
@@ -59,8 +51,5 @@ public class EnemyAITests : IClassFixture<CombatGame>
         Assert.Null(blackboard.GetValue<GameObject>("target"));
         Assert.Null(moves.CurrentCombatMoveName);
         Assert.Equal(health, Health(player));
-
-        player.transform.position += new Vector3(20, 0, 0);
-        Object.DestroyImmediate(enemy);
     }
 }

@@ -1,9 +1,6 @@
-using System;
-using System.IO;
 using System.Linq;
 using Rewired;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using yaga.code.engine;
@@ -12,37 +9,23 @@ using yaga.code.game.behaviours;
 using yaga.code.game.user_data;
 using yaga.code.game.user_data.data;
 using yaga.code.game.utils;
-using YagaScreenManagement;
 using Object = UnityEngine.Object;
 
 /// <summary>
 /// The game as the host starts it: the first scene, the current game's level with the player in it
 /// and the main menu over it; the main menu is then put away and gameplay starts, as resuming the
-/// game does. Started once for the menu tests.
+/// game does, and the player walks.
 /// </summary>
-public sealed class MenuGame : IDisposable
+public abstract class MenuGame : HostedGame
 {
-    readonly string saveDir = Path.Combine(Path.GetTempPath(), "menu_tests_" + Guid.NewGuid());
-
-    public MenuGame()
+    protected MenuGame()
     {
-        Directory.CreateDirectory(saveDir);
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", saveDir);
-        SceneManager.LoadScene("boot");
-        Assert.True(EngineLoop.FramesUntil(() => YagaGame.Director != null && !YagaGame.Director.IsDuringLoading() && ScreenManagementGlobals.ScreenStack.Count > 0, 900));
         Object.FindObjectsOfType<yaga.code.engine.ui.menus.YagaShowHideScreenManager>().First(m => m.MenuName == "main_menu").CloseMenu();
         YagaGame.Director.StartGameplay(false);
         ReInput.SetAxis("Move Horizontally", 1f);
         EngineLoop.Frames(10);
         ReInput.SetAxis("Move Horizontally", 0f);
         EngineLoop.Frames(60);
-    }
-
-    public void Dispose()
-    {
-        Menus.Quit();
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", null);
-        Directory.Delete(saveDir, true);
     }
 }
 
@@ -81,46 +64,14 @@ static class Menus
     /// </summary>
     public static T[] Cells<T>(string content) where T : Component =>
         GameObject.Find(content).GetComponentsInChildren<T>();
-
-    public static void Quit()
-    {
-        while (ScreenManagementGlobals.ScreenStack.Count > 0)
-        {
-            ScreenManagementGlobals.ScreenStack.Remove(ScreenManagementGlobals.ScreenStack.CurrentShownScreen());
-        }
-        foreach (GameObject root in SceneRegistry.RootObjects())
-        {
-            Object.DestroyImmediate(root);
-        }
-        YagaTime.SetMasterGameTimeScale(1f);
-    }
 }
 
-public class MenuTests : IClassFixture<MenuGame>, IDisposable
+public class MenuTests : MenuGame
 {
     const string Inventory = "CharacterMenu(Clone)/Canvas/Inventory/";
     const string Forge = "CraftingMenu(Clone)/Canvas/";
     const string Salvage = "SalvageMenu(Clone)/Canvas/";
     const string Gift = "GiftMenu(Clone)/Canvas/";
-
-    public MenuTests(MenuGame game)
-    {
-    }
-
-    /// <summary>
-    /// Each test leaves the game in gameplay, whatever menu it opened.
-    /// </summary>
-    public void Dispose()
-    {
-        foreach (var menu in Object.FindObjectsOfType<yaga.code.engine.ui.menus.YagaShowHideScreenManager>())
-        {
-            if (ScreenManagementGlobals.ScreenStack.StackContainsScreen(ScreenIds.GetScreen(menu.MenuName)))
-            {
-                menu.CloseMenu();
-            }
-        }
-        EngineLoop.Frames(30);
-    }
 
     [Fact]
     public void TheInventoryListsTheItemsAndEquippingChangesWhatThePlayerHolds()
@@ -258,7 +209,6 @@ public class MenuTests : IClassFixture<MenuGame>, IDisposable
         Menus.Click(Gift + "ClosePrompt/Button");
 
         Assert.True(EngineLoop.FramesUntil(() => YagaGame.CurrentGame.Player.NrOfCoins == coins + 10, 180));
-        Object.Destroy(merchant.gameObject);
     }
 
     /// <summary>
@@ -288,13 +238,9 @@ public class MenuTests : IClassFixture<MenuGame>, IDisposable
     }
 }
 
-public class PauseMenuTests : IClassFixture<MenuGame>
+public class PauseMenuTests : MenuGame
 {
     const string Pause = "PauseMenu(Clone)/Canvas/";
-
-    public PauseMenuTests(MenuGame game)
-    {
-    }
 
     /// <summary>
     /// The Menu button stops the game under the pause menu; quitting to the main menu asks first,

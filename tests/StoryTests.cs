@@ -1,10 +1,7 @@
-using System;
-using System.IO;
 using System.Linq;
 using Rewired;
 using TMPro;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using yaga.code.engine;
@@ -13,39 +10,15 @@ using yaga.code.game.combat;
 using yaga.code.game.combat.datatypes;
 using yaga.code.game.user_data.data;
 using yaga.code.game.utils;
-using YagaScreenManagement;
 using Object = UnityEngine.Object;
 
 /// <summary>
 /// The story as the host plays it: a new game from the first menu, the Sudice dialogues answered
 /// with the dialogue buttons, and the player killed by an enemy of the level.
 /// </summary>
-public class StoryTests : IDisposable
+public class StoryTests : HostedGame
 {
     const string Sudice = "DialogueManager/DialogueUI/main_panel/sudice_choices/";
-
-    readonly string saveDir = Path.Combine(Path.GetTempPath(), "story-tests-" + Guid.NewGuid());
-
-    public StoryTests()
-    {
-        Directory.CreateDirectory(saveDir);
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", saveDir);
-    }
-
-    public void Dispose()
-    {
-        while (ScreenManagementGlobals.ScreenStack.Count > 0)
-        {
-            ScreenManagementGlobals.ScreenStack.Remove(ScreenManagementGlobals.ScreenStack.CurrentShownScreen());
-        }
-        foreach (GameObject root in SceneRegistry.RootObjects())
-        {
-            Object.DestroyImmediate(root);
-        }
-        YagaTime.SetMasterGameTimeScale(1f);
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", null);
-        Directory.Delete(saveDir, true);
-    }
 
     [Fact]
     public void DeathOffersTheReviveWithTheMagicBreadOnlyWhileTheInventoryHoldsIt()
@@ -92,13 +65,11 @@ public class StoryTests : IDisposable
     }
 
     /// <summary>
-    /// A new game in the first slot, played on past the village's Sudice line to the choices of
-    /// the chapter to go to.
+    /// A new game in the first slot from the main menu, played on past the village's Sudice line
+    /// to the choices of the chapter to go to.
     /// </summary>
     static void NewGame()
     {
-        SceneManager.LoadScene("boot");
-        EngineLoop.Frames(360);
         Click("MainMenu(Clone)/Canvas/Content/Root/Play");
         EngineLoop.Frames(30);
         Click("SaveSlotsMenu(Clone)/Canvas/Cards/SaveSlotCard(Clone)");
@@ -132,8 +103,6 @@ public class StoryTests : IDisposable
         }
         EngineLoop.Frames(300);
     }
-
-    static Entity Player => Globals.Instance.CurentGameState.GetPlayer(0).GetComponent<Entity>();
 
     static string Question() => GameObject.Find("DialogueManager/DialogueUI/main_panel/subtitle_panel/text").GetComponent<TMP_Text>().text;
 

@@ -1,10 +1,7 @@
-using System;
-using System.IO;
 using System.Linq;
 using PixelCrushers.DialogueSystem;
 using Rewired;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 using yaga.code.engine;
 using yaga.code.game.behaviours;
@@ -17,30 +14,9 @@ using Text = UnityEngine.UI.Text;
 /// The level's start clearing (data/bundles/forest/quest_start) as the host plays it: the game
 /// started from the first scene, then gameplay, with the player moved by the axes and buttons.
 /// </summary>
-public class WorldTests : IDisposable
+public class WorldTests : HostedGame
 {
-    readonly string saveDir = Path.Combine(Path.GetTempPath(), "world-tests-" + Guid.NewGuid());
-
-    public WorldTests()
-    {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", saveDir);
-        SceneManager.LoadScene("boot");
-        EngineLoop.Frames(360);
-        YagaGame.Director.StartGameplay(false);
-        EngineLoop.Frames(2);
-    }
-
-    public void Dispose()
-    {
-        ReInput.SetAxis("Move Horizontally", 0f);
-        ReInput.SetAxis("Move Vertically", 0f);
-        foreach (GameObject root in SceneRegistry.RootObjects()) Object.DestroyImmediate(root);
-        YagaTime.SetMasterGameTimeScale(1f);
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", null);
-        if (Directory.Exists(saveDir)) Directory.Delete(saveDir, true);
-    }
-
-    static Entity Player => Globals.Instance.CurentGameState.GetPlayer().GetComponent<Entity>();
+    public WorldTests() => Play();
 
     static CharacterStats Stats => Player.GetComponent<CharacterStats>();
 
