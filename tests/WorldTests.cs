@@ -7,8 +7,10 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 using yaga.code.engine;
+using yaga.code.engine.ui.menus;
 using yaga.code.game.behaviours;
 using yaga.code.game.combat;
+using yaga.code.game.map_generation;
 using yaga.code.game.utils;
 using Object = UnityEngine.Object;
 using Text = UnityEngine.UI.Text;
@@ -249,5 +251,36 @@ public class WorldTests : IDisposable
         EngineLoop.Frames(60);
         Assert.True(fill.fillAmount < 1f);
         Assert.Equal(boss.GetComponent<CharacterStats>().HealthRatio, fill.fillAmount);
+    }
+
+    [Fact]
+    public void TheHUDsMinimapIsBuiltFromTheGeneratedLevelsGrid()
+    {
+        var minimap = GameObject.Find("HUD").GetComponent<MinimapManager>();
+        MapGridData grid = Object.FindObjectOfType<MapGenerator>().State.grid;
+
+        Assert.True(minimap.CanDisplayMinimap());
+        Assert.Equal(grid.SizeX * minimap.MapSizeMultiplier + minimap.BorderSize, minimap.MinimapRawImage.texture.width);
+        Assert.Equal(grid.SizeY * minimap.MapSizeMultiplier + minimap.BorderSize, minimap.MinimapRawImage.texture.height);
+    }
+
+    [Fact]
+    public void TheDrunkardsGiftAnswerOpensTheGiftScreenWhoseItemLeavesTheInventoryAndReachesHim()
+    {
+        var inventory = YagaGame.CurrentGame.Player.Inventory;
+        inventory.SetItemCount("ore_iron", 1);
+
+        WalkTo(-3f, 0f);
+        Press("Take", 60);
+        Press("AButton");
+        Press("Dialogue2");
+        Press("AButton", 60);
+        Menus.Click(Menus.Cells<UINavigationElementInventoryItem>("GiftMenu(Clone)/Canvas/AllItemsTable/Scroll/Content")
+            .First(c => c.ItemID == "ore_iron").gameObject);
+        Menus.Click("GiftMenu(Clone)/Canvas/GiftPrompt/Button");
+        Assert.Equal(0, inventory.GetItemCount("ore_iron"));
+
+        // He thanks the player once the item has reached him.
+        Assert.True(EngineLoop.FramesUntil(() => Subtitle() == "Bless you, smith! Hic...", 240));
     }
 }
