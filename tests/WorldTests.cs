@@ -235,6 +235,7 @@ public class WorldTests : HostedGame
         var minimap = GameObject.Find("HUD").GetComponent<MinimapManager>();
         MapGridData grid = Object.FindObjectOfType<MapGenerator>().State.grid;
 
+        Assert.True(EngineLoop.FramesUntil(() => minimap.MinimapRawImage.texture != null, 600));
         Assert.True(minimap.CanDisplayMinimap());
         Assert.Equal(grid.SizeX * minimap.MapSizeMultiplier + minimap.BorderSize, minimap.MinimapRawImage.texture.width);
         Assert.Equal(grid.SizeY * minimap.MapSizeMultiplier + minimap.BorderSize, minimap.MinimapRawImage.texture.height);
