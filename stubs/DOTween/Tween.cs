@@ -22,7 +22,7 @@ namespace DG.Tweening
         internal bool isIndependentUpdate;
         internal bool isRelative;
         internal object target;
-        internal TweenCallback onComplete, onUpdate;
+        internal TweenCallback onComplete;
         internal bool active = true, playing = true, started, completed;
         float elapsed;
 
@@ -61,7 +61,6 @@ namespace DG.Tweening
                 Startup();
             }
             Goto(position);
-            TweenManager.Call(onUpdate);
             if (position >= Duration && !completed)
             {
                 completed = true;

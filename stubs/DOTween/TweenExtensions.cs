@@ -46,12 +46,6 @@ namespace DG.Tweening
             t.onComplete = action;
             return t;
         }
-
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween
-        {
-            t.onUpdate = action;
-            return t;
-        }
     }
 
     public static class TweenExtensions

@@ -7,14 +7,6 @@ namespace UnityEngine
     public struct Keyframe
     {
         public float time, value, inTangent, outTangent;
-
-        public Keyframe(float time, float value, float inTangent = 0f, float outTangent = 0f)
-        {
-            this.time = time;
-            this.value = value;
-            this.inTangent = inTangent;
-            this.outTangent = outTangent;
-        }
     }
 
     [Serializable]
@@ -23,9 +15,6 @@ namespace UnityEngine
         public Keyframe[] keys = new Keyframe[0];
 
         public AnimationCurve() { }
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-
-        public int length => keys.Length;
 
         public float Evaluate(float time)
         {

@@ -176,9 +176,8 @@ namespace UnityEngine
                     else
                     {
                         foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                            foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                                if (t != null && go.GetComponent(t) == null && !((JArray)obj["components"]).Any(o => t.IsAssignableFrom(FindType((string)o["$type"]))))
-                                    AddSilently(go, t);
+                            if (go.GetComponent(req.m_Type0) == null && !((JArray)obj["components"]).Any(o => req.m_Type0.IsAssignableFrom(FindType((string)o["$type"]))))
+                                AddSilently(go, req.m_Type0);
                         component = AddSilently(go, type);
                     }
                     if (c["enabled"] != null && component is Behaviour b) b.SetEnabledSilently((bool)c["enabled"]);

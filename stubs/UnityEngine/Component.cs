@@ -20,7 +20,6 @@ namespace UnityEngine
         public T GetComponent<T>() => owner.GetComponent<T>();
         public Component GetComponent(Type type) => owner.GetComponent(type);
         public Component GetComponent(string type) => owner.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => owner.TryGetComponent(out component);
         public T[] GetComponents<T>() => owner.GetComponents<T>();
         public void GetComponents<T>(List<T> results) => owner.GetComponents(results);
         public Component[] GetComponents(Type type) => owner.GetComponents(type);
@@ -30,7 +29,6 @@ namespace UnityEngine
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => owner.GetComponentsInChildren(includeInactive, results);
         public void GetComponentsInChildren<T>(List<T> results) => owner.GetComponentsInChildren(false, results);
         public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => owner.GetComponentsInParent<T>(includeInactive);
         public void BroadcastMessage(string methodName, SendMessageOptions options) => owner.BroadcastMessage(methodName, options);
 
         internal override void DestroyNow() => Lifecycle.DestroyComponent(this);
@@ -95,18 +93,6 @@ namespace UnityEngine
             if (routine != null) routine.Stop();
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in coroutines.ToArray())
-                if (c.Runs(routine)) c.Stop();
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine c in coroutines.ToArray())
-                if (c.methodName == methodName) c.Stop();
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in coroutines.ToArray()) c.Stop();
@@ -114,6 +100,5 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) => invocations.Add(new EngineLoop.Invocation(methodName, time));
 
-        public void CancelInvoke(string methodName) => invocations.RemoveAll(i => i.methodName == methodName);
     }
 }

@@ -12,11 +12,8 @@ namespace UnityEngine
         public static bool isDebugBuild => Environment.GetEnvironmentVariable("GAME_DEV_BUILD") == "1";
 
         public static void Log(object message) => Output("" + message);
-        public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => Output("Warning: " + message);
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Output("Error: " + message);
-        public static void LogError(object message, Object context) => LogError(message);
         public static void LogException(Exception exception) => Output("Exception: " + exception);
 
         public static void Assert(bool condition, object message = null)

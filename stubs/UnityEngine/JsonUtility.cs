@@ -1,9 +1,8 @@
-// Stand-in for the Unity engine's JsonUtility and PlayerPrefs. JsonUtility keeps the engine's rule: the public
+// Stand-in for the Unity engine's JsonUtility. JsonUtility keeps the engine's rule: the public
 // and [SerializeField] fields of serialisable types, no properties, no dictionaries; an engine object is written
-// as its instance id and read back as null. PlayerPrefs live in a JSON file in Application.persistentDataPath.
+// as its instance id and read back as null.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json;
@@ -28,8 +27,6 @@ namespace UnityEngine
         public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
 
         public static object FromJson(string json, Type type) => JsonConvert.DeserializeObject(json, type, settings);
-
-        public static void FromJsonOverwrite(string json, object objectToOverwrite) => JsonConvert.PopulateObject(json, objectToOverwrite, settings);
 
         sealed class FieldsResolver : DefaultContractResolver
         {
@@ -66,37 +63,6 @@ namespace UnityEngine
                 JToken.Load(reader);
                 return null;
             }
-        }
-    }
-
-    public static class PlayerPrefs
-    {
-        static JObject values;
-
-        static string FilePath => Path.Combine(Application.persistentDataPath, "playerprefs.json");
-
-        static JObject Values => values ?? (values = File.Exists(FilePath) ? JObject.Parse(File.ReadAllText(FilePath)) : new JObject());
-
-        public static bool HasKey(string key) => Values[key] != null;
-        public static int GetInt(string key, int defaultValue = 0) => HasKey(key) ? (int)Values[key] : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => HasKey(key) ? (float)Values[key] : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => HasKey(key) ? (string)Values[key] : defaultValue;
-        public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
-        public static void SetString(string key, string value) => Set(key, value);
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-            Save();
-        }
-
-        public static void Save() => File.WriteAllText(FilePath, Values.ToString());
-
-        static void Set(string key, JToken value)
-        {
-            Values[key] = value;
-            Save();
         }
     }
 }

@@ -55,8 +55,6 @@ namespace UnityEngine
         static Vector3 Divide(Vector3 v, Vector3 by) =>
             new Vector3(by.x == 0 ? 0 : v.x / by.x, by.y == 0 ? 0 : v.y / by.y, by.z == 0 ? 0 : v.z / by.z);
 
-        public void LookAt(Transform target) => LookAt(target.position);
-
         public void LookAt(Vector3 worldPosition)
         {
             Vector3 dir = worldPosition - position;

@@ -30,8 +30,6 @@ namespace UnityEngine.SceneManagement
 
         static SceneManager() => EngineLoop.Updated += RunPending;
 
-        public static Scene GetActiveScene() => new Scene(SceneRegistry.ActiveSceneName);
-
         public static Scene GetSceneByName(string name) => loaded.Contains(name) ? new Scene(name) : default;
 
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => Load(sceneName, mode);

@@ -4,9 +4,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Video
 {
-    public enum VideoRenderMode { CameraFarPlane, CameraNearPlane, RenderTexture, MaterialOverride, APIOnly }
+    public enum VideoRenderMode { RenderTexture }
 
-    public enum VideoAudioOutputMode { None, AudioSource, Direct, APIOnly }
+    public enum VideoAudioOutputMode { AudioSource, Direct }
 
     /// <summary>A clip's data: its length in seconds.</summary>
     public sealed class VideoClip : Object
