@@ -55,12 +55,6 @@ namespace UnityEngine
         static Vector3 Divide(Vector3 v, Vector3 by) =>
             new Vector3(by.x == 0 ? 0 : v.x / by.x, by.y == 0 ? 0 : v.y / by.y, by.z == 0 ? 0 : v.z / by.z);
 
-        public void LookAt(Vector3 worldPosition)
-        {
-            Vector3 dir = worldPosition - position;
-            if (dir != Vector3.zero) rotation = Quaternion.LookRotation(dir);
-        }
-
         /// <summary>Turns by angle degrees about an axis given in local space, as the engine's default Space.Self does.</summary>
         public void Rotate(Vector3 axis, float angle) => rotation = rotation * Quaternion.AngleAxis(angle, axis);
 
