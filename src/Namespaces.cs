@@ -1,7 +1,6 @@
 // Namespaces that the scripts name in using lines while none of their types is needed; declared here so that
 // those lines compile. A namespace that gets a type elsewhere leaves this list.
 namespace YagaBehaviours { }
-namespace behaviours.status_effects { }
 namespace com.dorvino.util { }
 namespace com.teldafen.xg.code.editor.combatx { }
 namespace dorvino.code.game { }
