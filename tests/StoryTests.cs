@@ -8,6 +8,7 @@ using yaga.code.engine;
 using yaga.code.game.behaviours;
 using yaga.code.game.combat;
 using yaga.code.game.combat.datatypes;
+using yaga.code.game.scriptableobjects;
 using yaga.code.game.user_data.data;
 using yaga.code.game.utils;
 using Object = UnityEngine.Object;
@@ -19,6 +20,7 @@ using Object = UnityEngine.Object;
 public class StoryTests : HostedGame
 {
     const string Sudice = "DialogueManager/DialogueUI/main_panel/sudice_choices/";
+    const string Cards = "CharmSelection/Canvas/Cards";
 
     [Fact]
     public void DeathOffersTheReviveWithTheMagicBreadOnlyWhileTheInventoryHoldsIt()
@@ -62,6 +64,37 @@ public class StoryTests : HostedGame
         Assert.Equal("deep_forest", quest.CurrentChapterId);
         Assert.Equal(ProgressState.InProgress, quest.CurrentChapterState);
         Assert.False(Player.IsDead);
+    }
+
+    /// <summary>
+    /// Fallen in the ambush, the crossroad leads to the camp; with the XP bar full, Sudice sums up
+    /// the road there and the perk cards drop, and the card picked is the player's perk.
+    /// </summary>
+    [Fact]
+    public void TheCrossroadOnDeathInTheAmbushLandsInTheCampWhereAFullXPBarOffersThePerks()
+    {
+        NewGame();
+        Pick(0);
+        YagaGame.CurrentGame.WorldFlags.UpdateOrCreateNewFlag("ivan_is_during_ambush", "true");
+        Player.GetComponent<CharacterStats>().AddXP(999f);
+
+        KillPlayer();
+        Press("AButton");
+        Pick(0);
+        Assert.Equal("crossroads_camp", YagaGame.CurrentGame.MapTransition.CurrentScene);
+        Assert.Equal("Sudice weighs what the road has made of you.", Question().Trim());
+
+        Press("AButton");
+        EngineLoop.Frames(300);
+        string[] cards = GameObject.Find(Cards).GetComponentsInChildren<UINavigationElementCharmCard>().Select(card => card.CharmDescription.text).ToArray();
+        Assert.Equal(new[] { "Lucky Coin", "Quick Hands", "Thick Skin" }, cards.OrderBy(name => name));
+
+        Click(Cards + "/CharmCard(Clone)");
+        EngineLoop.Frames(300);
+        string perk = Assert.Single(YagaGame.CurrentGame.Player.Charms.GetPersonalCharmIds());
+        Assert.Equal(cards[0], Resources.Load<PersonalCharmDefinition>("charms/" + perk).GetDisplayName());
+        Assert.Equal(0f, YagaGame.CurrentGame.Player.XP);
+        Assert.Null(GameObject.Find(Cards));
     }
 
     /// <summary>

@@ -205,7 +205,7 @@ namespace yaga.code.engine.ui.menus
 
         protected virtual void OnMenuAdded(YagaEventArgs eventArgs)
         {
-            var buttons = gameObject.GetComponents<UnityEngine.UI.Button>();
+            var buttons = gameObject.GetComponentsInChildren<UnityEngine.UI.Button>();
             foreach (var child in buttons)
             {
                 child.interactable = true;
