@@ -266,3 +266,40 @@ public class PauseMenuTests : MenuGame
         Assert.True(EngineLoop.FramesUntil(() => GameObject.Find("MainMenu(Clone)/Canvas/Content/Root/Play") != null, 900));
     }
 }
+
+/// <summary>
+/// Help, controls and credits, from the main menu's help and options and then from the pause
+/// menu's: each opens over the menu, and its Back goes back to that menu.
+/// </summary>
+public class HelpMenusTests : HostedGame
+{
+    [Fact]
+    public void TheMainAndPauseMenusOpenHelpControlsAndCreditsAndGoBack()
+    {
+        Menus.Click("MainMenu(Clone)/Canvas/Content/Root/HelpAndOptions");
+        OpenEachAndGoBack("MainMenu(Clone)/Canvas/Content/HelpAndOptions/");
+
+        Object.FindObjectsOfType<yaga.code.engine.ui.menus.YagaShowHideScreenManager>().First(m => m.MenuName == "main_menu").CloseMenu();
+        Play();
+        Menus.Press("Menu");
+        EngineLoop.Frames(20);
+        Menus.Click("PauseMenu(Clone)/Canvas/Root/HelpAndOptions");
+        OpenEachAndGoBack("PauseMenu(Clone)/Canvas/HelpAndOptions/");
+    }
+
+    static void OpenEachAndGoBack(string menu)
+    {
+        foreach ((string button, string back) in new[]
+        {
+            ("Help", "HintsMenu(Clone)/Canvas/BackPrompt/Button"),
+            ("Controls", "ControllerButtonsMenu(Clone)/controller_buttons_layout_canvas/bottom_bar/back_indicator/Button"),
+            ("Credits", "CreditsMenu(Clone)/credits_menu_canvas/tooltips/prompt_back/Button"),
+        })
+        {
+            Menus.Click(menu + button);
+            Assert.Null(GameObject.Find(menu + button));
+            Menus.Click(back);
+            Assert.NotNull(GameObject.Find(menu + button));
+        }
+    }
+}
