@@ -98,6 +98,43 @@ public class StoryTests : HostedGame
     }
 
     /// <summary>
+    /// The deep forest is the tale's last chapter: at the old oak, the tapestry's conversation plays
+    /// the end cutscene, which leaves the player at the tapestry, and Sudice's last words award the
+    /// tale's end; the end screen follows, with its credits, and its Back leads to the main menu,
+    /// which the endgame chapter moves aside.
+    /// </summary>
+    [Fact]
+    public void TheTapestryOfTheLastChapterEndsTheTaleWithTheEndScreenAndItsCredits()
+    {
+        const string EndGame = "EndGameMenu(Clone)/Canvas/BottomBar/";
+        NewGame();
+        Pick(1);
+        ReInput.SetAxis("Move Vertically", 1f);
+        EngineLoop.Frames(80);
+        ReInput.SetAxis("Move Vertically", 0f);
+        Press("Take");
+        Press("AButton");
+        Press("AButton");
+        EngineLoop.Frames(400);
+        Assert.Equal(GameObject.Find("spawn_endgame_tapestry").transform.position, Player.transform.position);
+        Assert.Equal("Your road is woven to its end, smith. Rest now.", Question());
+
+        Press("AButton");
+        Assert.Null(GameObject.Find(EndGame));
+        Press("AButton");
+        Click(EndGame + "CreditsPrompt/Button");
+        EngineLoop.Frames(20);
+        Click("CreditsMenu(Clone)/credits_menu_canvas/tooltips/prompt_back/Button");
+        EngineLoop.Frames(20);
+        Click(EndGame + "BackPrompt/Button");
+        EngineLoop.Frames(20);
+
+        Assert.Equal("endgame", YagaGame.CurrentGame.Narrative.CurrentActiveQuestState.CurrentChapterId);
+        Assert.True(YagaGame.CurrentGame.Achievements.AchievementWasAwarded("achievement.endgame"));
+        Assert.Equal(-260f, GameObject.Find("MainMenu(Clone)/Canvas/Content").GetComponent<RectTransform>().anchoredPosition.x);
+    }
+
+    /// <summary>
     /// A new game in the first slot from the main menu, played on past the village's Sudice line
     /// to the choices of the chapter to go to.
     /// </summary>
