@@ -238,6 +238,47 @@ public class MenuTests : MenuGame
     }
 }
 
+/// <summary>
+/// The camp's anvil, reached as a chapter's end reaches the camp.
+/// </summary>
+public class AnvilTests : MenuGame
+{
+    const string Forge = "CraftingMenu(Clone)/Canvas/";
+
+    /// <summary>
+    /// The sickle's blueprint on the way to the anvil unlocks it; the anvil's conversation opens
+    /// the forge, where the iron ore makes the sickle, and then the salvage bench.
+    /// </summary>
+    [Fact]
+    public void TheAnvilsConversationForgesTheUnlockedSickleAndOpensTheSalvageBench()
+    {
+        YagaGame.Stories.HandleChapterEnd(ChapterEndOptions.GoToCrossroads);
+        Assert.True(EngineLoop.FramesUntil(() => GameObject.Find("camp/Anvil") != null && !YagaGame.Director.IsDuringLoading(), 900));
+        int ore = Menus.Inventory.GetItemCount("ore_iron");
+        ReInput.SetAxis("Move Horizontally", 1f);
+        EngineLoop.Frames(45);
+        ReInput.SetAxis("Move Horizontally", 0f);
+
+        Menus.Press("Take");
+        Menus.Press("Dialogue0");
+        EngineLoop.Frames(15);
+        Menus.Click(Menus.Cells<UINavigationElementBlueprint>(Forge + "Blueprints/Scroll/Content").Single(c => c.WeaponDefinition.name == "tool_sickle").gameObject);
+        Menus.Click(Forge + "Components/Slots/Ore/OreSlotCell(Clone)");
+        Menus.Click(Menus.Cells<UINavigationElementInventoryItem>(Forge + "Components/Inventory/OreTable/Scroll/Content").First(c => c.ItemID == "ore_iron").gameObject);
+        Menus.Click(Forge + "Components/SelectPrompt/Button");
+        Menus.Click(Forge + "Components/CraftPrompt/Button");
+        Menus.Click(Forge + "Components/Confirmation/ConfirmPrompt/Button");
+        Assert.True(EngineLoop.FramesUntil(() => Menus.Inventory.Tools.Any(t => t.Data.UniqueId == "tool_sickle_ore_iron"), 300));
+        Assert.Equal(ore - 1, Menus.Inventory.GetItemCount("ore_iron"));
+
+        Menus.Press("Take");
+        Menus.Press("Dialogue1");
+        EngineLoop.Frames(5);
+        Menus.Click("SalvageMenu(Clone)/Canvas/ClosePrompt/Button");
+        Assert.False(PixelCrushers.DialogueSystem.DialogueManager.isConversationActive);
+    }
+}
+
 public class PauseMenuTests : MenuGame
 {
     const string Pause = "PauseMenu(Clone)/Canvas/";

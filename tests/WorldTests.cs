@@ -94,7 +94,7 @@ public class WorldTests : HostedGame
         Assert.Equal(1, player.NrOfCoins);
         Assert.Equal("1", counter.text);
 
-        // Two blows open the chest, which drops its coins and its talisman where it stands.
+        // Two blows open the chest, which drops its coins, its talisman and an iron ore where it stands.
         WalkTo(0f, 2f);
         var chest = GameObject.Find("chest");
         for (int i = 0; i < 2; i++)
@@ -103,7 +103,7 @@ public class WorldTests : HostedGame
             EngineLoop.Frames(2);
             Press("Melee", 0);
             ReInput.SetAxis("Move Vertically", 0f);
-            EngineLoop.Frames(70);
+            EngineLoop.Frames(90);
         }
         Assert.Equal("open", chest.GetComponent<AnimationPlayback>().CurrentSkeleton.AnimationName);
         var loot = Object.FindObjectsOfType<WorldItem>().Where(w => w.transform.position == chest.transform.position).ToList();
@@ -118,6 +118,7 @@ public class WorldTests : HostedGame
         WalkTo(0f, 3f);
         EngineLoop.Frames(60);
         Assert.Equal(1, player.Inventory.GetItemCount("talisman_enchanted_corn"));
+        Assert.Equal(2, player.Inventory.GetItemCount("ore_iron"));
         Assert.Equal(1 + loot.Count(w => w.ItemID == "item_coin_pickup"), player.NrOfCoins);
         Assert.Equal(player.NrOfCoins.ToString(), counter.text);
     }
