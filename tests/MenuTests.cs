@@ -328,6 +328,23 @@ public class HelpMenusTests : HostedGame
         OpenEachAndGoBack("PauseMenu(Clone)/Canvas/HelpAndOptions/");
     }
 
+    /// <summary>
+    /// Left alone, the credits wait, scroll to their end, wait again and fade out, and the menu
+    /// that opened them shows again.
+    /// </summary>
+    [Fact]
+    public void TheCreditsScrollToTheirEndAndCloseByThemselves()
+    {
+        Menus.Click("MainMenu(Clone)/Canvas/Content/Root/HelpAndOptions");
+        Menus.Click("MainMenu(Clone)/Canvas/Content/HelpAndOptions/Credits");
+        var scroll = GameObject.Find("CreditsMenu(Clone)/credits_menu_canvas/Scroll").GetComponent<ScrollRect>();
+
+        EngineLoop.Frames(300);
+        Assert.True(scroll.verticalNormalizedPosition < 1f);
+        Assert.True(EngineLoop.FramesUntil(() => GameObject.Find("MainMenu(Clone)/Canvas/Content/HelpAndOptions/Credits") != null, 1200));
+        Assert.True(scroll.verticalNormalizedPosition <= 0f);
+    }
+
     static void OpenEachAndGoBack(string menu)
     {
         foreach ((string button, string back) in new[]
