@@ -112,6 +112,43 @@ public class MenuTests : MenuGame
     }
 
     /// <summary>
+    /// Closed and opened again, the character screen lists what the inventory holds then.
+    /// </summary>
+    [Fact]
+    public void TheCharacterScreenOpensAgainOnTheInventoryAsItIsThen()
+    {
+        Menus.Press("CharacterScreen");
+        Menus.Click(Inventory + "ClosePrompt/Button");
+        Menus.Inventory.AddItem("talisman_enchanted_corn");
+
+        Menus.Press("CharacterScreen");
+        Menus.Click(Inventory + "Tabs/Talismans");
+        Assert.Equal("talisman_enchanted_corn", Menus.Cells<UINavigationElementInventoryItem>(Inventory + "TalismansTable/Scroll/Content")[0].ItemID);
+    }
+
+    /// <summary>
+    /// Each item named on the debug console drops by the player: an entry erased with backspaces
+    /// leaves room for the next one.
+    /// </summary>
+    [Fact]
+    public void TheDebugConsoleDropsEachItemTypedAfterTheLastIsErased()
+    {
+        var before = Object.FindObjectsOfType<WorldItem>();
+        foreach (string entry in new[] { "magic_bread", new string('\b', "magic_bread".Length) + "ore_iron" })
+        {
+            Input.Release(KeyCode.Backslash);
+            EngineLoop.Frames(1);
+            Input.Type(entry);
+            EngineLoop.Frames(1);
+            Input.Release(KeyCode.Return);
+            EngineLoop.Frames(1);
+            Input.Release(KeyCode.Backslash);
+            EngineLoop.Frames(2);
+        }
+        Assert.Equal(new[] { "magic_bread", "ore_iron" }, Object.FindObjectsOfType<WorldItem>().Except(before).Select(item => item.ItemID).OrderBy(id => id));
+    }
+
+    /// <summary>
     /// At an anvil with one enhancement slot: the hammer blueprint, the iron ore and the bouncing
     /// head; the forging move ends with the new hammer in the inventory.
     /// </summary>

@@ -82,8 +82,9 @@ namespace UnityEngine.UI
         }
     }
 
-    /// <summary>While it is on screen it takes the keyboard's typed text into its text component; a
-    /// released Return ends the edit (onEndEdit, in data "m_OnEndEdit", with the text).</summary>
+    /// <summary>While it is on screen it takes the keyboard's typed text into its text component (a
+    /// backspace, '\b', deletes the last character); a released Return ends the edit (onEndEdit, in
+    /// data "m_OnEndEdit", with the text).</summary>
     public class InputField : Selectable
     {
         [Serializable]
@@ -97,7 +98,8 @@ namespace UnityEngine.UI
         void Update()
         {
             if (!(GetComponentInParent<Canvas>() is Canvas canvas) || !canvas.isActiveAndEnabled) return;
-            m_TextComponent.text += Input.inputString;
+            foreach (char c in Input.inputString)
+                m_TextComponent.text = c != '\b' ? m_TextComponent.text + c : m_TextComponent.text.Substring(0, Math.Max(0, m_TextComponent.text.Length - 1));
             if (Input.GetKeyUp(KeyCode.Return)) m_OnEndEdit.Invoke(m_TextComponent.text);
         }
     }
