@@ -48,6 +48,7 @@ public class StoryTests : HostedGame
     {
         NewGame();
         Assert.Equal(new[] { "1. The forest road", "2. The deep forest" }, Choices());
+        Assert.Null(GameObject.Find("HUD/ivan_ui"));
         Pick(0);
         Assert.Equal("forest", YagaGame.CurrentGame.Narrative.CurrentActiveQuestState.CurrentChapterId);
 
@@ -67,14 +68,20 @@ public class StoryTests : HostedGame
     }
 
     /// <summary>
-    /// Fallen in the ambush, the crossroad leads to the camp; with the XP bar full, Sudice sums up
-    /// the road there and the perk cards drop, and the card picked is the player's perk.
+    /// A righteous deed is named on its notification and makes the righteous personality the
+    /// dominant one. Fallen in the ambush, the crossroad leads to the camp; with the XP bar full,
+    /// Sudice sums up the road there and the perk cards drop, and the card picked is the player's
+    /// perk.
     /// </summary>
     [Fact]
     public void TheCrossroadOnDeathInTheAmbushLandsInTheCampWhereAFullXPBarOffersThePerks()
     {
         NewGame();
         Pick(0);
+        Globals.Instance.GameActions.ChangeReputation(Player, "righteous", 1);
+        EngineLoop.Frames(2);
+        Assert.Equal("Righteous", GameObject.Find("reputation_notification(Clone)/canvas/notification_frame/text").GetComponent<TMP_Text>().text);
+        Assert.True(YagaGame.CurrentGame.Achievements.AchievementWasAwarded("achievement.personality_righteous"));
         YagaGame.CurrentGame.WorldFlags.UpdateOrCreateNewFlag("ivan_is_during_ambush", "true");
         Player.GetComponent<CharacterStats>().AddXP(999f);
 

@@ -61,14 +61,14 @@ namespace yaga.code.engine.ui.menus
             Canvas.gameObject.SetActive(shouldBeActive);
 
             Globals.Instance.Events.ProcessPersistentEvents(
-                807u, 
-                UniqueName,
-                OnHideIvanUI_cb);
-            
-            Globals.Instance.Events.ProcessPersistentEvents(
                 808u, 
                 UniqueName,
                 OnShowIvanUI_cb);
+            
+            Globals.Instance.Events.ProcessPersistentEvents(
+                807u, 
+                UniqueName,
+                OnHideIvanUI_cb);
             
             Globals.Instance.Events.ProcessPersistentEvents(
                 836u, 

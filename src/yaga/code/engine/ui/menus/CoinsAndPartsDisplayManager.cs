@@ -56,8 +56,8 @@ namespace yaga.code.engine.ui.menus
         {
             bool isUiEnabled = IvanUIIsOnScreen && !YagaGame.MetaData.Settings.IsUIHidden && YagaGame.CurrentGame.MapTransition.CurrentMapData != null && YagaGame.CurrentGame.MapTransition.CurrentMapData.CoinsAndPartsDisplay;
             
-            Globals.Instance.Events.ProcessPersistentEvents(EngineEvents.HideIvanUI, UniqueName, OnHideIvanUI_cb);
             Globals.Instance.Events.ProcessPersistentEvents(EngineEvents.ShowIvanUI, UniqueName, OnShowIvanUI_cb);
+            Globals.Instance.Events.ProcessPersistentEvents(EngineEvents.HideIvanUI, UniqueName, OnHideIvanUI_cb);
             Globals.Instance.Events.ProcessPersistentEvents(EngineEvents.ResetCoinContainer, UniqueName, OnResetCoinsDisplay_cb);
             Globals.Instance.Events.ProcessPersistentEvents(EngineEvents.UI_CoinsAndBodyParts, UniqueName, HandleCoinsAndBodyPartsUIEvent_cb);
             

@@ -45,10 +45,11 @@ namespace yaga.code.engine.ui.menus
         {
             bool isUiEnabled = isIvanUIVisible && !YagaGame.MetaData.Settings.IsUIHidden;
             // Active state is set before events are handled, so a show or hide takes effect on the
-            // next frame.
+            // next frame. Shows are taken before hides, so a conversation that starts in the frame
+            // another ends keeps the HUD hidden.
             Canvas.gameObject.SetActive(isUiEnabled);
-            Globals.Instance.Events.ProcessPersistentEvents(EngineEvents.HideIvanUI, UniqueName, OnHideUI_cb);
             Globals.Instance.Events.ProcessPersistentEvents(EngineEvents.ShowIvanUI, UniqueName, OnShowUI_cb);
+            Globals.Instance.Events.ProcessPersistentEvents(EngineEvents.HideIvanUI, UniqueName, OnHideUI_cb);
         }
 
         private void OnShowUI(YagaEventArgs eventArgs)
