@@ -50,6 +50,15 @@ public class MapGenerationTests
             Assert.Equal(MapGenHelpers.Invert(parent.Direction), entrance.Direction);
         }
 
+        // A long road's patches are laid along it, also between its two ends.
+        for (int i = 0; i < generator.State.spawnedRoads.Count; i++)
+        {
+            SpawnedRoad road = generator.State.spawnedRoads[i];
+            if (Vector2.Distance(road.Start, road.End) < 8) continue;
+            var patches = root.GetComponentsInChildren<Transform>().First(t => t.name == "road_" + i).Cast<Transform>();
+            Assert.Contains(patches, p => Vector2.Distance(p.position, road.Start) > 3 && Vector2.Distance(p.position, road.End) > 3);
+        }
+
         Object.DestroyImmediate(root);
     }
 

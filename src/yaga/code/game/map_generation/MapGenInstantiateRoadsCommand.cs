@@ -78,10 +78,11 @@ namespace yaga.code.game.map_generation {
 				Vector2 randomOffset = Random.insideUnitCircle * metrics.RoadRandomness;
 
 				if (roadPatchContent != null) {
-					// The lambda captures the loop variable currentRoadPatchPos, whose value at
-					// callback time is whatever it holds then.
+					// The lambda runs after the template loads, so it takes a copy of this
+					// iteration's position.
+					Vector2 patchPos = currentRoadPatchPos;
 					roadPatchContent.LoadTemplateAsync(patchGO => {
-						patchGO.Spawn(parent, currentRoadPatchPos + randomOffset);
+						patchGO.Spawn(parent, patchPos + randomOffset);
 					});
 				}
 			}
