@@ -2,6 +2,7 @@
 // commands from standard input, or from a file named on the command line, and prints the log.
 using System;
 using System.IO;
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -25,7 +26,7 @@ public static class Program
                     Console.WriteLine("frame " + Time.frameCount);
                     break;
                 case "type":
-                    Input.Type(words[1]);
+                    Input.Type(words[1].Replace("\\b", "\b"));
                     break;
                 case "keyup":
                     Input.Release((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
@@ -34,12 +35,15 @@ public static class Program
                     foreach (GameObject root in SceneRegistry.RootObjects())
                         foreach (Behaviour b in root.GetComponentsInChildren<Behaviour>())
                         {
-                            if (!OnScreen(b)) continue;
+                            if (!OnScreen(b) || Alpha(b) <= 0f) continue;
                             string text = b is Text t ? t.text : b is TMP_Text tmp ? tmp.text : null;
                             if (text != null) Console.WriteLine("text  " + PathOf(b.transform) + ": \"" + text.Replace("\n", "\\n") + "\"");
                             if (b is Button) Console.WriteLine("button " + PathOf(b.transform));
                             if (b is Image image && image.fillAmount < 1f) Console.WriteLine("image " + PathOf(b.transform) + ": filled " + image.fillAmount.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
                         }
+                    Transform inGameCamera = GameObject.FindGameObjectWithTag("InGameCamera")?.transform;
+                    if (inGameCamera != null) Console.WriteLine("camera " + PathOf(inGameCamera) + ": offset " + (Vector2)(inGameCamera.position - inGameCamera.localPosition));
+                    Console.WriteLine("fade: alpha " + GUI.Drawn.Select(d => d.color.a).DefaultIfEmpty(0f).Max().ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
                     break;
                 case "click":
                     Button button = GameObject.Find(words[1])?.GetComponent<Button>();
@@ -68,6 +72,15 @@ public static class Program
 
     /// <summary>What the renderer shows: an active, enabled UI component whose canvas is active and enabled, not scaled to nothing.</summary>
     static bool OnScreen(Behaviour b) => b.isActiveAndEnabled && b.GetComponentInParent<Canvas>() is Canvas canvas && canvas.isActiveAndEnabled && b.transform.lossyScale != Vector3.zero;
+
+    /// <summary>The alpha it is drawn with: a graphic's own, times that of the canvas groups above it.</summary>
+    static float Alpha(Behaviour b)
+    {
+        float alpha = b is Graphic g ? g.renderedAlpha : 1f;
+        for (Transform t = b.transform; t != null; t = t.parent)
+            if (t.GetComponent<CanvasGroup>() is CanvasGroup group && group.enabled) alpha *= group.alpha;
+        return alpha;
+    }
 
     static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 }

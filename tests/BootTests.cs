@@ -32,6 +32,28 @@ public class BootTests : HostedGame
         Assert.False(File.Exists(Path.Combine(Saves, "global.dat")));
     }
 
+    /// <summary>
+    /// The host's screen line shows what the renderer would: not the loading hint faded out over
+    /// the main menu, and the in-game camera's offset and the fade's alpha.
+    /// </summary>
+    [Fact]
+    public void TheHostsScreenLeavesOutWhatIsFadedOutAndShowsTheCameraAndTheFade()
+    {
+        string script = Path.Combine(Saves, "lines.txt");
+        File.WriteAllLines(script, new[] { "frames 360", "screen" });
+        var log = new StringWriter();
+        TextWriter console = System.Console.Out;
+        System.Console.SetOut(log);
+        try { Program.Main(new[] { script }); }
+        finally { System.Console.SetOut(console); }
+
+        Assert.Contains("button MainMenu(Clone)/Canvas/Content/Root/Play", log.ToString());
+        Assert.DoesNotContain("LoadingScreen(Clone)/Hint", log.ToString());
+        Assert.Contains("camera Globals/InGameCamera_shaker/InGameCamera: offset (0.00, 0.00)", log.ToString());
+        Assert.Contains("fade: alpha 0.00", log.ToString());
+        Assert.Contains("level bounds Center: (", log.ToString());
+    }
+
     [Fact]
     public void NewGameIsWrittenToItsSlotAndListedOnTheNextStart()
     {

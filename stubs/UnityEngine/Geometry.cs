@@ -63,6 +63,7 @@ namespace UnityEngine
         public bool Contains(Vector3 point) =>
             point.x >= min.x && point.x <= max.x && point.y >= min.y && point.y <= max.y && point.z >= min.z && point.z <= max.z;
 
+        public override string ToString() => $"Center: {m_Center}, Extents: {m_Extents}";
     }
 
     [Serializable]

@@ -17,6 +17,9 @@ namespace UnityEngine.UI
 
         /// <summary>Fades the rendered alpha, apart from the colour; the renderer's part, so only the target is held.</summary>
         public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) => crossFadeAlpha = alpha;
+
+        /// <summary>The alpha that it is drawn with, its colour's times the cross-fade's (the renderer's part).</summary>
+        public float renderedAlpha => m_Color.a * crossFadeAlpha;
     }
 
     public class Image : Graphic
