@@ -284,7 +284,8 @@ public class AnvilTests : MenuGame
 
     /// <summary>
     /// The sickle's blueprint on the way to the anvil unlocks it; the anvil's conversation opens
-    /// the forge, where the iron ore makes the sickle, and then the salvage bench.
+    /// the forge, which lists the hammer and the sickle, where the iron ore makes the sickle, and
+    /// then the salvage bench.
     /// </summary>
     [Fact]
     public void TheAnvilsConversationForgesTheUnlockedSickleAndOpensTheSalvageBench()
@@ -299,7 +300,9 @@ public class AnvilTests : MenuGame
         Menus.Press("Take");
         Menus.Press("Dialogue0");
         EngineLoop.Frames(15);
-        Menus.Click(Menus.Cells<UINavigationElementBlueprint>(Forge + "Blueprints/Scroll/Content").Single(c => c.WeaponDefinition.name == "tool_sickle").gameObject);
+        var blueprints = Menus.Cells<UINavigationElementBlueprint>(Forge + "Blueprints/Scroll/Content");
+        Assert.Equal(new[] { "hammer", "tool_sickle" }, blueprints.Select(c => c.WeaponDefinition.name));
+        Menus.Click(blueprints[1].gameObject);
         Menus.Click(Forge + "Components/Slots/Ore/OreSlotCell(Clone)");
         Menus.Click(Menus.Cells<UINavigationElementInventoryItem>(Forge + "Components/Inventory/OreTable/Scroll/Content").First(c => c.ItemID == "ore_iron").gameObject);
         Menus.Click(Forge + "Components/SelectPrompt/Button");
