@@ -6,6 +6,7 @@ using yaga.code.game;
 using yaga.code.game.behaviours;
 using yaga.code.game.buffs;
 using yaga.code.game.combat;
+using yaga.code.game.combat.datatypes;
 using yaga.code.game.scriptableobjects;
 using yaga.code.game.utils;
 
@@ -128,6 +129,29 @@ public class BuffTests : HostedGame
 
         Assert.False(boss.GetComponent<BuffHolder>().HasBuff("buff_friendly"));
         Assert.Equal(layer, boss.gameObject.layer);
+    }
+
+    /// <summary>
+    /// A blow whose on-hit effects poison, burn, bleed, shock and frighten for certain puts each
+    /// status effect's buff on the target.
+    /// </summary>
+    [Fact]
+    public void ABlowsCertainStatusEffectsPutTheirBuffsOnTheTarget()
+    {
+        var enemy = SpawnEnemy(ivan.transform.position + Vector3.right);
+        EngineLoop.Frames(2);
+        var values = new AttackValues { ComputedDamage = 1 };
+        OnHitEffects effects = Resources.Load<yaga.code.game.scriptableobjects.crafting.EnhancementDefinition>("enhancements/enhancement_hammer_bouncer").OnHitEffects;
+        effects.ChanceToPosion = effects.ChanceToSetOnFire = effects.ChanceToBleed = effects.ChanceToLightning = effects.ChanceToApplyFear = 100;
+        values.OnHitEffects.Add(effects);
+        Damager damager = Globals.Content.CombatMoves.GetById("IvanMeleeInstant1").GetComponent<Damager>();
+        var hit = Globals.Content.Damagers.GetById(damager.DamagerName).Spawn(ivan.transform.position).GetComponent<DamagerAttackScript>();
+        hit.SetProperties(damager.DamagerData, values);
+        hit.Configure(ivan, new CombatMoveData { MeleeAttack = true }, Vector2.right, LayerMask.GetMask(Strings.LayerMasks.Enemy));
+        EngineLoop.Frames(10);
+
+        foreach (string buff in new[] { "buff_poison_damage_over_time", "buff_fire_damage_over_time", "buff_bleeding_damage_over_time", "buff_lightning_damage_over_time", "buff_feared" })
+            Assert.True(enemy.GetComponent<BuffHolder>().HasBuff(buff), buff);
     }
 
     static Entity SpawnEnemy(Vector3 position)

@@ -111,6 +111,33 @@ public class CombatTests : HostedGame
         Assert.All(walls, w => Assert.False(w.enabled));
     }
 
+    /// <summary>
+    /// The vodyanoy's blow poisons the player; carried out of its reach, the player takes the
+    /// poison's ticks until it runs out.
+    /// </summary>
+    [Fact]
+    public void TheVodyanoysBlowPoisonsThePlayerUntilThePoisonRunsOut()
+    {
+        bool Poisoned() => Player.GetComponent<yaga.code.game.buffs.BuffHolder>().HasBuff("buff_poison_damage_over_time");
+        Object.Instantiate(Resources.Load<GameObject>("combat/vodyanoy"), Player.transform.position + Vector3.right, Quaternion.identity);
+        Assert.True(EngineLoop.FramesUntil(Poisoned, 600));
+
+        Player.transform.position += new Vector3(0, 60, 0);
+        int ticks = 0;
+        yaga.code.engine.systems.YagaBusSystem.FrameEventCallback count = e =>
+        {
+            var hit = (HitResultsEventArgs)e;
+            if (hit.Defender == Player && hit.Attacker == null) ticks++;
+        };
+        for (int i = 0; i < 240; i++)
+        {
+            EngineLoop.Frames(1);
+            Globals.Instance.Events.ProcessPersistentEvents((uint)GlobalEvent.Entity_Damaged, "poison_test", count);
+        }
+        Assert.InRange(ticks, 2, 3);
+        Assert.False(Poisoned());
+    }
+
     [Fact]
     public void AHitIsMultipliedWhenCriticalLessenedByResistanceAndStoppedByAShieldFacingIt()
     {

@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using yaga.code.engine;
+using yaga.code.game;
 using yaga.code.game.behaviours;
 using yaga.code.game.combat;
 using yaga.code.game.combat.datatypes;
@@ -65,6 +66,11 @@ public class StoryTests : HostedGame
         Assert.Equal("deep_forest", quest.CurrentChapterId);
         Assert.Equal(ProgressState.InProgress, quest.CurrentChapterState);
         Assert.False(Player.IsDead);
+
+        // The deep forest's charm: its enemies strike a quarter harder.
+        var enemy = Object.Instantiate(Resources.Load<GameObject>("combat/vodyanoy"), Player.transform.position + new Vector3(0, 60, 0), Quaternion.identity);
+        EngineLoop.Frames(2);
+        Assert.Equal(10 * 1.25f, enemy.GetComponent<CharacterStats>()[Stat.Damage]);
     }
 
     /// <summary>
@@ -96,10 +102,17 @@ public class StoryTests : HostedGame
         string[] cards = GameObject.Find(Cards).GetComponentsInChildren<UINavigationElementCharmCard>().Select(card => card.CharmDescription.text).ToArray();
         Assert.Equal(new[] { "Lucky Coin", "Quick Hands", "Thick Skin" }, cards.OrderBy(name => name));
 
+        var stats = Player.GetComponent<CharacterStats>();
+        var before = new[] { stats[Stat.AttackSpeed], stats[Stat.Resistance], stats[Stat.Fate] };
         Click(Cards + "/CharmCard(Clone)");
         EngineLoop.Frames(300);
         string perk = Assert.Single(YagaGame.CurrentGame.Player.Charms.GetPersonalCharmIds());
         Assert.Equal(cards[0], Resources.Load<PersonalCharmDefinition>("charms/" + perk).GetDisplayName());
+
+        // The perk's buff is on the player and raises the stat that its card names.
+        Assert.True(Player.GetComponent<yaga.code.game.buffs.BuffHolder>().HasBuff("buff_" + perk));
+        int raised = System.Array.IndexOf(new[] { "perk_quick_hands", "perk_thick_skin", "perk_lucky_coin" }, perk);
+        Assert.True(new[] { stats[Stat.AttackSpeed], stats[Stat.Resistance], stats[Stat.Fate] }[raised] > before[raised]);
         Assert.Equal(0f, YagaGame.CurrentGame.Player.XP);
         Assert.Null(GameObject.Find(Cards));
     }

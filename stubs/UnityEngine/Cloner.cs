@@ -36,14 +36,21 @@ namespace UnityEngine
 
         /// <summary>
         /// What the engine's deserialiser leaves in a serialised field that holds nothing: an empty
-        /// string, list or array, and a new instance of a serialisable class (to a depth of seven).
+        /// string, list or array, and a new instance of a serialisable class, also inside a
+        /// serialisable struct (to a depth of seven).
         /// </summary>
         internal static void FillDefaults(object target, int depth = 0)
         {
             foreach (FieldInfo f in Fields(target.GetType()))
             {
-                if (f.GetValue(target) != null || typeof(Object).IsAssignableFrom(f.FieldType) || f.FieldType.IsValueType) continue;
                 Type t = f.FieldType;
+                if (t.IsValueType && !t.IsPrimitive && !t.IsEnum && depth < 7)
+                {
+                    object boxed = f.GetValue(target);
+                    FillDefaults(boxed, depth + 1);
+                    f.SetValue(target, boxed);
+                }
+                if (f.GetValue(target) != null || typeof(Object).IsAssignableFrom(t) || t.IsValueType) continue;
                 if (t == typeof(string)) f.SetValue(target, "");
                 else if (t.IsArray) f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(t));
