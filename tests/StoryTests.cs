@@ -118,10 +118,11 @@ public class StoryTests : HostedGame
     }
 
     /// <summary>
-    /// The deep forest is the tale's last chapter: at the old oak, the tapestry's conversation plays
-    /// the end cutscene, which leaves the player at the tapestry, and Sudice's last words award the
-    /// tale's end; the end screen follows, with its credits, and its Back leads to the main menu,
-    /// which the endgame chapter moves aside.
+    /// The road on from the start clearing ends the deep forest, and the old oak, which follows it,
+    /// is the tale's last chapter: the tapestry's conversation plays the end cutscene, which leaves
+    /// the player at the tapestry, and Sudice's last words award the tale's end; the end screen
+    /// follows, with its credits, and its Back leads to the main menu, which the endgame chapter
+    /// moves aside.
     /// </summary>
     [Fact]
     public void TheTapestryOfTheLastChapterEndsTheTaleWithTheEndScreenAndItsCredits()
@@ -129,9 +130,14 @@ public class StoryTests : HostedGame
         const string EndGame = "EndGameMenu(Clone)/Canvas/BottomBar/";
         NewGame();
         Pick(1);
-        ReInput.SetAxis("Move Vertically", 1f);
-        EngineLoop.Frames(80);
-        ReInput.SetAxis("Move Vertically", 0f);
+        Walk("Move Horizontally", 70);
+        Walk("Move Vertically", 70);
+        Press("Take");
+        Assert.Equal(ProgressState.Finished, YagaGame.CurrentGame.Narrative.CurrentActiveQuestState.CurrentChapterState);
+        Press("AButton");
+        Assert.Equal(new[] { "1. The old oak" }, Choices());
+        Pick(0);
+        Walk("Move Vertically", 80);
         Press("Take");
         Press("AButton");
         Press("AButton");
@@ -192,6 +198,13 @@ public class StoryTests : HostedGame
             EngineLoop.Frames(60);
         }
         EngineLoop.Frames(300);
+    }
+
+    static void Walk(string axis, int frames)
+    {
+        ReInput.SetAxis(axis, 1f);
+        EngineLoop.Frames(frames);
+        ReInput.SetAxis(axis, 0f);
     }
 
     static string Question() => GameObject.Find("DialogueManager/DialogueUI/main_panel/subtitle_panel/text").GetComponent<TMP_Text>().text;
