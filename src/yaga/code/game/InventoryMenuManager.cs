@@ -230,7 +230,7 @@ public class InventoryMenuManager : InventoryDelegate, DetailsScreenDelegate
   protected void UpdatePrompts(params GameObject[] prompts)
   {
     foreach (var gameObject in prompts) {
-      var promptComponent = gameObject.GetComponentInChildren<ControllerAwarePrompt>();
+      var promptComponent = gameObject.GetComponentInChildren<ControllerAwarePrompt>(true);
       promptComponent.SetPlayerController(playerController, 0);
     }
 

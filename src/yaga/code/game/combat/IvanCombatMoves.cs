@@ -242,10 +242,10 @@ namespace yaga.code.game.combat
             IvanCombatMoveDeclaration nextMove = null;
 
             Inventory inventory = YagaGame.CurrentGame.Player.Inventory;
-            if (previousMove != null)
+            if (previousMove != null && HasActiveMove())
             {
-                // A combo entry whose PreviousCombatMove matches the last move wins over the plain
-                // entry for the same action.
+                // A combo entry whose PreviousCombatMove matches the last move, while it still runs,
+                // wins over the plain entry for the same action.
                 nextMove = CombatMovesMap.CombatMoves.FirstOrDefault(x => x.IvanAction == nextMoveAction
                 && x.PreviousCombatMove != null && x.PreviousCombatMove == previousMove && MatchesHammerCondition(x.HammerCondition, inventory.IsHammerInHand));
             }
