@@ -56,6 +56,10 @@ public static class Program
                     int cut = words[1].LastIndexOf(' ');
                     Rewired.ReInput.SetAxis(words[1].Substring(0, cut), float.Parse(words[1].Substring(cut + 1), System.Globalization.CultureInfo.InvariantCulture));
                     break;
+                case "mouse":
+                    string[] xy = words[1].Split(' ');
+                    Input.mousePosition = new Vector3(float.Parse(xy[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(xy[1], System.Globalization.CultureInfo.InvariantCulture), 0f);
+                    break;
                 case "quit":
                     return 0;
                 default:

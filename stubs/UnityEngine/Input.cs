@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's legacy Input: the key releases and typed text that the host feeds a frame at a
-// time (Release and Type take effect in the next frame), the mouse at rest and axes at zero.
+// time (Release and Type take effect in the next frame), the mouse where the host puts it and axes at zero.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -18,7 +18,7 @@ namespace UnityEngine
         static bool Fresh => Time.frameCount == fedFrame;
 
         public static string inputString => Fresh ? typed : "";
-        public static Vector3 mousePosition => Vector3.zero;
+        public static Vector3 mousePosition { get; set; }
 
         public static bool GetKeyUp(KeyCode key) => Fresh && up.Contains(key);
         public static float GetAxis(string axisName) => 0f;
