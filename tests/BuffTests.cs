@@ -7,6 +7,7 @@ using yaga.code.game.behaviours;
 using yaga.code.game.buffs;
 using yaga.code.game.combat;
 using yaga.code.game.scriptableobjects;
+using yaga.code.game.user_data.data;
 using yaga.code.game.utils;
 
 /// <summary>
@@ -128,6 +129,34 @@ public class BuffTests : HostedGame
 
         Assert.False(boss.GetComponent<BuffHolder>().HasBuff("buff_friendly"));
         Assert.Equal(layer, boss.gameObject.layer);
+    }
+
+    /// <summary>
+    /// A weapon gives the buffs of its ore's enhancement while it is equipped (the bronze hammer:
+    /// Damage + 2, AttackSpeed x1.2), and the hammer equipped in its place takes them away; the
+    /// corn worn gives its own buff.
+    /// </summary>
+    [Fact]
+    public void EquippedHammerGivesItsOresBuffsUntilAnotherReplacesItAndTheWornTalismanGivesItsOwn()
+    {
+        YagaGame.Director.StartGameplay(false);
+        var inventory = YagaGame.CurrentGame.Player.Inventory;
+        var holder = ivan.GetComponent<BuffHolder>();
+        float damage = ivanStats[Stat.Damage], attackSpeed = ivanStats[Stat.AttackSpeed];
+        inventory.AddItem("talisman_enchanted_corn");
+        inventory.EquipTalisman("talisman_enchanted_corn", ivan);
+        inventory.AddWeapon(ivan, new WeaponData("hammer", "ore_bronze"), true);
+        EngineLoop.Frames(3);
+
+        Assert.Equal(damage + 2, ivanStats[Stat.Damage]);
+        Assert.Equal(attackSpeed * 1.2f, ivanStats[Stat.AttackSpeed], 3);
+        Assert.True(holder.HasBuff("buff_enchanted_corn"));
+
+        inventory.EquipWeapon(ivan, inventory.GetHammer("hammer"));
+        EngineLoop.Frames(3);
+        Assert.Equal("ore_none", inventory.EquippedHammer.Data.OreId);
+        Assert.Equal(damage, ivanStats[Stat.Damage]);
+        Assert.False(holder.HasBuff("buff_ore_bronze"));
     }
 
     static Entity SpawnEnemy(Vector3 position)

@@ -7,6 +7,7 @@ using yaga.code.game;
 using yaga.code.game.behaviours;
 using yaga.code.game.combat;
 using yaga.code.game.combat.datatypes;
+using yaga.code.game.user_data.data;
 using yaga.code.game.utils;
 using Object = UnityEngine.Object;
 
@@ -35,6 +36,7 @@ public class CombatTests : HostedGame
         Entity enemy = null;
         for (int i = 0; i < 300 && (enemy == null || Player.transform.position.x < arena.transform.position.x - 1); i++)
         {
+            Input.mousePosition = Globals.Instance.InGameCamera.WorldToScreenPoint(Player.transform.position + Vector3.right);
             EngineLoop.Frames(1);
             enemy = arena.GetComponentsInChildren<Entity>().FirstOrDefault(e => e.HasTag("enemy"));
             // The enemy holds still, so the player's numbers are the player's own.
@@ -151,5 +153,91 @@ public class CombatTests : HostedGame
             EngineLoop.Frames(10);
             Assert.Equal(facing == Vector2.left ? health : health - (10 - resistance), Health(defender));
         }
+    }
+
+    static void Tap(string action)
+    {
+        Rewired.ReInput.Press(action);
+        EngineLoop.Frames(2);
+        Rewired.ReInput.Release(action);
+    }
+
+    /// <summary>
+    /// A press after a blow has ended strikes the first blow again; each press once the blow before
+    /// has begun its recovery chains the next one.
+    /// </summary>
+    [Fact]
+    public void MeleePressedDuringTheBlowsRecoveryChainsTheCombosThreeBlows()
+    {
+        var moves = Player.GetComponent<CombatMoves>();
+        Tap("Melee");
+        EngineLoop.Frames(70);
+        Assert.Null(moves.CurrentCombatMoveName);
+        foreach (string blow in new[] { "IvanMeleeInstant1", "IvanMeleeInstant2", "IvanMeleeInstant3" })
+        {
+            Tap("Melee");
+            Assert.Equal(blow, moves.CurrentCombatMoveName);
+            EngineLoop.Frames(30);
+        }
+    }
+
+    /// <summary>
+    /// The equipped magic bread: one is eaten and it brings 30 willpower back over 3 s.
+    /// </summary>
+    [Fact]
+    public void ItemEatsTheEquippedMagicBreadWhichBringsWillpowerBack()
+    {
+        var inventory = YagaGame.CurrentGame.Player.Inventory;
+        var stats = Player.GetComponent<CharacterStats>();
+        int bread = inventory.GetItemCount("magic_bread");
+        stats.CurrentWillpower = 20;
+
+        Tap("Item");
+        Assert.Equal("IvanItemBread", Player.GetComponent<CombatMoves>().CurrentCombatMoveName);
+        Assert.Equal(bread - 1, inventory.GetItemCount("magic_bread"));
+        EngineLoop.Frames(200);
+        Assert.InRange(stats.CurrentWillpower, 49f, 51f);
+    }
+
+    /// <summary>
+    /// The iron shield, held toward the vodyanoy (the mouse at the player's right, its side) as it strikes, raises the
+    /// shield and the deflection and takes the blow: the player loses only what raising (5) and
+    /// holding it (5 a second) cost. The sickle then strikes the vodyanoy.
+    /// </summary>
+    [Fact]
+    public void TheShieldHeldTowardTheVodyanoyStopsItsBlowAndTheSickleStrikesIt()
+    {
+        var inventory = YagaGame.CurrentGame.Player.Inventory;
+        inventory.AddWeapon(Player, new WeaponData("tool_shield", "ore_iron"), true);
+        GameObject arena = LoadArena();
+        Player.transform.position = arena.transform.position + new Vector3(-2, 0, 0);
+        var stats = Player.GetComponent<CharacterStats>();
+        float willpower = stats.CurrentWillpower, stamina = stats.CurrentStamina;
+
+        Rewired.ReInput.Press("SecondaryAttack");
+        Entity enemy = null;
+        bool struck = false;
+        int held = 0;
+        for (; held < 300 && !(struck && enemy.GetComponent<CombatMoves>().CurrentCombatMoveName == null); held++)
+        {
+            Input.mousePosition = Globals.Instance.InGameCamera.WorldToScreenPoint(Player.transform.position + Vector3.right);
+            EngineLoop.Frames(1);
+            enemy = arena.GetComponentsInChildren<Entity>().FirstOrDefault(e => e.HasTag("enemy"));
+            struck |= enemy?.GetComponent<CombatMoves>().CurrentCombatMoveName == "VodyanoyMelee";
+        }
+        Assert.True(struck);
+        Assert.True(Player.HasTag("shield") && Player.HasTag("deflect"));
+        Rewired.ReInput.Release("SecondaryAttack");
+        Assert.Equal(willpower, stats.CurrentWillpower);
+        Assert.Equal(stamina - 5 - 5 * held / 60f, stats.CurrentStamina, 0);
+
+        EngineLoop.Frames(30);
+        enemy.GetComponent<CharacterState>().DisableAIComponents();
+        inventory.AddWeapon(Player, new WeaponData("tool_sickle", "ore_none"), true);
+        float enemyHealth = Health(enemy);
+        Tap("SecondaryAttack");
+        Assert.Equal("IvanSickle", Player.GetComponent<CombatMoves>().CurrentCombatMoveName);
+        EngineLoop.Frames(40);
+        Assert.Equal(enemyHealth - stats[Stat.Damage], Health(enemy));
     }
 }

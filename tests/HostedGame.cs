@@ -60,7 +60,7 @@ public abstract class HostedGame : IDisposable
     /// <summary>
     /// Ends the run: every object goes, those kept across scene loads too, and what the game keeps
     /// in statics goes back to its start (an empty screen stack, time at its pace, no axis held,
-    /// the random numbers from their seed).
+    /// the mouse at rest, the random numbers from their seed).
     /// </summary>
     protected static void Quit()
     {
@@ -73,6 +73,7 @@ public abstract class HostedGame : IDisposable
         YagaTime.SetGameplayTimeScale(1f);
         Rewired.ReInput.SetAxis("Move Horizontally", 0f);
         Rewired.ReInput.SetAxis("Move Vertically", 0f);
+        Input.mousePosition = Vector3.zero;
         UnityEngine.Random.InitState(0);
     }
 

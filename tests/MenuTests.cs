@@ -104,6 +104,12 @@ public class MenuTests : MenuGame
         Menus.Click(Inventory + "EquipPrompt/Button");
         Assert.Equal("magic_bread", Menus.Inventory.EquippedMagicItem);
 
+        // Closed and opened again with prompts hidden: it selects the first hammer again.
+        Menus.Click(Inventory + "ClosePrompt/Button");
+        Menus.Press("CharacterScreen");
+        Menus.Click(Inventory + "EquipPrompt/Button");
+        Assert.Equal("ore_none", Menus.Inventory.EquippedHammer.Data.OreId);
+
         Menus.Click(Inventory + "Tabs/Talismans");
         Menus.Click(Menus.Cells<UINavigationElementInventoryItem>(Inventory + "TalismansTable/Scroll/Content")[0].gameObject);
         Menus.Click(Inventory + "EquipPrompt/Button");
