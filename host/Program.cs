@@ -31,6 +31,7 @@ public static class Program
                     Input.Release((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
                     break;
                 case "screen":
+                    foreach (ParticleSystem particles in UnityEngine.Object.FindObjectsOfType<ParticleSystem>()) if (particles.isPlaying) Console.WriteLine("particles " + PathOf(particles.transform));
                     foreach (GameObject root in SceneRegistry.RootObjects())
                         foreach (Behaviour b in root.GetComponentsInChildren<Behaviour>())
                         {
@@ -39,6 +40,7 @@ public static class Program
                             if (text != null) Console.WriteLine("text  " + PathOf(b.transform) + ": \"" + text.Replace("\n", "\\n") + "\"");
                             if (b is Button) Console.WriteLine("button " + PathOf(b.transform));
                             if (b is Image image && image.fillAmount < 1f) Console.WriteLine("image " + PathOf(b.transform) + ": filled " + image.fillAmount.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
+                            if (b is Image icon && icon.sprite != null && icon.fillAmount == 1f) Console.WriteLine("image " + PathOf(b.transform) + ": " + icon.sprite.name);
                         }
                     break;
                 case "click":

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's ParticleSystem: it plays and stops and holds the particles it is given;
-// it emits none of its own.
+// Stand-in for the Unity engine's ParticleSystem: it plays (from when its object is active, as play on awake does) and
+// stops, and holds the particles it is given; it emits none of its own.
 using System;
 using System.Linq;
 
@@ -28,9 +28,16 @@ namespace UnityEngine
 
         public MainModule main => new MainModule(this);
 
+        public bool isPlaying => playing;
+
         public void Play(bool withChildren = true) => playing = true;
 
         public void Stop() => playing = false;
+
+        /// <summary>A system plays when its object becomes active (play on awake, the engine's default) and stops when it goes inactive.</summary>
+        internal override void OnEngineEnable() => playing = true;
+
+        internal override void OnEngineDisable() => playing = false;
 
         public int GetParticles(Particle[] particles)
         {
