@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using yaga.code.engine;
+using yaga.code.game;
 using yaga.code.game.behaviours;
 using yaga.code.game.combat;
 using yaga.code.game.combat.datatypes;
@@ -68,7 +69,8 @@ public class StoryTests : HostedGame
 
     /// <summary>
     /// Fallen in the ambush, the crossroad leads to the camp; with the XP bar full, Sudice sums up
-    /// the road there and the perk cards drop, and the card picked is the player's perk.
+    /// the road there and the perk cards drop, and the card picked is the player's perk; the HUD
+    /// then shows as in the world.
     /// </summary>
     [Fact]
     public void TheCrossroadOnDeathInTheAmbushLandsInTheCampWhereAFullXPBarOffersThePerks()
@@ -95,6 +97,58 @@ public class StoryTests : HostedGame
         Assert.Equal(cards[0], Resources.Load<PersonalCharmDefinition>("charms/" + perk).GetDisplayName());
         Assert.Equal(0f, YagaGame.CurrentGame.Player.XP);
         Assert.Null(GameObject.Find(Cards));
+        Assert.True(GameObject.Find("HUD/ivan_ui").activeInHierarchy);
+    }
+
+    /// <summary>
+    /// The forest road's chapter brings its rain: the weather's particles play in its level.
+    /// </summary>
+    [Fact]
+    public void TheForestRoadsChapterBringsItsRain()
+    {
+        NewGame();
+        ParticleSystem rain = Object.FindObjectOfType<WeatherSystem>().RainEffect.GetComponent<ParticleSystem>();
+        Assert.False(rain.isPlaying);
+
+        Pick(0);
+        Assert.True(rain.isPlaying);
+    }
+
+    /// <summary>
+    /// The first press during the intro shows its skip prompt and the second skips it; the
+    /// achievement that the skip awards is kept for every slot in global.dat and the pause menu's
+    /// achievements list it as awarded.
+    /// </summary>
+    [Fact]
+    public void SkippingTheIntroAwardsAnAchievementKeptForEverySlotAndListedAsAwarded()
+    {
+        Click("MainMenu(Clone)/Canvas/Content/Root/Play");
+        EngineLoop.Frames(30);
+        Click("SaveSlotsMenu(Clone)/Canvas/Cards/SaveSlotCard(Clone)");
+        EngineLoop.Frames(100);
+        Click("SaveSlotsMenu(Clone)/Canvas/Cards/StoryCard(Clone)");
+        EngineLoop.Frames(300);
+        for (int i = 0; i < 2; i++)
+        {
+            ReInput.Press("AButton");
+            EngineLoop.Frames(2);
+            ReInput.Release("AButton");
+            EngineLoop.Frames(10);
+        }
+        Assert.True(YagaGame.CurrentGame.Achievements.AchievementWasAwarded("achievement.no_time_to_read"));
+        Press("AButton");
+        Press("AButton");
+        Press("AButton");
+        Pick(0);
+
+        var global = JsonUtility.FromJson<GlobalData>(System.IO.File.ReadAllText(System.IO.Path.Combine(Saves, "global.dat")));
+        Assert.Contains("achievement.no_time_to_read", global.AwardedAchievementIds);
+        Press("Menu");
+        EngineLoop.Frames(20);
+        Click("PauseMenu(Clone)/Canvas/Root/Achievements");
+        EngineLoop.Frames(30);
+        UIAchievementCell cell = Object.FindObjectsOfType<UIAchievementCell>().Single(c => c.Name.text == "No time to read");
+        Assert.True(cell.FinishedCheckmark.activeSelf);
     }
 
     /// <summary>

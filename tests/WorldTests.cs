@@ -25,7 +25,7 @@ public class WorldTests : HostedGame
     /// <summary>
     /// Holds the axes toward the point until the player stands on it.
     /// </summary>
-    static void WalkTo(float x, float y)
+    internal static void WalkTo(float x, float y)
     {
         for (int i = 0; i < 600; i++)
         {
@@ -40,7 +40,7 @@ public class WorldTests : HostedGame
         EngineLoop.Frames(10);
     }
 
-    static void Press(string action, int frames = 20)
+    internal static void Press(string action, int frames = 20)
     {
         ReInput.Press(action);
         EngineLoop.Frames(3);
@@ -156,15 +156,14 @@ public class WorldTests : HostedGame
         var player = YagaGame.CurrentGame.Player;
         int bread = player.Inventory.GetItemCount("magic_bread");
 
-        // An empty purse: the offer is shown but cannot be taken.
+        // An empty purse: the offer cannot be taken and is hidden, so the first answer leaves.
         WalkTo(0f, -3f);
         Press("Take", 60);
         Press("AButton");
         Assert.False(DialogueManager.instance.CurrentConversationState.pcResponses[0].enabled);
-        Press("Dialogue0", 30);
+        Assert.Equal("1. Nothing today.", Choice(0));
+        Press("Dialogue0");
         Assert.Equal(0, player.NrOfCoins);
-
-        Press("Dialogue1");
         Press("AButton", 60);
         Assert.False(DialogueManager.isConversationActive);
         Globals.Instance.GameActions.ChangeGold(Player, 7);
@@ -178,7 +177,17 @@ public class WorldTests : HostedGame
         Assert.Equal(2, player.NrOfCoins);
         Press("AButton", 120);
         Assert.Equal(bread + 1, player.Inventory.GetItemCount("magic_bread"));
+
+        // Sold out, the offer is hidden.
+        WalkTo(0f, 0f);
+        WalkTo(0f, -3f);
+        Press("Take", 60);
+        Press("AButton");
+        Assert.Equal("1. Nothing today.", Choice(0));
     }
+
+    static string Choice(int index) =>
+        GameObject.Find("DialogueManager/DialogueUI/main_panel/dialogue_choices/selection_" + index + "/frame/text").GetComponent<TMPro.TMP_Text>().text;
 
     [Fact]
     public void ThePortalsLeadToTheHallWhereTheEnemyComesToStrikeAndToTheCellarWhereTheBossBarFallsWithEachBlow()
