@@ -49,6 +49,7 @@ public class StoryTests : HostedGame
     {
         NewGame();
         Assert.Equal(new[] { "1. The forest road", "2. The deep forest" }, Choices());
+        Assert.Null(GameObject.Find("HUD/ivan_ui"));
         Pick(0);
         Assert.Equal("forest", YagaGame.CurrentGame.Narrative.CurrentActiveQuestState.CurrentChapterId);
 
@@ -65,18 +66,28 @@ public class StoryTests : HostedGame
         Assert.Equal("deep_forest", quest.CurrentChapterId);
         Assert.Equal(ProgressState.InProgress, quest.CurrentChapterState);
         Assert.False(Player.IsDead);
+
+        // The deep forest's charm: its enemies strike a quarter harder.
+        var enemy = Object.Instantiate(Resources.Load<GameObject>("combat/vodyanoy"), Player.transform.position + new Vector3(0, 60, 0), Quaternion.identity);
+        EngineLoop.Frames(2);
+        Assert.Equal(10 * 1.25f, enemy.GetComponent<CharacterStats>()[Stat.Damage]);
     }
 
     /// <summary>
-    /// Fallen in the ambush, the crossroad leads to the camp; with the XP bar full, Sudice sums up
-    /// the road there and the perk cards drop, and the card picked is the player's perk; the HUD
-    /// then shows as in the world.
+    /// A righteous deed is named on its notification and makes the righteous personality the
+    /// dominant one. Fallen in the ambush, the crossroad leads to the camp; with the XP bar full,
+    /// Sudice sums up the road there and the perk cards drop, and the card picked is the player's
+    /// perk; the HUD then shows as in the world.
     /// </summary>
     [Fact]
     public void TheCrossroadOnDeathInTheAmbushLandsInTheCampWhereAFullXPBarOffersThePerks()
     {
         NewGame();
         Pick(0);
+        Globals.Instance.GameActions.ChangeReputation(Player, "righteous", 1);
+        EngineLoop.Frames(2);
+        Assert.Equal("Righteous", GameObject.Find("reputation_notification(Clone)/canvas/notification_frame/text").GetComponent<TMP_Text>().text);
+        Assert.True(YagaGame.CurrentGame.Achievements.AchievementWasAwarded("achievement.personality_righteous"));
         YagaGame.CurrentGame.WorldFlags.UpdateOrCreateNewFlag("ivan_is_during_ambush", "true");
         Player.GetComponent<CharacterStats>().AddXP(999f);
 
@@ -91,10 +102,17 @@ public class StoryTests : HostedGame
         string[] cards = GameObject.Find(Cards).GetComponentsInChildren<UINavigationElementCharmCard>().Select(card => card.CharmDescription.text).ToArray();
         Assert.Equal(new[] { "Lucky Coin", "Quick Hands", "Thick Skin" }, cards.OrderBy(name => name));
 
+        var stats = Player.GetComponent<CharacterStats>();
+        var before = new[] { stats[Stat.AttackSpeed], stats[Stat.Resistance], stats[Stat.Fate] };
         Click(Cards + "/CharmCard(Clone)");
         EngineLoop.Frames(300);
         string perk = Assert.Single(YagaGame.CurrentGame.Player.Charms.GetPersonalCharmIds());
         Assert.Equal(cards[0], Resources.Load<PersonalCharmDefinition>("charms/" + perk).GetDisplayName());
+
+        // The perk's buff is on the player and raises the stat that its card names.
+        Assert.True(Player.GetComponent<yaga.code.game.buffs.BuffHolder>().HasBuff("buff_" + perk));
+        int raised = System.Array.IndexOf(new[] { "perk_quick_hands", "perk_thick_skin", "perk_lucky_coin" }, perk);
+        Assert.True(new[] { stats[Stat.AttackSpeed], stats[Stat.Resistance], stats[Stat.Fate] }[raised] > before[raised]);
         Assert.Equal(0f, YagaGame.CurrentGame.Player.XP);
         Assert.Null(GameObject.Find(Cards));
         Assert.True(GameObject.Find("HUD/ivan_ui").activeInHierarchy);
