@@ -32,6 +32,7 @@ public static class Program
                     Input.Release((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
                     break;
                 case "screen":
+                    foreach (ParticleSystem particles in UnityEngine.Object.FindObjectsOfType<ParticleSystem>()) if (particles.isPlaying) Console.WriteLine("particles " + PathOf(particles.transform));
                     foreach (GameObject root in SceneRegistry.RootObjects())
                         foreach (Behaviour b in root.GetComponentsInChildren<Behaviour>())
                         {
@@ -40,6 +41,7 @@ public static class Program
                             if (text != null) Console.WriteLine("text  " + PathOf(b.transform) + ": \"" + text.Replace("\n", "\\n") + "\"");
                             if (b is Button) Console.WriteLine("button " + PathOf(b.transform));
                             if (b is Image image && image.fillAmount < 1f) Console.WriteLine("image " + PathOf(b.transform) + ": filled " + image.fillAmount.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
+                            if (b is Image icon && icon.sprite != null && icon.fillAmount == 1f) Console.WriteLine("image " + PathOf(b.transform) + ": " + icon.sprite.name);
                         }
                     Transform inGameCamera = GameObject.FindGameObjectWithTag("InGameCamera")?.transform;
                     if (inGameCamera != null) Console.WriteLine("camera " + PathOf(inGameCamera) + ": offset " + (Vector2)(inGameCamera.position - inGameCamera.localPosition));
@@ -59,6 +61,10 @@ public static class Program
                 case "axis":
                     int cut = words[1].LastIndexOf(' ');
                     Rewired.ReInput.SetAxis(words[1].Substring(0, cut), float.Parse(words[1].Substring(cut + 1), System.Globalization.CultureInfo.InvariantCulture));
+                    break;
+                case "mouse":
+                    string[] xy = words[1].Split(' ');
+                    Input.mousePosition = new Vector3(float.Parse(xy[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(xy[1], System.Globalization.CultureInfo.InvariantCulture), 0f);
                     break;
                 case "quit":
                     return 0;

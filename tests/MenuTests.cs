@@ -104,6 +104,12 @@ public class MenuTests : MenuGame
         Menus.Click(Inventory + "EquipPrompt/Button");
         Assert.Equal("magic_bread", Menus.Inventory.EquippedMagicItem);
 
+        // Closed and opened again with prompts hidden: it selects the first hammer again.
+        Menus.Click(Inventory + "ClosePrompt/Button");
+        Menus.Press("CharacterScreen");
+        Menus.Click(Inventory + "EquipPrompt/Button");
+        Assert.Equal("ore_none", Menus.Inventory.EquippedHammer.Data.OreId);
+
         Menus.Click(Inventory + "Tabs/Talismans");
         Menus.Click(Menus.Cells<UINavigationElementInventoryItem>(Inventory + "TalismansTable/Scroll/Content")[0].gameObject);
         Menus.Click(Inventory + "EquipPrompt/Button");
@@ -293,7 +299,7 @@ public class AnvilTests : MenuGame
         YagaGame.Stories.HandleChapterEnd(ChapterEndOptions.GoToCrossroads);
         Assert.True(EngineLoop.FramesUntil(() => GameObject.Find("camp/Anvil") != null && !YagaGame.Director.IsDuringLoading(), 900));
         int ore = Menus.Inventory.GetItemCount("ore_iron");
-        ReInput.SetAxis("Move Horizontally", 1f);
+        ReInput.SetAxis("Move Horizontally", -1f);
         EngineLoop.Frames(45);
         ReInput.SetAxis("Move Horizontally", 0f);
 
