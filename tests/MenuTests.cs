@@ -289,12 +289,12 @@ public class AnvilTests : MenuGame
     const string Forge = "CraftingMenu(Clone)/Canvas/";
 
     /// <summary>
-    /// The sickle's blueprint on the way to the anvil unlocks it; the anvil's conversation opens
-    /// the forge, which lists the hammer and the sickle, where the iron ore makes the sickle, and
-    /// then the salvage bench.
+    /// The tools' blueprints on the way to the anvil unlock them; the anvil's conversation opens
+    /// the forge, which lists the hammer, the sickle and the shield, where the iron ore makes the
+    /// sickle, and then the salvage bench.
     /// </summary>
     [Fact]
-    public void TheAnvilsConversationForgesTheUnlockedSickleAndOpensTheSalvageBench()
+    public void TheAnvilsConversationForgesAnUnlockedToolAndOpensTheSalvageBench()
     {
         YagaGame.Stories.HandleChapterEnd(ChapterEndOptions.GoToCrossroads);
         Assert.True(EngineLoop.FramesUntil(() => GameObject.Find("camp/Anvil") != null && !YagaGame.Director.IsDuringLoading(), 900));
@@ -307,7 +307,7 @@ public class AnvilTests : MenuGame
         Menus.Press("Dialogue0");
         EngineLoop.Frames(15);
         var blueprints = Menus.Cells<UINavigationElementBlueprint>(Forge + "Blueprints/Scroll/Content");
-        Assert.Equal(new[] { "hammer", "tool_sickle" }, blueprints.Select(c => c.WeaponDefinition.name));
+        Assert.Equal(new[] { "hammer", "tool_sickle", "tool_shield" }, blueprints.Select(c => c.WeaponDefinition.name));
         Menus.Click(blueprints[1].gameObject);
         Menus.Click(Forge + "Components/Slots/Ore/OreSlotCell(Clone)");
         Menus.Click(Menus.Cells<UINavigationElementInventoryItem>(Forge + "Components/Inventory/OreTable/Scroll/Content").First(c => c.ItemID == "ore_iron").gameObject);
