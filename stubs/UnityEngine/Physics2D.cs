@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's 2D physics: colliders registered while enabled, overlap, ray and circle-cast
 // queries computed on their shapes, bodies moved by their velocity each fixed step, and the trigger and collision
-// messages sent to the objects of overlapping pairs. No solver: solid colliders pass through each other.
+// messages sent to the objects of overlapping pairs. No solver beyond walls: a body's solid colliders stop at solid colliders
+// with no body, and solid bodies pass through each other.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -58,12 +59,24 @@ namespace UnityEngine
             set => transform.position = new Vector3(value.x, value.y, transform.position.z);
         }
 
-        internal void Step(float dt)
+        /// <summary>Moves by the velocity, one axis at a time; a move that would bring a solid collider of the body into a
+        /// solid collider with no body (a wall), which it was clear of, is not made: the body stops at walls and slides along them.</summary>
+        internal void Step(float dt, List<(Collider2D collider, Shape2D shape)> live)
         {
             Vector2 v = velocity;
             if ((m_Constraints & RigidbodyConstraints2D.FreezePositionX) != 0) v.x = 0f;
             if ((m_Constraints & RigidbodyConstraints2D.FreezePositionY) != 0) v.y = 0f;
-            if (v != Vector2.zero) position += v * dt;
+            if (v == Vector2.zero) return;
+            var own = live.Where(l => l.collider.attachedBody == this && !l.collider.isTrigger).Select(l => l.collider).ToList();
+            var walls = live.Where(l => l.collider.attachedBody == null && !l.collider.isTrigger).Select(l => l.shape).ToList();
+            foreach (Vector2 move in new[] { new Vector2(v.x * dt, 0f), new Vector2(0f, v.y * dt) })
+            {
+                if (move == Vector2.zero) continue;
+                var clear = walls.Where(w => !own.Any(c => c.Shape().Overlaps(w))).ToList();
+                Vector2 was = position;
+                position = was + move;
+                if (clear.Any(w => own.Any(c => c.Shape().Overlaps(w)))) position = was;
+            }
         }
 
         internal override void OnEngineEnable() => Physics2D.Add(this);
@@ -394,8 +407,9 @@ namespace UnityEngine
         /// <summary>After each fixed step: bodies move by their velocity, then overlapping pairs get their messages.</summary>
         static void Step()
         {
+            var atStart = Live(~0);
             foreach (Rigidbody2D body in bodies.ToArray())
-                if (body && body.simulated) body.Step(Time.fixedDeltaTime);
+                if (body && body.simulated) body.Step(Time.fixedDeltaTime, atStart);
 
             var live = Live(~0);
             var now = new HashSet<(Collider2D, Collider2D)>();

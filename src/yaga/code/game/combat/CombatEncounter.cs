@@ -95,7 +95,6 @@ namespace yaga.code.game.combat
             Enemies = enemiesParent.gameObject.AddComponent<CombatEncounterEnemies>();
 
             spawnPoints = enemiesParent.GetComponentsInChildren<EntityPlaceholder>();
-            blockerArena = transform.parent.GetComponentInChildren<CombatBlockerArena>();
 
             room = transform.GetComponentInParent<YagaRoom>();
 
@@ -171,6 +170,7 @@ namespace yaga.code.game.combat
 
             Globals.Instance.Events.PostPersistentEvent((uint)GlobalEvent.Combat_Start);
 
+            blockerArena = transform.parent.GetComponentInChildren<CombatBlockerArena>();
             if (blockerArena != null)
             {
                 blockerArena.Raise();
