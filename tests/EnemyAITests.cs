@@ -52,4 +52,15 @@ public class EnemyAITests : HostedGame
         Assert.Null(moves.CurrentCombatMoveName);
         Assert.Equal(health, Health(player));
     }
+
+    [Fact]
+    public void TheEnemyDoesNotSeeThePlayerThroughTheLevelsWalls()
+    {
+        Vector3 at = Player.transform.position;
+        Object.Instantiate(Resources.Load<GameObject>("bundles/forest/border_1"), at + new Vector3(1.5f, 0, 0), Quaternion.identity);
+        GameObject enemy = Object.Instantiate(Resources.Load<GameObject>("combat/vodyanoy"), at + new Vector3(3f, 0, 0), Quaternion.identity);
+        EngineLoop.Frames(30);
+        Assert.Null(enemy.GetComponent<Blackboard>().GetValue<GameObject>("target"));
+        Assert.Null(enemy.GetComponent<CombatMoves>().CurrentCombatMoveName);
+    }
 }

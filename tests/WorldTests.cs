@@ -219,6 +219,7 @@ public class WorldTests : HostedGame
 
         Entity boss = Object.FindObjectsOfType<Entity>().First(e => e.HasTag("boss"));
         boss.GetComponent<CharacterState>().DisableAIComponents();
+        Assert.True(EngineLoop.FramesUntil(() => boss.GetComponent<Collider2D>().enabled && boss.GetComponent<CombatMoves>().CurrentCombatMoveName == null, 600));
         WalkTo(boss.transform.position.x - 1f, boss.transform.position.y);
         ReInput.SetAxis("Move Horizontally", 1f);
         EngineLoop.Frames(2);
@@ -227,6 +228,76 @@ public class WorldTests : HostedGame
         EngineLoop.Frames(60);
         Assert.True(fill.fillAmount < 1f);
         Assert.Equal(boss.GetComponent<CharacterStats>().HealthRatio, fill.fillAmount);
+    }
+
+    [Fact]
+    public void TheHallsBlockerHoldsThePlayerInWhileItsEnemyLivesAndItsKillLowersItAndLeavesTheRoomsReward()
+    {
+        WalkTo(3.5f, -3.5f);
+        Press("Take", 120);
+        Transform hall = GameObject.Find("hall").transform;
+        var walls = hall.GetComponentInChildren<CombatBlockerArena>().GetComponentsInChildren<BoxCollider2D>();
+
+        // The fight has raised the blocker that the map generator built: walking west stops at its wall.
+        ReInput.SetAxis("Move Horizontally", -1f);
+        EngineLoop.Frames(200);
+        ReInput.SetAxis("Move Horizontally", 0f);
+        Assert.All(walls, w => Assert.True(w.enabled));
+        Assert.InRange(Player.transform.position.x, hall.position.x - 7.5f, hall.position.x - 6.5f);
+
+        // The kill lowers it, and the room's reward lies at its place to be picked up.
+        Object.FindObjectsOfType<Entity>().First(e => e.HasTag("enemy")).GetComponent<CharacterStats>().ForceKillEnemy();
+        EngineLoop.Frames(180);
+        Assert.All(walls, w => Assert.False(w.enabled));
+        Vector2 place = GameObject.Find("reward_location").transform.position;
+        Assert.Contains(Object.FindObjectsOfType<WorldItem>(), w => w.ItemID == "magic_bread" && (Vector2)w.transform.position == place);
+        int bread = YagaGame.CurrentGame.Player.Inventory.GetItemCount("magic_bread");
+        WalkTo(place.x, place.y);
+        EngineLoop.Frames(30);
+        Assert.Equal(bread + 1, YagaGame.CurrentGame.Player.Inventory.GetItemCount("magic_bread"));
+    }
+
+    [Fact]
+    public void TheCellarsBossIsTheVodyanoyMotherWhoHidesAndComesUpAtAnotherPuddleRagesAndTakesHerPuddlesWithHer()
+    {
+        var log = new System.Collections.Generic.List<string>();
+        System.Action<string> output = Debug.Output;
+        Debug.Output = line => { log.Add(line); output(line); };
+        WalkTo(-3.5f, -3.5f);
+        Press("Take", 120);
+        Assert.True(GameObject.Find("HUD/boss_health/bars").activeInHierarchy);
+        Assert.Contains("fmod: start event:/music/boss", log);
+        Assert.DoesNotContain("fmod: start event:/music/combat", log);
+
+        // The player strikes whenever she is up and near; she hides and comes up at another of her
+        // puddles, and rages once below her health target.
+        Entity boss = Object.FindObjectsOfType<Entity>().First(e => e.HasTag("boss"));
+        var puddles = Object.FindObjectsOfType<Entity>().Where(e => e.name == "mama_puddle").ToList();
+        var stats = boss.GetComponent<CharacterStats>();
+        var body = boss.GetComponent<Collider2D>();
+        var comings = new System.Collections.Generic.List<Vector2>();
+        for (int i = 0, struck = -99; i < 4000 && !boss.IsDead; i++)
+        {
+            bool up = body.enabled;
+            if (up && Vector2.Distance(boss.transform.position, Player.transform.position) < 1.3f && i - struck > 66)
+            {
+                struck = i;
+                Press("Melee", 0);
+            }
+            EngineLoop.Frames(1);
+            if (!up && body.enabled) comings.Add(boss.transform.position);
+            Assert.Equal(stats.HealthRatio < 0.5f ? 1.5f : 1f, boss.TimeScaleBase);
+        }
+        Assert.True(boss.IsDead);
+        Assert.True(comings.Count > 1);
+        Assert.All(comings, at => Assert.Contains(puddles, p => (Vector2)p.transform.position == at));
+        Assert.All(comings.Zip(comings.Skip(1)), two => Assert.NotEqual(two.First, two.Second));
+
+        // Her death ends the boss music and takes her puddles.
+        EngineLoop.Frames(150);
+        Debug.Output = output;
+        Assert.Contains("fmod: stop event:/music/boss", log);
+        Assert.All(puddles, p => Assert.True(p == null));
     }
 
     [Fact]
