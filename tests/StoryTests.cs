@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using yaga.code.engine;
+using yaga.code.game;
 using yaga.code.game.behaviours;
 using yaga.code.game.combat;
 using yaga.code.game.combat.datatypes;
@@ -48,6 +49,7 @@ public class StoryTests : HostedGame
     {
         NewGame();
         Assert.Equal(new[] { "1. The forest road", "2. The deep forest" }, Choices());
+        Assert.Null(GameObject.Find("HUD/ivan_ui"));
         Pick(0);
         Assert.Equal("forest", YagaGame.CurrentGame.Narrative.CurrentActiveQuestState.CurrentChapterId);
 
@@ -64,17 +66,28 @@ public class StoryTests : HostedGame
         Assert.Equal("deep_forest", quest.CurrentChapterId);
         Assert.Equal(ProgressState.InProgress, quest.CurrentChapterState);
         Assert.False(Player.IsDead);
+
+        // The deep forest's charm: its enemies strike a quarter harder.
+        var enemy = Object.Instantiate(Resources.Load<GameObject>("combat/vodyanoy"), Player.transform.position + new Vector3(0, 60, 0), Quaternion.identity);
+        EngineLoop.Frames(2);
+        Assert.Equal(10 * 1.25f, enemy.GetComponent<CharacterStats>()[Stat.Damage]);
     }
 
     /// <summary>
-    /// Fallen in the ambush, the crossroad leads to the camp; with the XP bar full, Sudice sums up
-    /// the road there and the perk cards drop, and the card picked is the player's perk.
+    /// A righteous deed is named on its notification and makes the righteous personality the
+    /// dominant one. Fallen in the ambush, the crossroad leads to the camp; with the XP bar full,
+    /// Sudice sums up the road there and the perk cards drop, and the card picked is the player's
+    /// perk; the HUD then shows as in the world.
     /// </summary>
     [Fact]
     public void TheCrossroadOnDeathInTheAmbushLandsInTheCampWhereAFullXPBarOffersThePerks()
     {
         NewGame();
         Pick(0);
+        Globals.Instance.GameActions.ChangeReputation(Player, "righteous", 1);
+        EngineLoop.Frames(2);
+        Assert.Equal("Righteous", GameObject.Find("reputation_notification(Clone)/canvas/notification_frame/text").GetComponent<TMP_Text>().text);
+        Assert.True(YagaGame.CurrentGame.Achievements.AchievementWasAwarded("achievement.personality_righteous"));
         YagaGame.CurrentGame.WorldFlags.UpdateOrCreateNewFlag("ivan_is_during_ambush", "true");
         Player.GetComponent<CharacterStats>().AddXP(999f);
 
@@ -89,12 +102,71 @@ public class StoryTests : HostedGame
         string[] cards = GameObject.Find(Cards).GetComponentsInChildren<UINavigationElementCharmCard>().Select(card => card.CharmDescription.text).ToArray();
         Assert.Equal(new[] { "Lucky Coin", "Quick Hands", "Thick Skin" }, cards.OrderBy(name => name));
 
+        var stats = Player.GetComponent<CharacterStats>();
+        var before = new[] { stats[Stat.AttackSpeed], stats[Stat.Resistance], stats[Stat.Fate] };
         Click(Cards + "/CharmCard(Clone)");
         EngineLoop.Frames(300);
         string perk = Assert.Single(YagaGame.CurrentGame.Player.Charms.GetPersonalCharmIds());
         Assert.Equal(cards[0], Resources.Load<PersonalCharmDefinition>("charms/" + perk).GetDisplayName());
+
+        // The perk's buff is on the player and raises the stat that its card names.
+        Assert.True(Player.GetComponent<yaga.code.game.buffs.BuffHolder>().HasBuff("buff_" + perk));
+        int raised = System.Array.IndexOf(new[] { "perk_quick_hands", "perk_thick_skin", "perk_lucky_coin" }, perk);
+        Assert.True(new[] { stats[Stat.AttackSpeed], stats[Stat.Resistance], stats[Stat.Fate] }[raised] > before[raised]);
         Assert.Equal(0f, YagaGame.CurrentGame.Player.XP);
         Assert.Null(GameObject.Find(Cards));
+        Assert.True(GameObject.Find("HUD/ivan_ui").activeInHierarchy);
+    }
+
+    /// <summary>
+    /// The forest road's chapter brings its rain: the weather's particles play in its level.
+    /// </summary>
+    [Fact]
+    public void TheForestRoadsChapterBringsItsRain()
+    {
+        NewGame();
+        ParticleSystem rain = Object.FindObjectOfType<WeatherSystem>().RainEffect.GetComponent<ParticleSystem>();
+        Assert.False(rain.isPlaying);
+
+        Pick(0);
+        Assert.True(rain.isPlaying);
+    }
+
+    /// <summary>
+    /// The first press during the intro shows its skip prompt and the second skips it; the
+    /// achievement that the skip awards is kept for every slot in global.dat and the pause menu's
+    /// achievements list it as awarded.
+    /// </summary>
+    [Fact]
+    public void SkippingTheIntroAwardsAnAchievementKeptForEverySlotAndListedAsAwarded()
+    {
+        Click("MainMenu(Clone)/Canvas/Content/Root/Play");
+        EngineLoop.Frames(30);
+        Click("SaveSlotsMenu(Clone)/Canvas/Cards/SaveSlotCard(Clone)");
+        EngineLoop.Frames(100);
+        Click("SaveSlotsMenu(Clone)/Canvas/Cards/StoryCard(Clone)");
+        EngineLoop.Frames(300);
+        for (int i = 0; i < 2; i++)
+        {
+            ReInput.Press("AButton");
+            EngineLoop.Frames(2);
+            ReInput.Release("AButton");
+            EngineLoop.Frames(10);
+        }
+        Assert.True(YagaGame.CurrentGame.Achievements.AchievementWasAwarded("achievement.no_time_to_read"));
+        Press("AButton");
+        Press("AButton");
+        Press("AButton");
+        Pick(0);
+
+        var global = JsonUtility.FromJson<GlobalData>(System.IO.File.ReadAllText(System.IO.Path.Combine(Saves, "global.dat")));
+        Assert.Contains("achievement.no_time_to_read", global.AwardedAchievementIds);
+        Press("Menu");
+        EngineLoop.Frames(20);
+        Click("PauseMenu(Clone)/Canvas/Root/Achievements");
+        EngineLoop.Frames(30);
+        UIAchievementCell cell = Object.FindObjectsOfType<UIAchievementCell>().Single(c => c.Name.text == "No time to read");
+        Assert.True(cell.FinishedCheckmark.activeSelf);
     }
 
     /// <summary>
