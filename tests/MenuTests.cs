@@ -281,6 +281,50 @@ public class MenuTests : MenuGame
     }
 }
 
+/// <summary>
+/// The camp's anvil, reached as a chapter's end reaches the camp.
+/// </summary>
+public class AnvilTests : MenuGame
+{
+    const string Forge = "CraftingMenu(Clone)/Canvas/";
+
+    /// <summary>
+    /// The tools' blueprints on the way to the anvil unlock them; the anvil's conversation opens
+    /// the forge, which lists the hammer, the sickle and the shield, where the iron ore makes the
+    /// sickle, and then the salvage bench.
+    /// </summary>
+    [Fact]
+    public void TheAnvilsConversationForgesAnUnlockedToolAndOpensTheSalvageBench()
+    {
+        YagaGame.Stories.HandleChapterEnd(ChapterEndOptions.GoToCrossroads);
+        Assert.True(EngineLoop.FramesUntil(() => GameObject.Find("camp/Anvil") != null && !YagaGame.Director.IsDuringLoading(), 900));
+        int ore = Menus.Inventory.GetItemCount("ore_iron");
+        ReInput.SetAxis("Move Horizontally", -1f);
+        EngineLoop.Frames(45);
+        ReInput.SetAxis("Move Horizontally", 0f);
+
+        Menus.Press("Take");
+        Menus.Press("Dialogue0");
+        EngineLoop.Frames(15);
+        var blueprints = Menus.Cells<UINavigationElementBlueprint>(Forge + "Blueprints/Scroll/Content");
+        Assert.Equal(new[] { "hammer", "tool_sickle", "tool_shield" }, blueprints.Select(c => c.WeaponDefinition.name));
+        Menus.Click(blueprints[1].gameObject);
+        Menus.Click(Forge + "Components/Slots/Ore/OreSlotCell(Clone)");
+        Menus.Click(Menus.Cells<UINavigationElementInventoryItem>(Forge + "Components/Inventory/OreTable/Scroll/Content").First(c => c.ItemID == "ore_iron").gameObject);
+        Menus.Click(Forge + "Components/SelectPrompt/Button");
+        Menus.Click(Forge + "Components/CraftPrompt/Button");
+        Menus.Click(Forge + "Components/Confirmation/ConfirmPrompt/Button");
+        Assert.True(EngineLoop.FramesUntil(() => Menus.Inventory.Tools.Any(t => t.Data.UniqueId == "tool_sickle_ore_iron"), 300));
+        Assert.Equal(ore - 1, Menus.Inventory.GetItemCount("ore_iron"));
+
+        Menus.Press("Take");
+        Menus.Press("Dialogue1");
+        EngineLoop.Frames(5);
+        Menus.Click("SalvageMenu(Clone)/Canvas/ClosePrompt/Button");
+        Assert.False(PixelCrushers.DialogueSystem.DialogueManager.isConversationActive);
+    }
+}
+
 public class PauseMenuTests : MenuGame
 {
     const string Pause = "PauseMenu(Clone)/Canvas/";
@@ -307,5 +351,59 @@ public class PauseMenuTests : MenuGame
         Assert.Null(GameObject.Find(Pause + "Root/Resume"));
         Assert.True(YagaGame.Director.IsDuringLoading());
         Assert.True(EngineLoop.FramesUntil(() => GameObject.Find("MainMenu(Clone)/Canvas/Content/Root/Play") != null, 900));
+    }
+}
+
+/// <summary>
+/// Help, controls and credits, from the main menu's help and options and then from the pause
+/// menu's: each opens over the menu, and its Back goes back to that menu.
+/// </summary>
+public class HelpMenusTests : HostedGame
+{
+    [Fact]
+    public void TheMainAndPauseMenusOpenHelpControlsAndCreditsAndGoBack()
+    {
+        Menus.Click("MainMenu(Clone)/Canvas/Content/Root/HelpAndOptions");
+        OpenEachAndGoBack("MainMenu(Clone)/Canvas/Content/HelpAndOptions/");
+
+        Object.FindObjectsOfType<yaga.code.engine.ui.menus.YagaShowHideScreenManager>().First(m => m.MenuName == "main_menu").CloseMenu();
+        Play();
+        Menus.Press("Menu");
+        EngineLoop.Frames(20);
+        Menus.Click("PauseMenu(Clone)/Canvas/Root/HelpAndOptions");
+        OpenEachAndGoBack("PauseMenu(Clone)/Canvas/HelpAndOptions/");
+    }
+
+    /// <summary>
+    /// Left alone, the credits wait, scroll to their end, wait again and fade out, and the menu
+    /// that opened them shows again.
+    /// </summary>
+    [Fact]
+    public void TheCreditsScrollToTheirEndAndCloseByThemselves()
+    {
+        Menus.Click("MainMenu(Clone)/Canvas/Content/Root/HelpAndOptions");
+        Menus.Click("MainMenu(Clone)/Canvas/Content/HelpAndOptions/Credits");
+        var scroll = GameObject.Find("CreditsMenu(Clone)/credits_menu_canvas/Scroll").GetComponent<ScrollRect>();
+
+        EngineLoop.Frames(300);
+        Assert.True(scroll.verticalNormalizedPosition < 1f);
+        Assert.True(EngineLoop.FramesUntil(() => GameObject.Find("MainMenu(Clone)/Canvas/Content/HelpAndOptions/Credits") != null, 1200));
+        Assert.True(scroll.verticalNormalizedPosition <= 0f);
+    }
+
+    static void OpenEachAndGoBack(string menu)
+    {
+        foreach ((string button, string back) in new[]
+        {
+            ("Help", "HintsMenu(Clone)/Canvas/BackPrompt/Button"),
+            ("Controls", "ControllerButtonsMenu(Clone)/controller_buttons_layout_canvas/bottom_bar/back_indicator/Button"),
+            ("Credits", "CreditsMenu(Clone)/credits_menu_canvas/tooltips/prompt_back/Button"),
+        })
+        {
+            Menus.Click(menu + button);
+            Assert.Null(GameObject.Find(menu + button));
+            Menus.Click(back);
+            Assert.NotNull(GameObject.Find(menu + button));
+        }
     }
 }
