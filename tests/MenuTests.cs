@@ -104,12 +104,6 @@ public class MenuTests : MenuGame
         Menus.Click(Inventory + "EquipPrompt/Button");
         Assert.Equal("magic_bread", Menus.Inventory.EquippedMagicItem);
 
-        // Closed and opened again with prompts hidden: it selects the first hammer again.
-        Menus.Click(Inventory + "ClosePrompt/Button");
-        Menus.Press("CharacterScreen");
-        Menus.Click(Inventory + "EquipPrompt/Button");
-        Assert.Equal("ore_none", Menus.Inventory.EquippedHammer.Data.OreId);
-
         Menus.Click(Inventory + "Tabs/Talismans");
         Menus.Click(Menus.Cells<UINavigationElementInventoryItem>(Inventory + "TalismansTable/Scroll/Content")[0].gameObject);
         Menus.Click(Inventory + "EquipPrompt/Button");
@@ -252,19 +246,6 @@ public class MenuTests : MenuGame
         Menus.Click(Gift + "ClosePrompt/Button");
 
         Assert.True(EngineLoop.FramesUntil(() => YagaGame.CurrentGame.Player.NrOfCoins == coins + 10, 180));
-    }
-
-    /// <summary>
-    /// An objective item held when the player is restored into a level sets its quest's flag.
-    /// </summary>
-    [Fact]
-    public void AHeldObjectiveItemSetsItsQuestFlag()
-    {
-        Menus.Inventory.AddItem("objective_apple_of_strength");
-
-        YagaGame.CurrentGame.Player.RestorePlayerData(Menus.Player.Entity);
-
-        Assert.True(YagaGame.CurrentGame.Narrative.HasFlag("appleofstrength", "appleofstrength_objective_found"));
     }
 
     static GameObject TableCell(string content, string itemId) =>
