@@ -12,6 +12,8 @@ public static class Program
 {
     public static int Main(string[] args)
     {
+        bool quitRequested = false;
+        Application.quitting += () => quitRequested = true;
         SceneManager.LoadScene("boot");
         TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
         string line;
@@ -22,7 +24,7 @@ public static class Program
             switch (words[0])
             {
                 case "frames":
-                    EngineLoop.Frames(int.Parse(words[1]));
+                    EngineLoop.FramesUntil(() => quitRequested, int.Parse(words[1]));
                     Console.WriteLine("frame " + Time.frameCount);
                     break;
                 case "type":
@@ -71,6 +73,11 @@ public static class Program
                 default:
                     Console.WriteLine("unknown command: " + line);
                     break;
+            }
+            if (quitRequested)
+            {
+                Console.WriteLine("quit requested");
+                return 0;
             }
         }
         return 0;

@@ -39,19 +39,25 @@ public class BootTests : HostedGame
     [Fact]
     public void TheHostsScreenLeavesOutWhatIsFadedOutAndShowsTheCameraAndTheFade()
     {
-        string script = Path.Combine(Saves, "lines.txt");
-        File.WriteAllLines(script, new[] { "frames 360", "screen" });
-        var log = new StringWriter();
-        TextWriter console = System.Console.Out;
-        System.Console.SetOut(log);
-        try { Program.Main(new[] { script }); }
-        finally { System.Console.SetOut(console); }
+        var log = RunHost("frames 360", "screen");
 
         Assert.Contains("button MainMenu(Clone)/Canvas/Content/Root/Play", log.ToString());
         Assert.DoesNotContain("LoadingScreen(Clone)/Hint", log.ToString());
         Assert.Contains("camera Globals/InGameCamera_shaker/InGameCamera: offset (0.00, 0.00)", log.ToString());
         Assert.Contains("fade: alpha 0.00", log.ToString());
         Assert.Contains("level bounds Center: (", log.ToString());
+    }
+
+    /// <summary>
+    /// The main menu's Quit ends the start, as the engine's player does: no line after it runs.
+    /// </summary>
+    [Fact]
+    public void TheMainMenusQuitEndsTheHost()
+    {
+        var log = RunHost("frames 360", "click " + MainMenu + "Content/Root/Quit", "screen");
+
+        Assert.EndsWith("quit requested", log.ToString().TrimEnd());
+        Assert.DoesNotContain("button " + MainMenu, log.ToString());
     }
 
     [Fact]
@@ -133,6 +139,21 @@ public class BootTests : HostedGame
         Start();
 
         Assert.False(YagaGame.MetaData.Settings.IsBloodEnabled);
+    }
+
+    /// <summary>
+    /// The host's Main run on the given lines; what it printed.
+    /// </summary>
+    StringWriter RunHost(params string[] lines)
+    {
+        string script = Path.Combine(Saves, "lines.txt");
+        File.WriteAllLines(script, lines);
+        var log = new StringWriter();
+        TextWriter console = System.Console.Out;
+        System.Console.SetOut(log);
+        try { Program.Main(new[] { script }); }
+        finally { System.Console.SetOut(console); }
+        return log;
     }
 
     /// <summary>
