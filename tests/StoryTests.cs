@@ -75,7 +75,7 @@ public class StoryTests : HostedGame
 
     /// <summary>
     /// A righteous deed is named on its notification and makes the righteous personality the
-    /// dominant one. Fallen in the ambush, the crossroad leads to the camp; with the XP bar full,
+    /// dominant one, whose achievement global.dat keeps at once. Fallen in the ambush, the crossroad leads to the camp; with the XP bar full,
     /// Sudice sums up the road there and the perk cards drop, and the card picked is the player's
     /// perk; the HUD then shows as in the world.
     /// </summary>
@@ -88,6 +88,7 @@ public class StoryTests : HostedGame
         EngineLoop.Frames(2);
         Assert.Equal("Righteous", GameObject.Find("reputation_notification(Clone)/canvas/notification_frame/text").GetComponent<TMP_Text>().text);
         Assert.True(YagaGame.CurrentGame.Achievements.AchievementWasAwarded("achievement.personality_righteous"));
+        Assert.Contains("achievement.personality_righteous", JsonUtility.FromJson<GlobalData>(System.IO.File.ReadAllText(System.IO.Path.Combine(Saves, "global.dat"))).AwardedAchievementIds);
         YagaGame.CurrentGame.WorldFlags.UpdateOrCreateNewFlag("ivan_is_during_ambush", "true");
         Player.GetComponent<CharacterStats>().AddXP(999f);
 

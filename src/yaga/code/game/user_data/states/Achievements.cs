@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using yaga.code.game.scriptableobjects;
 using yaga.code.game.user_data.data;
+using yaga.code.game.utils;
 
 namespace yaga.code.game.user_data.states
 {
@@ -20,13 +21,15 @@ namespace yaga.code.game.user_data.states
         }
 
         /// <summary>
-        /// An achievement is awarded once; awarding it again does nothing.
+        /// An achievement is awarded once, and kept in the global data at once; awarding it again
+        /// does nothing.
         /// </summary>
         public void AwardAchievement(string achievementId)
         {
             if (!AchievementWasAwarded(achievementId))
             {
                 awardedAchievementIds.Add(achievementId);
+                YagaGame.MetaData.GameSaves.SaveGlobalData();
             }
         }
 

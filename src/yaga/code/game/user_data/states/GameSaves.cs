@@ -144,7 +144,7 @@ namespace yaga.code.game.user_data.states
             SaveGlobalData();
         }
 
-        private void SaveGlobalData()
+        internal void SaveGlobalData()
         {
             MetaData.WriteFile(GlobalDataFile, data);
         }
