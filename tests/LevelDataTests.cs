@@ -65,7 +65,7 @@ public class LevelDataTests : HostedGame
         Assert.Equal("5", GameObject.Find("HUD/body_parts/count").GetComponent<Text>().text);
         Assert.Contains(Object.FindObjectsOfType<TMPro.TMP_Text>(), text => text.text == "+5 body parts");
 
-        Transform icons = GameObject.Find("HUD/minimap/root/icons").transform;
+        Transform icons = GameObject.Find("HUD/ivan_ui/minimap/root/icons").transform;
         Assert.True(EngineLoop.FramesUntil(() => icons.childCount == 1, 600));
         Assert.Same(GameObject.Find("map/quests/quest_start(Clone)/clearing/Vendor").GetComponent<MinimapIconMarker>(), icons.GetChild(0).GetComponent<MinimapIconInstance>().source);
     }
