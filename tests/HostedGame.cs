@@ -81,6 +81,7 @@ public abstract class HostedGame : IDisposable
     {
         Quit();
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", null);
+        Environment.SetEnvironmentVariable("GAME_DEV_BUILD", null);
         Directory.Delete(Saves, true);
     }
 }
