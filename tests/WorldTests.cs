@@ -248,12 +248,13 @@ public class WorldTests : HostedGame
         Transform hall = GameObject.Find("hall").transform;
         var walls = hall.GetComponentInChildren<CombatBlockerArena>().GetComponentsInChildren<BoxCollider2D>();
 
-        // The fight has raised the blocker that the map generator built: walking west stops at its wall.
-        ReInput.SetAxis("Move Horizontally", -1f);
-        EngineLoop.Frames(200);
-        ReInput.SetAxis("Move Horizontally", 0f);
+        // The fight has raised the blocker that the map generator built: walking to the hall's
+        // portal, on the road out, stops at its wall, and the portal is out of reach.
+        Vector2 portal = GameObject.Find("portal_to_clearing").transform.position;
+        WalkTo(portal.x, portal.y);
+        Press("Take", 120);
         Assert.All(walls, w => Assert.True(w.enabled));
-        Assert.InRange(Player.transform.position.x, hall.position.x - 7.5f, hall.position.x - 6.5f);
+        Assert.InRange(Player.transform.position.x, hall.position.x + 6.5f, hall.position.x + 7.5f);
 
         // The kill lowers it, and the room's reward lies at its place to be picked up.
         Object.FindObjectsOfType<Entity>().First(e => e.HasTag("enemy")).GetComponent<CharacterStats>().ForceKillEnemy();
