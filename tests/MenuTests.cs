@@ -127,12 +127,20 @@ public class MenuTests : MenuGame
     }
 
     /// <summary>
-    /// Each item named on the debug console drops by the player: an entry erased with backspaces
-    /// leaves room for the next one.
+    /// A release build has no debug console. In a development build, each item named on it drops
+    /// by the player: an entry erased with backspaces leaves room for the next one.
     /// </summary>
     [Fact]
-    public void TheDebugConsoleDropsEachItemTypedAfterTheLastIsErased()
+    public void TheDebugConsoleOfADevelopmentBuildDropsEachItemTypedAfterTheLastIsErased()
     {
+        Input.Release(KeyCode.Backslash);
+        EngineLoop.Frames(1);
+        Assert.DoesNotContain(Object.FindObjectsOfType<DebugConsole>(), console => console.isActiveAndEnabled);
+
+        System.Environment.SetEnvironmentVariable("GAME_DEV_BUILD", "1");
+        Quit();
+        Start();
+        Play();
         var before = Object.FindObjectsOfType<WorldItem>();
         foreach (string entry in new[] { "magic_bread", new string('\b', "magic_bread".Length) + "ore_iron" })
         {
@@ -311,17 +319,21 @@ public class PauseMenuTests : MenuGame
     const string Pause = "PauseMenu(Clone)/Canvas/";
 
     /// <summary>
-    /// The Menu button stops the game under the pause menu; quitting to the main menu asks first,
-    /// and the yes leaves both menus for the game's start: its level loads again under the title.
+    /// The Menu button stops the game under the pause menu, which hides the HUD with its minimap;
+    /// quitting to the main menu asks first, and the yes leaves both menus for the game's start:
+    /// its level loads again under the title.
     /// </summary>
     [Fact]
     public void TheMenuButtonPausesAndAConfirmedQuitGoesBackToTheTitle()
     {
+        GameObject minimap = GameObject.Find("HUD/ivan_ui/minimap");
+        Assert.True(minimap.activeInHierarchy);
         Menus.Press("Menu");
         EngineLoop.Frames(20);
 
         Assert.NotNull(GameObject.Find(Pause + "Root/Resume"));
         Assert.Equal(0f, Menus.Player.Entity.GetElapsedGameTime());
+        Assert.False(minimap.activeInHierarchy);
 
         Menus.Click(Pause + "Root/QuitToMainMenu");
         EngineLoop.Frames(20);
