@@ -112,6 +112,37 @@ public class MenuTests : MenuGame
     }
 
     /// <summary>
+    /// The cheats' hammers and tools of every ore show their icons and names, and the silver hammer's
+    /// Details show the silver's row: its icon and what it gives the hammer.
+    /// </summary>
+    [Fact]
+    public void TheCheatsWeaponsOfEveryOreShowTheirIconsNamesAndOreRows()
+    {
+        var cheats = new GameObject().AddComponent<yaga.code.engine.ui.menus.CheatsMenuManager>();
+        cheats.AddHammers();
+        cheats.AddTools();
+        Menus.Press("CharacterScreen");
+
+        foreach (var table in new[] { "Hammers", "Tools" })
+        {
+            Menus.Click(Inventory + "Tabs/" + table);
+            foreach (var cell in Menus.Cells<UINavigationElementInventoryItem>(Inventory + table + "Table/Scroll/Content").Where(c => c.Weapon != null))
+            {
+                Assert.NotNull(cell.Foreground.sprite);
+                Menus.Click(cell.gameObject);
+                Assert.DoesNotContain("_ore_", GameObject.Find(Inventory + "Selected/Name").GetComponent<TMPro.TextMeshProUGUI>().text);
+            }
+        }
+
+        Menus.Click(Inventory + "Tabs/Hammers");
+        Menus.Click(Menus.Cells<UINavigationElementInventoryItem>(Inventory + "HammersTable/Scroll/Content").First(c => c.Weapon?.Data.OreId == "ore_silver").gameObject);
+        Menus.Click(Inventory + "DetailsPrompt/Button");
+        var oreRow = GameObject.Find(Inventory + "WeaponDetails/Enhancements").GetComponentInChildren<EhancementProperty>();
+        Assert.Equal("ui_ore_silver", oreRow.EnhancementThumbnail.sprite.name);
+        Assert.Equal("The hammer strikes critically more often.", oreRow.EnhancementDescription.text);
+    }
+
+    /// <summary>
     /// Closed and opened again, the character screen lists what the inventory holds then.
     /// </summary>
     [Fact]
