@@ -112,6 +112,25 @@ public class MenuTests : MenuGame
     }
 
     /// <summary>
+    /// The gear panel follows the Equip and Unequip prompts (AButton) at once, with no tab change.
+    /// </summary>
+    [Fact]
+    public void TheGearPanelShowsTheCornOnlyWhileItIsEquipped()
+    {
+        Menus.Inventory.AddItem("talisman_enchanted_corn");
+        Menus.Press("CharacterScreen");
+        Menus.Click(Inventory + "Tabs/Talismans");
+        Menus.Click(Menus.Cells<UINavigationElementInventoryItem>(Inventory + "TalismansTable/Scroll/Content")[0].gameObject);
+        Image slot = GameObject.Find(Inventory + "Gear/Talisman1/Foreground").GetComponent<Image>();
+
+        Menus.Press("AButton");
+        Assert.True(slot.isActiveAndEnabled);
+        Assert.Equal("ui_talisman_enchanted_corn", slot.sprite.name);
+        Menus.Press("AButton");
+        Assert.False(slot.isActiveAndEnabled);
+    }
+
+    /// <summary>
     /// Closed and opened again, the character screen lists what the inventory holds then.
     /// </summary>
     [Fact]

@@ -337,7 +337,7 @@ public class InventoryMenuManager : InventoryDelegate, DetailsScreenDelegate
     }
 
     GetCurrentTableController().UpdateCellsWithEquipState();
-    UpdateCurrentEquipedTalismans();
+    UpdateCurrentEquipment(null);
   }
 
   protected virtual void OnEquip(ControllerAwarePrompt sender)
@@ -371,6 +371,7 @@ public class InventoryMenuManager : InventoryDelegate, DetailsScreenDelegate
     }
 
     GetCurrentTableController().UpdateCellsWithEquipState();
+    UpdateCurrentEquipment(null);
   }
 
   public void OnDrop(ControllerAwarePrompt sender)
