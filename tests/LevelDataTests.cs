@@ -22,7 +22,7 @@ public class LevelDataTests : HostedGame
     /// <summary>
     /// The lines that the game logs while the action runs.
     /// </summary>
-    static List<string> Logged(Action action)
+    internal static List<string> Logged(Action action)
     {
         var log = new List<string>();
         Action<string> output = Debug.Output;

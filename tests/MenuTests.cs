@@ -352,6 +352,20 @@ public class PauseMenuTests : MenuGame
         Assert.True(YagaGame.Director.IsDuringLoading());
         Assert.True(EngineLoop.FramesUntil(() => GameObject.Find("MainMenu(Clone)/Canvas/Content/Root/Play") != null, 900));
     }
+
+    /// <summary>
+    /// Under the pause menu the player's input map holds no movement: Move held plays no run.
+    /// </summary>
+    [Fact]
+    public void MoveHeldUnderThePauseMenuLogsNoFootstep()
+    {
+        Menus.Press("Menu");
+        EngineLoop.Frames(20);
+        Assert.NotNull(GameObject.Find(Pause + "Root/Resume"));
+
+        ReInput.SetAxis("Move Horizontally", 1f);
+        Assert.DoesNotContain("fmod: start event:/ivan/ivan_footstep", LevelDataTests.Logged(() => EngineLoop.Frames(60)));
+    }
 }
 
 /// <summary>

@@ -1,5 +1,6 @@
 // Stand-in for Rewired's Player and controllers: the buttons and axes of the actions that the host sets
-// (see ReInput), the controllers given to a player and its controller maps, held by name.
+// (see ReInput), the controllers given to a player and its controller maps, held by name. The actions that
+// data/rewired/map_categories.json puts in a map category are read only while the player has such a map enabled.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,10 +18,15 @@ namespace Rewired
         public string name { get; }
         public ControllerHelper controllers { get; }
 
-        public bool GetButton(string actionName) => Buttons.Held(actionName);
-        public bool GetButtonDown(string actionName) => Buttons.Down(actionName);
-        public bool GetButtonUp(string actionName) => Buttons.Up(actionName);
-        public float GetAxis(string actionName) => Buttons.Axis(actionName);
+        public bool GetButton(string actionName) => Mapped(actionName) && Buttons.Held(actionName);
+        public bool GetButtonDown(string actionName) => Mapped(actionName) && Buttons.Down(actionName);
+        public bool GetButtonUp(string actionName) => Mapped(actionName) && Buttons.Up(actionName);
+        public float GetAxis(string actionName) => Mapped(actionName) ? Buttons.Axis(actionName) : 0f;
+
+        /// <summary>An action that a map category holds is read only while a map of that category is enabled.</summary>
+        bool Mapped(string actionName) =>
+            !Buttons.Categories.Values.Any(actions => actions.Contains(actionName)) ||
+            controllers.maps.GetAllMaps().Any(m => m.enabled && Buttons.Categories.TryGetValue(m.categoryName, out string[] actions) && actions.Contains(actionName));
 
         public sealed class ControllerHelper
         {

@@ -4,7 +4,9 @@
 // GetButtonUp on the frame after the release. The host's input counts as the keyboard's.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using Newtonsoft.Json;
 using UnityEngine;
 
 namespace Rewired
@@ -81,6 +83,12 @@ namespace Rewired
         internal static bool AnyHeld => states.Keys.Any(Held);
         internal static bool AnyDown => states.Keys.Any(Down);
         internal static float Axis(string action) => axes.TryGetValue(action, out float value) ? value : 0f;
+
+        static Dictionary<string, string[]> categories;
+
+        /// <summary>The actions of each map category that data/rewired/map_categories.json lists.</summary>
+        internal static Dictionary<string, string[]> Categories => categories ??=
+            JsonConvert.DeserializeObject<Dictionary<string, string[]>>(File.ReadAllText(Path.Combine(Assets.DataRoot, "rewired", "map_categories.json")));
     }
 
     /// <summary>Sent when a controller connects; the stand-in has no devices to connect.</summary>
