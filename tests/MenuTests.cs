@@ -143,6 +143,25 @@ public class MenuTests : MenuGame
     }
 
     /// <summary>
+    /// The gear panel follows the Equip and Unequip prompts (AButton) at once, with no tab change.
+    /// </summary>
+    [Fact]
+    public void TheGearPanelShowsTheCornOnlyWhileItIsEquipped()
+    {
+        Menus.Inventory.AddItem("talisman_enchanted_corn");
+        Menus.Press("CharacterScreen");
+        Menus.Click(Inventory + "Tabs/Talismans");
+        Menus.Click(Menus.Cells<UINavigationElementInventoryItem>(Inventory + "TalismansTable/Scroll/Content")[0].gameObject);
+        Image slot = GameObject.Find(Inventory + "Gear/Talisman1/Foreground").GetComponent<Image>();
+
+        Menus.Press("AButton");
+        Assert.True(slot.isActiveAndEnabled);
+        Assert.Equal("ui_talisman_enchanted_corn", slot.sprite.name);
+        Menus.Press("AButton");
+        Assert.False(slot.isActiveAndEnabled);
+    }
+
+    /// <summary>
     /// Closed and opened again, the character screen lists what the inventory holds then.
     /// </summary>
     [Fact]
@@ -375,6 +394,20 @@ public class PauseMenuTests : MenuGame
         Assert.Null(GameObject.Find(Pause + "Root/Resume"));
         Assert.True(YagaGame.Director.IsDuringLoading());
         Assert.True(EngineLoop.FramesUntil(() => GameObject.Find("MainMenu(Clone)/Canvas/Content/Root/Play") != null, 900));
+    }
+
+    /// <summary>
+    /// Under the pause menu the player's input map holds no movement: Move held plays no run.
+    /// </summary>
+    [Fact]
+    public void MoveHeldUnderThePauseMenuLogsNoFootstep()
+    {
+        Menus.Press("Menu");
+        EngineLoop.Frames(20);
+        Assert.NotNull(GameObject.Find(Pause + "Root/Resume"));
+
+        ReInput.SetAxis("Move Horizontally", 1f);
+        Assert.DoesNotContain("fmod: start event:/ivan/ivan_footstep", LevelDataTests.Logged(() => EngineLoop.Frames(60)));
     }
 }
 
