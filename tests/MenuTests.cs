@@ -175,6 +175,21 @@ public class MenuTests : MenuGame
     }
 
     /// <summary>
+    /// Once the blueprint is picked the ore slot has the focus: AButton opens the ores, and
+    /// AButton again puts the first of them, the new game's iron ore, in the slot.
+    /// </summary>
+    [Fact]
+    public void AfterTheBlueprintAButtonTakesTheFirstOre()
+    {
+        OpenForgeOnHammer();
+        Menus.Press("AButton");
+        Menus.Press("AButton");
+
+        var slot = GameObject.Find(Forge + "Components/Slots/Ore/OreSlotCell(Clone)").GetComponent<UINavigationElementSelectedMaterial>();
+        Assert.Equal("ore_iron", slot.RepresentedItem?.Id);
+    }
+
+    /// <summary>
     /// With no ore in the inventory the ore slot stays empty, the craft prompt is not offered and
     /// its button does nothing: no weapon, the enhancement kept.
     /// </summary>
