@@ -5,7 +5,11 @@ using Rewired;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using yaga.code.engine;
 using yaga.code.game;
+using yaga.code.game.behaviours;
+using yaga.code.game.combat;
+using yaga.code.game.combat.datatypes;
 using yaga.code.game.utils;
 using Object = UnityEngine.Object;
 
@@ -52,6 +56,33 @@ public class LevelDataTests : HostedGame
         Assert.DoesNotContain("fmod: start event:/ivan/ivan_footstep", Logged(() => EngineLoop.Frames(60)));
         List<string> run = Logged(() => WorldTests.WalkTo(3f, 0f));
         Assert.True(run.Count(line => line == "fmod: start event:/ivan/ivan_footstep") >= 2);
+    }
+
+    /// <summary>
+    /// Ivan's sounds are named after the animations that start them: a dodge, a death by a blow and
+    /// the revive log theirs.
+    /// </summary>
+    [Fact]
+    public void TheDodgeTheDeathAndTheReviveLogTheirSounds()
+    {
+        Start();
+        Play();
+        var enemy = Object.Instantiate(Resources.Load<GameObject>("combat/vodyanoy"), Player.transform.position + new Vector3(0, 60, 0), Quaternion.identity).GetComponent<Entity>();
+
+        List<string> log = Logged(() =>
+        {
+            WorldTests.Press("Dodge", 60);
+            for (int i = 0; i < 10 && !Player.IsDead; i++)
+            {
+                CombatRules.ResolveAttackDamage(enemy, Player, new AttackValues { ComputedDamage = 1000 }, Vector2.right, default, false, true);
+                EngineLoop.Frames(60);
+            }
+            Player.GetComponent<CharacterState>().Revive();
+            EngineLoop.Frames(60);
+        });
+        Assert.Contains("fmod: start event:/ivan/ivan_dodge", log);
+        Assert.Contains("fmod: start event:/ivan/ivan_death", log);
+        Assert.Contains("fmod: start event:/ivan/ivan_revive", log);
     }
 
     [Fact]
