@@ -1,4 +1,6 @@
+using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using PixelCrushers.DialogueSystem;
 using Rewired;
 using UnityEngine;
@@ -340,5 +342,41 @@ public class WorldTests : HostedGame
 
         // He thanks the player once the item has reached him.
         Assert.True(EngineLoop.FramesUntil(() => Subtitle() == "Bless you, smith! Hic...", 240));
+    }
+}
+
+/// <summary>
+/// README's lines as the host plays them.
+/// </summary>
+public class ReadmeLinesTests : HostedGame
+{
+    public ReadmeLinesTests() : base(start: false)
+    {
+    }
+
+    /// <summary>
+    /// The cellar's lines, played straight after the new game's and the story's, end with the
+    /// vodyanoy mother's death.
+    /// </summary>
+    [Fact]
+    public void TheCellarsLinesStraightAfterTheStoryEndWithHerDeath()
+    {
+        var root = new DirectoryInfo(System.AppContext.BaseDirectory);
+        while (!File.Exists(Path.Combine(root.FullName, "README.md"))) root = root.Parent;
+        string[] blocks = Regex.Matches(File.ReadAllText(Path.Combine(root.FullName, "README.md")), "```\n(.*?)```", RegexOptions.Singleline)
+            .Select(m => m.Groups[1].Value.Replace("quit\n", "")).ToArray();
+        string world = blocks.First(b => b.Contains("# the portal to the cellar"));
+        string script = Path.Combine(Saves, "lines.txt");
+        File.WriteAllText(script, blocks[0] + blocks[1] + world.Substring(world.IndexOf("# the portal to the cellar")));
+
+        var log = new StringWriter();
+        TextWriter console = System.Console.Out;
+        System.Console.SetOut(log);
+        try { Program.Main(new[] { script }); }
+        finally { System.Console.SetOut(console); }
+
+        string cellar = log.ToString().Substring(log.ToString().IndexOf("fmod: start event:/music/boss"));
+        Assert.Contains("fmod: start event:/characters/vodyanoy/vodyanoy_death", cellar);
+        Assert.Contains("fmod: stop event:/music/boss", cellar);
     }
 }
