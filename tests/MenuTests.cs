@@ -371,6 +371,23 @@ public class HelpMenusTests : HostedGame
     }
 
     /// <summary>
+    /// The options' Controls open the controls over the options, and their Back goes back to them.
+    /// </summary>
+    [Fact]
+    public void TheOptionsOpenTheControlsAndGoBack()
+    {
+        const string Controls = "OptionsMenu(Clone)/options_menu_canvas/background/Controls";
+        Menus.Click("MainMenu(Clone)/Canvas/Content/Root/HelpAndOptions");
+        Menus.Click("MainMenu(Clone)/Canvas/Content/HelpAndOptions/Options");
+        EngineLoop.Frames(20);
+
+        Menus.Click(Controls);
+        Assert.Null(GameObject.Find(Controls));
+        Menus.Click("ControllerButtonsMenu(Clone)/controller_buttons_layout_canvas/bottom_bar/back_indicator/Button");
+        Assert.NotNull(GameObject.Find(Controls));
+    }
+
+    /// <summary>
     /// Left alone, the credits wait, scroll to their end, wait again and fade out, and the menu
     /// that opened them shows again.
     /// </summary>
