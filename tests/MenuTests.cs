@@ -233,6 +233,21 @@ public class MenuTests : MenuGame
     }
 
     /// <summary>
+    /// Once the blueprint is picked the ore slot has the focus: AButton opens the ores, and
+    /// AButton again puts the first of them, the new game's iron ore, in the slot.
+    /// </summary>
+    [Fact]
+    public void AfterTheBlueprintAButtonTakesTheFirstOre()
+    {
+        OpenForgeOnHammer();
+        Menus.Press("AButton");
+        Menus.Press("AButton");
+
+        var slot = GameObject.Find(Forge + "Components/Slots/Ore/OreSlotCell(Clone)").GetComponent<UINavigationElementSelectedMaterial>();
+        Assert.Equal("ore_iron", slot.RepresentedItem?.Id);
+    }
+
+    /// <summary>
     /// With no ore in the inventory the ore slot stays empty, the craft prompt is not offered and
     /// its button does nothing: no weapon, the enhancement kept.
     /// </summary>
@@ -429,6 +444,23 @@ public class HelpMenusTests : HostedGame
         EngineLoop.Frames(20);
         Menus.Click("PauseMenu(Clone)/Canvas/Root/HelpAndOptions");
         OpenEachAndGoBack("PauseMenu(Clone)/Canvas/HelpAndOptions/");
+    }
+
+    /// <summary>
+    /// The options' Controls open the controls over the options, and their Back goes back to them.
+    /// </summary>
+    [Fact]
+    public void TheOptionsOpenTheControlsAndGoBack()
+    {
+        const string Controls = "OptionsMenu(Clone)/options_menu_canvas/background/Controls";
+        Menus.Click("MainMenu(Clone)/Canvas/Content/Root/HelpAndOptions");
+        Menus.Click("MainMenu(Clone)/Canvas/Content/HelpAndOptions/Options");
+        EngineLoop.Frames(20);
+
+        Menus.Click(Controls);
+        Assert.Null(GameObject.Find(Controls));
+        Menus.Click("ControllerButtonsMenu(Clone)/controller_buttons_layout_canvas/bottom_bar/back_indicator/Button");
+        Assert.NotNull(GameObject.Find(Controls));
     }
 
     /// <summary>
