@@ -356,27 +356,27 @@ public class ReadmeLinesTests : HostedGame
     }
 
     /// <summary>
-    /// The cellar's lines, played straight after the new game's and the story's, end with the
-    /// vodyanoy mother's death.
+    /// README's world lines, played after the new game's and the story's by the host in a process of
+    /// its own, as a new user runs them, end the cellar with the vodyanoy mother's death.
     /// </summary>
     [Fact]
-    public void TheCellarsLinesStraightAfterTheStoryEndWithHerDeath()
+    public void TheWorldsLinesEndTheCellarWithHerDeath()
     {
         var root = new DirectoryInfo(System.AppContext.BaseDirectory);
         while (!File.Exists(Path.Combine(root.FullName, "README.md"))) root = root.Parent;
         string[] blocks = Regex.Matches(File.ReadAllText(Path.Combine(root.FullName, "README.md")), "```\n(.*?)```", RegexOptions.Singleline)
             .Select(m => m.Groups[1].Value.Replace("quit\n", "")).ToArray();
-        string world = blocks.First(b => b.Contains("# the portal to the cellar"));
         string script = Path.Combine(Saves, "lines.txt");
-        File.WriteAllText(script, blocks[0] + blocks[1] + world.Substring(world.IndexOf("# the portal to the cellar")));
+        File.WriteAllText(script, blocks[0] + blocks[1] + blocks.First(b => b.Contains("# the portal to the cellar")));
+        var start = new System.Diagnostics.ProcessStartInfo("dotnet") { RedirectStandardOutput = true };
+        start.ArgumentList.Add(Path.Combine(System.AppContext.BaseDirectory, "Host.dll"));
+        start.ArgumentList.Add(script);
+        start.Environment["GAME_DATA_DIR"] = Saves;
+        using var host = System.Diagnostics.Process.Start(start);
+        string log = host.StandardOutput.ReadToEnd();
+        host.WaitForExit();
 
-        var log = new StringWriter();
-        TextWriter console = System.Console.Out;
-        System.Console.SetOut(log);
-        try { Program.Main(new[] { script }); }
-        finally { System.Console.SetOut(console); }
-
-        string cellar = log.ToString().Substring(log.ToString().IndexOf("fmod: start event:/music/boss"));
+        string cellar = log.Substring(log.IndexOf("fmod: start event:/music/boss"));
         Assert.Contains("fmod: start event:/characters/vodyanoy/vodyanoy_death", cellar);
         Assert.Contains("fmod: stop event:/music/boss", cellar);
     }
