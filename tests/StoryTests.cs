@@ -75,9 +75,9 @@ public class StoryTests : HostedGame
 
     /// <summary>
     /// A righteous deed is named on its notification and makes the righteous personality the
-    /// dominant one, whose achievement global.dat keeps at once. Fallen in the ambush, the crossroad leads to the camp; with the XP bar full,
-    /// Sudice sums up the road there and the perk cards drop, and the card picked is the player's
-    /// perk; the HUD then shows as in the world.
+    /// dominant one, whose achievement global.dat keeps at once. Fallen in the ambush, the crossroad
+    /// leads to the camp; with the XP bar full, Sudice sums up the road there and the perk cards
+    /// drop, and the card picked is the player's perk; the HUD then shows as in the world.
     /// </summary>
     [Fact]
     public void TheCrossroadOnDeathInTheAmbushLandsInTheCampWhereAFullXPBarOffersThePerks()

@@ -492,8 +492,8 @@ namespace yaga.code.game
             CancelActionPrompt.SetPlayerController(playerController, 0.0f);
             CraftActionPrompt.SetPlayerController(playerController, 0.0f);
             // Default is not one of the four cases in OnSelect or OnCancel, so select and cancel
-            // do nothing until an ore or enhancement slot is focused (the ore row focuses its slot
-            // on its next update) and a slot-selected callback sets a real state.
+            // do nothing until the player focuses an ore or enhancement slot and a slot-selected
+            // callback sets a real state.
             componentSelectionState = ComponentSelectionState.ComponentSelectionStateDefault;
             CraftingConfirmationManager.ResetMenu(playerController, this);
             EnhancementsTableManager.ResetMenu(playerController, this);
