@@ -64,6 +64,7 @@ public class BootTests : HostedGame
     public void NewGameIsWrittenToItsSlotAndListedOnTheNextStart()
     {
         Start();
+        Assert.Equal("Start Game", Text(MainMenu + "Content/Root/Play"));
         Click(MainMenu + "Content/Root/Play");
         EngineLoop.Frames(30);
         Click(SaveSlots + "Cards/SaveSlotCard(Clone)");
@@ -77,6 +78,7 @@ public class BootTests : HostedGame
 
         Quit();
         Start();
+        Assert.Equal("Resume Game", Text(MainMenu + "Content/Root/Play"));
         Click(MainMenu + "Content/Root/SaveSlots");
         EngineLoop.Frames(30);
 

@@ -62,4 +62,30 @@ public class DialogueTests : HostedGame
         Press("AButton");
         Assert.False(DialogueManager.isConversationActive);
     }
+
+    /// <summary>
+    /// The gift screen closing in the middle of his conversation leaves the HUD hidden; it shows
+    /// when the conversation ends.
+    /// </summary>
+    [Fact]
+    public void TheHudStaysHiddenAfterTheGiftScreenUntilTheConversationEnds()
+    {
+        GameObject hud = GameObject.Find("HUD").transform.Find("ivan_ui").gameObject;
+        Player.transform.position = Object.FindObjectOfType<DrunkardBehaviour>().transform.position + new Vector3(1, 0, 0);
+        EngineLoop.Frames(30);
+        Press("Take");
+        for (int i = 0; i < 60 && !DialogueManager.isConversationActive; i++) EngineLoop.Frames(1);
+        EngineLoop.Frames(60);
+        Press("AButton");
+        Press("Dialogue2");
+        Press("AButton");
+        GameObject.Find("GiftMenu(Clone)/Canvas/GiftPrompt/Button").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        EngineLoop.Frames(180);
+
+        Assert.Equal("Bless you, smith! Hic...", Subtitle());
+        Assert.False(hud.activeSelf);
+        Press("AButton");
+        Assert.False(DialogueManager.isConversationActive);
+        Assert.True(hud.activeSelf);
+    }
 }

@@ -73,6 +73,32 @@ public class MenuTests : MenuGame
     const string Salvage = "SalvageMenu(Clone)/Canvas/";
     const string Gift = "GiftMenu(Clone)/Canvas/";
 
+    /// <summary>
+    /// The HUD's items (data/scenes/world.json, HUD/ivan_ui/items): hidden with the HUD under the
+    /// character screen; once it closes, the equipped tool's icon and the magic bread's, whose count
+    /// follows the bread eaten.
+    /// </summary>
+    [Fact]
+    public void TheHudShowsTheEquippedToolAndTheMagicItemWithItsCount()
+    {
+        var display = Object.FindObjectOfType<UIItemsDisplayController>();
+        int bread = Menus.Inventory.GetItemCount("magic_bread");
+        Menus.Inventory.AddWeapon(Menus.Player.Entity, new WeaponData("tool_sickle", "ore_iron"), true);
+
+        Menus.Press("CharacterScreen");
+        EngineLoop.Frames(5);
+        Assert.False(display.MagicItemSprite.isActiveAndEnabled);
+        Menus.Click(Inventory + "ClosePrompt/Button");
+        EngineLoop.Frames(30);
+
+        Assert.True(display.SecondaryWeaponSprite.isActiveAndEnabled);
+        Assert.Equal(Menus.Inventory.EquippedTool.UISprite, display.SecondaryWeaponSprite.sprite);
+        Assert.Equal("ui_magic_bread", display.MagicItemSprite.sprite.name);
+        Assert.Equal(bread.ToString(), display.MagicItemCharges.text);
+        Menus.Press("Item");
+        Assert.Equal((bread - 1).ToString(), display.MagicItemCharges.text);
+    }
+
     [Fact]
     public void TheInventoryListsTheItemsAndEquippingChangesWhatThePlayerHolds()
     {

@@ -302,7 +302,7 @@ namespace yaga.code.engine
         public const uint CharacterAnimationChanged = AnimationChanging;
         public const uint HealthRegenerated = EntityHealthRegeneration;
         public const uint MenuOpened = HideIvanUI;
-        public const uint MenuClosed = ShowIvanUI;
+        public const uint MenuClosed = HideGiftUI;
         public const uint StaminaBarShake = ShakeStaminaBarUI;
         public const uint ShowDialogueUI = StartDialogueConversation;
         public const uint ShowTipIndicator = ShowGameTip;

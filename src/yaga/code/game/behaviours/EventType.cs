@@ -12,9 +12,9 @@ namespace yaga.code.game.behaviours
         public const uint YagaEvent_IvanStartedInteractingWith = YagaEvents.HideIvanUI;
         public const uint YagaEvent_IvanStoppedInteractingWith = YagaEvents.ShowIvanUI;
         public const uint YagaEvent_IvanStartedAbility = YagaEvents.StartDialogueConversation;
-        public const uint YagaEventCurrentItemCounter = YagaEvents.UpdateItemsUIDisplay;
+        public const uint YagaEventCurrentItemCounter = YagaEvents.InventoryChanged;
         public const uint YagaEvent_IvanStoppedAbility = YagaEvents.DialogueUIWasHidden;
-        public const uint YagaEventItemUnlocked = YagaEvents.UpdateWeaponsDisplay;
+        public const uint YagaEventItemUnlocked = YagaEvents.UpdateItemsUIDisplay;
         public const uint YagaEvent_IvanStartInteractingWithRestricted = YagaEvents.ShakeLuckBarUI;
     }
 }

@@ -154,7 +154,9 @@ namespace yaga.code.engine.ui.menus {
       }
 
       if (isFirstMenu) {
-        if (!YagaGame.CurrentGame.Narrative.ResumeDataAvailable()) {
+        // The start's load begins the main story of an unsaved game too, so with no active slot
+        // there is nothing to resume.
+        if (YagaGame.MetaData.GameSaves.ActiveSaveSlotIndex < 0 || !YagaGame.CurrentGame.Narrative.ResumeDataAvailable()) {
           if (titleText != null) {
             titleText.Term = "MainMenu.StartGame";
           }
