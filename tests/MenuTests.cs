@@ -248,6 +248,20 @@ public class MenuTests : MenuGame
     }
 
     /// <summary>
+    /// The ores that AButton opens from the ore slot show the first of them, the current one, in the
+    /// Selected panel before the cursor moves.
+    /// </summary>
+    [Fact]
+    public void TheOresOpenWithTheFirstOneInTheSelectedPanel()
+    {
+        OpenForgeOnHammer();
+        Menus.Press("AButton");
+
+        Assert.Equal(new[] { "Iron ore", "Ore", "Forged into a weapon, it makes it heavier." }, new[] { "Name", "Type", "Description" }
+            .Select(text => GameObject.Find(Forge + "Components/Selected/" + text).GetComponent<TMPro.TextMeshProUGUI>().text));
+    }
+
+    /// <summary>
     /// With no ore in the inventory the ore slot stays empty, the craft prompt is not offered and
     /// its button does nothing: no weapon, the enhancement kept.
     /// </summary>
