@@ -45,6 +45,8 @@ public static class Program
                             if (b is Image image && image.fillAmount < 1f) Console.WriteLine("image " + PathOf(b.transform) + ": filled " + image.fillAmount.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
                             if (b is Image icon && icon.sprite != null && icon.fillAmount == 1f) Console.WriteLine("image " + PathOf(b.transform) + ": " + icon.sprite.name);
                         }
+                    if (GameObject.FindGameObjectWithTag("Player")?.GetComponent<yaga.code.game.behaviours.EquipmentUtility>()?.Shown is { } slots)
+                        foreach (var slot in slots) if (slot.Value != null) Console.WriteLine("slot " + slot.Key + ": " + slot.Value.name);
                     Transform inGameCamera = GameObject.FindGameObjectWithTag("InGameCamera")?.transform;
                     if (inGameCamera != null) Console.WriteLine("camera " + PathOf(inGameCamera) + ": offset " + (Vector2)(inGameCamera.position - inGameCamera.localPosition));
                     Console.WriteLine("fade: alpha " + GUI.Drawn.Select(d => d.color.a).DefaultIfEmpty(0f).Max().ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
