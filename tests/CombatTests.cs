@@ -267,4 +267,29 @@ public class CombatTests : HostedGame
         EngineLoop.Frames(40);
         Assert.Equal(enemyHealth - stats[Stat.Damage], Health(enemy));
     }
+
+    /// <summary>
+    /// The player's slots as drawn follow the equipment: the bread at the hip, a silver hammer forged
+    /// with the bouncing head in hand with the head's effect under hammer_head; thrown, the hand is
+    /// empty and the effect stops, and once the hammer is called back and caught both are back.
+    /// </summary>
+    [Fact]
+    public void TheHammerInHandShowsItsSpriteAndItsHeadEffectExceptWhileItIsThrown()
+    {
+        var shown = Player.GetComponent<EquipmentUtility>().Shown;
+        YagaGame.CurrentGame.Player.Inventory.AddWeapon(Player, new WeaponData("hammer", "ore_silver", new System.Collections.Generic.List<string> { "enhancement_hammer_bouncer" }), true);
+        EngineLoop.Frames(2);
+        var effect = Player.transform.Find("hammer_head/hammer_head_vfx/enhancement_head_vfx(Clone)").GetComponent<ParticleSystem>();
+        Assert.Equal("magic_bread", shown["magic_item"].name);
+        Assert.Equal("hammer_ore_silver", shown["ivan_hammer"].name);
+        Assert.True(effect.isPlaying);
+
+        Tap("Ranged");
+        EngineLoop.Frames(20);
+        Assert.Null(shown["ivan_hammer"]);
+        Assert.False(effect.isPlaying);
+        Tap("Ranged");
+        Assert.True(EngineLoop.FramesUntil(() => shown["ivan_hammer"] != null, 120));
+        Assert.True(effect.isPlaying);
+    }
 }
