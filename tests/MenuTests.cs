@@ -259,32 +259,21 @@ public class MenuTests : MenuGame
     }
 
     /// <summary>
-    /// Once the blueprint is picked the ore slot has the focus: AButton opens the ores, and
-    /// AButton again puts the first of them, the new game's iron ore, in the slot.
+    /// Once the blueprint is picked the ore slot has the focus: AButton opens the ores, the first of
+    /// them current and shown in the Selected panel before the cursor moves, and AButton again puts
+    /// it, the new game's iron ore, in the slot.
     /// </summary>
     [Fact]
     public void AfterTheBlueprintAButtonTakesTheFirstOre()
     {
         OpenForgeOnHammer();
         Menus.Press("AButton");
+        Assert.Equal(new[] { "Iron ore", "Ore", "Forged into a weapon, it makes it heavier." }, new[] { "Name", "Type", "Description" }
+            .Select(text => GameObject.Find(Forge + "Components/Selected/" + text).GetComponent<TMPro.TextMeshProUGUI>().text));
         Menus.Press("AButton");
 
         var slot = GameObject.Find(Forge + "Components/Slots/Ore/OreSlotCell(Clone)").GetComponent<UINavigationElementSelectedMaterial>();
         Assert.Equal("ore_iron", slot.RepresentedItem?.Id);
-    }
-
-    /// <summary>
-    /// The ores that AButton opens from the ore slot show the first of them, the current one, in the
-    /// Selected panel before the cursor moves.
-    /// </summary>
-    [Fact]
-    public void TheOresOpenWithTheFirstOneInTheSelectedPanel()
-    {
-        OpenForgeOnHammer();
-        Menus.Press("AButton");
-
-        Assert.Equal(new[] { "Iron ore", "Ore", "Forged into a weapon, it makes it heavier." }, new[] { "Name", "Type", "Description" }
-            .Select(text => GameObject.Find(Forge + "Components/Selected/" + text).GetComponent<TMPro.TextMeshProUGUI>().text));
     }
 
     /// <summary>
