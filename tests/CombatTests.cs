@@ -227,15 +227,15 @@ public class CombatTests : HostedGame
     }
 
     /// <summary>
-    /// The iron shield, held toward the vodyanoy (the mouse at the player's right, its side) as it strikes, raises the
+    /// The iron cartwheel, held toward the vodyanoy (the mouse at the player's right, its side) as it strikes, raises the
     /// shield and the deflection and takes the blow: the player loses only what raising (5) and
     /// holding it (5 a second) cost. The sickle then strikes the vodyanoy.
     /// </summary>
     [Fact]
-    public void TheShieldHeldTowardTheVodyanoyStopsItsBlowAndTheSickleStrikesIt()
+    public void TheCartwheelHeldTowardTheVodyanoyStopsItsBlowAndTheSickleStrikesIt()
     {
         var inventory = YagaGame.CurrentGame.Player.Inventory;
-        inventory.AddWeapon(Player, new WeaponData("tool_shield", "ore_iron"), true);
+        inventory.AddWeapon(Player, new WeaponData("tool_cartwheel", "ore_iron"), true);
         GameObject arena = LoadArena();
         Player.transform.position = arena.transform.position + new Vector3(-2, 0, 0);
         var stats = Player.GetComponent<CharacterStats>();

@@ -373,7 +373,7 @@ public class AnvilTests : MenuGame
 
     /// <summary>
     /// The tools' blueprints on the way to the anvil unlock them; the anvil's conversation opens
-    /// the forge, which lists the hammer, the sickle and the shield, where the iron ore makes the
+    /// the forge, which lists the hammer, the sickle and the cartwheel, where the iron ore makes the
     /// sickle, and then the salvage bench.
     /// </summary>
     [Fact]
@@ -390,7 +390,7 @@ public class AnvilTests : MenuGame
         Menus.Press("Dialogue0");
         EngineLoop.Frames(15);
         var blueprints = Menus.Cells<UINavigationElementBlueprint>(Forge + "Blueprints/Scroll/Content");
-        Assert.Equal(new[] { "hammer", "tool_sickle", "tool_shield" }, blueprints.Select(c => c.WeaponDefinition.name));
+        Assert.Equal(new[] { "hammer", "tool_sickle", "tool_cartwheel" }, blueprints.Select(c => c.WeaponDefinition.name));
         Menus.Click(blueprints[1].gameObject);
         Menus.Click(Forge + "Components/Slots/Ore/OreSlotCell(Clone)");
         Menus.Click(Menus.Cells<UINavigationElementInventoryItem>(Forge + "Components/Inventory/OreTable/Scroll/Content").First(c => c.ItemID == "ore_iron").gameObject);
