@@ -269,6 +269,61 @@ public class CombatTests : HostedGame
     }
 
     /// <summary>
+    /// A vodyanoy that holds still at the player's right, the mouse at that side.
+    /// </summary>
+    static Entity VodyanoyAtTheRight(float distance)
+    {
+        var enemy = Object.Instantiate(Resources.Load<GameObject>("combat/vodyanoy"), Player.transform.position + new Vector3(distance, 0, 0), Quaternion.identity).GetComponent<Entity>();
+        EngineLoop.Frames(1);
+        enemy.GetComponent<CharacterState>().DisableAIComponents();
+        Input.mousePosition = Globals.Instance.InGameCamera.WorldToScreenPoint(Player.transform.position + Vector3.right);
+        return enemy;
+    }
+
+    /// <summary>
+    /// The silver bearpaw held grabs the vodyanoy near and aims, time slowed (the silver's buff) while
+    /// it aims; let go, it throws the vodyanoy along the aim, and time runs at its pace again.
+    /// </summary>
+    [Fact]
+    public void TheBearpawHeldGrabsTheVodyanoyAndLetGoThrowsItWhereItAims()
+    {
+        YagaGame.CurrentGame.Player.Inventory.AddWeapon(Player, new WeaponData("tool_bearpaw", "ore_silver"), true);
+        Entity enemy = VodyanoyAtTheRight(1.5f);
+        Rewired.ReInput.Press("SecondaryAttack");
+        EngineLoop.Frames(30);
+        Assert.Equal("IvanSecondaryBearClaw", Player.GetComponent<CombatMoves>().CurrentCombatMoveName);
+        Assert.Equal(0.3f, YagaTime.CurrentGameplayTimeScale);
+
+        Rewired.ReInput.Release("SecondaryAttack");
+        Assert.True(EngineLoop.FramesUntil(() => enemy.transform.position.x > Player.transform.position.x + 4, 60));
+        Assert.True(enemy.GetComponent<CharacterState>().HasActiveState(LifecycleState.FocusedPushback));
+        Assert.Equal(1f, YagaTime.CurrentGameplayTimeScale);
+    }
+
+    /// <summary>
+    /// The copper chained fork is aimed while held and thrown when let go: it strikes the vodyanoy,
+    /// pulls it (lighter than the player) to the player and stuns it.
+    /// </summary>
+    [Fact]
+    public void TheChainedForkLetGoHooksTheVodyanoyAndPullsItInStunned()
+    {
+        YagaGame.CurrentGame.Player.Inventory.AddWeapon(Player, new WeaponData("tool_chained_fork", "ore_copper"), true);
+        Entity enemy = VodyanoyAtTheRight(4);
+        var moves = Player.GetComponent<CombatMoves>();
+        float enemyHealth = Health(enemy);
+        Rewired.ReInput.Press("SecondaryAttack");
+        EngineLoop.Frames(20);
+        Assert.Equal("Ivan Secondary Grappling Hook", moves.CurrentCombatMoveName);
+        Assert.Equal(enemyHealth, Health(enemy));
+
+        Rewired.ReInput.Release("SecondaryAttack");
+        Assert.True(EngineLoop.FramesUntil(() => moves.CurrentCombatMoveName == null, 120));
+        Assert.Equal(enemyHealth - Player.GetComponent<CharacterStats>()[Stat.Damage], Health(enemy));
+        Assert.InRange(enemy.transform.position.x - Player.transform.position.x, 0.8f, 2f);
+        Assert.True(enemy.GetComponent<CharacterState>().HasActiveState(LifecycleState.Stunned));
+    }
+
+    /// <summary>
     /// The player's slots as drawn follow the equipment: the bread at the hip, a silver hammer forged
     /// with the bouncing head in hand with the head's effect under hammer_head; thrown, the hand is
     /// empty and the effect stops, and once the hammer is called back and caught both are back.

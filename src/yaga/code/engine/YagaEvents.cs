@@ -57,11 +57,12 @@ namespace yaga.code.engine
         public const uint InteractionPromptShown = 116u;
         public const uint CutsceneEnded = 117u;
         /// <summary>
-        /// The 201 to 203 band covers position, touch and movement.
+        /// The 201 to 204 band covers position, touch and movement.
         /// </summary>
         public const uint PositionChanged = 201u;
         public const uint IvanTouchedMe = 202u;
         public const uint MovementEnded = 203u;
+        public const uint MovementChanged = 204u;
         /// <summary>
         /// The 301 to 333 band covers player actions and resources such as hammer, stamina, dodge,
         /// deflect and coins. 309, 310 and 330 are skipped.
@@ -126,7 +127,7 @@ namespace yaga.code.engine
         public const uint ByPassStagger = 425u;
         public const uint ShieldDash = 426u;
         /// <summary>
-        /// The 501 to 512 band covers combat moves, hurtboxes and colliders.
+        /// The 501 to 511 band covers combat moves, hurtboxes and colliders.
         /// </summary>
         public const uint CombatMoveRequested = 501u;
         public const uint CombatMoveEnded = 502u;
@@ -139,7 +140,6 @@ namespace yaga.code.engine
         public const uint TryTriggerBadLuck = 509u;
         public const uint BasicAttack = 510u;
         public const uint CombatMoveCancelled = 511u;
-        public const uint InterruptableAttack = 512u;
         /// <summary>
         /// The 601 to 606 band covers animation requests and callbacks.
         /// </summary>

@@ -735,7 +735,7 @@ namespace yaga.code.game
             public const uint MovementLock = YagaEvents.StartDodge;
             public const uint MovementUnlock = YagaEvents.EndDodge;
             public const uint EntityBlockLookAt = YagaEvents.EntityBlockLookAt;
-            public const uint InterruptableAttack = YagaEvents.InterruptableAttack;
+            public const uint InterruptableAttack = YagaEvents.SpawnDamager;
             public const uint PlayGrapplingHookReturnSound = YagaEvents.IvanHookReleased;
         }
         /// <summary>

@@ -20,7 +20,7 @@ namespace yaga.code.game.combat.moves
                 public const uint PushbackEvent = YagaEvents.PushbackEvent;
                 public const uint StunnedEnd = YagaEvents.RemoveStunState;
                 public const uint FrontFacing = YagaEvents.Targeted;
-                public const uint MovementChanged = YagaEvents.PositionChanged;
+                public const uint MovementChanged = YagaEvents.MovementChanged;
             }
         }
     }
