@@ -226,6 +226,53 @@ public class CombatTests : HostedGame
         Assert.InRange(stats.CurrentWillpower, 49f, 51f);
     }
 
+    static yaga.code.game.user_data.Inventory EquipMagicItem(string id)
+    {
+        var inventory = YagaGame.CurrentGame.Player.Inventory;
+        inventory.AddItem(id, 5);
+        inventory.EquipMagicItem(Player, id);
+        return inventory;
+    }
+
+    /// <summary>
+    /// The equipped blinding flash (one spent) stuns the vodyanoy near the player for 5 s, and not
+    /// one out of its 10 units.
+    /// </summary>
+    [Fact]
+    public void ItemUsesTheEquippedBlindingFlashWhichStunsTheEnemiesNear()
+    {
+        var inventory = EquipMagicItem("magic_blinding_flash");
+        var prefab = Resources.Load<GameObject>("combat/vodyanoy");
+        var near = Object.Instantiate(prefab, Player.transform.position + new Vector3(3, 0, 0), Quaternion.identity).GetComponent<CharacterState>();
+        var far = Object.Instantiate(prefab, Player.transform.position + new Vector3(12, 0, 0), Quaternion.identity).GetComponent<CharacterState>();
+        EngineLoop.Frames(2);
+
+        Tap("Item");
+        Assert.Equal("IvanItemBlindingFlash", Player.GetComponent<CombatMoves>().CurrentCombatMoveName);
+        Assert.Equal(4, inventory.GetItemCount("magic_blinding_flash"));
+        Assert.True(EngineLoop.FramesUntil(() => near.HasActiveState(LifecycleState.Stunned), 60));
+        Assert.False(far.HasActiveState(LifecycleState.Stunned));
+        EngineLoop.Frames(280);
+        Assert.True(near.HasActiveState(LifecycleState.Stunned));
+    }
+
+    /// <summary>
+    /// The equipped fresh water (one spent) brings back 0.3 of the player's most willpower.
+    /// </summary>
+    [Fact]
+    public void ItemDrinksTheEquippedFreshWaterWhichBringsAShareOfTheMostWillpowerBack()
+    {
+        var inventory = EquipMagicItem("magic_fresh_water");
+        var stats = Player.GetComponent<CharacterStats>();
+        stats.CurrentWillpower = 20;
+
+        Tap("Item");
+        Assert.Equal("IvanMagicSpringWater", Player.GetComponent<CombatMoves>().CurrentCombatMoveName);
+        Assert.Equal(4, inventory.GetItemCount("magic_fresh_water"));
+        EngineLoop.Frames(60);
+        Assert.Equal(20 + 0.3f * stats[Stat.MaxWillpower], stats.CurrentWillpower, 1);
+    }
+
     /// <summary>
     /// The iron cartwheel, held toward the vodyanoy (the mouse at the player's right, its side) as it strikes, raises the
     /// shield and the deflection and takes the blow: the player loses only what raising (5) and
