@@ -226,6 +226,53 @@ public class CombatTests : HostedGame
         Assert.InRange(stats.CurrentWillpower, 49f, 51f);
     }
 
+    static yaga.code.game.user_data.Inventory EquipMagicItem(string id)
+    {
+        var inventory = YagaGame.CurrentGame.Player.Inventory;
+        inventory.AddItem(id, 5);
+        inventory.EquipMagicItem(Player, id);
+        return inventory;
+    }
+
+    /// <summary>
+    /// The equipped blinding flash (one spent) stuns the vodyanoy near the player for 5 s, and not
+    /// one out of its 10 units.
+    /// </summary>
+    [Fact]
+    public void ItemUsesTheEquippedBlindingFlashWhichStunsTheEnemiesNear()
+    {
+        var inventory = EquipMagicItem("magic_blinding_flash");
+        var prefab = Resources.Load<GameObject>("combat/vodyanoy");
+        var near = Object.Instantiate(prefab, Player.transform.position + new Vector3(3, 0, 0), Quaternion.identity).GetComponent<CharacterState>();
+        var far = Object.Instantiate(prefab, Player.transform.position + new Vector3(12, 0, 0), Quaternion.identity).GetComponent<CharacterState>();
+        EngineLoop.Frames(2);
+
+        Tap("Item");
+        Assert.Equal("IvanItemBlindingFlash", Player.GetComponent<CombatMoves>().CurrentCombatMoveName);
+        Assert.Equal(4, inventory.GetItemCount("magic_blinding_flash"));
+        Assert.True(EngineLoop.FramesUntil(() => near.HasActiveState(LifecycleState.Stunned), 60));
+        Assert.False(far.HasActiveState(LifecycleState.Stunned));
+        EngineLoop.Frames(280);
+        Assert.True(near.HasActiveState(LifecycleState.Stunned));
+    }
+
+    /// <summary>
+    /// The equipped fresh water (one spent) brings back 0.3 of the player's most willpower.
+    /// </summary>
+    [Fact]
+    public void ItemDrinksTheEquippedFreshWaterWhichBringsAShareOfTheMostWillpowerBack()
+    {
+        var inventory = EquipMagicItem("magic_fresh_water");
+        var stats = Player.GetComponent<CharacterStats>();
+        stats.CurrentWillpower = 20;
+
+        Tap("Item");
+        Assert.Equal("IvanMagicSpringWater", Player.GetComponent<CombatMoves>().CurrentCombatMoveName);
+        Assert.Equal(4, inventory.GetItemCount("magic_fresh_water"));
+        EngineLoop.Frames(60);
+        Assert.Equal(20 + 0.3f * stats[Stat.MaxWillpower], stats.CurrentWillpower, 1);
+    }
+
     /// <summary>
     /// The iron cartwheel, held toward the vodyanoy (the mouse at the player's right, its side) as it strikes, raises the
     /// shield and the deflection and takes the blow: the player loses only what raising (5) and
@@ -266,6 +313,61 @@ public class CombatTests : HostedGame
         Assert.Equal("IvanSickle", Player.GetComponent<CombatMoves>().CurrentCombatMoveName);
         EngineLoop.Frames(40);
         Assert.Equal(enemyHealth - stats[Stat.Damage], Health(enemy));
+    }
+
+    /// <summary>
+    /// A vodyanoy that holds still at the player's right, the mouse at that side.
+    /// </summary>
+    static Entity VodyanoyAtTheRight(float distance)
+    {
+        var enemy = Object.Instantiate(Resources.Load<GameObject>("combat/vodyanoy"), Player.transform.position + new Vector3(distance, 0, 0), Quaternion.identity).GetComponent<Entity>();
+        EngineLoop.Frames(1);
+        enemy.GetComponent<CharacterState>().DisableAIComponents();
+        Input.mousePosition = Globals.Instance.InGameCamera.WorldToScreenPoint(Player.transform.position + Vector3.right);
+        return enemy;
+    }
+
+    /// <summary>
+    /// The silver bearpaw held grabs the vodyanoy near and aims, time slowed (the silver's buff) while
+    /// it aims; let go, it throws the vodyanoy along the aim, and time runs at its pace again.
+    /// </summary>
+    [Fact]
+    public void TheBearpawHeldGrabsTheVodyanoyAndLetGoThrowsItWhereItAims()
+    {
+        YagaGame.CurrentGame.Player.Inventory.AddWeapon(Player, new WeaponData("tool_bearpaw", "ore_silver"), true);
+        Entity enemy = VodyanoyAtTheRight(1.5f);
+        Rewired.ReInput.Press("SecondaryAttack");
+        EngineLoop.Frames(30);
+        Assert.Equal("IvanSecondaryBearClaw", Player.GetComponent<CombatMoves>().CurrentCombatMoveName);
+        Assert.Equal(0.3f, YagaTime.CurrentGameplayTimeScale);
+
+        Rewired.ReInput.Release("SecondaryAttack");
+        Assert.True(EngineLoop.FramesUntil(() => enemy.transform.position.x > Player.transform.position.x + 4, 60));
+        Assert.True(enemy.GetComponent<CharacterState>().HasActiveState(LifecycleState.FocusedPushback));
+        Assert.Equal(1f, YagaTime.CurrentGameplayTimeScale);
+    }
+
+    /// <summary>
+    /// The copper chained fork is aimed while held and thrown when let go: it strikes the vodyanoy,
+    /// pulls it (lighter than the player) to the player and stuns it.
+    /// </summary>
+    [Fact]
+    public void TheChainedForkLetGoHooksTheVodyanoyAndPullsItInStunned()
+    {
+        YagaGame.CurrentGame.Player.Inventory.AddWeapon(Player, new WeaponData("tool_chained_fork", "ore_copper"), true);
+        Entity enemy = VodyanoyAtTheRight(4);
+        var moves = Player.GetComponent<CombatMoves>();
+        float enemyHealth = Health(enemy);
+        Rewired.ReInput.Press("SecondaryAttack");
+        EngineLoop.Frames(20);
+        Assert.Equal("Ivan Secondary Grappling Hook", moves.CurrentCombatMoveName);
+        Assert.Equal(enemyHealth, Health(enemy));
+
+        Rewired.ReInput.Release("SecondaryAttack");
+        Assert.True(EngineLoop.FramesUntil(() => moves.CurrentCombatMoveName == null, 120));
+        Assert.Equal(enemyHealth - Player.GetComponent<CharacterStats>()[Stat.Damage], Health(enemy));
+        Assert.InRange(enemy.transform.position.x - Player.transform.position.x, 0.8f, 2f);
+        Assert.True(enemy.GetComponent<CharacterState>().HasActiveState(LifecycleState.Stunned));
     }
 
     /// <summary>
