@@ -372,16 +372,13 @@ public class AnvilTests : MenuGame
     const string Forge = "CraftingMenu(Clone)/Canvas/";
 
     /// <summary>
-    /// The tools' blueprints on the way to the anvil unlock them; the anvil's conversation opens
-    /// the forge, which lists the hammer, the sickle and the cartwheel, where the iron ore makes the
-    /// sickle, and then the salvage bench.
+    /// At the camp, the walk over the tools' blueprints to the anvil, whose first answer opens the
+    /// forge: its blueprints.
     /// </summary>
-    [Fact]
-    public void TheAnvilsConversationForgesAnUnlockedToolAndOpensTheSalvageBench()
+    static UINavigationElementBlueprint[] OpenTheForge()
     {
         YagaGame.Stories.HandleChapterEnd(ChapterEndOptions.GoToCrossroads);
         Assert.True(EngineLoop.FramesUntil(() => GameObject.Find("camp/Anvil") != null && !YagaGame.Director.IsDuringLoading(), 900));
-        int ore = Menus.Inventory.GetItemCount("ore_iron");
         ReInput.SetAxis("Move Horizontally", -1f);
         EngineLoop.Frames(45);
         ReInput.SetAxis("Move Horizontally", 0f);
@@ -389,7 +386,29 @@ public class AnvilTests : MenuGame
         Menus.Press("Take");
         Menus.Press("Dialogue0");
         EngineLoop.Frames(15);
-        var blueprints = Menus.Cells<UINavigationElementBlueprint>(Forge + "Blueprints/Scroll/Content");
+        return Menus.Cells<UINavigationElementBlueprint>(Forge + "Blueprints/Scroll/Content");
+    }
+
+    /// <summary>
+    /// In demo mode the forge lists every weapon's blueprint, those that nothing unlocked too.
+    /// </summary>
+    [Fact]
+    public void InDemoModeTheForgeListsEveryBlueprint()
+    {
+        YagaGame.MetaData.Settings.IsDemoMode = true;
+        Assert.Equal(new[] { "hammer", "tool_sickle", "tool_cartwheel", "tool_bearpaw", "tool_chained_fork" }, OpenTheForge().Select(c => c.WeaponDefinition.name));
+    }
+
+    /// <summary>
+    /// The tools' blueprints on the way to the anvil unlock them; the anvil's conversation opens
+    /// the forge, which lists the hammer, the sickle and the cartwheel, where the iron ore makes the
+    /// sickle, and then the salvage bench.
+    /// </summary>
+    [Fact]
+    public void TheAnvilsConversationForgesAnUnlockedToolAndOpensTheSalvageBench()
+    {
+        int ore = Menus.Inventory.GetItemCount("ore_iron");
+        var blueprints = OpenTheForge();
         Assert.Equal(new[] { "hammer", "tool_sickle", "tool_cartwheel" }, blueprints.Select(c => c.WeaponDefinition.name));
         Menus.Click(blueprints[1].gameObject);
         Menus.Click(Forge + "Components/Slots/Ore/OreSlotCell(Clone)");
@@ -523,5 +542,85 @@ public class HelpMenusTests : HostedGame
             Menus.Click(back);
             Assert.NotNull(GameObject.Find(menu + button));
         }
+    }
+}
+
+/// <summary>
+/// Demo mode, in a development build: the cheats' Demo mode, from the main menu, is saved at once
+/// and the active slot's game loaded again; started again, the title says demo, and the pause
+/// menu's Restart demo starts a new game in the slot with the demo's kit. Pressed again, Demo mode
+/// is off, and the cheats' Reset game data starts a new game with the normal kit.
+/// </summary>
+public class DemoModeTests : HostedGame
+{
+    const string MainMenu = "MainMenu(Clone)/Canvas/Content/";
+
+    public DemoModeTests()
+    {
+        System.Environment.SetEnvironmentVariable("GAME_DEV_BUILD", "1");
+        StoryTests.NewGame();
+        StoryTests.Pick(0);
+    }
+
+    static void Restart()
+    {
+        Quit();
+        Start();
+    }
+
+    static void Cheat(string cheat)
+    {
+        Menus.Click(MainMenu + "Root/HelpAndOptions");
+        Menus.Click(MainMenu + "HelpAndOptions/Cheats");
+        EngineLoop.Frames(20);
+        Menus.Click("CheatsMenu(Clone)/Canvas/Root/" + cheat);
+        Assert.True(EngineLoop.FramesUntil(() => !YagaGame.Director.IsDuringLoading(), 900));
+    }
+
+    [Fact]
+    public void DemoModeIsKeptAcrossARestartAndRestartDemoStartsANewGameWithTheDemosKit()
+    {
+        Restart();
+        Cheat("DemoMode");
+        Restart();
+        Assert.Equal("yaga (demo) v1.0", GameObject.Find("MainMenu(Clone)/Canvas/Version").GetComponent<TMPro.TMP_Text>().text);
+
+        Menus.Click(MainMenu + "Root/Play");
+        EngineLoop.Frames(300);
+        Menus.Inventory.SetItemCount("magic_bread", 0);
+        Menus.Press("Menu");
+        EngineLoop.Frames(20);
+        var log = LevelDataTests.Logged(() =>
+        {
+            Menus.Click("PauseMenu(Clone)/Canvas/Root/RestartDemo");
+            Assert.True(EngineLoop.FramesUntil(() => !YagaGame.Director.IsDuringLoading(), 900));
+        });
+        Assert.DoesNotContain(log, line => line.Contains("not found"));
+        Assert.Equal(3, Menus.Inventory.GetItemCount("magic_bread"));
+        Assert.Equal(199, YagaGame.CurrentGame.Player.NrOfCoins);
+        Assert.Equal(5, Menus.Inventory.GetItemCount("magic_fresh_water"));
+        Assert.Equal(new[] { "tool_cartwheel", "tool_bearpaw", "tool_chained_fork", "tool_sickle" }, Menus.Inventory.Tools.Select(t => t.Id));
+
+        Restart();
+        Cheat("DemoMode");
+        Assert.False(YagaGame.MetaData.Settings.IsDemoMode);
+        Restart();
+        Assert.Equal("yaga v1.0", GameObject.Find("MainMenu(Clone)/Canvas/Version").GetComponent<TMPro.TMP_Text>().text);
+        Cheat("ResetGameData");
+        Assert.Equal(0, YagaGame.CurrentGame.Player.NrOfCoins);
+        Assert.Empty(Menus.Inventory.Tools);
+        Assert.Equal(3, Menus.Inventory.GetItemCount("magic_bread"));
+    }
+
+    /// <summary>
+    /// Out of demo mode the pause menu has no Restart demo.
+    /// </summary>
+    [Fact]
+    public void ThePauseMenuHasNoRestartDemoOutOfDemoMode()
+    {
+        Menus.Press("Menu");
+        EngineLoop.Frames(20);
+        Assert.NotNull(GameObject.Find("PauseMenu(Clone)/Canvas/Root/Resume"));
+        Assert.Null(GameObject.Find("PauseMenu(Clone)/Canvas/Root/RestartDemo"));
     }
 }

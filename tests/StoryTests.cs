@@ -217,7 +217,7 @@ public class StoryTests : HostedGame
     /// A new game in the first slot from the main menu, played on past the village's Sudice line
     /// to the choices of the chapter to go to.
     /// </summary>
-    static void NewGame()
+    internal static void NewGame()
     {
         Click("MainMenu(Clone)/Canvas/Content/Root/Play");
         EngineLoop.Frames(30);
@@ -232,7 +232,7 @@ public class StoryTests : HostedGame
     /// <summary>
     /// Picks a Sudice choice with its dialogue button, then lets the level that follows load.
     /// </summary>
-    static void Pick(int choice)
+    internal static void Pick(int choice)
     {
         Press("Dialogue" + choice);
         EngineLoop.Frames(400);
