@@ -371,6 +371,23 @@ public class CombatTests : HostedGame
     }
 
     /// <summary>
+    /// The throw turns the player toward its aim and holds that facing only while it lasts: once the
+    /// hammer has flown, the player walks where the stick points, west here, not on along the throw.
+    /// </summary>
+    [Fact]
+    public void OnceTheHammerIsThrownThePlayerWalksWhereTheStickPoints()
+    {
+        Input.mousePosition = Globals.Instance.InGameCamera.WorldToScreenPoint(Player.transform.position + Vector3.right);
+        Tap("Ranged");
+        EngineLoop.Frames(60);
+        float x = Player.transform.position.x;
+        Rewired.ReInput.SetAxis("Move Horizontally", -1f);
+        EngineLoop.Frames(20);
+        Rewired.ReInput.SetAxis("Move Horizontally", 0f);
+        Assert.True(Player.transform.position.x < x - 0.5f);
+    }
+
+    /// <summary>
     /// The player's slots as drawn follow the equipment: the bread at the hip, a silver hammer forged
     /// with the bouncing head in hand with the head's effect under hammer_head; thrown, the hand is
     /// empty and the effect stops, and once the hammer is called back and caught both are back.

@@ -212,6 +212,14 @@ namespace yaga.code.game.combat.moves
 			playerController.EnableCursorTrail(false);
 		}
 
+		public override void OnCombatMoveEnd()
+		{
+			base.OnCombatMoveEnd();
+			// The ended move's object is only gone at the frame's end: without input data, an update
+			// left in this frame does not throw again and leave the player unable to turn.
+			inputData = null;
+		}
+
 		private void EndRangedLoop()
 		{
 			string animName = !powershotOn ? "ranged_end" : "ranged_end_charged";
