@@ -182,7 +182,7 @@ public class CombatTests : HostedGame
         }
     }
 
-    static void Tap(string action)
+    internal static void Tap(string action)
     {
         Rewired.ReInput.Press(action);
         EngineLoop.Frames(2);

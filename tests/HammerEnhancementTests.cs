@@ -31,13 +31,6 @@ public class HammerEnhancementTests : HostedGame
         return enemies;
     }
 
-    static void Tap(string action)
-    {
-        Rewired.ReInput.Press(action);
-        EngineLoop.Frames(2);
-        Rewired.ReInput.Release(action);
-    }
-
     /// <summary>
     /// Throws the hammer and runs until it has flown past the given distance east of the player.
     /// </summary>
@@ -45,7 +38,7 @@ public class HammerEnhancementTests : HostedGame
     {
         float start = Player.transform.position.x;
         DMG_FlyingHammer hammer = null;
-        Tap("Ranged");
+        CombatTests.Tap("Ranged");
         Assert.True(EngineLoop.FramesUntil(() => (hammer = Object.FindObjectOfType<DMG_FlyingHammer>()) != null && hammer.transform.position.x > start + until, 60));
         return hammer;
     }
@@ -90,7 +83,7 @@ public class HammerEnhancementTests : HostedGame
         float health = Health(vodyanoy);
         Throw(4.5f);
         Assert.Equal(health, Health(vodyanoy));
-        Tap("Ranged");
+        CombatTests.Tap("Ranged");
         Assert.True(EngineLoop.FramesUntil(() => Health(vodyanoy) < health, 60));
     }
 
@@ -103,7 +96,7 @@ public class HammerEnhancementTests : HostedGame
         Arm("enhancement_hammer_teleport");
         DMG_FlyingHammer hammer = Throw(3f);
         Vector3 there = hammer.transform.position;
-        Tap("Ranged");
+        CombatTests.Tap("Ranged");
         Assert.InRange(Vector2.Distance(Player.transform.position, there), 0f, 0.5f);
         Assert.True(EngineLoop.FramesUntil(() => !hammer, 30));
     }
@@ -119,7 +112,7 @@ public class HammerEnhancementTests : HostedGame
         float health = Health(vodyanoy);
         DMG_FlyingHammer hammer = Throw(4f);
         float blow = health - Health(vodyanoy);
-        Tap("Ranged");
+        CombatTests.Tap("Ranged");
         GameObject bolt = GameObject.Find("perun_lightning_bolt(Clone)");
         Assert.Equal(vodyanoy.transform.position, bolt.transform.position);
         Assert.True(EngineLoop.FramesUntil(() => !hammer && !bolt, 120));
