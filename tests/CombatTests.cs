@@ -328,6 +328,39 @@ public class CombatTests : HostedGame
     }
 
     /// <summary>
+    /// With the bar full, a blow calls bad luck's strike: at its effect's Peak the plain hammer is
+    /// kept at the price of kopeks and the worn corn, and an iron hammer is lost, its ore dropped
+    /// where the player stands. The bar empties either way.
+    /// </summary>
+    [Fact]
+    public void ABlowWithTheBarFullCallsTheStrikeWhichSparesThePlainHammerAndTakesAnIronOne()
+    {
+        var inventory = YagaGame.CurrentGame.Player.Inventory;
+        var stats = Player.GetComponent<CharacterStats>();
+        inventory.AddItem("talisman_enchanted_corn", 1);
+        inventory.EquipTalisman("talisman_enchanted_corn", Player);
+        Globals.Instance.GameActions.ChangeGold(Player, 40);
+        var enemy = VodyanoyAtTheRight(1.5f);
+
+        stats.IncreaseBadLuck(stats[Stat.MaxBadLuck] * 2);
+        Tap("Melee");
+        Assert.True(EngineLoop.FramesUntil(() => Object.FindObjectOfType<VFXBadLuckLikho>() != null, 60));
+        Assert.True(EngineLoop.FramesUntil(() => stats.CurrentBadLuck == 0, 120));
+        Assert.Equal("hammer", inventory.EquippedHammer.Data.WeaponId);
+        Assert.InRange(YagaGame.CurrentGame.Player.NrOfCoins, 13, 27);
+        Assert.Equal(0, inventory.GetItemCount("talisman_enchanted_corn"));
+
+        EngineLoop.Frames(60);
+        inventory.AddWeapon(Player, new WeaponData("hammer", "ore_iron"), true);
+        string iron = inventory.EquippedHammer.Data.UniqueId;
+        stats.IncreaseBadLuck(stats[Stat.MaxBadLuck] * 2);
+        Tap("Melee");
+        Assert.True(EngineLoop.FramesUntil(() => stats.CurrentBadLuck == 0, 180));
+        Assert.Null(inventory.GetWeapon(iron));
+        Assert.Contains(Object.FindObjectsOfType<WorldItem>(), item => item.ItemID == "ore_iron");
+    }
+
+    /// <summary>
     /// The silver bearpaw held grabs the vodyanoy near and aims, time slowed (the silver's buff) while
     /// it aims; let go, it throws the vodyanoy along the aim, and time runs at its pace again.
     /// </summary>

@@ -20,7 +20,7 @@ namespace yaga.code.game.combat.datatypes
         
         /// <summary>
         /// Does nothing for hammers without a source entity. Note the mapping: perSecond selects
-        /// SkillCastOnce, and the default selects Skill.
+        /// HammerCallPerSecond, and the default selects HammerCall.
         /// </summary>
         protected void PayBadLuckCost(DMG_FlyingHammer hammer, bool perSecond = false)
         {
