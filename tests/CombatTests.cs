@@ -361,6 +361,29 @@ public class CombatTests : HostedGame
     }
 
     /// <summary>
+    /// The HUD's tip display shows the bad-luck hint as the bar passes half, and a tool's prompt, its
+    /// key beside it, as the tool is equipped; each tip goes after its 3 s.
+    /// </summary>
+    [Fact]
+    public void TheHudsTipDisplayShowsTheHintOfTheBarPastHalfAndTheToolsPromptAsItIsEquipped()
+    {
+        Transform tip = GameObject.Find("HUD/tip").transform;
+        var stats = Player.GetComponent<CharacterStats>();
+        stats.IncreaseBadLuck(stats[Stat.MaxBadLuck] * 0.6f);
+        EngineLoop.Frames(30);
+        Assert.Equal(Vector3.one, tip.localScale);
+        Assert.Equal("Bad luck gathers: the bar is past half.", tip.Find("bad_luck_hint/text").GetComponent<TMPro.TMP_Text>().text);
+
+        YagaGame.CurrentGame.Player.Inventory.AddWeapon(Player, new WeaponData("tool_sickle", "ore_none"), true);
+        EngineLoop.Frames(30);
+        Assert.False(tip.Find("bad_luck_hint").gameObject.activeSelf);
+        Assert.Equal("to use the tool", tip.Find("prompt_hint/text").GetComponent<TMPro.TMP_Text>().text);
+        Assert.Equal("keyboard_bbutton", tip.Find("prompt_hint/prompt/key").GetComponent<UnityEngine.UI.Image>().sprite.name);
+        EngineLoop.Frames(200);
+        Assert.Equal(Vector3.zero, tip.localScale);
+    }
+
+    /// <summary>
     /// The silver bearpaw held grabs the vodyanoy near and aims, time slowed (the silver's buff) while
     /// it aims; let go, it throws the vodyanoy along the aim, and time runs at its pace again.
     /// </summary>
