@@ -340,7 +340,7 @@ public class CombatTests : HostedGame
         inventory.AddItem("talisman_enchanted_corn", 1);
         inventory.EquipTalisman("talisman_enchanted_corn", Player);
         Globals.Instance.GameActions.ChangeGold(Player, 40);
-        var enemy = VodyanoyAtTheRight(1.5f);
+        VodyanoyAtTheRight(1.5f);
 
         stats.IncreaseBadLuck(stats[Stat.MaxBadLuck] * 2);
         Tap("Melee");
