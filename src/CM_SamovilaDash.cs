@@ -34,10 +34,9 @@ public class CM_SamovilaDash : CombatMoveScript
         initialLookAt = sourceEntity.transform.localScale;
         dashDirection = (sourceEntity.transform.position - state.CurrentTarget.position).normalized;
 
-        // Atan2 takes (x, y) here, and the degree result is fed to Cos and Sin, which expect
-        // radians.
-        float angleLookAt = Mathf.Atan2(dashDirection.x, dashDirection.y) * Mathf.Rad2Deg;
-        dashDirection = new Vector3(Mathf.Cos(angleLookAt + this.StartingAngleOffset), Mathf.Sin(angleLookAt + this.StartingAngleOffset), 0).normalized;
+        // The away direction is turned by StartingAngleOffset degrees.
+        float angleLookAt = Mathf.Atan2(dashDirection.y, dashDirection.x) * Mathf.Rad2Deg;
+        dashDirection = new Vector3(Mathf.Cos((angleLookAt + this.StartingAngleOffset) * Mathf.Deg2Rad), Mathf.Sin((angleLookAt + this.StartingAngleOffset) * Mathf.Deg2Rad), 0).normalized;
 
         float AngleStep = 45f;
         for (int i = 0; i < 8; i++)
