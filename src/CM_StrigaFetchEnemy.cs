@@ -21,6 +21,7 @@ public class CM_StrigaFetchEnemy : CombatMoveScript
     private StrigaBehaviour strigaBehaviour;
     private CharacterStats strigaStats;
     private AnimationPlayback fetchedEnemyAnimPlayback;
+    private bool peakFired;
 
     public override void OnCombatMoveStart()
     {
@@ -63,6 +64,7 @@ public class CM_StrigaFetchEnemy : CombatMoveScript
 
         if (animationName == "fly_in" && eventName == "Start")
         {
+            peakFired = false;
             strigaBehaviour = sourceEntity.GetComponent<StrigaBehaviour>();
 
             List<YagaContent> yagaContents = new List<YagaContent>();
@@ -106,6 +108,11 @@ public class CM_StrigaFetchEnemy : CombatMoveScript
                     ed.DropLoot = null;
                 }
 
+                if (peakFired)
+                {
+                    return;
+                }
+
                 // Every part of the carried enemy is switched off so it hangs limp on the bone
                 // until "Peak".
                 if (fetchedEnemyAnimPlayback)
@@ -130,6 +137,7 @@ public class CM_StrigaFetchEnemy : CombatMoveScript
 
         if (animationName == "fly_in" && eventName == "Peak")
         {
+            peakFired = true;
 
             if (fetchedEnemyAnimPlayback)
                 fetchedEnemyAnimPlayback.enabled = true;
@@ -158,7 +166,8 @@ public class CM_StrigaFetchEnemy : CombatMoveScript
 
             // Moves the enemy off Striga's bone into Striga's parent so it stays in the scene on
             // its own.
-            fetchedEnemyBehaviourTree.transform.parent = sourceEntity.transform.parent;
+            if (fetchedEnemyBehaviourTree)
+                fetchedEnemyBehaviourTree.transform.parent = sourceEntity.transform.parent;
         }
     }
 
@@ -169,5 +178,9 @@ public class CM_StrigaFetchEnemy : CombatMoveScript
         // The enemy is pinned at the origin of Striga's enemy bone.
         go.transform.parent = strigaBehaviour.EnemyBone.transform;
         go.transform.localPosition = Vector3.zero;
+
+        // Past "Peak" it is let go at once, where the bone holds it.
+        if (peakFired)
+            go.transform.parent = sourceEntity.transform.parent;
     }
 }
