@@ -17,6 +17,7 @@ public class DestroyAfterTime : YagaBehaviour
         timeLapse += YagaTime.GetElapsedGameTime(entity);
         if (timeLapse >= Duration)
         {
+            timeLapse = 0f;
             gameObject.Recycle();
         }
     }
