@@ -34,7 +34,7 @@ public class FillCanvasWithImage : MonoBehaviour
 
         if (!TheCanvasIsFilled())
         {
-            // Width-fit runs only when the canvas sizeDelta changed since the last width-fit;
+            // Width-fit runs only when the height-fit above leaves the image narrower than the canvas;
             // otherwise the height-fit above stays.
             imageRectTransform.sizeDelta = new Vector2(canvasRectTransform.rect.width,
                                                         canvasRectTransform.rect.width / imageAspectRatio);
@@ -45,7 +45,7 @@ public class FillCanvasWithImage : MonoBehaviour
 
     private bool TheCanvasIsFilled()
     {
-        return lastUpdatedCanvasSize == canvasRectTransform.sizeDelta;
+        return imageRectTransform.sizeDelta.x >= canvasRectTransform.rect.width;
     }
 
     private void SetupVariables()
