@@ -75,6 +75,8 @@ public class GiantHenNPC : YagaBehaviour
 
     public void ReachedTarget()
     {
+        if(!Guardian)
+            Guardian = FindObjectOfType<GiantHenGuardian>();
         if(Guardian)
         {
             Guardian.QuestComplete();
