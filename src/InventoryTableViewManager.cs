@@ -604,9 +604,10 @@ public class InventoryTableViewManager : TableViewManager
     public void OnInventoryChanged(YagaEventArgs eventArgs)
     {
 		// The navigation list must be emptied before repopulating, or the placeholder count and
-		// navigation would include cells that are being destroyed. The allCells cache is not
-		// cleared on this path, so it keeps entries for the destroyed cells.
+		// navigation would include cells that are being destroyed. The allCells cache is
+		// cleared on this path as well, so it holds only the cells created below.
 		ItemsNavigationController.UIElements.Clear();
+		allCells.Clear();
 		PopulateInventoryTable();
         ItemsNavigationController.GetCurrentElement().Selected();
     }
