@@ -262,9 +262,9 @@ public class LootDropConfig : ScriptableObject
 
         var itemsLib = Globals.Content.Items;
 
-        // Explicit ids are used only when there are more than one. With a single id or none, the
+        // Explicit ids are used whenever there is at least one. With none, the
         // pool falls back to its RequiredTags.
-        if (pool.ItemIds != null && pool.ItemIds.Length > 1)
+        if (pool.ItemIds != null && pool.ItemIds.Length > 0)
         {
             // Ids are weighted by their item rarity value as reported by the items library.
             string itemId = pool.ItemIds.RandomWeightedElement(
