@@ -13,7 +13,7 @@ namespace PixelCrushers.DialogueSystem.SequencerCommands
         public void Start()
         {
             Transform subject = GetSubject(0);
-            Entity entity = subject.GetComponent<Entity>();
+            Entity entity = subject != null ? subject.GetComponent<Entity>() : null;
             string spawnPoint = GetParameter(1);
 
             // A missing subject or empty spawn point name ends the command without a transition.
