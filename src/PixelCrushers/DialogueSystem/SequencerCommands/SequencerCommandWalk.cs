@@ -11,6 +11,19 @@ namespace PixelCrushers.DialogueSystem.SequencerCommands
     {
         private Entity subjectEntity;
         private Transform targetTransform;
+        private Collider2D subjectCollider;
+        private MoveBehaviour subjectMove;
+        private MovementData subjectMovement;
+        private bool walking;
+
+        protected override void OnEnded()
+        {
+            if (!walking) return;
+            walking = false;
+            if (subjectMovement != null) subjectMovement.InputDirection = Vector2.zero;
+            if (subjectMove != null) subjectMove.AutoAvoid = true;
+            if (subjectCollider != null) subjectCollider.enabled = true;
+        }
 
         /// <summary>
         /// Disables the continue button while walking and continues the conversation once the
@@ -49,7 +62,8 @@ namespace PixelCrushers.DialogueSystem.SequencerCommands
         {
             // The collider is turned off during the walk so the subject can pass through
             // obstacles, and restored at the end.
-            var c = subjectEntity.GetComponent<Collider2D>();
+            var c = subjectCollider = subjectEntity.GetComponent<Collider2D>();
+            walking = true;
             if (c)
             {
                 c.enabled = false;
@@ -57,6 +71,8 @@ namespace PixelCrushers.DialogueSystem.SequencerCommands
             
             MovementData movementData = subjectEntity.GetComponent<MovementData>();
             MoveBehaviour mb = subjectEntity.GetComponent<MoveBehaviour>();
+            subjectMove = mb;
+            subjectMovement = movementData;
             // Auto avoid is off so the path stays a straight line to the target.
             mb.AutoAvoid = false;
             
@@ -80,6 +96,7 @@ namespace PixelCrushers.DialogueSystem.SequencerCommands
             {
                 c.enabled = true;
             }
+            walking = false;
 
             EndCommand();
         }
