@@ -36,13 +36,12 @@ namespace PixelCrushers.DialogueSystem.SequencerCommands
         }
         
         /// <summary>
-        /// Only records the continue choice and runs OnEnded; it does not mark the command
-        /// finished.
+        /// Records the continue choice and ends the command.
         /// </summary>
         protected void EndCommand(bool forceContinueOnEnd)
         {
             autoContinueOnEnd = forceContinueOnEnd;
-            OnEnded();
+            EndCommand();
         }
         
         protected void EndCommand()
@@ -74,9 +73,9 @@ namespace PixelCrushers.DialogueSystem.SequencerCommands
             // Defaults are set before OnStart so subclasses can override them there.
             SetContinueBehaviour(true, true);
             OnStart();
-            // Applied after OnStart, so a subclass that ends inside OnStart re-enables the button
-            // first and then disables it here.
-            if (disableContinueButton)
+            // Applied after OnStart, and skipped if a subclass already ended the command inside
+            // OnStart.
+            if (disableContinueButton && !IsCommandFinished)
             {
                 YagaDialogueUIDSU.ContinueOrSkipEnable(false, !continueHideWhenDisabled);
             }
