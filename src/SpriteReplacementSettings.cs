@@ -18,14 +18,26 @@ public class SpriteReplacementSettings : MonoBehaviour
   float WaitBetweenChecks = 1;
   Sprite OriginalSprite;
   SpriteRenderer rndr;
+  MonoBehaviour host;
 
   private void Awake()
   {
     rndr = GetComponent<SpriteRenderer>();
     OriginalSprite = rndr.sprite;
 
-    StartCoroutine(TryReplacement());
+    host = ApplyToEntireGO ? new GameObject(name + " (blood check)").AddComponent<CheckHost>() : (MonoBehaviour)this;
+    host.StartCoroutine(TryReplacement());
   }
+
+  private void OnDestroy()
+  {
+    if (host != null && host != this)
+    {
+      Destroy(host.gameObject);
+    }
+  }
+
+  private class CheckHost : MonoBehaviour { }
 
   IEnumerator TryReplacement()
   {
@@ -56,8 +68,8 @@ public class SpriteReplacementSettings : MonoBehaviour
 
           if (ApplyToEntireGO)
           {
-            // Deactivating this object stops its coroutines, so once hidden it is never shown
-            // again by this loop.
+            // This loop runs on a separate host object, so it keeps polling while this object is
+            // hidden.
             gameObject.SetActive(false);
           }
         }
