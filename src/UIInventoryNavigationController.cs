@@ -39,6 +39,11 @@ public class UIInventoryNavigationController : UINavigationController
             return;
         }
 
+        if (UIElements.Count == 0)
+        {
+            return;
+        }
+
         Player p = TryGetPlayerInput();
 
         if (p.GetButtonDown("MenuLeft"))
@@ -78,11 +83,11 @@ public class UIInventoryNavigationController : UINavigationController
             yIndex -= 1;
         }
 
-        // Counts only full rows: 12 items at 5 per line gives 2.4, so yIndex is clamped to 0..1
-        // and the partial third row can't be reached with up and down.
+        // Counts a partial last row too: 12 items at 5 per line gives 2.4, so yIndex is clamped
+        // to 0..2.
         float totalNumberOfLines = (float)UIElements.Count / (float)NumberOfItemsPerLine;
         
-        yIndex = Mathf.Clamp(yIndex, 0, (int)Mathf.Floor(totalNumberOfLines-1f));
+        yIndex = Mathf.Clamp(yIndex, 0, Mathf.CeilToInt(totalNumberOfLines) - 1);
 
         currentIndex = (yIndex * NumberOfItemsPerLine) + xIndex;
 
