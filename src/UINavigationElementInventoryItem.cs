@@ -160,15 +160,17 @@ public override void Selected()
         SelectionIndicator.SetActive(true);
     }
 
-    // Takes the image from SelectionIndicator even when it is null, so a slot with no indicator
-    // throws here.
-    if(!SelectionImage)
+    // Takes the image from SelectionIndicator when one is assigned.
+    if(!SelectionImage && SelectionIndicator)
     {
         SelectionImage = SelectionIndicator.GetComponent<Image>();
     }
 
     // A single item uses its own selected sprite; stacks use the shared one.
-    SelectionImage.sprite = (ItemCount > 1) ? SelectedBackground : SingleItemSelectedBackground;
+    if(SelectionImage)
+    {
+        SelectionImage.sprite = (ItemCount > 1) ? SelectedBackground : SingleItemSelectedBackground;
+    }
 
     ItemCountText.color = SelectedTextColor;
 
