@@ -71,7 +71,7 @@ protected void ValidateIndex()
     {
         CurrentSubcategoryIndex = (!ElementsAreLoopable) ? 0 : 5;
     }
-    else if (CurrentSubcategoryIndex >= 5)
+    else if (CurrentSubcategoryIndex > 5)
     {
         CurrentSubcategoryIndex = (!ElementsAreLoopable) ? 5 : 0;
     }
