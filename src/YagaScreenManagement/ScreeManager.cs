@@ -81,7 +81,7 @@ namespace YagaScreenManagement
 
         public ScreenStackExecChain Unload(ScreenId screenId)
         {
-            Chain(_screenStack.Remove(screenId));
+            Chain(() => _screenStack.Remove(screenId));
             return this;
         }
 
@@ -100,6 +100,19 @@ namespace YagaScreenManagement
         {
             yield return waitFor;
             yield return thenYield;
+        }
+
+        private void Chain(Func<YieldInstruction> thenRun)
+        {
+            var waitFor = _pendingCoroutines.Count > 0 ? _pendingCoroutines.Dequeue() : null;
+            var chainedCoroutine = _coroutines.StartCoroutine(ChainExecution(waitFor, thenRun));
+            _pendingCoroutines.Enqueue(chainedCoroutine);
+        }
+
+        private IEnumerator ChainExecution(YieldInstruction waitFor, Func<YieldInstruction> thenRun)
+        {
+            yield return waitFor;
+            yield return thenRun();
         }
     }
 
