@@ -51,8 +51,8 @@ namespace yaga.code.game
             if (LocalizationManager.CurrentLanguageCode == "ja")
             {
                 // Skips text already holding zero-width spaces so the Japanese fix is not applied
-                // twice; throws if str is null.
-                if (!str.Contains("\u200B"))
+                // twice; a null str is left for the fallback below.
+                if (str != null && !str.Contains("\u200B"))
                 {
                     str = LocalizationManager.ApplyJAFix(str);    
                 }
@@ -93,7 +93,7 @@ namespace yaga.code.game
 
             if (LocalizationManager.CurrentLanguageCode == "ja")
             {
-                if (!str.Contains("\u200B"))
+                if (str != null && !str.Contains("\u200B"))
                 {
                     str = LocalizationManager.ApplyJAFix(str);    
                 }
