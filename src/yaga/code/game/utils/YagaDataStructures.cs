@@ -106,9 +106,10 @@ namespace yaga.code.game.utils
 
 		public T Pop()
 		{
-			// Popping an empty stack returns default(T) and still moves top below -1.
+			// Popping an empty stack returns default(T) and leaves top at -1.
 			var item = Peak();
-			--top;
+			if (top >= 0)
+				--top;
 			return item;
 		}
 
