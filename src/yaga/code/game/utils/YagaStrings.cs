@@ -81,18 +81,37 @@ namespace yaga.code.game.utils
 
 			var result = text;
 			var offset = 0;
-			// The offset grows with each insertion so that later indices, which refer to the
-			// stripped text, still land in the right place.
+			var starts = new List<KeyValuePair<int, int>>();
+			var ends = new List<KeyValuePair<int, int>>();
+			// The offset counts the tags already inserted before each index so that indices, which
+			// refer to the stripped text, still land in the right place. At the same index a start tag
+			// goes after the tags already there, and an end tag before the end tags already there, so
+			// an inner tag closes before the outer one.
 			foreach (var tag in tags)
 			{
+				offset = OffsetAt(starts, tag.StartIndex, true) + OffsetAt(ends, tag.StartIndex, true);
 				result = result.Insert(tag.StartIndex + offset, tag.StartTag);
-				offset += tag.StartTag.Length;
+				starts.Add(new KeyValuePair<int, int>(tag.StartIndex, tag.StartTag.Length));
 
+				offset = OffsetAt(starts, tag.EndIndex, true) + OffsetAt(ends, tag.EndIndex, false);
 				result = result.Insert(tag.EndIndex + offset, tag.EndTag);
-				offset += tag.EndTag.Length;
+				ends.Add(new KeyValuePair<int, int>(tag.EndIndex, tag.EndTag.Length));
 			}
 
 			text = result;
+		}
+
+		private static int OffsetAt(List<KeyValuePair<int, int>> inserted, int index, bool atIndex)
+		{
+			var sum = 0;
+			foreach (var entry in inserted)
+			{
+				if (entry.Key < index || (atIndex && entry.Key == index))
+				{
+					sum += entry.Value;
+				}
+			}
+			return sum;
 		}
 	}
 }
