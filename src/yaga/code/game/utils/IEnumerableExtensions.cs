@@ -86,9 +86,8 @@ namespace yaga.code.game.utils
                 weightSum += weightFunc(array[i]);
             }
 
-            // With an exclusive max, randomNum lies in 0..sum-2. E.g. weights 1,1 give 0 only, so
-            // index 0 always wins.
-            var randomNum = randomFunc(0, weightSum - 1);
+            // With an exclusive max, randomNum lies in 0..sum-1.
+            var randomNum = randomFunc(0, weightSum);
 
             var runningWeight = 0;
             for (var i = 0; i < array.Length; i++)
@@ -102,7 +101,7 @@ namespace yaga.code.game.utils
                 }
                 
                 runningWeight += weightToAdd;
-                if (runningWeight >= randomNum)
+                if (runningWeight > randomNum)
                 {
                     return i;
                 }
@@ -122,16 +121,16 @@ namespace yaga.code.game.utils
                 weightSum += weightFunc(element);
             }
             
-            // Same range as RandomWeightedIndex, but zero-weight items are not skipped and can be
-            // chosen when randomNum is 0.
-            var randomNum = randomFunc(0, weightSum - 1);
+            // Same range as RandomWeightedIndex; zero-weight items are not skipped but never pass
+            // the comparison.
+            var randomNum = randomFunc(0, weightSum);
             
             var runningWeight = 0;
             
             foreach (var element in enumerable)
             {
                 runningWeight += weightFunc(element);
-                if (runningWeight >= randomNum)
+                if (runningWeight > randomNum)
                 {
                     result = element;
                     break;
