@@ -55,6 +55,10 @@ namespace yaga.code.engine.ui.menus
         void Update()
         {
             bool isUiEnabled = IvanUIIsOnScreen && !YagaGame.MetaData.Settings.IsUIHidden && YagaGame.CurrentGame.MapTransition.CurrentMapData != null && YagaGame.CurrentGame.MapTransition.CurrentMapData.CoinsAndPartsDisplay;
+            if(Canvas.enabled != isUiEnabled)
+            {
+                Canvas.enabled = isUiEnabled;
+            }
             
             Globals.Instance.Events.ProcessPersistentEvents(EngineEvents.ShowIvanUI, UniqueName, OnShowIvanUI_cb);
             Globals.Instance.Events.ProcessPersistentEvents(EngineEvents.HideIvanUI, UniqueName, OnHideIvanUI_cb);
