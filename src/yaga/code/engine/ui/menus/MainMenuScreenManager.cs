@@ -140,6 +140,7 @@ namespace yaga.code.engine.ui.menus {
       YagaGame.Director.EnterMenuMode(PostProcType.PauseScreen);
 
       // Label defaults to Resume; only the first menu with no resume data switches it to Start.
+      PlayGameButton.interactable = true;
       var titleText = PlayGameButton.GetComponent<I2.Loc.Localize>();
 
       if (titleText != null) {
