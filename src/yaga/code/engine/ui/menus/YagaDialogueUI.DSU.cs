@@ -639,7 +639,10 @@ namespace yaga.code.engine.UI.menus
             {
                 ui.continueButtonDisabled = false;
                 // Need to reset the canvases for the next conversastion
-                ui.subtitleIdContainer.gameObject.SetActive(true);
+                if (ui.subtitleIdContainer != null)
+                {
+                    ui.subtitleIdContainer.gameObject.SetActive(true);
+                }
                 for (int i = 0; i < ui.conversationUIElements.subtitlePanels.Length; i++)
                 {
                     ui.conversationUIElements.subtitlePanels[i].gameObject.SetActive(true);
