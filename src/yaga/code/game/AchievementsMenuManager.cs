@@ -145,7 +145,7 @@ namespace yaga.code.game
             }
 
             // Scrolling is held while the controller-disconnect screen is showing.
-            if (UIControllerDisconnect.disconnectInProgress)
+            if (UIControllerDisconnect.disconnectInProgress || playerController == null)
             {
                 return;
             }
