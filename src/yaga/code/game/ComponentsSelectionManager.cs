@@ -442,6 +442,7 @@ namespace yaga.code.game
                 OreNavigationController.DeselectAllHighlightedButtons();
                 OreNavigationController.enabled = false;
                 EnhancementsNavigationController.enabled = true;
+                return;
             }
 
             if (EnhancementsNavigationController.isActiveAndEnabled)
