@@ -255,8 +255,8 @@ namespace yaga.code.game
         }
 
         /// <summary>
-        /// Steps over inactive elements; if every element is inactive and the list loops, the loop
-        /// never ends.
+        /// Steps over inactive elements; if no active element can be reached, the selection stays
+        /// where it was.
         /// </summary>
         protected virtual void HandleMenuMovement(int direction)
         {
@@ -265,10 +265,17 @@ namespace yaga.code.game
             YagaEventsHelper.PostUISoundEvent(UISfx.MenuMove);
 
             int prevIndex = currentIndex;
+            int steps = 0;
             do
             {
+                int beforeStep = currentIndex;
                 currentIndex += direction;
                 ValidateIndex();
+                if (currentIndex == beforeStep || ++steps > UIElements.Count)
+                {
+                    currentIndex = prevIndex;
+                    break;
+                }
             } while (!UIElements[currentIndex].gameObject.activeSelf);
 
             if (currentIndex != prevIndex)
