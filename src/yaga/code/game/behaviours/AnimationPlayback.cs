@@ -84,11 +84,10 @@ namespace yaga.code.game.behaviours
                 CurrentSkeleton.state.Complete += animation_Complete;
                 CurrentSkeleton.state.Interrupt += animation_EndOrInterrupted;
 
-                PlayDefaultAnimation(baseTimeScale, defaultLoop);
-                // Runs after the default animation has been played, so that first play falls back
-                // to a lazy cache fill inside HasAnimation. The set is only added to, never
-                // cleared, so names from an earlier skeleton stay in it.
+                // The set is cleared and refilled before the default animation plays, so its
+                // checks see only names from the current skeleton.
                 CacheAvailableAnimations();
+                PlayDefaultAnimation(baseTimeScale, defaultLoop);
             }
         }
 
@@ -140,6 +139,7 @@ namespace yaga.code.game.behaviours
                 availableAnimations = new HashSet<string>();
             }
 
+            availableAnimations.Clear();
             var animations = CurrentSkeleton.skeleton.Data.Animations;
             for (int i = 0, n = animations.Count; i < n; i++)
             {
@@ -246,7 +246,7 @@ namespace yaga.code.game.behaviours
         {
             var name = CurrentSkeleton.AnimationName;
             var loop = CurrentSkeleton.state.GetCurrent(0).loop;
-            var timeScale = CurrentSkeleton.timeScale;
+            var timeScale = baseTimeScale != 0f ? CurrentSkeleton.timeScale / baseTimeScale : 1f;
             TryChangeAnimation(name, loop, timeScale, doNothingIfSameAnimation: true);
         }
 
