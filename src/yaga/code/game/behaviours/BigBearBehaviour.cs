@@ -74,9 +74,13 @@ namespace yaga.code.game.behaviours
 
         private void OnDestroyedHandler(YagaEventArgs eventArgs)
         {
-            // Entries are not pruned here, so a destroyed minion left in the list throws before
-            // the rest are killed.
+            // Entries are not pruned here, so a destroyed minion left in the list is skipped
+            // while the rest are killed.
             foreach(CharacterStats minionStat in MinionsRoot){
+                if (minionStat == null)
+                {
+                    continue;
+                }
                 minionStat.ForceKillEnemy();
             }
         }
