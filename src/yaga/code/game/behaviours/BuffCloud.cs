@@ -67,13 +67,13 @@ namespace yaga.code.game.behaviours
 			{
 				if (this.hits[i] == null)
 				{
-					return;
+					continue;
 				}
 
 				Entity entity = this.hits[i].GetComponent<Entity>();
 				if (entity == null || entity.IsDead)
 				{
-					return;
+					continue;
 				}
 
 				if (this.entitiesHit.Contains(entity))
