@@ -63,6 +63,7 @@ namespace yaga.code.game.behaviours
                 // The BuffHolder is cached once per cast; a player without one simply receives no
                 // buff.
                 bh = IvanTransform.GetComponent<BuffHolder>();
+                this.timelapse = 0f;
                 this.isDuringBlowing = true;
             }
         }
