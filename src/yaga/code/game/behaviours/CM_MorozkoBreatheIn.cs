@@ -42,8 +42,8 @@ namespace yaga.code.game.behaviours
             {
                 ApplyTornadoEffect();
 
-                // timelapse is never reset in this class, so a reused instance carries the elapsed
-                // time over to the next cast.
+                // timelapse is reset when the pull starts, so each cast of a reused instance gets
+                // the full duration.
                 this.timelapse += YagaTime.GetElapsedGameTime(this.entity);
                 if (this.timelapse >= BreathInDuration)
                 {
@@ -61,6 +61,7 @@ namespace yaga.code.game.behaviours
                 ChangeEntityAnimation("breathe_in_loop", true);
 
                 IvanTransform = Globals.Instance.CurentGameState.Players[0].transform;
+                this.timelapse = 0f;
                 this.isDuringAttracting = true;
             }
         }
