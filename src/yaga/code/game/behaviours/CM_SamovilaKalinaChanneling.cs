@@ -87,10 +87,10 @@ namespace yaga.code.game.behaviours
                return;
             }
 
-            // Walks the whole fixed buffer, so colliders left over from earlier frames can still
-            // get the buff.
-            foreach (var hit in hits)
+            // Walks only the buffer entries filled on this frame.
+            for (int i = 0; i < hitsCount; i++)
             {
+               var hit = hits[i];
                if (hit != null && hit.transform != transform)
                {
                   BuffHolder b = hit.transform.GetComponent<BuffHolder>();
@@ -121,8 +121,8 @@ namespace yaga.code.game.behaviours
          // and 0.02 s, that is 0.6 per frame.
          float amount = DamagePerSecond * YagaTime.GetElapsedGameTime(sourceEntity);
          stats.DealDamage(amount, false, sourceEntity);
-         // The damage is divided by the ratio. With the default 0.5, 0.6 damage heals 1.2.
-         Heal(amount / DamageToHealRatio);
+         // The damage is multiplied by the ratio. With the default 0.5, 0.6 damage heals 0.3.
+         Heal(amount * DamageToHealRatio);
          ShowHealVFX();
       }
 
