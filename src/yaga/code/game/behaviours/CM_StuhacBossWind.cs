@@ -86,7 +86,7 @@ namespace yaga.code.game.behaviours
         {
             float distanceToPlayerCenter = Vector2.Distance(IvanTransform.position, sourceEntity.transform.position);
             int hitCount = Physics2D.RaycastNonAlloc(sourceEntity.transform.position, (IvanTransform.transform.position - sourceEntity.transform.position).normalized, hits,
-                EffectRadius, EnvironmentFilterMask);
+                distanceToPlayerCenter, EnvironmentFilterMask);
 
             // Any environment hit between boss and player shelters the player: the buff is removed
             // and regeneration resumes.
@@ -130,6 +130,7 @@ namespace yaga.code.game.behaviours
             }
 
             if (bh) bh.RemoveBuff(BuffToBeApplied.Id);
+            if (staminaController) staminaController.EnableStaminaRegeneration();
 
             if (VFXEntity)
             {
