@@ -902,6 +902,10 @@ namespace yaga.code.game.behaviours
                     movementData.SetDesiredSpeed(pushBackForce);
                 }
             }
+            else
+            {
+                RemovePushedBackState();
+            }
         }
 
         private float GetWeightFactor()
