@@ -27,8 +27,8 @@ namespace yaga.code.game.behaviours
             // The flag is set only here, so the treasure appears at most once for each component.
             if (HiddenTreasure != null && ItemAlreadySpawned == false)
             {
-                HiddenTreasure.Spawn();
-                HiddenTreasure.transform.position = pickupEventArgs.PickedItemPosition;
+                var spawnedTreasure = HiddenTreasure.Spawn();
+                spawnedTreasure.transform.position = pickupEventArgs.PickedItemPosition;
                 ItemAlreadySpawned = true;
             }
         }
