@@ -56,9 +56,9 @@ namespace yaga.code.game.behaviours
 
 					if (Dodgeable && targetState.HasActiveState(LifecycleState.Flying))
 					{
-						// This returns from the whole check, so a flying target also spares every
-						// target after it in the buffer for this frame.
-						return;
+						// A flying target is skipped; the targets after it in the buffer are still
+						// checked this frame.
+						continue;
 					}
 					
 					GetPointOfContactAndDirection(other, out var contactPoint, out var direction, AttackData.TargetMask);
