@@ -210,7 +210,7 @@ namespace yaga.code.game.behaviours
             }
 
             //If we are in the middle of something, don't override
-            if (HasAnyState(HenState.WaitIdle, HenState.WalkingRandomly))
+            if (HasAnyState(HenState.WaitIdle, HenState.WalkingRandomly, HenState.Attacking, HenState.GettingUp))
             {
                 return;
             }
