@@ -21,6 +21,8 @@ namespace yaga.code.game.behaviours
                 timelapse += YagaTime.GetElapsedGameTime(this.entity);
                 if (timelapse >= Countdown)
                 {
+                    timelapse = 0f;
+                    StartCountdown = false;
                     // Recycles the parent when there is one, so the whole trail rig goes back to
                     // the pool together.
                     if (transform.parent)
