@@ -168,6 +168,8 @@ namespace yaga.code.game.behaviours
                     if(sensorEvent.EntityId == actionSensor.EntityId && active && playerController == null)
                     {
                         UserEnteredActionZone(sensorEvent.OtherEntityId);
+                        if (playerController == null)
+                            break;
 
                         // @HACK: this is in place to prevent the button-mash glitch during enemy fights.
                         // The issue might be more complex than I can actually figure out, so the real solution
@@ -222,6 +224,8 @@ namespace yaga.code.game.behaviours
             if (player == null)
                 return;
             playerController = player.GetComponent<PlayerController>();
+            if (playerController == null)
+                return;
 
             buttonPrompt.Show(playerController);
             // Subscribing again on every entry is balanced by the unsubscribe in
