@@ -133,6 +133,7 @@ namespace yaga.code.game.behaviours
 			{
                 thoughtAudio.stop(FMOD.Studio.STOP_MODE.IMMEDIATE);
 				thoughtAudio = AudioEventInstance.Empty;
+				YagaAudioManager.IsThoughtOpen = false;
 			}
 
 			thoughtAudio = YagaAudioHelper.TryPlaySoundWithID(dialogueSoundEvent, entityGameObject, canPlayInThought: true, switchOffThought: false);
