@@ -157,7 +157,12 @@ namespace yaga.code.game.behaviours
 
         protected void RemoveAsObstacle()
         {
-            UpdatePathfinding();
+            Bounds obstacleBounds = obstacleCollider.bounds;
+            obstacleCollider.enabled = false;
+            Globals.Instance.Events.PostPersistentEvent(EventId.Pathfinding_RecalculateWithBounds, new ObstacleColliderBoundsEventArgs
+            {
+                ColliderBounds = obstacleBounds
+            });
         }
 
         protected void UpdatePathfinding()
