@@ -152,7 +152,7 @@ namespace yaga.code.game.behaviours
 
                 // A closer hit on the right turns the direction away from it; turning never
                 // reverses mid-search.
-                if (rightHitDist < aheadHitDist || rightHitDist < leftHitDist)
+                if (rightHitDist < leftHitDist || (rightHitDist == leftHitDist && rightHitDist < aheadHitDist))
                 {
                     return ComputeAutoAvoidDir(pos, dir.Rotate(-DeviationDelta),
                         radius, avoidLookahead, deviationSoFar + DeviationDelta, out newDir);
