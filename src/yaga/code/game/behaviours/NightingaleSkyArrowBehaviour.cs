@@ -74,9 +74,15 @@ namespace yaga.code.game.behaviours
 
         private void RemoveAsObstacle()
         {
-            // Pathfinding is refreshed with the collider bounds; the collider itself stays
-            // enabled.
-            UpdatePathfinding();
+            // Pathfinding is refreshed with the collider bounds, taken before the collider is
+            // disabled.
+            Bounds bounds = obstacleCollider.bounds;
+            obstacleCollider.enabled = false;
+            Globals.Instance.Events.PostPersistentEvent(EventIds.Pathfinding.OBSTACLE_COLLIDER_BOUNDS,
+                new ObstacleColliderBoundsEventArgs()
+                {
+                    ColliderBounds = bounds
+                });
         }
 
         private void UpdatePathfinding()
