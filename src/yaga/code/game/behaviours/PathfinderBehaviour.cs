@@ -172,11 +172,12 @@ namespace yaga.code.game.behaviours
         {
             set
             {
-                // value is dereferenced whenever it differs from the stored target.
+                // value is dereferenced whenever it is non-null and differs from the stored target.
                 if (value != pathfinderTargetObject)
                 {
                     pathfinderTargetObject = value;
-                    pathfinderTargetPosition = value.transform.position;
+                    if (value != null)
+                        pathfinderTargetPosition = value.transform.position;
                     timeToRepath = 0f;
                 }
 
