@@ -21,11 +21,11 @@ namespace yaga.code.game.behaviours
                 return;
             }
 
-            // Settings are written to the Buff prefab's modifier, not to the buff parameter passed
-            // in. The default 0.5 multiplier halves the speed.
+            // Settings are written to the created buff's modifier. The default 0.5 multiplier
+            // halves the speed.
             holder.AddAndCustomizeBuff(Buff, (buff) =>
             {
-                StatModifierBuff modifier = Buff.GetComponent<StatModifierBuff>();
+                StatModifierBuff modifier = buff.GetComponent<StatModifierBuff>();
                 modifier.Multiplier = SpeedMultiplier;
                 modifier.Bonus = SpeedBonus;
             }, BuffLifeTime);
