@@ -6,6 +6,7 @@ namespace yaga.code.game.behaviours
     public class PerspectiveRender : MonoBehaviour
     {
         private Quaternion savedRotation;
+        private bool rotationSwapped;
 
         /// <summary>
         /// The rotation is swapped just before rendering and restored after, so other code sees the
@@ -14,6 +15,7 @@ namespace yaga.code.game.behaviours
         private void OnWillRenderObject()
         {
             savedRotation = transform.rotation;
+            rotationSwapped = true;
 
             Vector3 euler = transform.rotation.eulerAngles;
             // Radians
@@ -35,6 +37,13 @@ namespace yaga.code.game.behaviours
         private void OnPostRender()
         {
             transform.rotation = savedRotation;
+        }
+
+        private void OnRenderObject()
+        {
+            if (!rotationSwapped) return;
+            transform.rotation = savedRotation;
+            rotationSwapped = false;
         }
 
     }
