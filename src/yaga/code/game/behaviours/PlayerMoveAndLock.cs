@@ -220,10 +220,17 @@ namespace yaga.code.game.behaviours
 			// Re-enable player input
 			EnablePlayerController(true);
 			
-			// Stops a walk still in progress; IvanTranslation's cleanup then never runs, so its
-			// collider and AutoAvoid changes are left as they are.
+			// Stops a walk still in progress and undoes IvanTranslation's collider and AutoAvoid
+			// changes, since its own cleanup then never runs.
 			if (ivanTranslation != null)
+			{
 				StopCoroutine(ivanTranslation);
+				if (!ivanFinishedIntro)
+				{
+					playerEntity.GetComponent<Collider2D>().isTrigger = false;
+					playerEntity.GetComponent<MoveBehaviour>().AutoAvoid = true;
+				}
+			}
 
 			Camera inGameCamera = Globals.Instance.InGameCamera;
 			ProCamera2D procamera = inGameCamera.GetComponent<ProCamera2D>();
