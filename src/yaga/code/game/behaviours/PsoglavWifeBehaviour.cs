@@ -11,7 +11,8 @@ namespace yaga.code.game.behaviours {
 
         // Start is called before the first frame update
         void Start() {
-            MinionsRoot = new List<CharacterStats>();
+            if (MinionsRoot == null)
+                MinionsRoot = new List<CharacterStats>();
         }
         /// <summary>
         /// Returns null if there are no minions. Dead minions stay in the list until
