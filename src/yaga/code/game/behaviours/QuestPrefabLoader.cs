@@ -74,7 +74,7 @@ namespace yaga.code.game.behaviours
             }
             if (valid) {
                 LoadPrefab();
-            }else if(FallbackPrefab != null) {
+            }else if(FallbackPrefab != null && instance == null) {
                 LoadFallback();
             }
             return valid;
