@@ -34,8 +34,8 @@ namespace yaga.code.game.behaviours
                     var anim = eventArgs as AnimationEventArgs;
                     if (anim.AnimationEvent == eventName)
                     {
-                        // Spawns at this transform's position, not at SpawnPosition.
-                        SpawnPrefab.Spawn(transform.position);
+                        // Spawns at SpawnPosition's position.
+                        SpawnPrefab.Spawn(SpawnPosition.position);
                     }
                     break;
             }
