@@ -212,7 +212,7 @@ namespace yaga.code.game.behaviours
         dialogueEncounter.gameObject.SetActive(false);
 
         // Combat ends here only if no minions remain at that point.
-        if (Minions.Count == 0)
+        if (GetMinionsCount() == 0)
         {
           combatEncounter.EndCombat();
         }
