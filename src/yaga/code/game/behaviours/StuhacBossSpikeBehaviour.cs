@@ -48,7 +48,7 @@ namespace yaga.code.game.behaviours
         }
         else if (_eventArgs.AnimationName == DeathAnim && _eventArgs.AnimationEvent == "Start")
         {
-          // Pathfinding is refreshed on death start, but the collider stays enabled.
+          // Pathfinding is refreshed on death start, after the collider is disabled.
           RemoveAsObstacle();
         }
       }
@@ -79,7 +79,16 @@ namespace yaga.code.game.behaviours
 
     void RemoveAsObstacle()
     {
-      UpdatePathfinding();
+      // Bounds are read first because a disabled collider reports empty bounds.
+      Bounds bounds = obstacleCollider.bounds;
+      //Stop colliding
+      obstacleCollider.enabled = false;
+      Globals.Instance.Events.PostPersistentEvent(
+          (uint)YagaEventType.OBSTACLE_BOUNDS_CHANGED,
+          new ObstacleColliderBoundsEventArgs()
+          {
+            ColliderBounds = bounds
+          });
     }
 
     void UpdatePathfinding()
