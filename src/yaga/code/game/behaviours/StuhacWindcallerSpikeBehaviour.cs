@@ -100,12 +100,13 @@ namespace yaga.code.game.behaviours
 		}
 
 		/// <summary>
-		/// Posts the same bounds again without disabling the collider here; the grid re-evaluates
-		/// that area.
+		/// Disables the collider and posts its last bounds, so the grid re-evaluates that area as free.
 		/// </summary>
 		void RemoveAsObstacle()
 		{
-			UpdatePathfinding();
+			Bounds lastBounds = obstacleCollider.bounds;
+			obstacleCollider.enabled = false;
+			Globals.Instance.Events.PostPersistentEvent(yaga.code.engine.events_enum.Events.ENTITY_OBSTACLE_SIZE_UPDATE, new ObstacleColliderBoundsEventArgs { ColliderBounds = lastBounds });
 		}
 
 		void UpdatePathfinding()
