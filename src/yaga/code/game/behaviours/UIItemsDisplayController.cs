@@ -112,7 +112,8 @@ namespace yaga.code.game.behaviours
         private void ShowItemDisplay(YagaEventArgs eventArgs)
         {
             // Only conversation arguments carry a controller; for other or null arguments the
-            // earlier controller is kept, and it has to be set by then or the calls below fail.
+            // earlier controller is kept, and the controller-dependent calls below are skipped
+            // while none has been stored yet.
             StartConversastionEventArgs initConversationArgs = eventArgs as StartConversastionEventArgs;
             if (initConversationArgs != null)
             {
@@ -130,9 +131,12 @@ namespace yaga.code.game.behaviours
             talismansTween = TalismansGameobject.transform.DOScale(1f, 0.4f);
             talismansTween.SetEase(Ease.OutBack);
 
-            UpdatePrompts(SecondaryWeaponGameobject, MagicItemWeaponGameobject);
-            MagicItemWeaponGameobject.SetActive(playerController.CanIvanUseMagic);
-            SecondaryWeaponGameobject.SetActive(playerController.CanIvanUseTools);
+            if (playerController != null)
+            {
+                UpdatePrompts(SecondaryWeaponGameobject, MagicItemWeaponGameobject);
+                MagicItemWeaponGameobject.SetActive(playerController.CanIvanUseMagic);
+                SecondaryWeaponGameobject.SetActive(playerController.CanIvanUseTools);
+            }
             UpdateItemIndicatorsSprites(null);
         }
 
