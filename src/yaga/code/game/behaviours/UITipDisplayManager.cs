@@ -192,11 +192,12 @@ namespace yaga.code.game.behaviours
         #region Event Callbacks
 
         /// <summary>
-        /// Any open dialogue hides the tip. isOnScreen stays set, so the timer still runs out and
-        /// calls HideTip again at that point.
+        /// Any open dialogue hides the tip. isOnScreen is cleared, so the next show event scales
+        /// the tip in again.
         /// </summary>
         void OnShowDialogueUI(YagaEventArgs eventArgs)
         {
+            isOnScreen = false;
             HideTip();
         }
 
