@@ -398,8 +398,10 @@ namespace yaga.code.game.behaviours.dialogue
                 {
                     if (leaveChoiceFrame != null)
                         leaveChoiceFrame.Blocked = true;
-                    else
-                        choiceFrames[index].Blocked = true;
+                }
+                else
+                {
+                    choiceFrames[index].Blocked = true;
                 }
 
                 dialogueInput.DisableSelectAction();
