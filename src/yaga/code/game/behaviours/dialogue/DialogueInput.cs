@@ -163,6 +163,7 @@ namespace yaga.code.game.behaviours.dialogue
 			if (fast)
 			{
 				// Fast hide snaps the scale at once and ignores HideIvan and delay.
+				this.transform.DOKill();
 				this.transform.localScale = Vector2.zero;
 			}
 			else
