@@ -50,6 +50,7 @@ namespace yaga.code.game.behaviours.dialogue
 				if (greetingObject == null)
 					greetingObject = gft.GreetingBubblePrefab.Spawn(this.transform, Vector3.zero);
 
+				greetingObject.transform.DOKill();
 				greetingObject.SetActive(true);
 				// Starts at scale zero so the elastic tween grows it from nothing.
 				greetingObject.transform.localScale = Vector3.zero;
