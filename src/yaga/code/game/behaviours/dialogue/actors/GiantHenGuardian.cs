@@ -77,6 +77,8 @@ namespace yaga.code.game.behaviours.dialogue.actors {
 
         public void Trigger(params string[] parameters)
         {
+            if(parameters == null || parameters.Length == 0)
+                return;
             if(parameters[0].Contains("move_chicken"))
                 MoveChicken();
             if(parameters[0].Contains("teleport"))
