@@ -14,7 +14,7 @@ namespace yaga.code.game.behaviours.dialogue.actors {
         
         public void Trigger(params string[] parameters)
         {
-            if(parameters[0].Contains("teleport"))
+            if(parameters != null && parameters.Length > 0 && parameters[0].Contains("teleport"))
                 StartCoroutine(Teleport());
         }
 
