@@ -18,6 +18,12 @@ namespace yaga.code.game.behaviours.dialogue.actors {
 
         public void Trigger(params string[] parameters)
         {
+            if(parameters.Length == 0)
+            {
+                dialogueEncounter.SetActive(false);
+                return;
+            }
+
             // Both keys are checked with Contains, so one parameter can do both.
             if(parameters[0].Contains("allow_unlocked"))
                 dialogueEncounter.SetActive(false);
