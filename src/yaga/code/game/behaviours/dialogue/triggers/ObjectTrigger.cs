@@ -16,7 +16,7 @@ namespace yaga.code.game.behaviours.dialogue.triggers
         /// </summary>
         public void Trigger(params string[] parameters)
         {
-            savedParams = parameters;
+            if (parameters.Length > 1 && parameters[0] == "playAnim") savedParams = parameters;
             // An empty parameter list is logged and does nothing; unknown parameters are ignored.
             if (parameters.Length == 0)
             {
