@@ -471,13 +471,13 @@ namespace yaga.code.game.behaviours
         if (!forceDamage && IsHurtboxDisabled) { return 0; }
         // God mode reports 1 as damage dealt but changes nothing.
         if (GodMode) { return 1; }
-        // Damage is ignored once willpower is already below zero unless it is forced.
-        if (!forceDamage && CurrentWillpower < 0) { return 0; }
+        // Damage is ignored once willpower is already at or below zero unless it is forced.
+        if (!forceDamage && CurrentWillpower <= 0) { return 0; }
         float dealtDamage = 0;
         // With this blessing there is a 60% chance that coins soak up to half the hit. For 20
         // damage and 7 coins, 7 gold is lost and 13 damage remains. The gold change is truncated
         // to an int, while the damage reduction is not.
-        if (YagaGame.CurrentGame.Player.Charms.HasBlessing("blessing_witch_gold_health"))
+        if (playerRef != null && YagaGame.CurrentGame.Player.Charms.HasBlessing("blessing_witch_gold_health"))
         {
             if (MathHelpers.Chance01(0.6f))
             {
@@ -541,7 +541,7 @@ namespace yaga.code.game.behaviours
             return false;
         }
 
-        UseStamina(amount);
+        ChangeStamina(-amount);
         entity.PostSelfEvent(EventIdentifiers.StatStaminaUsedEvent, new QuantityEventArgs { Amount = amount });
         return true;
     }
