@@ -46,6 +46,10 @@ namespace yaga.code.game.buffs
         {
             base.OnRemoved(buffTarget);
             buffTarget.UnregisterFromEvents(OnEntityEvents);
+            if (damagerInstance)
+            {
+                damagerInstance.SetActive(false);
+            }
         }
 
         private void OnEntityEvents(uint eventId, YagaEventArgs eventArgs)
