@@ -25,6 +25,7 @@ namespace yaga.code.game.buffs
         public float AttackSpeedMultiplier = 1;
         private Entity buffTarget;
         private AnimationPlayback animPlayback;
+        private bool targetMoveRunning;
 
 
         public override void OnApply(Entity buffTarget, float buffDuration)
@@ -38,6 +39,11 @@ namespace yaga.code.game.buffs
         {
             base.OnRemoved(buffTarget);
             buffTarget.UnregisterFromEvents(OnEntityEvents);
+            if (targetMoveRunning)
+            {
+                animPlayback.baseTimeScale = 1;
+                targetMoveRunning = false;
+            }
         }
 
         private void OnEntityEvents(uint eventId, YagaEventArgs eventArgs)
@@ -47,9 +53,10 @@ namespace yaga.code.game.buffs
                 var args = eventArgs as CombatMoveEventArgs;
                 if (args.Settings.Name == this.TargetCombatMove)
                 {
-                    // Overwrites any other time scale, and if the buff is removed mid-move the
-                    // value is never reset to 1.
+                    // Overwrites any other time scale; it is reset to 1 when the move ends or
+                    // the buff is removed mid-move.
                     animPlayback.baseTimeScale = AttackSpeedMultiplier;
+                    targetMoveRunning = true;
                 }
             }
             else if(eventId == GameEvents.OnCombatMoveEnded)
@@ -60,6 +67,7 @@ namespace yaga.code.game.buffs
                 if (args.Name == this.TargetCombatMove)
                 {
                     animPlayback.baseTimeScale = 1;
+                    targetMoveRunning = false;
                 }
             }
         }
