@@ -21,6 +21,9 @@ namespace yaga.code.game.buffs
         public float DamageBonus = 10;
         private Entity buffTarget;
         private CombatMoves cm;
+        private Damager modifiedDamager;
+        private float originalMultiplier;
+        private float originalBonus;
         
 
         public override void OnApply(Entity buffTarget, float buffDuration)
@@ -34,28 +37,45 @@ namespace yaga.code.game.buffs
         {
             base.OnRemoved(buffTarget);
             buffTarget.UnregisterFromEvents(OnEntityEvents);
+            RestoreDamager();
+        }
+
+        private void RestoreDamager()
+        {
+            if (this.modifiedDamager)
+            {
+                this.modifiedDamager.DamageMods.DamageMultiplier = this.originalMultiplier;
+                this.modifiedDamager.DamageMods.DamageBonus = this.originalBonus;
+            }
+            this.modifiedDamager = null;
         }
 
         private void OnEntityEvents(uint eventId, YagaEventArgs eventArgs)
         {
             if (eventId == GameEvents.OnCombatMoveStarted)
             {
-                // The damage mods are applied to the active move's Damager each time the target
-                // move starts.
+                // The damage mods are applied once to the active move's Damager when the target
+                // move starts, and restored when the buff is removed.
                 var args = eventArgs as CombatMoveEventArgs;
                 if (args.Settings.Name == this.TargetCombatMove)
                 {
                     if (this.cm)
                     {
                         Damager activeDamager = this.cm.ActiveCombatMove.GetComponent<Damager>();
-                        float damageMul = activeDamager.DamageMods.DamageMultiplier;
-                        // A multiplier of 0 is treated as unset: the buff's multiplier replaces it
-                        // instead of zeroing the result. For example, 1.5 × 2 gives 3, and 0 with
-                        // 2 gives 2.
-                        activeDamager.DamageMods.DamageMultiplier = damageMul != 0 ? damageMul * DamageMultiplier : DamageMultiplier;
-                        // The mods stack cumulatively on the Damager, so every use of the move
-                        // adds the bonus again.
-                        activeDamager.DamageMods.DamageBonus += DamageBonus;
+                        if (activeDamager != this.modifiedDamager)
+                        {
+                            RestoreDamager();
+                            this.modifiedDamager = activeDamager;
+                            this.originalMultiplier = activeDamager.DamageMods.DamageMultiplier;
+                            this.originalBonus = activeDamager.DamageMods.DamageBonus;
+                            float damageMul = this.originalMultiplier;
+                            // A multiplier of 0 is treated as unset: the buff's multiplier replaces it
+                            // instead of zeroing the result. For example, 1.5 × 2 gives 3, and 0 with
+                            // 2 gives 2.
+                            activeDamager.DamageMods.DamageMultiplier = damageMul != 0 ? damageMul * DamageMultiplier : DamageMultiplier;
+                            // The bonus is added once on top of the Damager's original bonus.
+                            activeDamager.DamageMods.DamageBonus = this.originalBonus + DamageBonus;
+                        }
                         // Attack values are recomputed so the changed mods take effect on this use
                         // of the move.
                         this.cm.ActiveCombatMove.RecalculateAttackValues();
