@@ -53,13 +53,14 @@ namespace yaga.code.game.buffs
                 this.hits = new Collider2D[10];
             }
             // At most 10 colliders are handled, and entries past hitcount may still hold colliders
-            // from an earlier call. The distance check below filters those stale entries out.
+            // from an earlier call, so only the first hitcount entries are read.
             int hitcount = Physics2D.OverlapCircleNonAlloc(IvanTransform.position, Radius, hits, AttractionLayer);
             YagaDebug.DrawCircle(IvanTransform.position, Radius, Color.red);
             if (hitcount > 0)
             {
-                foreach (var hit in hits)
+                for (int i = 0; i < hitcount; i++)
                 {
+                    var hit = hits[i];
                     if (hit)
                     {
                         var entity = hit.GetComponent<Entity>();
