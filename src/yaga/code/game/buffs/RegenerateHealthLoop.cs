@@ -16,10 +16,14 @@ namespace yaga.code.game.buffs
         public override void OnBuffEvent(BuffEvent eventId, Entity buffTarget, Entity other = null, HitResultsEventArgs hitResults = null)
         {
             // Recycles when healing is used up, stats are missing, or willpower plus stamina is
-            // zero. Runs every event, including when spawnedVFX was never spawned.
+            // zero. Only recycles a spawned VFX, and only once.
             if (Amount == 0 || stats == null || ((stats.CurrentWillpower + stats.CurrentStamina) == 0))
             {
-                spawnedVFX.Recycle();
+                if (spawnedVFX)
+                {
+                    spawnedVFX.Recycle();
+                    spawnedVFX = null;
+                }
             }
             base.OnBuffEvent(eventId, buffTarget, other);
         }
