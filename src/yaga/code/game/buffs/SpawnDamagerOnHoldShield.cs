@@ -38,6 +38,11 @@ namespace yaga.code.game.buffs
         {
             base.OnRemoved(buffTarget);
             buffTarget.UnregisterFromEvents(OnEntityEvents);
+            if (damagerSpawned && dmgGO)
+            {
+                dmgGO.Recycle();
+            }
+            damagerSpawned = false;
         }
         
         public override void OnBuffEvent(BuffEvent eventId, Entity buffTarget, Entity other = null,
@@ -56,7 +61,11 @@ namespace yaga.code.game.buffs
                 if (args.Settings.Name == TargetCombatMove)
                 {
                     // Starting the move spawns a damager each time. A second start before an end
-                    // overwrites dmgGO.
+                    // recycles the previous damager first.
+                    if (damagerSpawned && dmgGO)
+                    {
+                        dmgGO.Recycle();
+                    }
                     damagerSpawned = true;
                     
                     SpawnDamager();
