@@ -335,7 +335,7 @@ namespace yaga.code.game.combat
         }
 
         /// <summary>
-        /// Disabling caches every dialogue in the room, including inactive ones. Re-enabling only
+        /// Disabling caches only the room's dialogues whose objects are active. Re-enabling only
         /// restores dialogues whose first actor is alive, so a dead speaker's dialogue stays off.
         /// </summary>
         void ChangeDialogueStatus(bool state)
@@ -360,7 +360,7 @@ namespace yaga.code.game.combat
             }
             else
             {
-                dial = room.GetComponentsInChildren<DialogueEncounter>(true);
+                dial = System.Array.FindAll(room.GetComponentsInChildren<DialogueEncounter>(true), d => d.gameObject.activeSelf);
             
                 foreach (var item in dial)
                 {
