@@ -14,8 +14,8 @@ namespace yaga.code.game.combat.damagereffects
     public class DamagerReduceBadLuckOnHitOther : DamagerEffect
     {
         /// <summary>
-        /// The stats are cached on the asset after the first hit. Later hits reuse that object even
-        /// if a different entity is the source.
+        /// The stats are cached on the asset after the first hit. Later hits reuse that object only
+        /// while the same entity is the source.
         /// </summary>
         private CharacterStats state;
 
@@ -23,7 +23,7 @@ namespace yaga.code.game.combat.damagereffects
 
         public override void Apply(Entity target, AttackData attackData, Vector2 direction, AttackValues damageValues)
         {
-            if(state == null)
+            if(state == null || state.gameObject != attackData.SourceEntity.gameObject)
             { 
                 state = attackData.SourceEntity.GetComponent<CharacterStats>();
             }
