@@ -204,10 +204,11 @@ namespace yaga.code.game.combat.damagers
                     continue;
                 }
 
-                // Scans the whole buffer, not only the first numHit entries, so stale hits from
-                // earlier casts are checked too; at most one target is hit per ray.
-                foreach (RaycastHit2D hit in hits)
+                // Scans only the first numHit entries, so stale hits from earlier casts are
+                // ignored; at most one target is hit per ray.
+                for (int h = 0; h < numHit; h++)
                 {
+                    RaycastHit2D hit = hits[h];
                     Entity other;
                     if (IsValidColliderHit(hit, out other))
                     {
