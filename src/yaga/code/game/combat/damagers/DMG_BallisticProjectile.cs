@@ -62,6 +62,7 @@ namespace yaga.code.game.combat.damagers
         {
             base.Initialize();
             ChangeProjectileAnimation("idle", true);
+            ProjectileBody.SetActive(true);
             ProjectileShadow.SetActive(true);
             isAnimatingSplash = false;
             elapsedTime = 0;
@@ -325,8 +326,9 @@ namespace yaga.code.game.combat.damagers
 
                 if (numHits > 0)
                 {
-                    foreach (Collider2D hit in effectHits)
+                    for (int i = 0; i < numHits; i++)
                     {
+                        Collider2D hit = effectHits[i];
                         if (hit)
                         {
                             Entity otherEntity = hit.GetComponent<Entity>();
