@@ -121,11 +121,11 @@ namespace yaga.code.game.combat.damagers
 
             if (count <= 0) return;
 
-            // Every array slot is iterated, not just the first count, so entries left from earlier
-            // steps are passed to IsValidColliderHit as well.
-            foreach (var hit in hits)
+            // Only the first count slots are iterated, so entries left from earlier steps are
+            // ignored.
+            for (int i = 0; i < count; i++)
             {
-                if (IsValidColliderHit(hit, out var otherEntity))
+                if (IsValidColliderHit(hits[i], out var otherEntity))
                 {
                     GetPointOfContactAndDirection(otherEntity, out Vector2 hitPoint, out Vector2 dir, AttackData.TargetMask);
                     OnHit(otherEntity, hitPoint);
