@@ -95,6 +95,7 @@ namespace yaga.code.game.combat.damagers
             };
 
             pos += (Vector2)playerPos;
+            transform.position = new Vector3(pos.x, pos.y, transform.position.z);
         }
     }
 }
