@@ -239,7 +239,7 @@ namespace yaga.code.game.combat.damagers
 					else
 					{
 						//não puxa o objetivo
-						targetEntity = entity;
+						targetEntity = other;
 						ReturnToPlayer();
 					}
 					break;
@@ -335,6 +335,11 @@ namespace yaga.code.game.combat.damagers
 			{
 				entityTransform.position = Vector3.Lerp(initialPos, targetPos, i);
 
+				if (i >= 1f)
+				{
+					break;
+				}
+
 				yield return null;
 				i = Mathf.Clamp01(i + YagaTime.GetElapsedGameTime(entity) * speed / distance);
 			}
@@ -345,9 +350,8 @@ namespace yaga.code.game.combat.damagers
 			Vector3 ivanPosition = AttackData.SourceEntity.transform.position;
 			float size = 0.4f;
 
-			// The mask bits are shifted by the index of the EnvironmentGap layer, not combined
-			// with it, so this is a different mask from environmentMask.
-			LayerMask noEnvLayer = (int)environmentMask << LayerMask.NameToLayer("EnvironmentGap");
+			// The EnvironmentGap layer is combined with environmentMask, so this mask covers both.
+			LayerMask noEnvLayer = (int)environmentMask | (1 << LayerMask.NameToLayer("EnvironmentGap"));
 
 			Collider2D collider = null;
 			float distance = (transform.position - ivanPosition).magnitude;
@@ -379,7 +383,7 @@ namespace yaga.code.game.combat.damagers
 			
 			collider = Physics2D.OverlapCircle(pos, size, noEnvLayer);
 			
-			// Then steps back towards the source until the circle no longer overlaps the shifted
+			// Then steps back towards the source until the circle no longer overlaps the combined
 			// mask, so the dragged source does not stop inside it.
 			while (collider != null && Vector3.Distance(pos, ivanPosition) > Mathf.Epsilon)
 			{
