@@ -281,7 +281,7 @@ namespace yaga.code.game.combat.datatypes {
 
             // A melee move from a source tagged hammer_deflection sends projectiles back to their
             // owner instead of hitting them.
-            if (AttackData.CombatMoveSettings.MeleeAttack && AttackData.SourceEntity.HasTag("hammer_deflection")) {
+            if (AttackData.CombatMoveSettings.MeleeAttack && AttackData.SourceEntity != null && AttackData.SourceEntity.HasTag("hammer_deflection")) {
                 other = hit.transform.gameObject.GetComponent<Entity>();
                 if (other != null && other.HasTag("projectile")) {
                     ThrowProjectileBackToOwner(other);
