@@ -45,8 +45,7 @@ namespace yaga.code.game.combat.datatypes
             base.OnHammerUpdate(hammer);
             if (attract)
             {
-                // Fresh array each tick. Colliders without an Entity reach ApplyTornadoEffect as
-                // null and throw there.
+                // Fresh array each tick. Colliders without an Entity are skipped.
                 Collider2D[] touchedEntities = Physics2D.OverlapCircleAll(hammer.transform.position, AttractionRadius, CollisionLayer);
                 
                 if (touchedEntities.Length > 0)
@@ -55,7 +54,8 @@ namespace yaga.code.game.combat.datatypes
                     {
                         Entity entity = item.GetComponent<Entity>();
                         
-                        ApplyTornadoEffect(hammer, entity);
+                        if (entity != null)
+                            ApplyTornadoEffect(hammer, entity);
                     }
                 }
                 
