@@ -253,6 +253,7 @@ namespace yaga.code.game.combat.moves
             {
                 PushbackIndicatorInstance.Recycle();
                 PushbackIndicatorInstance = null;
+                playerController.RemoveTargetingMode();
             }
         }
 
