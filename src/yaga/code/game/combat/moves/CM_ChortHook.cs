@@ -27,6 +27,7 @@ namespace yaga.code.game.combat.moves
         public override void OnCombatMoveStart()
         {
             base.OnCombatMoveStart();
+            hookTarget = null;
         }
 
         public override void OnAnimationEvent(string animationName, string eventName,
@@ -111,6 +112,12 @@ namespace yaga.code.game.combat.moves
 
         private void SpawnDamager()
         {
+            if (state.CurrentTarget == null)
+            {
+                EndLoop();
+                return;
+            }
+
             var damagerId = Globals.Content.Damagers.GetById("ChortGraplingHook");
 
             var go = damagerId.Spawn(transform);
@@ -125,7 +132,7 @@ namespace yaga.code.game.combat.moves
             grapplingHook.OnTargetReached += OnTargetReached;
             grapplingHook.OnHookReturned += OnHookReturned;
             
-            // Needs a current target; a missing target throws here.
+            // Needs a current target; it is checked before the hook is spawned.
             var targetDir = (Vector2) (state.CurrentTarget.transform.position - go.transform.position);
             var attackValues = CombatRules.ComputeAttackValues(entity, damager, null);
             grapplingHook.SetProperties(damager.DamagerData, attackValues, new CombatMoveInstanceData(), 1.0f);
