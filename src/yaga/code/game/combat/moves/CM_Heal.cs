@@ -30,6 +30,7 @@ namespace yaga.code.game.combat.moves
 			if(VFXEffectArea)
 			{
 				RadiusVFXInstance = VFXEffectArea.Spawn(sourceEntity.transform);
+				radiusVFXSet = false;
 			}
 			
 		}
