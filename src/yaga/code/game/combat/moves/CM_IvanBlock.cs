@@ -26,6 +26,7 @@ namespace yaga.code.game.combat.moves
             base.OnCombatMoveStart();
             inputData = sourceEntity.GetComponent<InputData>();
             buttonId = inputData.LastButtonPressedId;
+            timelapse = 0f;
         }
 
         public override void OnAnimationEvent(string animationName, string eventName, float floatParam, int intParam, string stringParam)
