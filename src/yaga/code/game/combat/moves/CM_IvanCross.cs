@@ -28,7 +28,7 @@ namespace yaga.code.game.combat.moves
             base.OnCombatMoveStart();
             secondaryWeapon = YagaGame.CurrentGame.Player.Inventory.EquippedTool;
 
-            if (YagaGame.CurrentGame.Player.Charms.HasPerk(DropGoldCharmID))
+            if (secondaryWeapon != null && YagaGame.CurrentGame.Player.Charms.HasPerk(DropGoldCharmID))
             {
                 // The enhancement is added by name to the weapon data, so it has to be removed
                 // again at end or cancel.
@@ -38,6 +38,7 @@ namespace yaga.code.game.combat.moves
 
         public override void OnCanceled()
         {
+            if (secondaryWeapon == null) return;
             if (StandardEnhancement)
             {
                 secondaryWeapon.Data.ForgedEnhancements.Remove(StandardEnhancement.name);
@@ -58,6 +59,7 @@ namespace yaga.code.game.combat.moves
 
         public override void OnCombatMoveEnd()
         {
+            if (secondaryWeapon == null) return;
             if (StandardEnhancement)
             {
                 secondaryWeapon.Data.ForgedEnhancements.Remove(StandardEnhancement.name);
