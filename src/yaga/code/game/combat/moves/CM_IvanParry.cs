@@ -54,6 +54,7 @@ namespace yaga.code.game.combat.moves
 
 			inputData = sourceEntity.GetComponent<InputData>();
 			buttonId = inputData.LastButtonPressedId;
+			isDuringDash = false;
 
 			charState = sourceEntity.GetComponent<CharacterState>();
 			cm = sourceEntity.GetComponent<CombatMoves>();
