@@ -157,6 +157,7 @@ namespace yaga.code.game.combat.moves
 			if (vfxStart)
 			{
 				vfxStart.Recycle();
+				vfxStart = null;
 			}
 		}
 
@@ -234,6 +235,7 @@ namespace yaga.code.game.combat.moves
 			if (vfxLoop)
 			{
 				vfxLoop.Recycle();
+				vfxLoop = null;
 			}
 
 			TryDestroyStartVFX();
