@@ -22,11 +22,13 @@ namespace yaga.code.game.combat.moves
         private InputData inputData;
         private HeldObjectData heldObjectData;
         private float timer;
+        private bool throwStarted;
 
         public override void OnCombatMoveStart()
         {
             base.OnCombatMoveStart();
             timer = 0;
+            throwStarted = false;
 
             inputData = sourceEntity.GetComponent<InputData>();
             heldObjectData = sourceEntity.GetComponent<HeldObjectData>();
@@ -57,9 +59,10 @@ namespace yaga.code.game.combat.moves
             timer += YagaTime.GetElapsedGameTime(sourceEntity);
             // Example: with ThrowTime 2, holding longer than two seconds of game time throws
             // anyway.
-            if (!inventoryIsPressed || (inventoryIsPressed && inputData.LastButtonPressedId != buttonId) || timer > ThrowTime)
+            if (!throwStarted && (!inventoryIsPressed || (inventoryIsPressed && inputData.LastButtonPressedId != buttonId) || timer > ThrowTime))
             {
-                // Can run every frame once triggered, restarting the throw animation each time.
+                // Runs once when triggered, starting the throw animation.
+                throwStarted = true;
                 EndRangedLoop();
             }
         }
