@@ -23,6 +23,7 @@ namespace yaga.code.game.combat.moves
         public override void OnCombatMoveStart()
         {
             base.OnCombatMoveStart();
+            currentKniveCount = 0;
             CharacterStats stats = sourceEntity.GetComponent<CharacterStats>();
 
             if(stats.HealthRatio < 0.33)
@@ -53,8 +54,7 @@ namespace yaga.code.game.combat.moves
                 // max of 3 there are two plain throws, then the recovery throw.
                 currentKniveCount++;
 
-                // currentKniveCount is never reset in this class, so a reused instance begins a
-                // new cast with the old count.
+                // currentKniveCount is reset in OnCombatMoveStart, so each cast begins from zero.
                 if (currentKniveCount < maxKniveCount - 1)
                 {
                     ChangeEntityAnimation("short_ranged_throw", false);
