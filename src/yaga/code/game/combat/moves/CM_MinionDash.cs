@@ -15,6 +15,13 @@ namespace yaga.code.game.combat.moves
         private bool stopMovement;
         private bool anticipationFinished;
 
+        public override void OnCombatMoveStart()
+        {
+            base.OnCombatMoveStart();
+            stopMovement = false;
+            anticipationFinished = false;
+        }
+
         public override void OnAnimationEvent(string animationName, string eventName, float floatParam, int intParam, string stringParam)
         {
             base.OnAnimationEvent(animationName, eventName, floatParam, intParam, stringParam);
