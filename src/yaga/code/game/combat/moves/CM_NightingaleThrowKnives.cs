@@ -12,7 +12,7 @@ namespace yaga.code.game.combat.moves
 		public int NoOfKnivesLevel_3 = 5;
 		
 		/// <summary>
-		/// The count is never reset, so it carries over if the same script instance is reused.
+		/// The count is reset at the start of each move, so it does not carry over if the same script instance is reused.
 		/// </summary>
 		int currentKniveCount = 0;
 		int maxKniveCount = 0;
@@ -20,6 +20,7 @@ namespace yaga.code.game.combat.moves
 		public override void OnCombatMoveStart()
 		{
 			base.OnCombatMoveStart();
+			currentKniveCount = 0;
 			
 			var characterState = sourceEntity.GetComponent<CharacterStats>();
 			if (characterState.HealthRatio < 0.33)
