@@ -57,9 +57,8 @@ namespace yaga.code.game.combat.moves
 				int noOfHits = Physics2D.OverlapCircleNonAlloc(sourceEntity.transform.position, EnvironemntCollisionRadius, hits, CollisionLayers);
 				if (noOfHits > 0)
 				{
-					// This walks the whole buffer, not just noOfHits, so stale entries from
-					// earlier queries are also visited.
-					for (int i = 0; i < hits.Length; i++)
+					// Only the entries filled by this query are visited.
+					for (int i = 0; i < noOfHits; i++)
 					{
 						Collider2D hit = hits[i];
 						
@@ -83,8 +82,7 @@ namespace yaga.code.game.combat.moves
 		{
 			base.OnUpdate();
 
-			// timelapse is never reset, so a second dash by the same instance can end straight
-			// away.
+			// Each dash spawns a new move instance, so timelapse counts from the move's start.
 			this.timelapse += YagaTime.GetElapsedGameTime(this.sourceEntity);
 
 			if (checkCollisions)
@@ -102,8 +100,7 @@ namespace yaga.code.game.combat.moves
 
 		private void GotHit(float damage, string hitAnimation)
 		{
-			// Dash state is cleared before the stagger, so a later hit in the same loop can fire
-			// GotHit again.
+			// Dash state is cleared before the stagger.
 			this.ignoredEntities.Clear();
 			this.checkCollisions = false;
 			CombatRules.DealPureDamage(this.sourceEntity, damage, Vector2.zero, Vector2.zero, false);
@@ -129,7 +126,7 @@ namespace yaga.code.game.combat.moves
 			int noOfHits = Physics2D.OverlapCircleNonAlloc(sourceEntity.transform.position, EnvironemntCollisionRadius, hits, CollisionLayers);
 			if (noOfHits > 0)
 			{
-				for (int i = 0; i < hits.Length; i++)
+				for (int i = 0; i < noOfHits; i++)
 				{
 					Collider2D hit = hits[i];
 						
@@ -166,7 +163,7 @@ namespace yaga.code.game.combat.moves
 							// Hitting a wall not ignored at start costs SelfDamage and ends the
 							// dash.
 							GotHit(SelfDamage, HitEnvironmentAnimation);
-							continue;
+							return;
 					}
 
 					// Any other layer not ignored at start also ends the dash, with no damage.
@@ -176,6 +173,7 @@ namespace yaga.code.game.combat.moves
 					}
 
 					this.GotHit(0, EndAnimation);
+					return;
 				}
 			}
 		}
