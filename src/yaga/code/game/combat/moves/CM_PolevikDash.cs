@@ -54,7 +54,7 @@ namespace yaga.code.game.combat.moves
 				int noOfHits = Physics2D.OverlapCircleNonAlloc(sourceEntity.transform.position, EnvironemntCollisionRadius, hits, CollisionLayers);
 				if (noOfHits > 0)
 				{
-					for (int i = 0; i < hits.Length; i++)
+					for (int i = 0; i < noOfHits; i++)
 					{
 						Collider2D hit = hits[i];
 						
@@ -78,7 +78,7 @@ namespace yaga.code.game.combat.moves
 		{
 			base.OnUpdate();
 
-			// Never reset, so this instance only times its first dash correctly.
+			// Each dash spawns a new move instance, so timelapse counts from the move's start.
 			this.timelapse += YagaTime.GetElapsedGameTime(this.sourceEntity);
 
 			if (checkCollisions)
@@ -120,7 +120,7 @@ namespace yaga.code.game.combat.moves
 			int noOfHits = Physics2D.OverlapCircleNonAlloc(sourceEntity.transform.position, EnvironemntCollisionRadius, hits, CollisionLayers);
 			if (noOfHits > 0)
 			{
-				for (int i = 0; i < hits.Length; i++)
+				for (int i = 0; i < noOfHits && this.checkCollisions; i++)
 				{
 					Collider2D hit = hits[i];
 						
