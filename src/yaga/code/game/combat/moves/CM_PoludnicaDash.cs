@@ -71,6 +71,7 @@ namespace yaga.code.game.combat.moves
             int num = Physics2D.RaycastNonAlloc(sourceEntity.transform.position, vector, results, 3f, EnvironmentMask);
             if (num == 0)
             {
+                isDashingTowardsRoomCenter = false;
                 return vector;
             }
 
