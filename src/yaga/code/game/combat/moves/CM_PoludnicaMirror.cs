@@ -122,6 +122,7 @@ namespace yaga.code.game.combat.moves
                 LightRayInstance.transform.localPosition = Vector2.zero;
 
                 isDuringSwiping = true;
+                elapsedTime = 0f;
 
                 Vector3 vector = (state.CurrentTarget.transform.position - spawnPos);
                 // Aim angle in degrees from the shadow's position to the target.
