@@ -118,6 +118,27 @@ namespace yaga.code.game.combat.moves
         public override void OnCombatMoveEnd()
         {
             base.OnCombatMoveEnd();
+            if (isTickling)
+            {
+                if ((bool)enemyStats)
+                {
+                    enemyStats.RemoveStatMod(StatsUniqueId);
+                }
+                if ((bool)enemy && !enemy.IsDead && !enemy.GetComponent<CombatMoves>().HasActiveMove())
+                {
+                    enemy.ChangeAnimation("idle", true);
+                }
+                if ((bool)VFXInstance)
+                {
+                    var vfxEntity = VFXInstance.GetComponent<Entity>();
+                    vfxEntity.PostSelfEvent((uint)EntityEvents.AnimationChanging, new AnimationChangingEventArgs
+                    {
+                        AnimationName = "death",
+                        Loop = false,
+                        TimeScale = 1f
+                    });
+                }
+            }
             isTickling = false;
         }
 
