@@ -256,7 +256,7 @@ namespace yaga.code.game.combat.moves
             {
                // Other obstacles stop the flame slightly past the hit point so it visibly reaches
                // it.
-               newArcRadius = Vector2.Distance(FlameGroundReflectionInstance.transform.position, hits[0].transform.position);
+               newArcRadius = Vector2.Distance(pos, hits[0].point);
                newArcRadius += 0.15f;
             }
          }
