@@ -51,7 +51,11 @@ namespace yaga.code.game.combat.moves
             // Set before the move ends so OnCombatMoveEnd does not recycle the marker a second
             // time.
             grenadeLaunched = true;
-            indicator.Recycle();
+            if (indicator != null)
+            {
+                indicator.Recycle();
+                indicator = null;
+            }
         }
 
         public override void OnCombatMoveEnd()
