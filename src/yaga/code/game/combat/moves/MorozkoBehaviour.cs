@@ -76,7 +76,10 @@ namespace yaga.code.game.combat.moves
         {
             if (parameters[0].Contains("postHitch"))
             {
-               StartCoroutine(DelayPostHitch());
+               // The coroutine runs on the camera so hiding this object's parent does not stop it.
+               ProCamera2D hostCamera = Globals.Instance.InGameCamera.GetComponent<ProCamera2D>();
+               MonoBehaviour host = hostCamera ? (MonoBehaviour)hostCamera : this;
+               host.StartCoroutine(DelayPostHitch());
             }
 
             if (parameters[0].Contains("fight"))
