@@ -50,9 +50,10 @@ namespace yaga.code.game.map_generation {
 				string actualRoomId = quest.ComputeRoomId(questData.QuestId, room);
 				room.SetQuestId(questData.QuestId);
 
-				// A missing room is only logged; the indexer below still throws on it.
+				// A missing room is logged and skipped.
 				if (!state.spawnedRoomsById.ContainsKey(actualRoomId)) {
 					YagaDebug.LogError("Cannot find room: " + actualRoomId);
+					continue;
 				}
 
 				SpawnedRoom sroom = state.spawnedRoomsById[actualRoomId];
