@@ -50,9 +50,9 @@ namespace yaga.code.game.nodecanvas
 					});
 
 				droppedCount += 1;
-				// The check runs after the increment and uses >, so count + 1 items are dropped.
-				// For example, count 1 gives 2 drops.
-				if (droppedCount > count)
+				// The check runs after the increment and uses >=, so count items are dropped.
+				// For example, count 1 gives 1 drop.
+				if (droppedCount >= count)
 				{
 					EndAction(true);
 				}
