@@ -59,6 +59,7 @@ namespace yaga.code.game.nodecanvas
                 // The flag clears after the first frame, not when the fade finishes.
                 duringFade = false;
             }
+            skeletonAnimation.Skeleton.SetColor(new Color(initialColor.r, initialColor.g, initialColor.b, TargetAlpha));
         }
     }
 }
