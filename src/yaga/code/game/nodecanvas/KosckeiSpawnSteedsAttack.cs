@@ -52,7 +52,8 @@ namespace yaga.code.game.nodecanvas
                 CM_KoscheiSpawnSteeds spawnSteeds = combatMove.GetComponent<CM_KoscheiSpawnSteeds>();
                 // The int overload of Random.Range excludes its upper bound, hence the +1. For
                 // example, Min 2 and Max 4 give 2, 3 or 4.
-                spawnSteeds.NumberOfSteeds = UnityEngine.Random.Range(MinSteeds.value, MaxSteeds.value + 1);
+                if (spawnSteeds)
+                    spawnSteeds.NumberOfSteeds = UnityEngine.Random.Range(MinSteeds.value, MaxSteeds.value + 1);
             }
             
             EndAction(true);
