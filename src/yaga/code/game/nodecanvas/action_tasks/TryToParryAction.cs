@@ -40,8 +40,9 @@ namespace yaga.code.game.nodecanvas.action_tasks
             base.OnExecute();
             var go = agent.gameObject;
 
-            // Results land in the ten-slot buffer, so at most ten damagers are seen; slots past
-            // the hit count may hold stale colliders from an earlier call.
+            // Results land in the ten-slot buffer, so at most ten damagers are seen; the buffer
+            // is cleared first so slots past the hit count stay null.
+            System.Array.Clear(hits, 0, hits.Length);
             Physics2D.OverlapCircleNonAlloc(go.transform.position, ParryDistance, hits, (1 << LayerMask.NameToLayer("Damager")));
 
             bool didParry = false;
