@@ -42,7 +42,7 @@ namespace yaga.code.game.nodecanvas.actiontasks
             base.OnUpdate();
             // Once elapsed passes Duration no more time is added, so the check stops doing work
             // even if the action keeps running.
-            if(elapsed < Duration.value){
+            if(elapsed <= Duration.value){
                 // Uses the entity's game time rather than Unity's frame time, so any per-entity
                 // time scaling also stretches the wander.
                 elapsed += YagaTime.GetElapsedGameTime(agentEntity);
