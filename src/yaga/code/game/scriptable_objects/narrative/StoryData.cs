@@ -22,7 +22,7 @@ namespace yaga.code.game.scriptable_objects.narrative {
             if(questId == MainQuest.Id)
                 return MainQuest.Chapters.Find(c => c != null && c.Id == chapterId);
             if(questId != null) {
-                var quest = Quests.Find(q => q.Id == questId);
+                var quest = Quests.Find(q => q != null && q.Id == questId);
                 if(quest != null)
                     return quest.Chapters.Find(c => c.Id == chapterId);
 
