@@ -51,6 +51,7 @@ namespace yaga.code.game.ui
         private bool                        blocked;
         private bool                        canListenToButtonUpEvent;
         private CanvasGroup                 myCanvasGroup;
+        private bool                        hiddenByUISetting;
         private TextMeshProUGUI promptText;
 
         public bool Blocked
@@ -104,6 +105,11 @@ namespace yaga.code.game.ui
                 {
                     return;
                 }
+
+                if (playerController == null)
+                {
+                    return;
+                }
             }
 
             CheckCurrentControllerType();
@@ -118,6 +124,12 @@ namespace yaga.code.game.ui
             if (myCanvasGroup && YagaGame.MetaData.Settings.IsUIHidden)
             {
                 myCanvasGroup.alpha = 0;
+                hiddenByUISetting = true;
+            }
+            else if (myCanvasGroup && hiddenByUISetting)
+            {
+                myCanvasGroup.alpha = blocked ? .5f : 1;
+                hiddenByUISetting = false;
             }
         }
 
