@@ -236,8 +236,9 @@ namespace yaga.code.game.ui
                 }
                 else
                 {
-                    // A fast hide snaps the scale without killing tweens, so a running Show tween
-                    // can keep scaling the option back up.
+                    // A fast hide kills running tweens and snaps the scale, so a running Show tween
+                    // cannot scale the option back up.
+                    optionTransforms[i].DOKill();
                     optionTransforms[i].localScale = Vector2.zero;
                 }
             }
