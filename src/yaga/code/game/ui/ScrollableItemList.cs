@@ -209,9 +209,9 @@ namespace yaga.code.game.ui
 
         private void UpdateScrollRect(bool animated = true)
         {
-            // Maps the index to 0..1, e.g. index 2 of 5 items gives 0.5. A single item divides by
-            // zero, and an empty list gives a negative position.
-            scrollTargetH = (float)selectedIndex / (float)(items.Count - 1);
+            // Maps the index to 0..1, e.g. index 2 of 5 items gives 0.5. A single item or an
+            // empty list gives 0.
+            scrollTargetH = items.Count > 1 ? (float)selectedIndex / (float)(items.Count - 1) : 0f;
 
             float speed = YagaTime.GetElapsedUITime() * 10f;
             float start = scrollRect.horizontalNormalizedPosition;
