@@ -32,7 +32,7 @@ namespace yaga.code.game.ui
             get
             {
                 // Also true once ForceFinishSentence has pushed progress past the end.
-                return textProgress >= text.Length;
+                return LocalizedStrings.IsRTL() || textProgress >= text.Length || lastFrameTextLength >= text.Length;
             }
         }
 
@@ -283,10 +283,9 @@ namespace yaga.code.game.ui
                         // Clamped to the last word so progress past the end shows the whole text.
                         idx = Mathf.Min(idx, words.Length - 1);
 
-                        var s = words[idx];
-                        // IndexOf finds the first occurrence, so a repeated word resolves to its
-                        // earliest position.
-                        currentProgressWithoutTags = text.IndexOf(s) + s.Length;
+                        // Position just past word idx: the lengths of all words up to it plus one
+                        // separator before each.
+                        currentProgressWithoutTags = words.Take(idx + 1).Sum(w => w.Length) + idx;
                     }
                     else
                     {
