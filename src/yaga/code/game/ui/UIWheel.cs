@@ -106,12 +106,12 @@ namespace yaga.code.game.UI
                 startAngle1 += 90;
                 startAngle2 += 90;
 
-                if (startAngle1 > 180)
+                while (startAngle1 > 180)
                 {
                     startAngle1 -= 360;
                 }
 
-                if (startAngle2 > 180)
+                while (startAngle2 > 180)
                 {
                     startAngle2 -= 360;
                 }
