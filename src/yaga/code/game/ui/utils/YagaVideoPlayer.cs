@@ -107,7 +107,7 @@ namespace yaga.code.game.ui.utils
             subtitlePlayer = GetComponent<SubtitleDisplay>();
             if (subtitlePlayer)
             {
-                subtitlePlayer.subtitlesData = cutscene.Subtitle;
+                subtitlePlayer.subtitlesData = cutscene != null ? cutscene.Subtitle : null;
                 subtitlePlayer.videoPlayer = this;
             }
             videoIsPlaying = false;
