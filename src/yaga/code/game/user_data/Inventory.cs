@@ -314,7 +314,7 @@ namespace yaga.code.game.user_data
         }
 
         /// <summary>
-        /// Tools skip ids without a definition, while hammers are added unchecked.
+        /// Tools and hammers skip ids without a definition.
         /// </summary>
         private void RestoreIvansWeapons(Entity ivanEntity)
         {
@@ -330,7 +330,10 @@ namespace yaga.code.game.user_data
             foreach (InventoryData.InventoryWeapon pair in inventoryData.Hammers)
             {
                 Weapon w = CreateWeapon(pair.WeaponData);
-                hammers.Add(w);
+                if (w != null)
+                {
+                    hammers.Add(w);
+                }
             }
 
             // A saved hammer id that no longer matches falls back to the first hammer; with no
