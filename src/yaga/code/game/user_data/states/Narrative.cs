@@ -151,7 +151,7 @@ namespace yaga.code.game.user_data.states
             //which used to cause the map to reset to showing all the possibilities.
             //and one event with a chapterIconId of "village" means that the player is finally stepping off the train cushion in the Crows' Camp,
             //which results in the map being blank until the player leaves the Camp.
-            if (!string.IsNullOrEmpty(chapterIconId)  && chapterIconId != "icon_none" && chapterId != "village")
+            if (!string.IsNullOrEmpty(chapterIconId)  && chapterIconId != "icon_none" && chapterIconId != "village")
             {
                 this.data.activeChapterIconId = chapterIconId;
             }
