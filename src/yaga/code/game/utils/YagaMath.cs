@@ -175,8 +175,8 @@ namespace yaga.code.game.utils
             if (denominator == 0)
             {
                 // Collinear
-                if (Collinear(Point0, Point1, Point2) || Collinear(Point0, Point1, Point3) || Collinear(Point2, Point3, Point0) ||
-                    Collinear(Point2, Point3, Point1))
+                if (Collinear(Point0, Point2, Point1) || Collinear(Point0, Point3, Point1) || Collinear(Point2, Point0, Point3) ||
+                    Collinear(Point2, Point1, Point3))
                     return true;
                 return false;
             }
@@ -242,7 +242,7 @@ namespace yaga.code.game.utils
             var signed_angle = angle * sign;
 
 			// Bug in angle sign in certain conditions, so converting it from -180 -> 0 to 180 -> 360 angles.
-			var unsigned_angle = (signed_angle + 180f) % 360f;
+			var unsigned_angle = (signed_angle + 360f) % 360f;
 
 			return unsigned_angle;
 		}
