@@ -144,6 +144,7 @@ namespace yaga.code.game.behaviours
       public override void OnCanceled()
       {
          base.OnCanceled();
+         StartSlowing = false;
          if (RadiusVFXInstance)
          {
             RadiusVFXInstance.Recycle();
