@@ -264,6 +264,7 @@ namespace yaga.code.game.behaviours.dialogue
                 // that case.
                 if (fast)
                 {
+                    choiceTransforms[i].DOKill(false);
                     choiceTransforms[i].localScale = Vector2.zero;
                 }
                 else
@@ -279,10 +280,12 @@ namespace yaga.code.game.behaviours.dialogue
 
             if (fast)
             {
+                selectPrompt.DOKill(false);
                 ((RectTransform)this.selectPrompt).localScale = Vector2.zero;
 
                 if (leaveChoice)
                 {
+                    leaveChoice.DOKill(false);
                     (leaveChoice).localScale = Vector2.zero;
                 }
             }
