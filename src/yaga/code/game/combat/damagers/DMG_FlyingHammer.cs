@@ -295,8 +295,9 @@ namespace yaga.code.game.combat.damagers
                 return;
             }
 
-            foreach (Collider2D col in hits)
+            for (int i = 0; i < count; i++)
             {
+                Collider2D col = hits[i];
                 Entity other = null;
                 if (col == null)
                 {
