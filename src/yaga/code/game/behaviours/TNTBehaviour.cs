@@ -84,8 +84,9 @@ namespace yaga.code.game.behaviours
 				return;
 			
 			//loop through the objects found and find one that is not this
-			foreach(Collider2D hit in hits)
+			for (int i = 0; i < hitCount; i++)
 			{
+				Collider2D hit = hits[i];
 				if (hit == null)
 					continue;
 				
