@@ -46,10 +46,11 @@ namespace yaga.code.game.behaviours
 	        var count = Physics2D.OverlapCircleNonAlloc(transform.position, CollisionRadius, hits, CollisionLayers);
 	        if (count > 0)
 	        {
-		        // The whole buffer is walked, including stale entries past count from earlier
+		        // Only the first count entries are walked; later ones can be left from earlier
 		        // frames. Several Ivan hits in one pass each add the buff.
-		        foreach (var hit in hits)
+		        for (int i = 0; i < count; i++)
 		        {
+			        var hit = hits[i];
 			        if (!hit)
 						continue;
 			        
