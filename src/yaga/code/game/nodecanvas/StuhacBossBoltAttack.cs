@@ -49,7 +49,8 @@ namespace yaga.code.game.nodecanvas
             {
                 CM_StuhacBossBolt spawnSteeds = combatMove.GetComponent<CM_StuhacBossBolt>();
                 // The upper bound is inclusive because of the +1, just as with the steed count.
-                spawnSteeds.NumberOfBolts = UnityEngine.Random.Range(MinBolts.value, MaxBolts.value + 1);
+                if (spawnSteeds)
+                    spawnSteeds.NumberOfBolts = UnityEngine.Random.Range(MinBolts.value, MaxBolts.value + 1);
             }
             
             EndAction(true);
