@@ -86,6 +86,12 @@ public class CombatTests : HostedGame
         EngineLoop.Frames(20);
         Attack();
         Assert.Equal("IvanMeleeInstant1", moves.CurrentCombatMoveName);
+
+        // A copper hammer's blow spends 0.8 of the stamina.
+        YagaGame.CurrentGame.Player.Inventory.AddWeapon(Player, new WeaponData("hammer", "ore_copper"), true);
+        Assert.True(EngineLoop.FramesUntil(() => stats.CurrentStamina == stats[Stat.MaxStamina], 900));
+        Attack();
+        Assert.Equal(stats[Stat.MaxStamina] - 8, stats.CurrentStamina, 3);
     }
 
     [Fact]
