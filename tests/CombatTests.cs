@@ -368,7 +368,8 @@ public class CombatTests : HostedGame
 
     /// <summary>
     /// The HUD's tip display shows the bad-luck hint as the bar passes half, and a tool's prompt, its
-    /// key beside it, as the tool is equipped; each tip goes after its 3 s.
+    /// key beside it, as the tool is equipped, even after a conversation has hidden a tip; each tip
+    /// goes after its 3 s.
     /// </summary>
     [Fact]
     public void TheHudsTipDisplayShowsTheHintOfTheBarPastHalfAndTheToolsPromptAsItIsEquipped()
@@ -380,8 +381,13 @@ public class CombatTests : HostedGame
         Assert.Equal(Vector3.one, tip.localScale);
         Assert.Equal("Bad luck gathers: the bar is past half.", tip.Find("bad_luck_hint/text").GetComponent<TMPro.TMP_Text>().text);
 
+        // A conversation hides the tip; the next one shows again.
+        Globals.Instance.Events.PostPersistentEvent(YagaEvents.ShowDialogueUI);
+        EngineLoop.Frames(30);
+        Assert.Equal(Vector3.zero, tip.localScale);
         YagaGame.CurrentGame.Player.Inventory.AddWeapon(Player, new WeaponData("tool_sickle", "ore_none"), true);
         EngineLoop.Frames(30);
+        Assert.Equal(Vector3.one, tip.localScale);
         Assert.False(tip.Find("bad_luck_hint").gameObject.activeSelf);
         Assert.Equal("to use the tool", tip.Find("prompt_hint/text").GetComponent<TMPro.TMP_Text>().text);
         Assert.Equal("keyboard_bbutton", tip.Find("prompt_hint/prompt/key").GetComponent<UnityEngine.UI.Image>().sprite.name);
