@@ -256,7 +256,7 @@ namespace YagaScreenManagement
             if (Globals.Instance)
             {
                 Globals.Instance.Events.FlushEventsRecords();
-                Globals.Instance.Events.PostPersistentEvent(9u, null);
+                Globals.Instance.Events.PostPersistentEvent(YagaEvents.StartTransitionToNewScene, null);
             }
             
             

@@ -189,7 +189,7 @@ namespace yaga.code.game
         protected virtual void OnClose(ControllerAwarePrompt sender)
         {
 			//Manage close button call back
-			Globals.Instance.Events.PostPersistentEvent(838, null);
+			Globals.Instance.Events.PostPersistentEvent(GameEvent.CancelCraftingMenu, null);
 		}
         #endregion prompt handler
 

@@ -173,9 +173,9 @@ public class InventoryMenuManager : InventoryDelegate, DetailsScreenDelegate
   {
     // Persistent events are polled every frame under this manager's unique name; any of these
     // three event ids refreshes talisman slots, gear thumbnails and the avatar.
-    Globals.Instance.Events.ProcessPersistentEvents(830u, UniqueName, UpdateCurrentEquipment_cb);
-    Globals.Instance.Events.ProcessPersistentEvents(824u, UniqueName, UpdateCurrentEquipment_cb);
-    Globals.Instance.Events.ProcessPersistentEvents(1005u, UniqueName, UpdateCurrentEquipment_cb);
+    Globals.Instance.Events.ProcessPersistentEvents(YagaEvents.UpdateWeaponsDisplay, UniqueName, UpdateCurrentEquipment_cb);
+    Globals.Instance.Events.ProcessPersistentEvents(YagaEvents.UpdateItemsUIDisplay, UniqueName, UpdateCurrentEquipment_cb);
+    Globals.Instance.Events.ProcessPersistentEvents(YagaEvents.MagicItemChanged, UniqueName, UpdateCurrentEquipment_cb);
   }
 
   /// <summary>
@@ -384,7 +384,7 @@ public class InventoryMenuManager : InventoryDelegate, DetailsScreenDelegate
 
     // The drop is posted as event 1103 rather than applied here; RandomDropDirection asks the
     // handler to scatter the item.
-    Globals.Instance.Events.PostPersistentEvent(1103u, new ItemInventoryActionEventArgs {
+    Globals.Instance.Events.PostPersistentEvent(YagaEvents.ItemDrop, new ItemInventoryActionEventArgs {
       Item = item,
       EntityId = playerController.EntityId,
       ItemIndex = GetCurrentNavigationController().CurrentSelectedItemIndex(),

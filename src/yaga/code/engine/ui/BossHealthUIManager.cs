@@ -92,12 +92,12 @@ namespace yaga.code.engine.ui
             Canvas.gameObject.SetActive(shouldBeActive);
 
             // Process the persistent events related to boss health UI
-            Globals.Instance.Events.ProcessPersistentEvents(820, UniqueName, OnShowBossUI_cb);
-            Globals.Instance.Events.ProcessPersistentEvents(821, UniqueName, OnHideBossUI_cb);
-            Globals.Instance.Events.ProcessPersistentEvents(808, UniqueName, OnShowIvanUI_cb);
-            Globals.Instance.Events.ProcessPersistentEvents(807, UniqueName, OnHideIvanUI_cb);
+            Globals.Instance.Events.ProcessPersistentEvents(YagaEvents.ShowBossHealthBar, UniqueName, OnShowBossUI_cb);
+            Globals.Instance.Events.ProcessPersistentEvents(YagaEvents.HideBossHealthBar, UniqueName, OnHideBossUI_cb);
+            Globals.Instance.Events.ProcessPersistentEvents(YagaEvents.ShowIvanUI, UniqueName, OnShowIvanUI_cb);
+            Globals.Instance.Events.ProcessPersistentEvents(YagaEvents.HideIvanUI, UniqueName, OnHideIvanUI_cb);
             // Event 8 is the entity-killed event, used to shrink the bar of a dying boss.
-            Globals.Instance.Events.ProcessPersistentEvents(8, UniqueName, OnEntityKilled_cb);
+            Globals.Instance.Events.ProcessPersistentEvents(YagaEvents.EntityKilled, UniqueName, OnEntityKilled_cb);
 
             // Update health bars
             UpdateHealthBars();

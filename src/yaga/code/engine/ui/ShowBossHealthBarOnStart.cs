@@ -13,7 +13,7 @@ namespace yaga.code.engine.UI
             // Sets entity before the event is built, since the event carries it.
             GetReferences();
            
-            Globals.Instance.Events.PostPersistentEvent(820u, new ShowBossHealthBarEventArgs { Entity = entity, CharStats = GetComponent<CharacterStats>()});
+            Globals.Instance.Events.PostPersistentEvent(YagaEvents.ShowBossHealthBar, new ShowBossHealthBarEventArgs { Entity = entity, CharStats = GetComponent<CharacterStats>()});
         }
     }
 }

@@ -20,7 +20,7 @@ namespace yaga.code.game.ui
             base.OnUpdate();
             // Checked every frame; the persistent event is handled through OnPlayerDied whenever
             // the event system delivers it.
-            Globals.Instance.Events.ProcessPersistentEvents(5u, "sudice_overlay", OnPlayerDied);
+            Globals.Instance.Events.ProcessPersistentEvents(YagaEvents.PlayerDied, "sudice_overlay", OnPlayerDied);
         }
 
         private void OnPlayerDied(YagaEventArgs eventArgs)

@@ -5,6 +5,7 @@ using yaga.code.game.utils;
 using UnityEngine.UI;
 using yaga.code.game.enums;
 using yaga.code.game.scriptableobjects;
+using yaga.code.engine;
 
 namespace yaga.code.game.ui
 {
@@ -190,7 +191,7 @@ namespace yaga.code.game.ui
             {
                 // Only world-flag notifications post this persistent event, and only once the
                 // animation has finished.
-                Globals.Instance.Events.PostPersistentEvent(817, null);
+                Globals.Instance.Events.PostPersistentEvent(YagaEvents.PresentCharmStack, null);
             }
             gameObject.Recycle();
         }

@@ -37,7 +37,7 @@ namespace yaga.code.game.ui
             }
 
             // Handles player spawn events so the bar follows the newly spawned player's stats.
-            Globals.Instance.Events.ProcessPersistentEvents(4, "UIWillpowerController", OnNewPlayerSpawned);
+            Globals.Instance.Events.ProcessPersistentEvents(YagaEvents.NewPlayerSpawned, "UIWillpowerController", OnNewPlayerSpawned);
         }
 
         private void OnNewPlayerSpawned(YagaEventArgs eventArgs)

@@ -58,9 +58,9 @@ namespace yaga.code.engine.ui.menus
             // setting.
             Canvas.gameObject.SetActive(shouldBeActive);
 
-			Globals.Instance.Events.ProcessPersistentEvents(808, UniqueName, OnShowIvanUI_cb);
-			Globals.Instance.Events.ProcessPersistentEvents(807, UniqueName, OnHideIvanUI_cb);
-			Globals.Instance.Events.ProcessPersistentEvents(836, UniqueName, HandleBodyPartsUIEvent_cb);
+			Globals.Instance.Events.ProcessPersistentEvents(YagaEvents.ShowIvanUI, UniqueName, OnShowIvanUI_cb);
+			Globals.Instance.Events.ProcessPersistentEvents(YagaEvents.HideIvanUI, UniqueName, OnHideIvanUI_cb);
+			Globals.Instance.Events.ProcessPersistentEvents(YagaEvents.CoinsAndBodyPartsUI, UniqueName, HandleBodyPartsUIEvent_cb);
             
             // A changed total fades the counter in each frame until the shown count catches up.
             if (IvanUIIsOnScreen && currentBodyParts != YagaGame.CurrentGame.Player.NrOfBodyParts)

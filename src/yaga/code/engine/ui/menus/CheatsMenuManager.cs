@@ -94,8 +94,8 @@ namespace yaga.code.engine.ui.menus
             Entity player = playerController.Entity;
             // Gold and body parts are granted through events sent to the player entity rather than
             // by editing the inventory directly.
-            player.PostSelfEvent(311, new CoinsChangedEventArgs { CoinsDelta = GoldToBeAdded});
-            player.PostSelfEvent(331, new BodyPartsChangedEventArgs { BodyPartsDelta = BodyPartsToBeAdded});
+            player.PostSelfEvent(YagaEvents.CoinsChanged, new CoinsChangedEventArgs { CoinsDelta = GoldToBeAdded});
+            player.PostSelfEvent(YagaEvents.BodyPartsChanged, new BodyPartsChangedEventArgs { BodyPartsDelta = BodyPartsToBeAdded});
         }
         
         public void PopulateInventory ()
@@ -223,7 +223,7 @@ namespace yaga.code.engine.ui.menus
             // stack before reloading the active save.
             CloseMenu();
             Globals.Instance.Events.PostPersistentEvent(
-                802, 
+                YagaEvents.RemoveMenu, 
                 new UIRequestedEventArgs { MenuName = "main_menu" }
                 );
             
@@ -241,7 +241,7 @@ namespace yaga.code.engine.ui.menus
         {
             CloseMenu();
             Globals.Instance.Events.PostPersistentEvent(
-                802, 
+                YagaEvents.RemoveMenu, 
                 new UIRequestedEventArgs { MenuName = "main_menu" }
             );
             

@@ -61,17 +61,17 @@ namespace yaga.code.engine.ui.menus
             Canvas.gameObject.SetActive(shouldBeActive);
 
             Globals.Instance.Events.ProcessPersistentEvents(
-                808u, 
+                YagaEvents.ShowIvanUI, 
                 UniqueName,
                 OnShowIvanUI_cb);
             
             Globals.Instance.Events.ProcessPersistentEvents(
-                807u, 
+                YagaEvents.HideIvanUI, 
                 UniqueName,
                 OnHideIvanUI_cb);
             
             Globals.Instance.Events.ProcessPersistentEvents(
-                836u, 
+                YagaEvents.CoinsAndBodyPartsUI, 
                 UniqueName,
                 HandleCoinsUiEvent_cb);
 

@@ -66,7 +66,7 @@ namespace yaga.code.engine.ui.menus
             // its CharacterStats.
             playerController = args.PlayerController;
             
-            Globals.Instance.Events.PostPersistentEvent(839u);
+            Globals.Instance.Events.PostPersistentEvent(YagaEvents.BadLuckChanged);
             Globals.Instance.Events.PostPersistentEvent(EngineEvents.UI_UpdateLevelOfFoggedParticles);
             UpdateUI();
         }

@@ -368,10 +368,10 @@ namespace yaga.code.engine.ui.menus
         /// screen stack before the active save is loaded.
         /// </summary>
         private void GoToLoadingRoutine() {
-            Globals.Instance.Events.PostPersistentEvent(821u, null);
+            Globals.Instance.Events.PostPersistentEvent(YagaEvents.HideBossHealthBar, null);
             
             CloseMenu();
-            Globals.Instance.Events.PostPersistentEvent(802u, new UIRequestedEventArgs { MenuName = "main_menu" });
+            Globals.Instance.Events.PostPersistentEvent(YagaEvents.RemoveMenu, new UIRequestedEventArgs { MenuName = "main_menu" });
             ScreenManagementGlobals.ScreenStack.Remove(ScreenIds.GetScreen("main_menu"));
             YagaGame.Director.LoadActiveSaveGame();
         }
@@ -426,7 +426,7 @@ namespace yaga.code.engine.ui.menus
             // The chosen slot index is passed along, but HideCards does not read it.
             HideCards(SaveSlotsHidden, data.Index);
             
-            Globals.Instance.Events.PostPersistentEvent(20u, null);
+            Globals.Instance.Events.PostPersistentEvent(YagaEvents.ResetCoinsDisplay, null);
         }
 
         public void StorySelected(StoryCardData data) {

@@ -141,8 +141,8 @@ namespace yaga.code.engine.UI.menus
             {
                 // Gift events are persistent, so they are drained every frame, even when the
                 // dialogue is closed.
-                Globals.Instance.Events.ProcessPersistentEvents(1202u, YagaDialogueUIDSU.UniqueName, OnGiftProcessStarted_cb);
-                Globals.Instance.Events.ProcessPersistentEvents(1204u, YagaDialogueUIDSU.UniqueName, OnGiftProcessCanceled_cb);
+                Globals.Instance.Events.ProcessPersistentEvents(YagaEvents.GiftProcessStarted, YagaDialogueUIDSU.UniqueName, OnGiftProcessStarted_cb);
+                Globals.Instance.Events.ProcessPersistentEvents(YagaEvents.GiftProcessCanceled, YagaDialogueUIDSU.UniqueName, OnGiftProcessCanceled_cb);
             }
         }
 
@@ -578,7 +578,7 @@ namespace yaga.code.engine.UI.menus
             
             if(uiSettings.CoinsAndBodyPartsUI)
             {
-                uint eventID = 836;
+                uint eventID = YagaEvents.CoinsAndBodyPartsUI;
                 CoinsAndBodyPartsUIEventArgs eventArgs = new CoinsAndBodyPartsUIEventArgs();
                 eventArgs.Visible = true;
                 eventArgs.Explicit = true;
@@ -599,7 +599,7 @@ namespace yaga.code.engine.UI.menus
             {
                 currentDialogueChoices.gameObject.SetActive(false);
                 var e = Globals.Instance.Events;
-                uint eid = 829;
+                uint eid = YagaEvents.DialogueUIWasHidden;
                 StartConversastionEventArgs args = new StartConversastionEventArgs();
                 args.PlayerController = playerController;
                 e.PostPersistentEvent(eid, args);
@@ -610,7 +610,7 @@ namespace yaga.code.engine.UI.menus
                 HideDialogueChoices(() => {
                     currentDialogueChoices.gameObject.SetActive(false);
                     var e = Globals.Instance.Events;
-                    uint eid = 829;
+                    uint eid = YagaEvents.DialogueUIWasHidden;
                     StartConversastionEventArgs args = new StartConversastionEventArgs();
                     args.PlayerController = playerController;
                     e.PostPersistentEvent(eid, args);
@@ -619,7 +619,7 @@ namespace yaga.code.engine.UI.menus
 
             if(uiSettings.CoinsAndBodyPartsUI)
             {
-                uint eventID = 836;
+                uint eventID = YagaEvents.CoinsAndBodyPartsUI;
                 CoinsAndBodyPartsUIEventArgs eventArgs = new CoinsAndBodyPartsUIEventArgs();
                 eventArgs.Visible = false;
 

@@ -111,8 +111,8 @@ namespace yaga.code.engine.ui.menus
 
             // Both events are filtered by MenuName. Handlers also check the args name, because the
             // cast result is used without a null check.
-            Globals.Instance.Events.ProcessPersistentEvents(801u, MenuName, AddMenu_cb);
-            Globals.Instance.Events.ProcessPersistentEvents(802u, MenuName, RemoveMenu_cb);
+            Globals.Instance.Events.ProcessPersistentEvents(YagaEvents.AddMenu, MenuName, AddMenu_cb);
+            Globals.Instance.Events.ProcessPersistentEvents(YagaEvents.RemoveMenu, MenuName, RemoveMenu_cb);
 
             if (isVisible)
             {
