@@ -42,7 +42,7 @@ public class CM_IvanScytheTracked : CombatMoveScript
             {
                 // ForceCancelCurrentMove lets the whirlwind replace this move mid-animation
                 // instead of waiting for it to finish.
-                sourceEntity.PostSelfEvent(501, new IvanCombatMoveChangingEventArgs
+                sourceEntity.PostSelfEvent(YagaEvents.IvanCombatMoveChanging, new IvanCombatMoveChangingEventArgs
                 {
                     CombatMoveAction = "SecondaryAttack",
                     CombatMoveName = "IvanSecondaryScytheWhirlwind",

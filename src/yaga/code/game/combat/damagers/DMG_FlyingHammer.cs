@@ -181,8 +181,8 @@ namespace yaga.code.game.combat.damagers
 
             // Persistent events catch the hammer when the player enters an isolated room or combat
             // starts, so the hammer doesn't stay out across those transitions.
-            Globals.Instance.Events.ProcessPersistentEvents(109, UniqueName, OnPlayerEnteredRoom);
-            Globals.Instance.Events.ProcessPersistentEvents(21, UniqueName, OnCombatStarted);
+            Globals.Instance.Events.ProcessPersistentEvents(YagaEvents.PlayerEnteredRoom, UniqueName, OnPlayerEnteredRoom);
+            Globals.Instance.Events.ProcessPersistentEvents(YagaEvents.CombatEncounterStarted, UniqueName, OnCombatStarted);
         }
 
         private void UpdateReleasedCondition()
@@ -236,7 +236,7 @@ namespace yaga.code.game.combat.damagers
             DecoupleTrail();
 
             // Tells the thrower that the hammer was caught before this damager finishes.
-            AttackData.SourceEntity.PostSelfEvent(302);
+            AttackData.SourceEntity.PostSelfEvent(YagaEvents.HammerReturned);
             OnFinished();
         }
         protected float DistanceToSource()
@@ -422,7 +422,7 @@ namespace yaga.code.game.combat.damagers
         protected override void OnHitShield(Entity owner)
         {
             HammerStopped();
-            owner.PostSelfEvent(419);
+            owner.PostSelfEvent(YagaEvents.EnemyShieldHit);
         }
 
         protected override void OnHit(Entity other, Vector2 direction)

@@ -48,7 +48,7 @@ namespace yaga.code.game.combat.moves
 					CurrentMoveWeapon = instanceData.weapon
 				};
 
-				sourceEntity.PostSelfEvent(501u, args);
+				sourceEntity.PostSelfEvent(YagaEvents.IvanCombatMoveChanging, args);
 			}
 		}
 	}

@@ -38,7 +38,7 @@ namespace yaga.code.game.combat.moves
 						CombatMoveName = "IvanRanged"
 					};
 
-					sourceEntity.PostSelfEvent(501u, args);
+					sourceEntity.PostSelfEvent(YagaEvents.IvanCombatMoveChanging, args);
 				}
 			}
 		}

@@ -115,7 +115,7 @@ namespace yaga.code.game.combat.moves
 		{
 			base.OnUpdate();
 
-			sourceEntity.PostSelfEvent(606u);
+			sourceEntity.PostSelfEvent(YagaEvents.PlayCurrentAnimation);
 
 			DrainStamina();
 			HandleEndCMConditions();
@@ -126,7 +126,7 @@ namespace yaga.code.game.combat.moves
 			// is the target move.
 			if (DashInputType == DashInputType.DashInputTypeOnParry && charState.HasActiveState(LifecycleState.ShieldDashing) && cm && cm.ActiveCombatMove != null && cm.ActiveCombatMove.Settings.Name == TargetCombatMove)
 			{
-				Globals.Instance.Events.ProcessPersistentEvents(415u, "CM_IvanParry", HandleParryEvent);
+				Globals.Instance.Events.ProcessPersistentEvents(YagaEvents.ParryEffect, "CM_IvanParry", HandleParryEvent);
 			}
 		}
 		private void EndLoop()
@@ -220,7 +220,7 @@ namespace yaga.code.game.combat.moves
 				ForceCancelCurrentMove = true
 			};
 
-			sourceEntity.PostSelfEvent(501u, args);
+			sourceEntity.PostSelfEvent(YagaEvents.IvanCombatMoveChanging, args);
 		}
 
 		private void HandleEndCMConditions()

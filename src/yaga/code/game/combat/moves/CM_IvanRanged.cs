@@ -146,7 +146,7 @@ namespace yaga.code.game.combat.moves
 			vfxEntity = vfx.GetComponent<Entity>();
 			// VFX play at the move's animation speed, scaled by attack speed, so they stay in step
 			// with the character.
-			vfxEntity.PostSelfEvent(605u, new AnimationChangingEventArgs
+			vfxEntity.PostSelfEvent(YagaEvents.PlayDefaultAnimation, new AnimationChangingEventArgs
 			{
 				TimeScale = settings.animationTimeScale * attackSpeed
 			});
@@ -178,14 +178,14 @@ namespace yaga.code.game.combat.moves
 			// Updates the position of the VFX
 			if (vfxStart)
 			{
-				sourceEntity.PostSelfEvent(606u);
-				vfxStartEntity.PostSelfEvent(606u);
+				sourceEntity.PostSelfEvent(YagaEvents.PlayCurrentAnimation);
+				vfxStartEntity.PostSelfEvent(YagaEvents.PlayCurrentAnimation);
 				vfxStart.transform.position = sourceEntity.transform.position;
 			}
 			if (vfxLoop)
 			{
-				sourceEntity.PostSelfEvent(606u);
-				vfxLoopEntity.PostSelfEvent(606u);
+				sourceEntity.PostSelfEvent(YagaEvents.PlayCurrentAnimation);
+				vfxLoopEntity.PostSelfEvent(YagaEvents.PlayCurrentAnimation);
 				vfxLoop.transform.position = sourceEntity.transform.position;
 			}
 		}
@@ -275,7 +275,7 @@ namespace yaga.code.game.combat.moves
 						Entity targetEntity = target.GetComponent<Entity>();
 						if (targetEntity)
 						{
-							targetEntity.PostSelfEvent(508u);
+							targetEntity.PostSelfEvent(YagaEvents.Targeted);
 						}
 					}
 				}
@@ -319,7 +319,7 @@ namespace yaga.code.game.combat.moves
 		{
 			base.OnDamagerPostConfig(damager);
 
-			sourceEntity.PostSelfEvent(301u);
+			sourceEntity.PostSelfEvent(YagaEvents.HammerReleased);
 		}
 
 		private Weapon GetEquippedHammer()

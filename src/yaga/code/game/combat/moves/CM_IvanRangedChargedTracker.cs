@@ -69,7 +69,7 @@ namespace yaga.code.game.combat.moves
 				ForceCancelCurrentMove = true
 			};
 
-			sourceEntity.PostSelfEvent(501u, args);
+			sourceEntity.PostSelfEvent(YagaEvents.IvanCombatMoveChanging, args);
 		}
 	}
 }

@@ -92,7 +92,7 @@ namespace yaga.code.game.combat.moves
                 if (timelapse > TimeBetweenDamagers)
                 {
                     timelapse = 0f;
-                    entity.PostSelfEvent(506, null);
+                    entity.PostSelfEvent(YagaEvents.SpawnDamager, null);
                 }
             }
 

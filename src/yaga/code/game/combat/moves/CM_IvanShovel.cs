@@ -101,7 +101,7 @@ namespace yaga.code.game.combat.moves
         private void ShouldEnterUnderground(bool shouldEnter)
         {
                 
-             sourceEntity.PostSelfEvent(321, new UndergroundEventArgs
+             sourceEntity.PostSelfEvent(YagaEvents.Underground, new UndergroundEventArgs
              {
                  Enabled = shouldEnter
              });  

@@ -23,7 +23,7 @@ namespace yaga.code.game.combat.moves
         {
             // Only event 603 carries animation event args; other events are ignored before the
             // cast.
-            if (eventId != 603) return;
+            if (eventId != YagaEvents.AnimationEvent) return;
 
             var args = eventArgs as AnimationEventArgs;
             if (args.AnimationEvent == "Peak")

@@ -65,7 +65,7 @@ namespace yaga.code.game.combat.moves
                             // to run before ChangeKsocheiSkin overwrites CurrentWeapon.
                             SpawnEquipedWeapon();
                             // Event 201 carries the new position, the target weapon's position.
-                            this.sourceEntity.PostSelfEvent(201, new engine.MovementChangedEventArgs
+                            this.sourceEntity.PostSelfEvent(Events.ECOL_MOVEMENT_CHANGED, new engine.MovementChangedEventArgs
                             {
                                 Position = this.targetWeapon.transform.position
                             });

@@ -58,7 +58,7 @@ namespace yaga.code.game.combat.moves
             {
                 // Event 413 is handled as a collision and its arguments are cast to
                 // CollisionEventArgs.
-                case 413:
+                case YagaEvents.CollisionEvent:
                     {
                         OnCollision(eventArgs);
                         break;

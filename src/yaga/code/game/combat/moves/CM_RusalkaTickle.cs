@@ -146,7 +146,7 @@ namespace yaga.code.game.combat.moves
         {
             // On event 503 with one of these four move names, the grab breaks and the slow is
             // removed.
-            if (eventId == 503)
+            if (eventId == YagaEvents.CombatMoveStarted)
             {
                 if (eventArgs is CombatMoveEventArgs combatMoveEventArgs)
                 {
@@ -174,7 +174,7 @@ namespace yaga.code.game.combat.moves
         {
             base.OnSourceEntityEvent(eventId, eventArgs);
             // On event 401 on the source entity, the grab breaks with a stagger animation.
-            if (eventId == 401)
+            if (eventId == YagaEvents.Hit)
             {
                 isTickling = false;
                 if ((bool)enemyStats)

@@ -72,7 +72,7 @@ namespace yaga.code.game.combat.moves
             // Cancels the target's current move first so the pull is not overridden by it.
             combatMoves.ForceCancelActiveMove();
             enemy.PostSelfEvent(
-                404,
+                YagaEvents.PushbackEvent,
                 new PushbackEventArgs
                 {
                     Distance = Mathf.Max(distance - 2f,0.1f),
@@ -83,7 +83,7 @@ namespace yaga.code.game.combat.moves
 
             // Targets tagged "ivan" blush; all others idle.
             string animationName = (enemy.HasTag("ivan") ? "blushing" : "idle");
-            enemy.PostSelfEvent(601,
+            enemy.PostSelfEvent(YagaEvents.AnimationChanging,
                                 new AnimationChangingEventArgs
                                 {
                                    AnimationName = animationName,
@@ -94,7 +94,7 @@ namespace yaga.code.game.combat.moves
         }
         void AddVFX(Entity entity)
         {
-            Globals.Instance.Events.PostPersistentEvent(409,
+            Globals.Instance.Events.PostPersistentEvent(YagaEvents.ApplyStatusEffect,
                                                         new StatusEffectEventArgs
                                                         {
                                                             Entity = entity,

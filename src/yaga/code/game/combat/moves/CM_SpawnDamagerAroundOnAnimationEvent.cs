@@ -79,7 +79,7 @@ namespace yaga.code.game.combat.moves
             currentPoint = new Vector2(currentX, currentY);
 
             entity.PostSelfEvent(
-            506,
+            EventMessages.OnSpawnMoveDamager,
             new SpawnDamagerEventArgs { AttackDirection = currentPoint });
             projectilesLaunched += 1;
             elapsed = TimeBetweenProjectiles;

@@ -20,7 +20,7 @@ namespace yaga.code.game.combat.moves
       {
          if(eventName == AnimationEvent)
          {
-            entity.PostSelfEvent(506, null);
+            entity.PostSelfEvent(EventMessages.OnSpawnMoveDamager, null);
          }
       }
    }

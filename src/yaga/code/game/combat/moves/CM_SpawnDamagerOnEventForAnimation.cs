@@ -22,7 +22,7 @@ namespace yaga.code.game.combat.moves
       {
          if(Animation == animationName && eventName == AnimationEvent)
          {
-            entity.PostSelfEvent(506, null);
+            entity.PostSelfEvent(EventMessages.OnSpawnMoveDamager, null);
          }
       }
    }

@@ -51,7 +51,7 @@ namespace yaga.code.game.combat.moves
          // count.
          if (elapsed <= 0.0f)
          {
-            entity.PostSelfEvent(506, null);
+            entity.PostSelfEvent(EventMessages.OnSpawnMoveDamager, null);
             projectilesLaunched += 1;
             elapsed = TimeBetweenProjectiles;
             if (projectilesLaunched >= ProjectileCount)

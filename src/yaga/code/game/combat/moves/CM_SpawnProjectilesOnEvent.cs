@@ -80,7 +80,7 @@ namespace yaga.code.game.combat.moves
                 currentY = currentPoint.y * cos + currentPoint.x * sin;
                 currentPoint = new Vector2(currentX, currentY);
 
-                entity.PostSelfEvent(506, new SpawnDamagerEventArgs { AttackDirection = currentPoint });
+                entity.PostSelfEvent(YagaEvents.SpawnDamager, new SpawnDamagerEventArgs { AttackDirection = currentPoint });
                 projectilesLaunched += 1;
                 elapsed = TimeBetweenProjectiles;
                 if (projectilesLaunched >= ProjectileCount)

@@ -39,7 +39,7 @@ namespace yaga.code.game.combat.moves
             if (eventName == AnimationEvent)
             {
                 // Posts self event 506 when the configured animation event fires.
-                entity.PostSelfEvent(506u, null);
+                entity.PostSelfEvent(YagaEvents.SpawnDamager, null);
             }
         }
 

@@ -23,7 +23,7 @@ namespace yaga.code.game.combat.moves
         private void Update()
         {
             // Polled every frame; persistent event 16 is handled under this unique name.
-            Globals.Instance.Events.ProcessPersistentEvents(16u, UniqueName, HandleGameplayStart);
+            Globals.Instance.Events.ProcessPersistentEvents(YagaEvents.GameplayStart, UniqueName, HandleGameplayStart);
         }
 
         private void HandleGameplayStart(YagaEventArgs args)
