@@ -17,7 +17,7 @@ public class ActiveChapterEndOnDeath : YagaBehaviour
     {
         base.OnSelfEvent(eventId, eventArgs);
 
-        if (eventId == 8)
+        if (eventId == YagaEvents.EntityKilled)
         {
             // With UseCondition on, the chapter ends only if the quest flag value exactly matches
             // FlagValue.

@@ -55,6 +55,6 @@ public class AddPathfindingBlocker : YagaBehaviour
         };
         // Posted as persistent under event 405, so it can reach listeners that register after this
         // is sent.
-        Globals.Instance.Events.PostPersistentEvent(405, eventArgs);
+        Globals.Instance.Events.PostPersistentEvent(YagaEvents.OBSTACLE_COLLIDER_BOUNDS, eventArgs);
     }
 }

@@ -36,8 +36,8 @@ namespace yaga.code.game.behaviours
 
 			// Kill and spare choices arrive as persistent events, polled every frame under this
 			// unique name.
-			Globals.Instance.Events.ProcessPersistentEvents(1411u, UniqueName, OnUserSelectedKill);
-			Globals.Instance.Events.ProcessPersistentEvents(1410u, UniqueName, OnUserSelectedSpare);
+			Globals.Instance.Events.ProcessPersistentEvents(YagaEvents.BukavacKilled, UniqueName, OnUserSelectedKill);
+			Globals.Instance.Events.ProcessPersistentEvents(YagaEvents.BukavacSpared, UniqueName, OnUserSelectedSpare);
 		}
 
 		protected override void OnSelfEvent(uint eventId, YagaEventArgs eventArgs)

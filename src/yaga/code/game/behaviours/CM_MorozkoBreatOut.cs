@@ -107,7 +107,7 @@ namespace yaga.code.game.behaviours
 
             if (VFXEntity)
             {
-                VFXEntity.PostSelfEvent(601, new
+                VFXEntity.PostSelfEvent(YagaEvents.AnimationChanging, new
                     AnimationChangingEventArgs { AnimationName = "end", Loop = false, TimeScale = 1.0f });
             }
         }

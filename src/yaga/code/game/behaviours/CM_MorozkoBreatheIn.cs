@@ -127,7 +127,7 @@ namespace yaga.code.game.behaviours
             if (VFXEntity)
             {
                 // Event 601 tells the VFX to play its "end" animation once.
-                VFXEntity.PostSelfEvent(601, new
+                VFXEntity.PostSelfEvent(YagaEvents.AnimationChanging, new
                     AnimationChangingEventArgs {AnimationName = "end", Loop = false, TimeScale = 1.0f});
             }
         }

@@ -76,7 +76,7 @@ namespace yaga.code.game.behaviours {
 
       // Event 402 lowers the same blockers outside the dialogue path.
       switch (eventId) {
-        case 402u: {
+        case YagaEvents.Destroyed: {
           LowerBlocker();
           break;
         }

@@ -100,23 +100,23 @@ namespace yaga.code.game.behaviours
 			// Only 406, 503 and 509 do anything. 407, 408, 504 and all other ids are ignored.
 			switch (eventId)
 			{
-			case 406u:
+			case YagaEvents.HasHitOther:
 				HasHitOtherHandler(eventArgs);
 				return;
-			case 407u:
+			case YagaEvents.RemoveStunState:
 				break;
-			case 408u:
+			case YagaEvents.FearedEvent:
 				break;
 			default:
 				switch (eventId)
 				{
-				case 503u:
+				case YagaEvents.CombatMoveStarted:
 					OnCombatMoveStarted(eventArgs);
 					return;
-				case 504u:
+				case YagaEvents.HurtboxChanged:
 					break;
 				default:
-					if (eventId == 509u)
+					if (eventId == YagaEvents.TryTriggerBadLuck)
 					{
 						TryTriggerBadLuck(eventArgs);
 						return;

@@ -60,12 +60,12 @@ namespace yaga.code.game.behaviours
 			if (flag)
 			{
 				YagaBusSystem events = Globals.Instance.Events;
-				events.ProcessPersistentEvents(18U, uniqueName, HandlePlayersReviveRequest_cb);
-				events.ProcessPersistentEvents(16U, uniqueName, HandleGameplayStart_cb);
-				events.ProcessPersistentEvents(1007U, uniqueName, HandleXPGain_cb);
-				events.ProcessPersistentEvents(1008U, uniqueName, ResetXP_cb);
-				events.ProcessPersistentEvents(1009U, uniqueName, ResetBadLuck_cb);
-				events.ProcessPersistentEvents(1010U, uniqueName, HandleBadLuckGain_cb);
+				events.ProcessPersistentEvents(YagaEvents.RevivePlayersOnNextGameplayStart, uniqueName, HandlePlayersReviveRequest_cb);
+				events.ProcessPersistentEvents(YagaEvents.GameplayStart, uniqueName, HandleGameplayStart_cb);
+				events.ProcessPersistentEvents(YagaEvents.AwardXP, uniqueName, HandleXPGain_cb);
+				events.ProcessPersistentEvents(YagaEvents.ResetXP, uniqueName, ResetXP_cb);
+				events.ProcessPersistentEvents(YagaEvents.ResetBadLuck, uniqueName, ResetBadLuck_cb);
+				events.ProcessPersistentEvents(YagaEvents.AwardBadLuck, uniqueName, HandleBadLuckGain_cb);
 			}
 		}
 
@@ -74,13 +74,13 @@ namespace yaga.code.game.behaviours
 			base.OnSelfEvent(eventId, eventArgs);
 			switch (eventId)
 			{
-			case 311U:
+			case YagaEvents.CoinsChanged:
 				this.HandleCoinsChanged(eventArgs);
 				break;
-			case 603U:
+			case YagaEvents.AnimationEvent:
 				HandleAnimationEvent(eventArgs);
 				break;
-			case 331U:
+			case YagaEvents.BodyPartsChanged:
 				HandleBodyPartsChanged(eventArgs);
 				break;
 			}
@@ -94,7 +94,7 @@ namespace yaga.code.game.behaviours
 			if (animationEventArgs.AnimationName == "death" && animationEventArgs.AnimationEvent == "Complete")
 			{
 				YagaBusSystem events = Globals.Instance.Events;
-				uint eventId = 5U;
+				uint eventId = YagaEvents.PlayerDied;
 				PlayerRefEventArgs playerRefEventArgs = new PlayerRefEventArgs();
 				playerRefEventArgs.Player = base.GetComponent<PlayerReference>();
 				events.PostPersistentEvent(eventId, playerRefEventArgs);
@@ -154,7 +154,7 @@ namespace yaga.code.game.behaviours
 			// "+#;-#;0" formats 2 as "+2", -3 as "-3" and 0 as "0".
 			Globals.Instance.GameActions.ShowNotification(this.transform.position, NotificationType.ItemPasiveReceived, -0.5f, bodyPartsDelta.ToString("+#;-#;0") + " " + bodyParts);
 			// Posted on every change, including a zero delta.
-			Globals.Instance.Events.PostPersistentEvent(824U, null);
+			Globals.Instance.Events.PostPersistentEvent(YagaEvents.UpdateItemsUIDisplay, null);
 		}
 
 		private void HandleCoinsChanged(YagaEventArgs eventArgs)
@@ -179,7 +179,7 @@ namespace yaga.code.game.behaviours
 			{
 				Globals.Instance.GameActions.ShowKopekNotification(this.transform.position, num2);
 			}
-			Globals.Instance.Events.PostPersistentEvent(824U, null);
+			Globals.Instance.Events.PostPersistentEvent(YagaEvents.UpdateItemsUIDisplay, null);
 		}
 
 		private void HandleGameplayStart(YagaEventArgs args)

@@ -56,7 +56,7 @@ namespace yaga.code.game.behaviours
             {
                 // Undo exactly what GetReferences did: drop the target and restore the cached
                 // smoothness.
-                case 402:
+                case YagaEvents.Destroyed:
                     var cam = GetProCamera();
                     cam.RemoveCameraTarget(transform);
                     cam.HorizontalFollowSmoothness = cachedFollowX;

@@ -16,9 +16,9 @@ namespace yaga.code.game.behaviours
         {
             base.OnSelfEvent(eventId, eventArgs);
             // Death of this entity is forwarded to the barrier root as event 1402.
-            if (eventId == 402)
+            if (eventId == YagaEvents.Destroyed)
             {
-                barrierRoot.PostSelfEvent(1402);
+                barrierRoot.PostSelfEvent(YagaEvents.SkazkaPathRemoveBarrier);
             }
         }
     }

@@ -14,9 +14,9 @@ namespace yaga.code.game.behaviours
         {
             base.OnSelfEvent(eventId, eventArgs);
             // On event 402 the stamina amount is posted as persistent event 320 on the global bus.
-            if (eventId == 402)
+            if (eventId == YagaEvents.Destroyed)
             {
-                Globals.Instance.Events.PostPersistentEvent(320, new QuantityEventArgs { Amount = StaminaToRestore });
+                Globals.Instance.Events.PostPersistentEvent(YagaEvents.RestoreStamina, new QuantityEventArgs { Amount = StaminaToRestore });
             }
         }
     }

@@ -16,7 +16,7 @@ namespace yaga.code.game.behaviours
 
             switch (eventId)
             {
-                case 402:
+                case YagaEvents.Destroyed:
                     OnDestroyed(eventArgs);
                     break;
             }
@@ -35,7 +35,7 @@ namespace yaga.code.game.behaviours
             BoxCollider2D boxCollider2D = GetComponent<BoxCollider2D>();
 
             YagaBusSystem bus = Globals.Instance.Events;
-            uint eventType = 405;
+            uint eventType = YagaEvents.OBSTACLE_COLLIDER_BOUNDS;
 
             ObstacleColliderBoundsEventArgs args = new ObstacleColliderBoundsEventArgs();
             args.ColliderBounds = boxCollider2D.bounds;

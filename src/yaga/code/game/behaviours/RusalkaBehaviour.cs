@@ -56,13 +56,13 @@ namespace yaga.code.game.behaviours
         protected override void OnSelfEvent(uint eventId, YagaEventArgs eventArgs)
         {
             // Repeated 401 events while a teleport is pending collapse into a single teleport.
-            if (eventId == 401 && !teleportOnNextOcasion)
+            if (eventId == YagaEvents.Hit && !teleportOnNextOcasion)
             {
                 teleportOnNextOcasion = true;
             }
             // Unlike most behaviours here, base.OnSelfEvent is not called, so base handling of
             // events does not run for this class.
-            if(eventId == 603)
+            if(eventId == YagaEvents.AnimationEvent)
             {
                 AnimationEventArgs animArgs = eventArgs as AnimationEventArgs;
                 if(animArgs.AnimationName == "transformation" && animArgs.AnimationEvent == "Complete")
@@ -85,7 +85,7 @@ namespace yaga.code.game.behaviours
         void TransformationDone()
         {
             //Activar lifeBar
-            Globals.Instance.Events.PostPersistentEvent(820, new ShowBossHealthBarEventArgs()
+            Globals.Instance.Events.PostPersistentEvent(YagaEvents.ShowBossHealthBar, new ShowBossHealthBarEventArgs()
             {
                 Entity = entity,
                 CharStats = GetComponent<CharacterStats>()

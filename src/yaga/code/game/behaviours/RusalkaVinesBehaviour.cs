@@ -13,12 +13,12 @@ namespace yaga.code.game.behaviours
 
         protected override void OnSelfEvent(uint eventId, YagaEventArgs eventArgs)
         {
-            if(eventId == 603)
+            if(eventId == YagaEvents.AnimationEvent)
             {
                 AnimationEventArgs animArgs = eventArgs as AnimationEventArgs;
                 if(animArgs.AnimationName == AppearAnim && animArgs.AnimationEvent == "Complete")
                 {
-                    entity.PostSelfEvent(601, new AnimationChangingEventArgs()
+                    entity.PostSelfEvent(YagaEvents.AnimationChanging, new AnimationChangingEventArgs()
                     {
                         AnimationName = LoopAnim,
                         Loop = true

@@ -30,7 +30,7 @@ namespace yaga.code.game.behaviours
         protected override void OnSelfEvent(uint eventId, YagaEventArgs eventArgs)
         {
             base.OnSelfEvent(eventId, eventArgs);
-            if(eventId == 401)
+            if(eventId == YagaEvents.Hit)
             {
                 // Without CombatMoves, hits are ignored.
                 if (cm == null)

@@ -33,7 +33,7 @@ namespace yaga.code.game.behaviours
         protected override void OnSelfEvent(uint eventId, YagaEventArgs eventArgs)
         {
             base.OnSelfEvent(eventId, eventArgs);
-            if(eventId == 402)
+            if(eventId == YagaEvents.Destroyed)
             {
                 isAlive = false;
             }

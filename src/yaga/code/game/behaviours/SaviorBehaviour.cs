@@ -33,7 +33,7 @@ namespace yaga.code.game.behaviours
             base.OnSelfEvent(eventId, eventArgs);
             switch (eventId)
             {
-                case 603:
+                case YagaEvents.AnimationEvent:
                     var animArgs = eventArgs as AnimationEventArgs;
                     // The animation's "Start" makes the savior invulnerable for the duration of
                     // the revive animation.

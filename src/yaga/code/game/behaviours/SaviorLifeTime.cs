@@ -71,7 +71,7 @@ namespace yaga.code.game.behaviours
             base.OnSelfEvent(eventId, eventArgs);
             switch (eventId)
             {
-                case 603:
+                case YagaEvents.AnimationEvent:
                     var animArgs = eventArgs as AnimationEventArgs;
                     // Only the end animation completing after the exit recycles the object; the
                     // same animation earlier is ignored.

@@ -21,7 +21,7 @@ namespace yaga.code.game.behaviours
             base.OnSelfEvent(eventId, eventArgs);
             switch (eventId)
             {
-                case 102:
+                case YagaEvents.SensorEnter:
                     YagaGame.CurrentGame.WorldFlags.UpdateOrCreateNewFlag(FlagId, FlagValue);
                     break;
             }

@@ -23,7 +23,7 @@ namespace yaga.code.game.behaviours
             //handle anim event
             switch (eventId)
             {
-                case 603:
+                case YagaEvents.AnimationEvent:
                     var animArgs = eventArgs as AnimationEventArgs;
 
                     // Non-parry events return early, which also skips any case after this one.

@@ -40,7 +40,7 @@ namespace yaga.code.game.behaviours
             base.OnSelfEvent(eventId, eventArgs);
             switch (eventId)
             {
-                case 603:
+                case YagaEvents.AnimationEvent:
                     AnimationEventArgs args = eventArgs as AnimationEventArgs;
                     OnAnimationEvent(args);
                     break;
@@ -74,7 +74,7 @@ namespace yaga.code.game.behaviours
             Entity vfxEntity = vfx.GetComponent<Entity>();
             // Event 605 resets the effect's animation time scale to 1, since pooled objects may
             // keep an older value.
-            vfxEntity.PostSelfEvent(605, new AnimationChangingEventArgs()
+            vfxEntity.PostSelfEvent(YagaEvents.PlayDefaultAnimation, new AnimationChangingEventArgs()
             {
                 TimeScale = 1f
             });

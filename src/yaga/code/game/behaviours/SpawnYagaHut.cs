@@ -37,7 +37,7 @@ namespace yaga.code.game.behaviours
             base.OnSelfEvent(eventId, eventArgs);
             switch (eventId)
             {
-                case 17:
+                case YagaEvents.SpawnYaga:
 
                     // landed guards against starting the coroutine twice.
                     if (!landed)
@@ -57,14 +57,14 @@ namespace yaga.code.game.behaviours
             yield return new WaitForSeconds(1f);
 
             yagaHut.gameObject.SetActive(true);
-            yagaHut.PostSelfEvent(601, new AnimationChangingEventArgs()
+            yagaHut.PostSelfEvent(YagaEvents.AnimationChanging, new AnimationChangingEventArgs()
             {
                 AnimationName = "fall",
                 Loop = false
             });
 
             // Event 604 queues idle to loop after the fall finishes.
-            yagaHut.PostSelfEvent(604, new AnimationChangingEventArgs()
+            yagaHut.PostSelfEvent(YagaEvents.QueueAnimation, new AnimationChangingEventArgs()
             {
                 AnimationName = "idle",
                 Loop = true

@@ -30,7 +30,7 @@ namespace yaga.code.game.behaviours
             base.OnSelfEvent (eventId, eventArgs);
             switch (eventId)
             {
-                case 603:
+                case YagaEvents.AnimationEvent:
                     var anim = eventArgs as AnimationEventArgs;
                     if (anim.AnimationEvent == eventName)
                     {
@@ -58,7 +58,7 @@ namespace yaga.code.game.behaviours
             base.OnSelfEvent(eventId, eventArgs);
             switch (eventId)
             {
-                case 402:
+                case YagaEvents.Destroyed:
                     for(int i = 0; i < ClonesNumber; i++)
                     {
                         SpawnPrefab.Spawn(transform.position);

@@ -38,7 +38,7 @@ namespace yaga.code.game.behaviours
         protected override void OnSelfEvent(uint eventId, YagaEventArgs eventArgs)
         {
             base.OnSelfEvent(eventId, eventArgs);
-            if (eventId == 402)
+            if (eventId == YagaEvents.Destroyed)
             {
                 if (damagerID && damagerID.gameObject)
                 {

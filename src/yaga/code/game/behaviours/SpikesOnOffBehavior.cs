@@ -56,7 +56,7 @@ namespace yaga.code.game.behaviours
             base.OnSelfEvent(eventId, eventArgs);
             switch (eventId)
             {
-                case 603:
+                case YagaEvents.AnimationEvent:
                     var animArgs = eventArgs as AnimationEventArgs;
                     if (animArgs.AnimationName == "appear" && animArgs.AnimationEvent == "Complete")
                     {

@@ -31,8 +31,8 @@ namespace yaga.code.game.behaviours
 		public override void OnUpdate()
 		{
 			base.OnUpdate();
-            Globals.Instance.Events.ProcessPersistentEvents(106u, "worls_objects_pickup", OnPlayerPickingUpObject);
-            Globals.Instance.Events.ProcessPersistentEvents(1601u, "worls_objects_pickup", RemovePickableEntityFromPool);
+            Globals.Instance.Events.ProcessPersistentEvents(YagaEvents.PlayerTriedToPickupObject, "worls_objects_pickup", OnPlayerPickingUpObject);
+            Globals.Instance.Events.ProcessPersistentEvents(YagaEvents.RemovePickableObjectFromPool, "worls_objects_pickup", RemovePickableEntityFromPool);
         }
 
         public void RemovePickableEntityFromPool(YagaEventArgs eventArgs)
@@ -93,8 +93,8 @@ namespace yaga.code.game.behaviours
 
             // The throw move is queued on the player, and the picked object gets its own event
             // with the position it was taken from.
-            ivan.PostSelfEvent(501u, new IvanCombatMoveChangingEventArgs { CombatMoveAction = "Item", CombatMoveName = "IvanThrowObject" });            
-            worldObject.PostSelfEvent(1602u, new ItemPickedUpEventArgs { PickedItemPosition = worldObject.transform.position });
+            ivan.PostSelfEvent(YagaEvents.IvanCombatMoveChanging, new IvanCombatMoveChangingEventArgs { CombatMoveAction = "Item", CombatMoveName = "IvanThrowObject" });            
+            worldObject.PostSelfEvent(YagaEvents.ItemPickedUp, new ItemPickedUpEventArgs { PickedItemPosition = worldObject.transform.position });
         }
     }
 }
