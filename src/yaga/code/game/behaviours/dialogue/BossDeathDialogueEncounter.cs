@@ -45,7 +45,7 @@ namespace yaga.code.game.behaviours.dialogue
         private void Update()
         {
             // Event 114 is consumed under this name; only args for this room proceed.
-            Globals.Instance.Events.ProcessPersistentEvents(114u, UniqueName, OnBossDialogue);
+            Globals.Instance.Events.ProcessPersistentEvents(YagaEvents.EnableBossDialogue, UniqueName, OnBossDialogue);
         }
 
         public void OnBossDialogue(YagaEventArgs eventArgs)

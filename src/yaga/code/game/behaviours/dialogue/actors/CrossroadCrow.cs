@@ -62,7 +62,7 @@ namespace yaga.code.game.behaviours.dialogue.actors
         {
             // Polled every frame; landSequenceStarted keeps the landing from being scheduled more
             // than once.
-            Globals.Instance.Events.ProcessPersistentEvents(16u, UniqueId, OnGameplayStart);
+            Globals.Instance.Events.ProcessPersistentEvents(YagaEvents.GameplayStart, UniqueId, OnGameplayStart);
         }
 
         public override void Initialize()
@@ -136,7 +136,7 @@ namespace yaga.code.game.behaviours.dialogue.actors
         {
             // Only animation events from the land_on_rock clip matter: "Drop" spawns ores,
             // "Complete" opens dialogue and returns to idle.
-            if (eventId == 603u)
+            if (eventId == YagaEvents.AnimationEvent)
             {
                 // Event 603 is assumed to always carry AnimationEventArgs; any other type would be
                 // null here.
@@ -149,7 +149,7 @@ namespace yaga.code.game.behaviours.dialogue.actors
                 {
                     CrowDialogueEncounter.SetActive(true);
 
-                    CrowEntity.PostSelfEvent(601u,
+                    CrowEntity.PostSelfEvent(YagaEvents.AnimationChanging,
                             new AnimationChangingEventArgs
                             {
                                 AnimationName = "idle",
@@ -209,7 +209,7 @@ namespace yaga.code.game.behaviours.dialogue.actors
 
         private void StartLandSequence()
         {
-            CrowEntity.PostSelfEvent(601u,
+            CrowEntity.PostSelfEvent(YagaEvents.AnimationChanging,
                 new AnimationChangingEventArgs
                 {
                     AnimationName = "land_on_rock",

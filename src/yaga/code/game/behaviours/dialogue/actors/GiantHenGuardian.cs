@@ -22,12 +22,12 @@ namespace yaga.code.game.behaviours.dialogue.actors {
         {
             // The wait in GoAway gives the anger event time to play before the guardian leaves.
             StartCoroutine(GoAway());
-            entity.PostSelfEvent(1409u, null);
+            entity.PostSelfEvent(YagaEvents.HenGuardianGotMad, null);
         }
 
         public void QuestComplete()
         {
-            entity.PostSelfEvent(1408u, null);
+            entity.PostSelfEvent(YagaEvents.ChickenReachedDestination, null);
         }
 
         private IEnumerator GoAway()
@@ -55,7 +55,7 @@ namespace yaga.code.game.behaviours.dialogue.actors {
         private void ShowSelfSpeechBubble()
         {
             // A negative forget distance means it is forgotten by time only, after four seconds.
-            entity.PostSelfEvent(105u,
+            entity.PostSelfEvent(YagaEvents.ThinkOutLoud,
                  new ThinkOutLoudEventArgs
                  {
                      Text = mad,

@@ -40,7 +40,7 @@ namespace yaga.code.game.behaviours.dialogue.actors
             switch (eventId)
             {
                 // Event 1102 means an item was received from another entity.
-                case 1102u:
+                case YagaEvents.ItemReceived:
                     OnItemReceived(eventArgs);
                     break;
             }
@@ -137,7 +137,7 @@ namespace yaga.code.game.behaviours.dialogue.actors
 
             // A null id marks the slot as sold; UpdateItemPreviews will keep the preview hidden.
             itemsForSale[index].SellableId = null;
-            Globals.Instance.Events.PostPersistentEvent(831u);
+            Globals.Instance.Events.PostPersistentEvent(YagaEvents.StartTradeStackAnimation);
         }
 
         private void UpdateItemPreviews()

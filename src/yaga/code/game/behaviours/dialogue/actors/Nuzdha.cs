@@ -84,7 +84,7 @@ namespace yaga.code.game.behaviours.dialogue.actors {
       base.OnSelfEvent(eventId, eventArgs);
       switch (eventId) {
         // Event 603 carries animation callbacks; the cast assumes that type and throws on null.
-        case 603u: {
+        case YagaEvents.AnimationEvent: {
           var animData = eventArgs as AnimationEventArgs;
           if (animData.AnimationName == "appear" && animData.AnimationEvent == "Complete") {
             YagaEventsHelper.ChangeAnimation(NuzdhaEntity, "idle", true);

@@ -56,7 +56,7 @@ namespace yaga.code.game.behaviours.dialogue.actors {
       switch (eventId) {
         // Event 311 adds the coin delta to donations; the achievement needs strictly more than the
         // last tier's amount.
-        case 311u: {
+        case YagaEvents.CoinsChanged: {
             var data = eventArgs as CoinsChangedEventArgs;
             YagaGame.CurrentGame.Narrative.IncrementQuestFlag("priest", "kopeks", data.CoinsDelta);
             int kopeks = YagaGame.CurrentGame.Narrative.GetQuestFlagAsInt("priest", "kopeks");

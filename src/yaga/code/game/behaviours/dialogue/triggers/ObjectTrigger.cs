@@ -101,7 +101,7 @@ namespace yaga.code.game.behaviours.dialogue.triggers
         {
             // Only animation events are handled; the completed animation must match the one that
             // was started.
-            if (eventId == 603u)
+            if (eventId == YagaEvents.AnimationEvent)
             {
                 var animationEventArgs = eventArgs as AnimationEventArgs;
                 if (animationEventArgs.AnimationEvent == "Complete" &&
