@@ -40,7 +40,7 @@ namespace yaga.code.game.nodecanvas
 			{
 				Vector2 dropDirection = (new Vector2(Random.Range(-0.5f, 0.5f), -1.0f).normalized);
 				Vector2 randomPosition = Random.insideUnitCircle;
-				Globals.Instance.Events.PostPersistentEvent(1101u,
+				Globals.Instance.Events.PostPersistentEvent(YagaEvents.ItemSpawned,
 					new ItemSpawnedEventArgs
 					{
 						Position = (Vector2)agent.transform.position + randomPosition,

@@ -28,7 +28,7 @@ namespace yaga.code.game.nodecanvas
 		{
 			base.OnExecute();
 			Vector2 dropDirection = (new Vector2(Random.Range(-0.3f, 0.3f), -1.0f).normalized);
-			Globals.Instance.Events.PostPersistentEvent(1101u,
+			Globals.Instance.Events.PostPersistentEvent(YagaEvents.ItemSpawned,
 				new ItemSpawnedEventArgs
 				{
 					Position = agent.transform.position,

@@ -48,7 +48,7 @@ namespace yaga.code.game.nodecanvas
             timer = PlayDuration.value;
 
             // Event 601 asks the entity to change animation. It loops only in Time mode.
-            entity.PostSelfEvent(601u, new AnimationChangingEventArgs(){ AnimationName = AnimationName, Loop = finishAfter == FinishAfter.Time});
+            entity.PostSelfEvent(YagaEvents.AnimationChanging, new AnimationChangingEventArgs(){ AnimationName = AnimationName, Loop = finishAfter == FinishAfter.Time});
         }
         
         
@@ -67,7 +67,7 @@ namespace yaga.code.game.nodecanvas
 
         void OnEntityEvent(uint eventId, YagaEventArgs eventArgs)
         {
-            if (eventId == 603u)
+            if (eventId == YagaEvents.AnimationEvent)
             {
                 AnimationEventArgs animationEvent = eventArgs as AnimationEventArgs;
                 OnAnimationEvent(animationEvent.AnimationName, animationEvent.AnimationEvent, animationEvent.FloatParam, animationEvent.IntParam, animationEvent.StringParam);

@@ -33,7 +33,7 @@ namespace yaga.code.game.nodecanvas
 
             // Event id 403 is taken as the stun request; the action then stays running until the
             // character state leaves Stunned.
-            targetEntity.PostSelfEvent(403, new StunnedEventArgs
+            targetEntity.PostSelfEvent(YagaEvents.StunnedEvent, new StunnedEventArgs
             {
                 Duration = StunDuration.value
             });

@@ -37,7 +37,7 @@ namespace yaga.code.game.nodecanvas.actiontasks
         protected void OnSelfEvent(uint eventId, YagaEventArgs eventArgs)
         {
             // Event 401 is handled as a hit-results event.
-            if (eventId == 401u)
+            if (eventId == YagaEvents.Hit)
             {
                 HitResultsEventArgs hitResults = eventArgs as HitResultsEventArgs;
                 // A missing attacker, such as damage with no source, is stored as null, and the
