@@ -41,7 +41,7 @@ namespace yaga.code.game.components
 
         protected override void OnSelfEvent(uint eventId, YagaEventArgs eventArgs)
         {
-            if (eventId == 312u)
+            if (eventId == YagaEvents.SpawnPointActivated)
             {
                 OnSpawnPointActivated(eventArgs);
             }
@@ -80,8 +80,8 @@ namespace yaga.code.game.components
             {
                 // Persistent events 822 or 823 carry the minimap setting, and 834 or 835 the
                 // gameplay UI setting.
-                Globals.Instance.Events.PostPersistentEvent(ShowMinimap ? 822u : 823u, null);
-                Globals.Instance.Events.PostPersistentEvent(ShowIvanUIGameplayElements ? 834u : 835u, null);
+                Globals.Instance.Events.PostPersistentEvent(ShowMinimap ? YagaEvents.ShowMinimap : YagaEvents.HideMinimap, null);
+                Globals.Instance.Events.PostPersistentEvent(ShowIvanUIGameplayElements ? YagaEvents.ShowGameplayUI : YagaEvents.HideGameplayUI, null);
                 CharacterStats charStats = ivan.GetComponent<CharacterStats>();
                     if (charStats != null && RestoreWillpower)
                     {
@@ -121,7 +121,7 @@ namespace yaga.code.game.components
                 WeatherEffectsEventArgs args = new WeatherEffectsEventArgs();
                 // The weather override replaces the map's current weather for this spawn.
                 args.NewWeatherConditions = OverrideWeather ? weatherConditionOVerride : YagaGame.CurrentGame.MapTransition.CurrentWeather;
-                Globals.Instance.Events.PostPersistentEvent(2001u, args);
+                Globals.Instance.Events.PostPersistentEvent(YagaEvents.StartWeatherEffect, args);
             }
          
             if (cameraBoundsOnSpawn != null)
@@ -168,7 +168,7 @@ namespace yaga.code.game.components
             {
                 // A sleeping start sends event 501 to switch the secondary attack to the wake-up
                 // move.
-                entity.PostSelfEvent(501u, new IvanCombatMoveChangingEventArgs
+                entity.PostSelfEvent(YagaEvents.IvanCombatMoveChanging, new IvanCombatMoveChangingEventArgs
                 {
                     CombatMoveAction = "SecondaryAttack",
                     CombatMoveName = "IvanWakeUp"
@@ -177,7 +177,7 @@ namespace yaga.code.game.components
             else
             {
                 // Otherwise event 605 plays the animation at normal speed.
-                entity.PostSelfEvent(605u, new AnimationChangingEventArgs()
+                entity.PostSelfEvent(YagaEvents.PlayDefaultAnimation, new AnimationChangingEventArgs()
                 {
                     TimeScale = 1
                 });

@@ -14,7 +14,7 @@ namespace yaga.code.game.scriptableobjects
 		public override void OnPreprocessEvent(uint eventId, YagaEventArgs eventArgs)
 		{
 			// Only event 701 is handled, and its arguments are cast to HitResultsEventArgs.
-			if (eventId == 701u)
+			if (eventId == YagaEvents.EntityDamaged)
 			{
 				// The as-cast yields null if another args type arrives with this id, and the next
 				// line would then throw.

@@ -76,7 +76,7 @@ namespace yaga.code.game.user_data.states
             entry.UpdateTick = this.characterData.Reputation.Tick++;
 
             YagaGame.CurrentGame.Achievements.PersonalityCheck(id, newScore, this);
-            Globals.Instance.Events.PostPersistentEvent(316u, new ReputationChangedEventArgs { Target = target, PersonalityID = id });
+            Globals.Instance.Events.PostPersistentEvent(YagaEvents.ReputationChanged, new ReputationChangedEventArgs { Target = target, PersonalityID = id });
         }
 
         public ReadOnlyCollection<ReputationEntry> GetSortedReputations(bool excludeHidden = true)
