@@ -97,7 +97,7 @@ namespace yaga.code.game.behaviours
 		protected override void OnSelfEvent(uint eventId, YagaEventArgs eventArgs)
 		{
 			base.OnSelfEvent(eventId, eventArgs);
-			// Only 406, 503 and 509 do anything. 407, 408, 504 and all other ids are ignored.
+			// Only HasHitOther, CombatMoveStarted and TryTriggerBadLuck do anything; the others are ignored.
 			switch (eventId)
 			{
 			case YagaEvents.HasHitOther:
