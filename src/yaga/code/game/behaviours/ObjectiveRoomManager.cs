@@ -33,13 +33,12 @@ namespace yaga.code.game.behaviours
             if (dialogueTriggered)
                 return;
 
-            // Set before the entity check, so a first collider with no Entity uses up the
-            // encounter for good.
-            dialogueTriggered = true;
-
             Entity entity = collision.GetComponent<Entity>();
             if (entity == null)
                 return;
+
+            // Set once an entity enters, so a collider with no Entity does not use up the encounter.
+            dialogueTriggered = true;
 
             // Spawned at the root's origin; the children yaga_actor and dialogue_encounter must
             // exist.
