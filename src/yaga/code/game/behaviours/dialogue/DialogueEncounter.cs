@@ -149,15 +149,12 @@ namespace yaga.code.game.behaviours.dialogue
             // later conversation.
             DialogueManager.instance.conversationEnded -= Dialogue_conversationEnd;
 
-            if (PreserveConversationState)
+            if (PreserveConversationState && DialogueManager.instance != null)
             {
-                // Both early returns skip ConversationEnded, leaving the player locked in dialogue
-                // mode.
-                if (DialogueManager.instance == null) { return; }
                 ConversationState currentState = DialogueManager.instance.CurrentConversationState;
-                if (currentState == null) { return; }
-                // Records the entry the conversation stopped on so the next talk resumes there.
-                ConversationEntryId = currentState.subtitle.dialogueEntry.id;
+                // Records the entry the conversation stopped on so the next talk resumes there;
+                // with no current state the entry is kept, and control is handed back either way.
+                if (currentState != null) { ConversationEntryId = currentState.subtitle.dialogueEntry.id; }
             }
             ConversationEnded();
         }
