@@ -50,6 +50,19 @@ public class BuffTests : HostedGame
         EngineLoop.Frames(120);
         Assert.False(ivan.GetComponent<BuffHolder>().HasBuff("buff_strength"));
         Assert.Equal(damage, ivanStats[Stat.Damage]);
+
+        // A modifier given while the player is unlucky goes when its buff is removed.
+        var unlucky = BuffPrefab("buff_unlucky", "yaga.code.game.buffs.StatModifiedWhenUnlucky");
+        var effect = unlucky.GetComponent("StatModifiedWhenUnlucky");
+        effect.GetType().GetField("TargetBadLuckRatio").SetValue(effect, 0f);
+        effect.GetType().GetField("AppliesTo").SetValue(effect, Stat.Damage);
+        effect.GetType().GetField("Bonus").SetValue(effect, 3f);
+        ivan.GetComponent<BuffHolder>().AddBuff(unlucky.GetComponent<Buff>());
+        EngineLoop.Frames(3);
+        Assert.Equal(damage + 3, ivanStats[Stat.Damage]);
+        ivan.GetComponent<BuffHolder>().RemoveBuff("buff_unlucky");
+        EngineLoop.Frames(3);
+        Assert.Equal(damage, ivanStats[Stat.Damage]);
     }
 
     [Fact]

@@ -43,5 +43,15 @@ namespace yaga.code.game.buffs
 
 			base.OnBuffEvent (eventId, buffTarget, other);
 		}
+
+		public override void OnRemoved (Entity buffTarget)
+		{
+			// The modifier goes with the buff, whatever the bad luck is then.
+			if (bonusAdded) {
+				bonusAdded = false;
+				stats.RemoveStatMod (RuntimeUniqueId);
+			}
+			base.OnRemoved (buffTarget);
+		}
 	}
 }
