@@ -343,19 +343,19 @@ public class UISalvageController : InventoryDelegate, BreakdownConfirmationMenuD
         if (currentSelectedCell == null) return;
         foreach (string enhancementId in currentSelectedCell.Weapon.Data.ForgedEnhancements)
         {
-            // The flags are checked in order level 1, 2, 3, and the first one present sets the
-            // chance. For example, with only "anvil_upgrade_salvage_2" set, each enhancement has a
-            // 20 percent roll.
+            // The flags are checked in order level 1, 2, 3, and each one present overwrites the
+            // chance, so the highest upgrade wins. For example, with "anvil_upgrade_salvage_1" and
+            // "anvil_upgrade_salvage_2" set, each enhancement has a 20 percent roll.
             float chance = 0.0f;
             if (YagaGame.CurrentGame.WorldFlags.HasFlag("anvil_upgrade_salvage_1"))
             {
                 chance = SalvageChanceLevel1;
             }
-            else if (YagaGame.CurrentGame.WorldFlags.HasFlag("anvil_upgrade_salvage_2"))
+            if (YagaGame.CurrentGame.WorldFlags.HasFlag("anvil_upgrade_salvage_2"))
             {
                 chance = SalvageChanceLevel2;
             }
-            else if (YagaGame.CurrentGame.WorldFlags.HasFlag("anvil_upgrade_salvage_3"))
+            if (YagaGame.CurrentGame.WorldFlags.HasFlag("anvil_upgrade_salvage_3"))
             {
                 chance = SalvageChanceLevel3;
             }

@@ -302,16 +302,23 @@ public class MenuTests : MenuGame
     }
 
     /// <summary>
-    /// Breaking down a forged hammer removes it at once; its ore comes back when the bench closes.
+    /// Breaking down a forged hammer removes it at once; its ore comes back when the bench closes,
+    /// and its enhancement at the chance of the highest salvage upgrade held.
     /// </summary>
     [Fact]
     public void SalvagingAWeaponGivesItsOreBack()
     {
-        Menus.Inventory.AddWeapon(Menus.Player.Entity, new WeaponData("hammer", "ore_bronze"));
+        Menus.Inventory.AddWeapon(Menus.Player.Entity, new WeaponData("hammer", "ore_bronze", new System.Collections.Generic.List<string> { "enhancement_hammer_bouncer" }));
         Menus.Inventory.RemoveItem("ore_bronze", Menus.Player.Entity, -1);
+        int enhancements = Menus.Inventory.GetItemCount("enhancement_hammer_bouncer");
+        YagaGame.CurrentGame.WorldFlags.UpdateOrCreateNewFlag("anvil_upgrade_salvage_1", "true");
+        YagaGame.CurrentGame.WorldFlags.UpdateOrCreateNewFlag("anvil_upgrade_salvage_3", "true");
 
         Globals.Instance.Events.PostPersistentEvent(YagaEvents.OpenSalvageUI, new OpenSalvageUIEventArgs { Player = Globals.Instance.CurentGameState.GetPlayer(0) });
         EngineLoop.Frames(5);
+        var bench = GameObject.Find("SalvageMenu(Clone)").GetComponentInChildren<UISalvageController>();
+        bench.SalvageChanceLevel1 = 0;
+        bench.SalvageChanceLevel3 = 100;
         var cell = Menus.Cells<UINavigationElementInventoryItem>(Salvage + "Table/Scroll/Content")
             .First(c => c.Weapon != null && c.Weapon.Data.OreId == "ore_bronze");
         Menus.Click(cell.gameObject);
@@ -323,6 +330,7 @@ public class MenuTests : MenuGame
         EngineLoop.Frames(5);
 
         Assert.Equal(1, Menus.Inventory.GetItemCount("ore_bronze"));
+        Assert.Equal(enhancements + 1, Menus.Inventory.GetItemCount("enhancement_hammer_bouncer"));
     }
 
     /// <summary>
