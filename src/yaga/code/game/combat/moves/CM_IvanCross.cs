@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using yaga.code.game.combat.datatypes;
 using yaga.code.game.scriptableobjects.crafting;
@@ -22,6 +23,8 @@ namespace yaga.code.game.combat.moves
 
 
         private Weapon secondaryWeapon;
+        // What this move added to the tool, so that only those are taken off again.
+        private readonly List<string> addedEnhancements = new List<string>();
 
         public override void OnCombatMoveStart()
         {
@@ -33,25 +36,25 @@ namespace yaga.code.game.combat.moves
                 // The enhancement is added by name to the weapon data, so it has to be removed
                 // again at end or cancel.
                 secondaryWeapon.Data.ForgedEnhancements.Add(DropGoldCharmEnhancement.name);
+                addedEnhancements.Add(DropGoldCharmEnhancement.name);
             }
         }
 
         public override void OnCanceled()
         {
             if (secondaryWeapon == null) return;
-            if (StandardEnhancement)
+            if (StandardEnhancement && addedEnhancements.Remove(StandardEnhancement.name))
             {
                 secondaryWeapon.Data.ForgedEnhancements.Remove(StandardEnhancement.name);
             }
 
-            if (PersonalityRelatedEnhancement_1)
+            if (PersonalityRelatedEnhancement_1 && addedEnhancements.Remove(PersonalityRelatedEnhancement_1.name))
             {
                 secondaryWeapon.Data.ForgedEnhancements.Remove(PersonalityRelatedEnhancement_1.name);
             }
 
-            // Removal checks the perk again, so the perk must not change during the move or the
-            // added enhancement stays.
-            if (YagaGame.CurrentGame.Player.Charms.HasPerk(DropGoldCharmID) && DropGoldCharmEnhancement != null)
+            // Only what the move added is removed, so an enhancement forged on the tool stays.
+            if (DropGoldCharmEnhancement != null && addedEnhancements.Remove(DropGoldCharmEnhancement.name))
             {
                 secondaryWeapon.Data.ForgedEnhancements.Remove(DropGoldCharmEnhancement.name);
             }
@@ -60,15 +63,15 @@ namespace yaga.code.game.combat.moves
         public override void OnCombatMoveEnd()
         {
             if (secondaryWeapon == null) return;
-            if (StandardEnhancement)
+            if (StandardEnhancement && addedEnhancements.Remove(StandardEnhancement.name))
             {
                 secondaryWeapon.Data.ForgedEnhancements.Remove(StandardEnhancement.name);
             }
-            if (PersonalityRelatedEnhancement_1)
+            if (PersonalityRelatedEnhancement_1 && addedEnhancements.Remove(PersonalityRelatedEnhancement_1.name))
             {
                 secondaryWeapon.Data.ForgedEnhancements.Remove(PersonalityRelatedEnhancement_1.name);
             }
-            if (YagaGame.CurrentGame.Player.Charms.HasPerk(DropGoldCharmID) && DropGoldCharmEnhancement != null)
+            if (DropGoldCharmEnhancement != null && addedEnhancements.Remove(DropGoldCharmEnhancement.name))
             {
                 secondaryWeapon.Data.ForgedEnhancements.Remove(DropGoldCharmEnhancement.name);
             }
