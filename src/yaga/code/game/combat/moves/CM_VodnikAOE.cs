@@ -22,11 +22,10 @@ namespace yaga.code.game.combat.moves
         public override void OnCombatMoveStart()
         {
             base.OnCombatMoveStart();
+            // Captured with or without an area VFX, as the damager is placed there.
+            initialTargetPosition = GetComponent<CombatMove>().State.CurrentTarget.transform.position;
             if (VFXEffectArea)
             {
-                // Only captured when an area VFX is assigned; without one, initialTargetPosition
-                // stays at its default and the damager is placed there.
-                initialTargetPosition = GetComponent<CombatMove>().State.CurrentTarget.transform.position;
                 RadiusVFXInstance = VFXEffectArea.Spawn(transform, initialTargetPosition);
                 
             }
