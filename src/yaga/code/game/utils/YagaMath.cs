@@ -313,9 +313,9 @@ namespace yaga.code.game.utils
             float dirYAbs = Mathf.Abs(dir.y);
             float isometricValue = 0.7f;
 
-            // Removes up to 0.3 of the radius as dir points vertically. With radius 2 and dir
-            // (0,1) the result is 1.7; dir is expected to be normalized.
-            outRadius -= dirYAbs * (1 - isometricValue);
+            // Removes up to 30% of the radius as dir points vertically. With radius 2 and dir
+            // (0,1) the result is 1.4; dir is expected to be normalized.
+            outRadius -= radius * dirYAbs * (1 - isometricValue);
 
             return outRadius;
         }
