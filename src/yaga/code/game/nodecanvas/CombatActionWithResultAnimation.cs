@@ -30,6 +30,15 @@ namespace yaga.code.game.nodecanvas
             entity.RegisterForEvents(OnEntityEvent);
             return base.OnInit();
         }
+
+        /// <summary>
+        /// The move counts as a miss until it hits an entity tagged TargetTag.
+        /// </summary>
+        protected override void OnExecute()
+        {
+            hitMissState = HitMissState.Miss;
+            base.OnExecute();
+        }
         /// <summary>
         /// Empty on purpose: completion is driven by animation events, not by polling the active
         /// move as the base class does.
@@ -41,6 +50,12 @@ namespace yaga.code.game.nodecanvas
         // Handle Entity Events
         private void OnEntityEvent(uint eventId, YagaEventArgs eventArgs)
         {
+            if (eventId == (uint)EntityEvent.SuccessfulHit)
+            {
+                if ((eventArgs as HitResultsEventArgs).Defender.HasTag(TargetTag))
+                    hitMissState = HitMissState.Hit;
+                return;
+            }
             if (eventId != (uint)EntityEvents.AnimationEvent)
             {
                 return;
