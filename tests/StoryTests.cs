@@ -52,6 +52,10 @@ public class StoryTests : HostedGame
         Assert.Null(GameObject.Find("HUD/ivan_ui"));
         Pick(0);
         Assert.Equal("forest", YagaGame.CurrentGame.Narrative.CurrentActiveQuestState.CurrentChapterId);
+        // A quest flag condition holds whatever the case of the value it asks for.
+        var narrative = YagaGame.CurrentGame.Narrative;
+        narrative.SetQuestFlag(narrative.CurrentActiveQuestState.QuestId, "road", "Taken");
+        Assert.True(narrative.CheckQuestConditionValid(new QuestStateCondition { QuestId = narrative.CurrentActiveQuestState.QuestId, CheckFlag = true, FlagId = "road", FlagValue = "Taken" }));
 
         KillPlayer();
         Press("AButton");

@@ -447,10 +447,10 @@ namespace yaga.code.game.user_data.states
             if (condition.CheckChapterState)
                 isValid &= (questState.CurrentChapterState == condition.ChapterState);
 
-            // The == runs before ^, so Not inverts only the flag comparison. The comparison is
-            // case-sensitive against the stored lowercase value.
+            // Not inverts only the flag comparison, which ignores case as the stored value is
+            // lowercase.
             if (condition.CheckFlag)
-                isValid &= (GetQuestFlag(condition.QuestId, condition.FlagId) == condition.FlagValue ^ condition.Not);
+                isValid &= (string.Compare(GetQuestFlag(condition.QuestId, condition.FlagId), condition.FlagValue, System.StringComparison.InvariantCultureIgnoreCase) == 0) ^ condition.Not;
 
             return isValid;
         }
